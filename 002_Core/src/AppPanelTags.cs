@@ -1,0 +1,12 @@
+namespace Core
+{
+    public class AppPanelTags
+    {
+        #region Fields
+
+        public object backgroundImage;
+        public int appId;
+
+        #endregion Fields
+    }
+}

@@ -1,0 +1,14 @@
+namespace Core
+{
+    internal class SignInForm
+
+    {
+             #region Methods
+
+        public SignInForm()
+        {
+        }
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Concurrent;
+using Folio.Network;
+using Folio.SharedDataStructure.IO;
+using Folio.SharedDataStructure.SharedLogics;
+using Folio.Win.Properties;
+using MetroFramework.Controls;
+using static QRCoder.PayloadGenerator;
+
+namespace Folio.Win
+{
+    public partial class DrawControls
+    {
+        /// <summary>
+        /// Field order and types mirror the native icon-information layout; bool marshals as a
+        /// 4-byte Win32 BOOL by default.
+        /// </summary>
+        public struct IconInfo
+        {
+            public bool fIcon;
+            public int xHotspot;
+            public int yHotspot;
+            public nint hbmMask;
+            public nint hbmColor;
+        };
+    }
+}

@@ -1,0 +1,14 @@
+using System.Timers;
+
+namespace Folio.SharedDataStructure {
+    /// <summary>
+    /// Custom Timer to define custom properties to be used to identify the timer.
+    /// </summary>
+    public class CustomTimer : System.Timers.Timer {
+        /// <summary>
+        /// Shadows nothing on Timer; this label exists only so handlers can tell timers apart.
+        /// </summary>
+        public string Tag { get; set; }
+        public string AccessibleName { get; set; }
+    }
+}

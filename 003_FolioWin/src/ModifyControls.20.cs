@@ -1,0 +1,6 @@
+namespace Folio.Win
+{
+    public partial class ModifyControls
+    {
+    }
+}
