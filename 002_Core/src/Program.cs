@@ -66,6 +66,8 @@ namespace Core
             // The named mutex is seen by every process in the session. first is true only for the
             // process that created it, so a second launch gets false and quits below.
             var mutex = new System.Threading.Mutex(true, "UniqueAppId", out first);
+            // Mono keeps a named mutex inside its own process; a locked file is seen by the others.
+            first = first && Folio.Common.HPath.LockInstance("UniqueAppId");
 
             try
             {
@@ -93,6 +95,7 @@ namespace Core
 
                 // Logging
                 Folio.Common.HLog.Init(Core.Program.AppSettings);
+                InitNotifyIcon();
 
                 // Placed after HLog.Init, which reads AppSettings, so the start entry goes through
                 // the configured logging.
@@ -311,6 +314,7 @@ namespace Core
                 notifyIcon.Text = Folio.Client.HAppSettings.ProductTitle;
 
                 notifyIcon.ContextMenuStrip = contextMenuStrip1;
+                notifyIcon.Click += OnNotifyIconClick;
                 notifyIcon.Visible = true;
             }
             catch

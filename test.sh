@@ -1,0 +1,17 @@
+#!/usr/bin/env bash
+# Builds the solution and runs the tests under Mono and Xvfb; ends with "N passed, N failed".
+set -u
+cd "$(dirname "$0")"
+dotnet build Folio.sln -v q -nologo || exit 1
+runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+total=0; bad=0
+for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
+  out=$(MONO_IOMAP=all xvfb-run -a mono "$runner" "$dll" -noshadow 2>&1); echo "$out"
+  line=$(echo "$out" | grep -E "Total: [0-9]+" | tail -1)
+  [ -n "$line" ] || { bad=$((bad+1)); continue; }
+  t=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/'); e=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
+  f=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/'); s=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
+  total=$((total+t-e-f-s)); bad=$((bad+e+f))
+done
+echo "$total passed, $bad failed"
+[ "$bad" -eq 0 ]
