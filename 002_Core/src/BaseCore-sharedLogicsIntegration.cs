@@ -9,7 +9,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Security.Cryptography;
-using Core.SharedViews;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.SQLite;

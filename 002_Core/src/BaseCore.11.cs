@@ -4,17 +4,11 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using MetroFramework;
-using MetroFramework.Forms;
 using System.Net.NetworkInformation;
 using System.IO;
 using System.Threading.Tasks;
 using System.Data.SQLite;
 
-using GMap.NET;
-using GMap.NET.MapProviders;
-using GMap.NET.WindowsForms;
-using GMap.NET.WindowsForms.Markers;
 using File = System.IO.File;
 
 using System.Collections;
@@ -31,7 +25,6 @@ using Bitmap = System.Drawing.Bitmap;
 using SolidBrush = System.Drawing.SolidBrush;
 using Image = System.Drawing.Image;
 using Folio.Win.CustomControls;
-using PdfiumViewer;
 using System.Drawing.Drawing2D;
 using Application = System.Windows.Forms.Application;
 using FontStyle = System.Drawing.FontStyle;

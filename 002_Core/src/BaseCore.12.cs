@@ -10,7 +10,6 @@ using System.Security.Cryptography.X509Certificates;
 using MySql.Data.MySqlClient;
 using System.Data.SqlClient;
 
-using Utilities;
 using System.Threading.Tasks;
 
 using System.Data.SQLite;

@@ -18,16 +18,11 @@ using Azure.Storage.Blobs.Models;
 using Azure.Storage.Blobs.Specialized;
 using System.Net;
 using Folio.SharedDataStructure;
-using Folio.Win.View;
-using AxWMPLib;
 using System.Diagnostics.Metrics;
 using System.Data.Common;
 using System.Data.SQLite;
 using System.Net.NetworkInformation;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
-using static Core.network;
-using MediaToolkit;
-using Folio.SharedDataStructure.WinFormHelpers;
 using Azure;
 
 namespace Core

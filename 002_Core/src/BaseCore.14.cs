@@ -1,10 +1,6 @@
 using Core;
-using Folio.Controllers;
 using Folio.SharedDataStructure;
-using iTextSharp.text.api;
 using iTextSharp.text.pdf;
-using MediaToolkit;
-using MediaToolkit.Model;
 using Microsoft.IdentityModel.Tokens;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;

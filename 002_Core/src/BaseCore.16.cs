@@ -1,6 +1,5 @@
 using Folio.SharedDataStructure;
 using HtmlAgilityPack;
-using MediaToolkit.Tool;
 using Microsoft.Web.WebView2.Core;
 using MySqlX.XDevAPI.Relational;
 using System.Data;

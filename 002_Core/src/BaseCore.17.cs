@@ -10,10 +10,6 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
-using Folio.Win.AxFolioPrinter;
-using Folio.Win.View;
-using Folio.Win.View.ViewControls;
-using MetroFramework;
 using Microsoft.Web.WebView2.WinForms;
 using Microsoft.Win32;
 using Gfx = System.Drawing.Graphics;
@@ -21,8 +17,6 @@ using System.Security.Cryptography;
 using Microsoft.Web.WebView2.Core;
 using static Folio.SharedDataStructure.SharedDataStructures;
 using Process = System.Diagnostics.Process;
-using Folio.Win.Drawing;
-using Folio.ThreeDDrawing;
 using Timer = System.Windows.Forms.Timer;
 using Folio.Win.CustomControls;
 using Newtonsoft.Json.Linq;
@@ -32,17 +26,11 @@ using DataRow = System.Data.DataRow;
 using DataTable = System.Data.DataTable;
 using Folio.Win;
 using static Folio.Win.DrawControls;
-using Folio.Win.MovableControls;
-using MoveableDesktopCntl = Folio.Win.MovableControls.MoveableDesktopCntl;
 using System.Data.Common;
 using System.Data.SQLite;
 using MySqlX.XDevAPI.Relational;
-using GMap.NET.WindowsForms;
 using System.IO.Compression;
 using System.Text.Json;
-using Context = ThreeDDrawing.Context;
-using App.Utils;
-using API.Event;
 
 namespace Core
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Data.SQLite;
 using Core;
-using TimingLibrary;
 using Microsoft.Win32;
 using Folio.SharedDataStructure;
 using Folio.Win;

@@ -8,7 +8,7 @@ using Folio.SharedDataStructure;
 
 namespace Core;
 
-public class BaseCore : BaseCoreCtlr
+public partial class BaseCore : BaseCoreCtlr
 {
     string apiKey;
     string senderEmail;

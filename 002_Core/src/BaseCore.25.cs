@@ -1,18 +1,11 @@
 using Folio.SharedDataStructure;
-using Folio.Compiler;
-using Folio.Win.View;
 using static Folio.Win.DrawControls;
 using Folio.Win.CustomControls;
 using CustomCombobox;
-using MetroFramework;
-using MetroFramework.Controls;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using System;
-using AuthorizeNet.Api.Contracts.V1;
-using AuthorizeNet.Api.Controllers.Bases;
-using AuthorizeNet.Api.Controllers;
 using static System.Net.WebRequestMethods;
 using HtmlAgilityPack;
 using System.Data;
@@ -39,7 +32,6 @@ using static System.Net.Mime.MediaTypeNames;
 using static Folio.SharedDataStructure.SharedDataStructures;
 using static Folio.SharedDataStructure.SharedLogics;
 using System.Reflection.Emit;
-using static MetroFramework.Drawing.HtmlText.CSS;
 
 namespace Core
 {

@@ -15,14 +15,11 @@ using System.Security.Policy;
 using System.Drawing.Drawing2D;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using Folio.Win.View;
 using Folio.SharedDataStructure;
 using Form = System.Windows.Forms.Form;
-using AxWMPLib;
 using System.Net.NetworkInformation;
 using static Folio.Win.DrawControls;
 using QRCoder;
-using Spire.Pdf.Security;
 using System.Collections.Concurrent;
 
 namespace Core

@@ -9,19 +9,12 @@ using System.Data;
 using System.Data.SQLite;
 using System.Transactions;
 using Folio.SharedDataStructure;
-using AuthorizeNet;
-using AuthorizeNet.Api.Contracts.V1;
-using AuthorizeNet.Api.Controllers;
-using AuthorizeNet.Api.Controllers.Bases;
-using AuthorizeNet.Application;
 using System.Net.Http;
-using System.Net.Http.Json;
 using System.Text.Json;
-using NAROC = Folio.Win.View.NoAttributeOrderContractResolver;
 
 namespace Core
 {
-    public class BaseCore : BaseCoreCtlr
+    public partial class BaseCore : BaseCoreCtlr
     {
         /// <summary>
         /// Syncs the local line table for one app with the server and returns the highest

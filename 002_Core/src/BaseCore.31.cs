@@ -15,7 +15,7 @@ using Parameter = MySql.Data.MySqlClient.MySqlParameter;
 
 namespace Core
 {
-    public class BaseCore : BaseCoreCtlr
+    public partial class BaseCore : BaseCoreCtlr
     {
         public static SignalRLogics SignalR;
         protected MySqlConnection con;

@@ -8,10 +8,8 @@ using System.Drawing;
 
 namespace Core
 {
-    public class BaseCore : BaseCoreCtlr
+    public partial class BaseCore : BaseCoreCtlr
     {
-        int x;
-
         #region Draw to Bitmap
 
 

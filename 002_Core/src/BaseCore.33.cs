@@ -1,12 +1,9 @@
-using AuthorizeNet;
 using Core;
-using DataImportWizard;
 using Folio.SharedDataStructure;
 using Folio.Win;
 using iTextSharp;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using PdfiumViewer;
 using ServiceTemplate;
 using System;
 using System.Collections.Generic;
@@ -19,13 +16,9 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using static System.Windows.Forms.AxHost;
 using static Folio.SharedDataStructure.SharedDataStructures;
-using WindowsProcess;
 using Folio.Win.CustomControls;
-using MetroFramework;
 using Image = System.Drawing.Image;
 using Color = System.Drawing.Color;
-using Spinner = Folio.Win.CustomControls.Spinner;
-using Folio.Win.View;
 
 namespace Core
 {

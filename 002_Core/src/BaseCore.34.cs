@@ -5,13 +5,12 @@ using System.Windows.Forms;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using Folio.SharedDataStructure;
-using Folio.Win.View;
+using Folio.Win;
 using Microsoft.Extensions.Configuration;
 using System.Threading;
 using System.Web;
 using static Core.BaseCore;
 using static Folio.Win.View.Main;
-using Folio.ViewModel.SharedDataStructure;
 using System.IO.Pipes;
 namespace Core
 {
@@ -418,18 +417,5 @@ namespace Core
                 return base.Read(array, offset, count);
             }
         }
-        /// <summary>
-        /// A WinForms timer that carries the control being dragged, so the tick handler can find
-        /// it.
-        /// </summary>
-        public class MouseDraggingTimer : System.Windows.Forms.Timer
-        {
-            public object Control;
-        }
-
-        public class OnClickDraggingTimer : System.Windows.Forms.Timer
-        {
-            public object Control;
-        }                                                                                                               
     }
 }

@@ -1,16 +1,10 @@
-using PRINENOR;
 using Azure.Storage.Blobs;
 using Azure.Storage.Blobs.Models;
 using Folio.SharedDataStructure;
-using Folio.Win.View;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using MediaToolkit;
-using MediaToolkit.Model;
-using MediaToolkit.Options;
 using Microsoft.IdentityModel.Tokens;
 using MySql.Data.MySqlClient;
-using pdf_editor_dev1;
 using System;
 using System.Collections.Generic;
 using System.DirectoryServices.ActiveDirectory;
@@ -24,17 +18,11 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
-using nQuant;
-using org.pdfclown.documents.contents.entities;
-using static Core.PDFCore;
 using SendGrid.Helpers.Mail;
 using SendGrid;
-using App.Utils;
-using AuthorizeNet.PCL;
 using System.Security.Claims;
 using System.IdentityModel.Tokens.Jwt;
 using System.Runtime.ConstrainedExecution;
-using Google.Type;
 using StringBuilder = System.Text.StringBuilder;
 
 namespace Core

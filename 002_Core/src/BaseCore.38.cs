@@ -4,15 +4,11 @@ using System.Security.Claims;
 using System.Windows.Forms;
 using Folio.Win;
 using Folio.SharedDataStructure;
-using MetroFramework.Controls;
 using Core.Properties;
 using System.Diagnostics;
-using AxWMPLib;
 using Azure.Storage.Blobs.Models;
-using GMap.NET.WindowsForms;
 using System.Net.Http;
 using static Folio.Win.DrawControls;
-using PdfiumViewer;
 
 
 namespace Core

@@ -1,9 +1,6 @@
 using Folio.SharedDataStructure;
 using Folio.Win;
 using Folio.Win.CustomControls;
-using Folio.Win.CustomObjects;
-using MetroFramework;
-using MetroFramework.Controls;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -8,24 +8,14 @@ using System.Dynamic;
 using System.Linq;
 using System.Net.Http;
 using System.Windows.Forms;
-using AuthorizeNet;
-using AxWMPLib;
-using Core.Services;
-using Core.Services.CoreServices;
-using Core.Services.Extensions;
-using Core.Services.Utility;
 using Folio.SharedDataStructure;
 using Folio.Win.CustomControls;
 using static Folio.Win.DrawControls;
-using GMap.NET;
-using GMap.NET.WindowsForms;
-using GMap.NET.WindowsForms.Markers;
 using MetroFramework.Controls;
 using Microsoft.VisualBasic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
-using PdfiumViewer;
 using static Folio.SharedDataStructure.SharedDataStructures;
 
 namespace Core

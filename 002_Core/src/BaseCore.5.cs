@@ -1,5 +1,4 @@
 using System;
-using App.Utils.InputValidation;
 using MySql.Data.MySqlClient;
 using System.Security.Cryptography;
 using Folio.SharedDataStructure;

@@ -8,7 +8,6 @@ using HtmlAgilityPack;
 using MediaToolkit;
 using MediaToolkit.Model;
 using MediaToolkit.Options;
-using MetroFramework.Controls;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using System;

@@ -9,7 +9,6 @@ using Folio.SharedDataStructure;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using Types;
-using WMPLib;
 using Timer = System.Windows.Forms.Timer;
 
 namespace Core;

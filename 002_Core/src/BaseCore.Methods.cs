@@ -11,27 +11,20 @@ using QRCoder;
 using System.Net.Http;
 using System.Threading;
 using Folio.Win;
-using static Folio.SharedDataStructure.TimeConversion;
 using static Folio.SharedDataStructure.SharedDataStructures;
 using static Folio.SharedDataStructure.SharedLogics;
 using Folio.SharedDataStructure;
-using Folio._Win;
 using Core;
 using System.Diagnostics;
 using System.Linq;
 using System.Data.SQLite;
-using static Folio.Dependancies;
-using Folio.Office;
 using System.Text.RegularExpressions;
-using FormPlay;
 using System.Runtime.InteropServices;
 using System.Media;
 using Microsoft.Win32;
 using Microsoft.Web.WebView2.WinForms;
 using FlurlClient = Flurl.Http.FlurlClient;
 using System.Runtime.InteropServices;
-using WindowsFormsControlLibrary.TabControl;
-using Spire.Pdf.Exporting.XPS.Schema;
 using System.Security.Policy;
 
 namespace Core

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text;
 
 using Folio.SharedDataStructure;
-using Folio.Win.View;
 
 namespace Core
 {

@@ -1,8 +1,4 @@
-using App.Utils;
-using AuthorizeNet.Api.Contracts.V1;
-using MetroFramework.Drawing;
 using MySql.Data.MySqlClient;
-using MySql.XDevAPI;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -13,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
-using static Folio.Win.Charts;
 
 namespace Core
 {
