@@ -174,7 +174,7 @@ namespace Core
         /// </summary>
         private void buildClientDatabase()
         {
-            if (System.Environment.OSVersion.ToString().Contains("Windows"))
+            if (System.Environment.OSVersion.ToString().Contains("Windows") || Type.GetType("Mono.Runtime") != null)
             {
                 string buildStatus = "Approved";
 
@@ -193,25 +193,25 @@ namespace Core
 
                 Console.WriteLine(System.Environment.OSVersion.ToString());
 
-                if (System.IO.Directory.Exists("C:/ProgramData") == false)
+                if (System.IO.Directory.Exists(ClientDataFolder) == false)
                 {
-                    System.IO.Directory.CreateDirectory("C:/ProgramData");
+                    System.IO.Directory.CreateDirectory(ClientDataFolder);
                 }
 
 
 
-                if (System.IO.Directory.Exists("C:/ProgramData/Core") == false)
+                if (System.IO.Directory.Exists(ClientDataFolder) == false)
                 {
-                    System.IO.Directory.CreateDirectory("C:/ProgramData/Core");
+                    System.IO.Directory.CreateDirectory(ClientDataFolder);
                 }
 
                 if (SharedDataStructures.lockedDB == 0)
                 {
-                    localDatabaseName = "C:/ProgramData/Core/local.db";
+                    localDatabaseName = Path.Combine(ClientDataFolder, "local.db");
                 }
                 else
                 {
-                    localDatabaseName = "C:/ProgramData/Core/localRelease.db";
+                    localDatabaseName = Path.Combine(ClientDataFolder, "localRelease.db");
                 }
 
 

@@ -8,7 +8,7 @@ namespace Core
 {
     internal class FirstSocketConnetion : BaseCore
     {
-        private const string SERVER_IP = "203.0.113.10";
+        private static readonly string SERVER_IP = Program.AppSettings["Socket:ServerIP"];
         public static int PORT_NO = 2201;
         public static Socket clientSocket;
         private const int BUFFER_SIZE = 4096;

@@ -14,9 +14,9 @@ namespace Core
     internal class WebApis //API calls
     {
 
-        private const string _baseUrl = "https://backend.example";
+        private static readonly string _baseUrl = Program.AppSettings["Backend:BaseUrl"];
         private static String AuthorizationName = "Authorization";
-        public static String bearerPassword = $"Bearer <API_TOKEN>";
+        public static String bearerPassword = $"Bearer {Program.AppSettings["Backend:Token"]}";
 
         public static async Task<String> getAppNameWebApi(string AppID)
         {
@@ -266,7 +266,7 @@ namespace Core
             var messageguid = new Guid(groupUUID); //parse
             var todoItems = await endPointAddress
             .WithHeader("Content-Type", "application/json")
-            .WithHeader("Authorization", "Bearer <API_TOKEN>")
+            .WithHeader(AuthorizationName, bearerPassword)
 
             .WithTimeout(timeout)
             .PostJsonAsync(new
@@ -289,7 +289,7 @@ namespace Core
             DateTime converttimeCreated = DateTime.Parse(createdTime);
             var todoItems = await endPointAddress
             .WithHeader("Content-Type", "application/json")
-            .WithHeader("Authorization", "Bearer <API_TOKEN>")
+            .WithHeader(AuthorizationName, bearerPassword)
 
             .WithTimeout(timeout)
             .PostJsonAsync(new

@@ -8,7 +8,7 @@ namespace Core
     {
         public string _type { get; set; }
         public WebPages webPages { get; set; }
-        public iText.StyledXmlParser.Jsoup.Nodes.Entities entities { get; set; }
+        public Newtonsoft.Json.Linq.JObject entities { get; set; }
     }
     public class Value
     {
