@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Core.WindowsAPIs;
 using Folio.SharedDataStructure;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;

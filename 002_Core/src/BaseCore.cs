@@ -9,7 +9,6 @@ using Folio.Win;
 using Folio.Win.CustomControls;
 using Folio.SharedDataStructure;
 using static Folio.SharedDataStructure.SharedDataStructures;
-using static Core.DesktopCore;
 
 
 namespace Core
