@@ -364,5 +364,54 @@ namespace Folio.SharedDataStructure
 
         #endregion
 
+        #region Procedure data
+        /// <summary>
+        /// Procedure the component belongs to
+        /// </summary>
+        public int ProcedureID { get; set; }
+
+        /// <summary>
+        /// 1 while the component's values are in use
+        /// </summary>
+        public int Command4Active { get; set; }
+
+        /// <summary>
+        /// Procedure the image's right click runs
+        /// </summary>
+        public int Integer6 { get; set; }
+
+        /// <summary>
+        /// Procedure the image's key down runs
+        /// </summary>
+        public int Integer64 { get; set; }
+
+        /// <summary>
+        /// Visibility
+        /// </summary>
+        public bool? BooleanValue { get; set; }
+        #endregion
+
+        #region The same values under the names some callers use
+        /// <summary>
+        /// AppID (the running app the component belongs to)
+        /// </summary>
+        public int ApplicationID { get => AppID; set => AppID = value; }
+
+        /// <summary>
+        /// AppID (the running app the component belongs to)
+        /// </summary>
+        public int runningID { get => AppID; set => AppID = value; }
+
+        /// <summary>
+        /// ComponentName
+        /// </summary>
+        public string ControlName { get => ComponentName; set => ComponentName = value; }
+
+        /// <summary>
+        /// ComponentName
+        /// </summary>
+        public string ApplicationPanelName { get => ComponentName; set => ComponentName = value; }
+        #endregion
+
     }
 }

@@ -73,5 +73,20 @@ namespace Folio.SharedDataStructure
         /// </summary>
         public bool IfTrayApp { get; set; }
 
+        /// <summary>
+        /// If it is the desktop app
+        /// </summary>
+        public bool IfADesktopApp { get; set; }
+
+        /// <summary>
+        /// If it runs as a published app
+        /// </summary>
+        public bool IfAppPublished { get; set; }
+
+        /// <summary>
+        /// RunningID
+        /// </summary>
+        public int ApplicationID { get => RunningID; set => RunningID = value; }
+
     }
 }

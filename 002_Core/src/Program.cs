@@ -95,6 +95,7 @@ namespace Core
 
                 // Logging
                 Folio.Common.HLog.Init(Core.Program.AppSettings);
+                SharedDataStructures.AppSettings = Core.Program.AppSettings;
                 InitNotifyIcon();
 
                 // Placed after HLog.Init, which reads AppSettings, so the start entry goes through
