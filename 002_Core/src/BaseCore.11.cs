@@ -405,7 +405,7 @@ namespace Core
                     SharedDataStructures.appName = mbb.String1.ToString();
                     SharedDataStructures.commandID = mbb.CommandID;
                     i = mbb.CalledProcedureID;
-                    this.onResizeValue = mbb.OnResize;
+                    onResizeValue = mbb.OnResize;
                 }
 
                 // When ifCoding is 1 the app is placed directly on NewPanel. Otherwise it goes on

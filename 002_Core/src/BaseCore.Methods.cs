@@ -22,7 +22,6 @@ using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
 using System.Media;
 using Microsoft.Win32;
-using Microsoft.Web.WebView2.WinForms;
 using FlurlClient = Flurl.Http.FlurlClient;
 using System.Runtime.InteropServices;
 using System.Security.Policy;

@@ -155,7 +155,7 @@ namespace Core
                     }
                     // Lets the app's own on-resize procedure lines re-lay out their controls after
                     // the panels have been resized.
-                    queueProcedureLines2(OnResizeVal, 0, 0);
+                    queueProcedureLines2(onResizeValue, 0, 0);
                     resolution = Screen.PrimaryScreen.Bounds;
                 }
             }
