@@ -1,4 +1,9 @@
+using System;
+using System.Data.SQLite;
+using System.IO;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using MySql.Data.MySqlClient;
 
 namespace Folio.SharedDataStructure
 {
@@ -23,5 +28,65 @@ namespace Folio.SharedDataStructure
         public Form Form { get; }
 
         public object View => Form;
+
+        #region Database handles the runtime shares between its steps
+        /// <summary>The open connection to the client database.</summary>
+        public static SQLiteConnection localConnection;
+        protected SQLiteCommand command;
+        protected SQLiteCommand sqliteCommand;
+        protected SQLiteDataReader sqliteReader;
+        protected MySqlConnection conInsert;
+        protected MySqlCommand command2;
+        protected MySqlDataReader reader;
+        protected MySqlDataReader MySqlreader2;
+        protected MySqlDataReader dynamicLinesReader;
+        #endregion
+
+        #region The runtime's work (Core.BaseCore)
+        // Core.BaseCore overrides every member below; they are virtual rather than abstract only
+        // while part of BaseCore's files is still out of the build.
+        private NotImplementedException notOverridden(string member) => new NotImplementedException(GetType().FullName + " does not override " + member + ".");
+
+        /// <summary>Queues the procedure lines called by clickEvent for the published app and runs them.</summary>
+        public virtual void queueProcedureLines2(int clickEvent, int callCommandID = 0, int passedInAppID = 0) => throw notOverridden(nameof(queueProcedureLines2));
+
+        public virtual string functions_String(int functionID, int inputValue = 0,
+            int calledProcedureID = 0,
+            string newObjectNameResolved = null,
+            double double1 = 0, double double2 = 0, double double3 = 0, double double4 = 0,
+            string string1 = null, string string2 = null, string string3 = null, string string4 = null,
+            string string5 = null,
+            int exceptionID = 0) => throw notOverridden(nameof(functions_String));
+
+        public virtual bool? functions_Boolean(int functionID, int inputValue, int calledProcedureID, string string1, string string2, string string3, string string4, string string5, double double1, double double2, double double3, double double4, double double5, int exceptionID) => throw notOverridden(nameof(functions_Boolean));
+
+        public virtual double? functions_Integer(int functionID, double inputValue1 = 0, double double1 = 0, double double2 = 0, double double3 = 0, string string1 = null, string string2 = null, string string3 = null, int exceptionID = 0) => throw notOverridden(nameof(functions_Integer));
+
+        /// <summary>Loads (and caches) a published app's lines; true when they are there.</summary>
+        public virtual Task<bool> clientBottomPublishedApps3(int loadAppID, int runningID, string? AppName = null, bool cacheFiles = false) => throw notOverridden(nameof(clientBottomPublishedApps3));
+
+        /// <summary>Syncs an app's lines with the server; returns the highest AppSpecificID now held.</summary>
+        public virtual int addProcedureLineForApp(int AppID, int ownerUserID = 0, Boolean dynamicLines = false, int codingAppID = 0) => throw notOverridden(nameof(addProcedureLineForApp));
+
+        public virtual void refreshMtableList(int AppID, int ownerUserID = 0) => throw notOverridden(nameof(refreshMtableList));
+
+        public virtual void updateUserDesktop(int userID, bool dynamicLines = false) => throw notOverridden(nameof(updateUserDesktop));
+
+        public virtual void EnableTabStop(string ActiveAppID) => throw notOverridden(nameof(EnableTabStop));
+
+        public virtual void ChatIncomingMessage(int senderID, string senderName, string message, DateTime senderTime) => throw notOverridden(nameof(ChatIncomingMessage));
+
+        public virtual void ChatIncomingNewGroup(string systemGroupName, string groupName, string newGroupGUID) => throw notOverridden(nameof(ChatIncomingNewGroup));
+
+        /// <summary>Uploads a file (or the given stream) to the blob container.</summary>
+        public virtual void UploadNetCore5(string filePath, string containerName, string blobName, bool videoOrNot, Stream fileStream = null) => throw notOverridden(nameof(UploadNetCore5));
+
+        /// <summary>Uploads a user's file and records it among the user's personal files.</summary>
+        public virtual void insertUserFilesnew(string givenOriginalFileName, string givenFilename, string givenFileType, int givenFolderID, int givenFileSize, string destinationFile, bool videoOrNot, Stream fs = null) => throw notOverridden(nameof(insertUserFilesnew));
+
+        public virtual void AppLogOut() => throw notOverridden(nameof(AppLogOut));
+
+        public virtual void AppClose() => throw notOverridden(nameof(AppClose));
+        #endregion
     }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Concurrent;
 using Folio.Network;
 using Folio.SharedDataStructure.IO;
-using Folio.SharedDataStructure.SharedLogics;
+using static Folio.SharedDataStructure.SharedLogics;
 using Folio.Win.Properties;
 using MetroFramework.Controls;
 using static QRCoder.PayloadGenerator;

@@ -24,7 +24,7 @@ using System.Windows.Forms;
 using CustomCombobox;
 using NtpClient;
 using Color = System.Drawing.Color;
-using Folio.SharedDataStructure.BaseCoreCtlr;
+using static Folio.SharedDataStructure.BaseCoreCtlr;
 
 
 

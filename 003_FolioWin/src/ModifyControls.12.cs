@@ -35,7 +35,7 @@ namespace Folio.Win
             if (procedureId != 0)
             {
 
-                SharedDataStructures.BaseCoreCtlr.CoreCtrl.queueProcedureLines2(procedureId, 0, 0);
+                BaseCoreCtlr.CoreCtrl.queueProcedureLines2(procedureId, 0, 0);
             }
 
         }
@@ -58,7 +58,7 @@ namespace Folio.Win
             Console.WriteLine(procedure);
             if (procedure != 0)
             {
-                SharedDataStructures.BaseCoreCtlr.CoreCtrl.queueProcedureLines2(procedure, 0, 0);
+                BaseCoreCtlr.CoreCtrl.queueProcedureLines2(procedure, 0, 0);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Folio.Win
 
             if (procedureId != 0)
             {
-                SharedDataStructures.BaseCoreCtlr.CoreCtrl.queueProcedureLines2(procedureId, 0, 0);
+                BaseCoreCtlr.CoreCtrl.queueProcedureLines2(procedureId, 0, 0);
             }
 
         }
