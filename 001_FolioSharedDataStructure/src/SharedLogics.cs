@@ -658,7 +658,8 @@ namespace Folio.SharedDataStructure
         {
             Unknown,
             Image,
-            Icon
+            Icon,
+            ExeC = Icon
         }
 
         public struct Result
@@ -762,24 +763,24 @@ namespace Folio.SharedDataStructure
         }//end of getBlockBlob method
 
 
-        public static string kvUri = "https://keystore.example";
+        public static string kvUri = SharedDataStructures.AppSettings["KeyVault:Uri"];
 
-        public static ClientSecretCredential cred = new ClientSecretCredential(
+        public static ClientSecretCredential cred => new ClientSecretCredential(
             System.Configuration.ConfigurationManager.AppSettings.Get("tenantID"),
             System.Configuration.ConfigurationManager.AppSettings.Get("clientId"),
             System.Configuration.ConfigurationManager.AppSettings.Get("clientSecret"));
 
-        public static KeyClient keyClient = new KeyClient(new Uri(kvUri), cred);
-        public static KeyVaultKey key = keyClient.GetKey("folioMediaFiles");
+        public static KeyClient keyClient => new KeyClient(new Uri(kvUri), cred);
+        public static KeyVaultKey key => keyClient.GetKey("folioMediaFiles");
 
         // Public key resolver to find keys by name.
-        public static KeyResolver keyResolver = new KeyResolver(cred);
+        public static KeyResolver keyResolver => new KeyResolver(cred);
 
         // Private CryptographyClient to depends on IKeyEncryptionKey interface.
-        public static CryptographyClient cryptoClient = new CryptographyClient(key.Id, cred);
+        public static CryptographyClient cryptoClient => new CryptographyClient(key.Id, cred);
 
         // Configure the encryption options to be used for upload\download.
-        public static ClientSideEncryptionOptions encryptionOptions = new ClientSideEncryptionOptions(ClientSideEncryptionVersion.V1_0)
+        public static ClientSideEncryptionOptions encryptionOptions => new ClientSideEncryptionOptions(ClientSideEncryptionVersion.V1_0)
         {
             // For upload, ensure the private key encrypts the symmetric key.
             KeyEncryptionKey = cryptoClient,
@@ -790,7 +791,8 @@ namespace Folio.SharedDataStructure
             // The encryption protocol to use.
             KeyWrapAlgorithm = "RSA-OAEP"
         };
-        public static BlobClientOptions options = new SpecializedBlobClientOptions(BlobClientOptions.ServiceVersion.V2020_10_02) { ClientSideEncryption = encryptionOptions };
+        private static BlobClientOptions optionsValue;
+        public static BlobClientOptions options => optionsValue ??= new SpecializedBlobClientOptions(BlobClientOptions.ServiceVersion.V2020_10_02) { ClientSideEncryption = encryptionOptions };
         private static BlobClient GetBlobClientEncryptionNETCore5(string containerName, string blobName)
         {
             var blobServiceClient = new BlobServiceClient(SharedDataStructures.strorageconn, options);
@@ -1100,6 +1102,28 @@ namespace Folio.SharedDataStructure
 
             return downloadedImage;
         }//end of cachefilesToLocalThread
+
+        public async System.Threading.Tasks.Task CachefileToCacheTable(string tableName, string fileUrl, byte[] file, string latestUse, string firstTime, int userID, int appID, int appType, bool doNotCache = false)
+        {
+            using (var connection = new SQLiteConnection(SharedDataStructures.SQLiteConnectionString))
+            {
+                await connection.OpenAsync();
+                var delete = new SQLiteCommand("delete from " + tableName + " where FileStorageKey = @FileStorageKey;", connection);
+                delete.Parameters.AddWithValue("@FileStorageKey", fileUrl);
+                await delete.ExecuteNonQueryAsync();
+
+                SQLiteCommand cmd = new SQLiteCommand("INSERT INTO " + tableName + " (FileStorageKey,File,LatestUse,Suggested, UserID, InitialSuggestingAppID,AppType,FileSize) VALUES (@FileStorageKey, @File, @LatestUse,@Suggested, @UserID, @InitialSuggestingAppID, @AppType, @FileSize)", connection);
+                cmd.Parameters.AddWithValue("@FileStorageKey", fileUrl);
+                cmd.Parameters.AddWithValue("@File", doNotCache ? null : file);
+                cmd.Parameters.AddWithValue("@FileSize", doNotCache ? (object)null : file.Length);
+                cmd.Parameters.AddWithValue("@UserID", userID);
+                cmd.Parameters.AddWithValue("@LatestUse", latestUse);
+                cmd.Parameters.AddWithValue("@Suggested", firstTime);
+                cmd.Parameters.AddWithValue("@InitialSuggestingAppID", appID);
+                cmd.Parameters.AddWithValue("@AppType", appType);
+                await cmd.ExecuteNonQueryAsync();
+            }
+        }//end of CachefileToCacheTable
 
         public static string GetNistTime1()
         {
