@@ -17,7 +17,7 @@ namespace Folio.Win
         /// Maps a WebView2 browser process id to the value registered by the first browser seen on
         /// that process; later browsers on the same process leave the entry unchanged.
         /// </summary>
-        public static Dictionary<int, int> BrowswerProcessIDDictionary { get; set; } = new Dictionary<int, int>();
+        public static Dictionary<uint, int> BrowswerProcessIDDictionary { get; set; } = new Dictionary<uint, int>();
          
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Folio.Win
             if (e.Uri == "about:blank")
             {
                  var sourceWebView = (Microsoft.Web.WebView2.WinForms.WebView2)sender;
-                int processId = sourceWebView.CoreWebView2.BrowserProcessId;
+                uint processId = sourceWebView.CoreWebView2.BrowserProcessId;
 
              
 
@@ -998,7 +998,7 @@ namespace Folio.Win
                                     // Under this form only the first two dot-separated parts are
                                     // kept, so "A.B.C" becomes "A.B"; a value without a dot throws
                                     // IndexOutOfRangeException.
-                                    var array = value.Split(".");
+                                    var array = value.Split('.');
                                     var panelName = array[0] + "." + array[1];
                                     Panel panel = new Panel()
                                     {
@@ -1017,7 +1017,7 @@ namespace Folio.Win
                             }
                             else
                             {
-                                var array = value.Split(".");
+                                var array = value.Split('.');
                                 var panelName = array[0] + "." + array[1];
                                 Panel panel = new Panel()
                                 {
@@ -1248,7 +1248,7 @@ namespace Folio.Win
                 // one address can match several entries.
                 var extensions = "jpg,jpeg,png,bmp,gif";
 
-                var split = extensions.Split(",");
+                var split = extensions.Split(',');
                 foreach (var extension in split)
                 {
                     if (imageURL.ToString().Contains(extension))

@@ -1,9 +1,5 @@
 using System.Collections.Concurrent;
-using Folio.Network;
-using Folio.SharedDataStructure.IO;
-using Folio.SharedDataStructure.SharedLogics;
 using Folio.Win.Properties;
-using MetroFramework.Controls;
 using static QRCoder.PayloadGenerator;
 
 namespace Folio.Win

@@ -1,13 +1,11 @@
-using Folio.Core;
 using Folio.SharedDataStructure;
 using Folio.Win.CustomControls;
-using GMap.NET;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsForms;
 using MetroFramework.Controls;
 using Microsoft.Web.WebView2.Core;
-using PdfiumViewer;
 using System.Data.SQLite;
+using System.Net.Http;
 using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
 using Label = System.Windows.Forms.Label;

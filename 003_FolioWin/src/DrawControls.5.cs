@@ -5,8 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
 using System.IO;
-using AxWMPLib;
-using PdfiumViewer;
 using Folio.Win.CustomControls;
 using System.Drawing;
 using System.Data.SQLite;
@@ -17,11 +15,6 @@ using System.Drawing.Drawing2D;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using GMap.NET.WindowsForms;
-using GMap.NET;
-using GMap.NET.WindowsForms.Markers;
-using GMap.NET.WindowsForms.ToolTips;
-using GMap.NET.MapProviders;
 using MetroFramework.Controls;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -603,7 +596,7 @@ namespace Folio.Win
                 // Create a HEAD request to get the headers without downloading the file
                 var headRequest = new HttpRequestMessage(HttpMethod.Head, url);
 
-                HttpResponseMessage response = client.Send(headRequest);
+                HttpResponseMessage response = client.SendAsync(headRequest).GetAwaiter().GetResult();
 
                 // Get the Content-Type from the response headers
                 if (response.Content.Headers.ContentType != null)
@@ -616,7 +609,7 @@ namespace Folio.Win
                     // Send a GET request with ResponseHeadersRead to prevent downloading the entire file
                     var request = new HttpRequestMessage(HttpMethod.Get, url);
 
-                    HttpResponseMessage response2 = client.Send(request, HttpCompletionOption.ResponseHeadersRead);
+                    HttpResponseMessage response2 = client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead).GetAwaiter().GetResult();
 
                     response2.EnsureSuccessStatusCode();
 
@@ -641,17 +634,6 @@ namespace Folio.Win
                 Console.WriteLine("Message :{0} ", e.Message);
                 return "";
             }
-        }
-
-        private void CoreWebView2_NewWindowRequested(object? sender, CoreWebView2NewWindowRequestedEventArgs e)
-        {
-            
-            // Marking the request handled stops WebView2 from opening a popup window. The target
-            // is loaded in webView21 instead.
-            e.Handled = true;
-
-            webView21.CoreWebView2.Navigate(e.Uri);
-
         }
 
         public System.Windows.Forms.Form Form

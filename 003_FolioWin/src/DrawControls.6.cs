@@ -444,13 +444,13 @@ namespace Folio.Win
 
                     if (break2.Integer4 != 0)
                     {
-                        String String4 = break2.MouseCursorVariableX;
+                        String String4 = break2.MouseCursorVariableX.ToString();
 
 
                     }
                     if (break2.Integer5 != 0)
                     {
-                        String String5 = break2.MouseCursorVariableY;
+                        String String5 = break2.MouseCursorVariableY.ToString();
 
 
                     }

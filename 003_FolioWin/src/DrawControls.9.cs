@@ -4,12 +4,8 @@ using System.Reflection;
 using AxWMPLib;
 using Folio.SharedDataStructure;
 using Folio.Win.CustomControls;
-using GMap.NET;
-using GMap.NET.WindowsForms;
-using MetroFramework.Controls;
 using QRCoder;
 using Svg;
-using PdfiumViewer;
 using Label = System.Windows.Forms.Label;
 using Timer = System.Windows.Forms.Timer;
 using System;
@@ -22,9 +18,8 @@ using System.Net.Http;
 using System.Threading;
 using System.Windows.Forms;
 using CustomCombobox;
-using NtpClient;
 using Color = System.Drawing.Color;
-using Folio.SharedDataStructure.BaseCoreCtlr;
+using static Folio.SharedDataStructure.BaseCoreCtlr;
 
 
 
@@ -46,12 +41,12 @@ namespace Folio.Win
 
         static SharedLogics sharedLogics = new SharedLogics();
 
-        static bool isDoubleClick = false;
+        internal static bool isDoubleClick = false;
 
         static string? tempFileURLFromWebView = null;
         static string? tempFileTypeFromWebView = null;
 
-        static bool IsValidUrl = true;
+        internal static bool IsValidUrl = true;
 
         private static readonly HttpClient client = new HttpClient();
 
@@ -249,8 +244,8 @@ namespace Folio.Win
 
         }
 
-        private static AxWindowsMediaPlayer videoPlayer;
-        private static AxWindowsMediaPlayer AudioPlayer = new AxWindowsMediaPlayer();
+        public static AxWindowsMediaPlayer videoPlayer;
+        public static AxWindowsMediaPlayer AudioPlayer = new AxWindowsMediaPlayer();
 
 
         public static Cursor CreateCursorNoResize(Bitmap bmp, int xHotSpot, int yHotSpot)

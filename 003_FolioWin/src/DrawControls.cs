@@ -15,7 +15,6 @@ using Folio.SharedDataStructure;
 using static Folio.SharedDataStructure.BaseCoreCtlr;
 using static Folio.SharedDataStructure.SharedDataStructures;
 using static Folio.SharedDataStructure.SharedLogics;
-using static Folio.WinCore1001.CoreCtlr;
 
 namespace Folio.Win
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using Folio.Win.Properties;
@@ -65,6 +66,11 @@ public static class HForm
     /// <summary>
     /// Any borderless form counts as full screen.
     /// </summary>
+    /// <summary>
+    /// Writes a message to the debug output, marked with the form's name.
+    /// </summary>
+    public static void handleDebug(this Form aForm, string message) => Trace.WriteLine($"{aForm.Name}: {message}");
+
     public static bool IsFullScreen(this Form aForm) => aForm.FormBorderStyle == FormBorderStyle.None;
     public static bool IsZoomed(this Form aForm) => aForm.FormBorderStyle != FormBorderStyle.None && aForm.WindowState == FormWindowState.Maximized;
     public static void ToggleFullScreen(this Form aForm)

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Folio.Win
 {
-    public class ModifyControls
+    public partial class ModifyControls
     {
         public void ListBoxMouseEnter(object sender, EventArgs e)
         {

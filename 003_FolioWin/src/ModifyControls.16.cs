@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using MySql.Data.MySqlClient;
 using System.Data.SQLite;
-using PdfiumViewer;
 using QRCoder;
 using Folio.SharedDataStructure;
 using Folio.Win.CustomControls;

@@ -5,16 +5,13 @@ using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
 using CustomCombobox;
-using Encryption;
-using fZDataAccess;
-using Folio.External;
 using Folio.SharedDataStructure;
 using Folio.Win.CustomControls;
 using MySql.Data.MySqlClient;
 using NReco.VideoConverter;
-using AxWMPLib;
 using Microsoft.CSharp.RuntimeBinder;
 using File = System.IO.File;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Folio.Win
 {

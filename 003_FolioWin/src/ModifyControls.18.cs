@@ -1,19 +1,13 @@
 #nullable disable
-using Folio.Win.View;
 using Folio.SharedDataStructure;
-using MetroFramework.Controls;
 using Folio.Win;
-using MetroFramework.Forms;
 using System.Runtime.CompilerServices;
-using MetroFramework;
 using System.Resources;
 using System.Data.Common;
 using System;
 
-using Folio.Server;
 using Folio.SharedDataStructure.Enums;
 using System.Windows.Forms;
-using static Folio.BitmapDataProcess;
 namespace Folio.Win
 {
     public partial class ModifyControls

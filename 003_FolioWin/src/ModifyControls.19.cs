@@ -5,10 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
-using GMap.NET;
-using GMap.NET.WindowsForms;
-using GMap.NET.WindowsForms.Markers;
-using MetroFramework.Controls;
 
 namespace Folio.Win{
     public partial class ModifyControls

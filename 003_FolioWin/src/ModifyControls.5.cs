@@ -7,13 +7,8 @@ using System.Net.NetworkInformation;
 using System.Threading;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
-using AxWMPLib;
 using System.Media;
-using GMap.NET.WindowsForms;
-using GMap.NET;
 using System.Drawing;
-using MetroFramework.Forms;
-using MetroFramework.Controls;
 using Svg;
 using Image = System.Drawing.Image;
 using Folio.Win.Properties;
@@ -25,9 +20,6 @@ using Size = System.Drawing.Size;
 using System.Drawing.Drawing2D;
 using Cursor = System.Windows.Forms.Cursor;
 using Keys = System.Windows.Forms.Keys;
-using Folio.Win.Views;
-using Folio.Win.Util;
-using System.Runtime.Intrinsics.Arm;
 
 
 namespace Folio.Win

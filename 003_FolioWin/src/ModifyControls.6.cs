@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Folio.SharedDataStructure.BaseCoreCtlr;
+using static Folio.SharedDataStructure.BaseCoreCtlr;
 
 namespace Folio.Win
 {

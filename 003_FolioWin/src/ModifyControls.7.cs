@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Folio.SharedDataStructure;
-using MetroFramework.Forms;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
-using static Folio.SharedDataStructure.FolioFileStream;
-using static Folio.SharedDataStructure.NetStandardDB;
 using static Folio.SharedDataStructure.FolioSql;
 using System.Data.SQLite;
 using System.Security.Cryptography.X509Certificates;
@@ -12,7 +9,6 @@ using static Folio.SharedDataStructure.SharedLogics;
 using System.Dynamic;
 using System.IO;
 using static Folio.SharedDataStructure.BaseCoreCtlr;
-using System.Windows;
 using System.Drawing;
 using Folio.Win.CustomControls;
 using System.Windows.Forms;

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using Folio.SharedDataStructure;
-using MetroFramework.Controls;
-using MetroFramework;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
 using Form = System.Windows.Forms.Form;

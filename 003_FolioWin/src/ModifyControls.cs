@@ -1,5 +1,3 @@
-using MetroFramework;
-using NReco.VideoConverter;
 using System;
 using System.Security.Policy;
 using System.Windows.Forms;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
-using MetroFramework.Controls;
 using static Folio.SharedDataStructure.SharedDataStructures;
 
 

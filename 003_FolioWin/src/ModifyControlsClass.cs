@@ -1,5 +1,5 @@
 using Folio.SharedDataStructure;
-using Folio.SharedDataStructure.BaseCoreCtlr;
+using static Folio.SharedDataStructure.BaseCoreCtlr;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 

@@ -10,5 +10,10 @@ namespace Folio.SharedDataStructure {
         /// </summary>
         public string Tag { get; set; }
         public string AccessibleName { get; set; }
+
+        /// <summary>
+        /// The running app id the timer was drawn for; AccessibleName holds it as text.
+        /// </summary>
+        public int runningID => System.Convert.ToInt32(AccessibleName);
     }
 }
