@@ -20,6 +20,7 @@ namespace Core
         public static SignalRLogics SignalR;
         protected MySqlConnection con;
         protected MySqlCommand cmd;
+        private int x;
         private Bitmap bmp;
 
         #region Bing for Company Profile/LinkedIn
