@@ -38,8 +38,8 @@ namespace Folio.Win
         /// <summary>The style chosen by the last font code, shared by the draw and modify calls.</summary>
         public static FontStyle fontStyle = FontStyle.Regular;
 
-        /// <summary>The network clock; set by the program from its settings before first use.</summary>
-        public static NtpConnection NTPconnection;
+        /// <summary>The network clock: the time server named by the setting Time:NtpServer.</summary>
+        public static NtpConnection NTPconnection = new NtpConnection(SharedDataStructures.AppSettings["Time:NtpServer"]);
 
         /// <summary>The browser of the selected web tab.</summary>
         public static WebView2 webView21;

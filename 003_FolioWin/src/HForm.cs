@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using Folio.Win.Properties;
+using MetroFramework.Controls;
 
 namespace Folio.Win;
 
@@ -70,6 +71,27 @@ public static class HForm
     /// Writes a message to the debug output, marked with the form's name.
     /// </summary>
     public static void handleDebug(this Form aForm, string message) => Trace.WriteLine($"{aForm.Name}: {message}");
+
+    /// <summary>
+    /// Shows the picture full size on the tab control's "Fullscreen" page (made on first use,
+    /// then reused; it holds one picture at a time, titled with its link) and selects that page.
+    /// </summary>
+    public static TabPage DrawFullscreenImageOnTabControl(this Form aForm, MetroTabControl tabControl, PictureBox pictureBox, string link)
+    {
+        TabPage page = tabControl.TabPages.Find(x => x.Tag != null && x.Tag.ToString() == "Fullscreen");
+        if (page == null)
+        {
+            page = new TabPage { Tag = "Fullscreen", Name = "fullscreen", BackColor = tabControl.BackColor };
+            tabControl.TabPages.Add(page);
+        }
+        page.Controls.Clear();
+        page.Text = link;
+        pictureBox.Dock = DockStyle.Fill;
+        pictureBox.SizeMode = PictureBoxSizeMode.Zoom;
+        page.Controls.Add(pictureBox);
+        tabControl.SelectedTab = page;
+        return page;
+    }
 
     public static bool IsFullScreen(this Form aForm) => aForm.FormBorderStyle == FormBorderStyle.None;
     public static bool IsZoomed(this Form aForm) => aForm.FormBorderStyle != FormBorderStyle.None && aForm.WindowState == FormWindowState.Maximized;
