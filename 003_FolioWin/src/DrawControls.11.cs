@@ -1,15 +1,12 @@
-using System.Collections.Concurrent;
 using System.Diagnostics.Metrics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Security.Policy;
 using Folio.SharedDataStructure;
-using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
-using Org.BouncyCastle.Asn1.X509;
 using QRCoder;
 using Svg;
 using Guid = System.Guid;

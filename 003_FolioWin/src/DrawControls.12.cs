@@ -1,4 +1,3 @@
-using System.Collections.Concurrent;
 using Folio.Win.Properties;
 using static QRCoder.PayloadGenerator;
 

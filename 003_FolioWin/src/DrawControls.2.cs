@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Data.SQLite;
 using Folio.SharedDataStructure;
-using Folio.Win.CustomControls;
 using CustomCombobox;
 
 namespace Folio.Win

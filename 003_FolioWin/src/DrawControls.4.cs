@@ -3,7 +3,6 @@ using Folio.Win.CustomControls;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsForms;
 using MetroFramework.Controls;
-using Microsoft.Web.WebView2.Core;
 using System.Data.SQLite;
 using System.Net.Http;
 using Color = System.Drawing.Color;

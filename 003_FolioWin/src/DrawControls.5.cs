@@ -17,7 +17,6 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using MetroFramework.Controls;
 using System.Net.Http;
-using System.Net.Http.Headers;
 using QRCoder;
 using Microsoft.Web.WebView2.WinForms;
 using Microsoft.Web.WebView2.Core;

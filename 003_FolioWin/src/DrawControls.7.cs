@@ -1,5 +1,4 @@
 using Folio.SharedDataStructure;
-using Folio.Win.CustomControls;
 using System;
 using System.Data.SQLite;
 using System.Drawing;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using AxWMPLib;
 using Folio.SharedDataStructure;
-using Folio.Win.CustomControls;
 using QRCoder;
 using Svg;
 using Label = System.Windows.Forms.Label;

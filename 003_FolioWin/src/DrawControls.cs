@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
 using System.Dynamic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Resources;
 using Azure.Storage.Blobs;
-using Azure.Storage.Blobs.Specialized;
 using Folio.SharedDataStructure;
 using static Folio.SharedDataStructure.BaseCoreCtlr;
-using static Folio.SharedDataStructure.SharedDataStructures;
 using static Folio.SharedDataStructure.SharedLogics;
 
 namespace Folio.Win

@@ -4,7 +4,6 @@ using MySql.Data.MySqlClient;
 using System.Data.SQLite;
 using QRCoder;
 using Folio.SharedDataStructure;
-using Folio.Win.CustomControls;
 using static QRCoder.PayloadGenerator;
 
 namespace Folio.Win

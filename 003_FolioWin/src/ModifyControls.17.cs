@@ -6,10 +6,8 @@ using System.Resources;
 using System.Windows.Forms;
 using CustomCombobox;
 using Folio.SharedDataStructure;
-using Folio.Win.CustomControls;
 using MySql.Data.MySqlClient;
 using NReco.VideoConverter;
-using Microsoft.CSharp.RuntimeBinder;
 using File = System.IO.File;
 using Timer = System.Windows.Forms.Timer;
 

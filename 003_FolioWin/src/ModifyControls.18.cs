@@ -1,6 +1,5 @@
 #nullable disable
 using Folio.SharedDataStructure;
-using Folio.Win;
 using System.Runtime.CompilerServices;
 using System.Resources;
 using System.Data.Common;

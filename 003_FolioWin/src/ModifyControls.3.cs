@@ -28,14 +28,14 @@ namespace Folio.Win
                     next_min_max_item = items.OrderBy(s => s).FirstOrDefault(f => string.Compare(f, newItem, new CultureInfo("en-US"), CompareOptions.None) > 0);
                     // The index is taken from the unsorted items array, which is the combo box's
                     // own order.
-                    indexx = next_min_max_item == null ? -1 : Array.FindIndex(items, row => row.Contains(next_min_max_item));
+                    indexx = next_min_max_item == null ? -1 : Array.FindIndex(items, row => row == next_min_max_item);
                     break;
                 // For Sorting Types By Descending
                 case 2:
                     // Picks the largest item strictly less than newItem, comparing without regard
                     // to case.
                     next_min_max_item = items.OrderByDescending(s => s).FirstOrDefault(f => string.Compare(f, newItem, new CultureInfo("en-US"), CompareOptions.IgnoreCase) < 0);
-                    indexx = next_min_max_item == null ? -1 : Array.FindIndex(items, row => row.Contains(next_min_max_item));
+                    indexx = next_min_max_item == null ? -1 : Array.FindIndex(items, row => row == next_min_max_item);
                     break;
 
 

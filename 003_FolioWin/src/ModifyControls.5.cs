@@ -11,7 +11,6 @@ using System.Media;
 using System.Drawing;
 using Svg;
 using Image = System.Drawing.Image;
-using Folio.Win.Properties;
 using Azure.Storage.Blobs;
 using System.Security.Cryptography;
 using Google.Protobuf.WellKnownTypes;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Folio.SharedDataStructure;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
 using static Folio.SharedDataStructure.FolioSql;
 using System.Data.SQLite;
-using System.Security.Cryptography.X509Certificates;
 using static Folio.SharedDataStructure.SharedLogics;
 using System.Dynamic;
 using System.IO;

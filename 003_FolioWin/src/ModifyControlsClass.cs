@@ -10,7 +10,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text.Json;
 using System.Web;
 using System.Windows.Forms;
 

@@ -1,4 +1,3 @@
-using System.Timers;
 
 namespace Folio.SharedDataStructure {
     /// <summary>
