@@ -111,9 +111,9 @@ namespace Folio.SharedDataStructure
         public static int appDomainID;
         public static int RunningAppNumber;
         /// <summary>The desktop app, loaded after sign-in.</summary>
-        public static int desktopAppID = 1001;
+        public static int desktopAppID = 2000;
         /// <summary>The app shown before the desktop (sign-in).</summary>
-        public static int PredesktopAppID = 2000;
+        public static int PredesktopAppID = 1001;
         public static int templateID;
         public static int commandID;
         public static int user_id;
