@@ -129,11 +129,11 @@ namespace Core
             {
                 if (SharedDataStructures.ifCoding == 1)
                 {
-                    localTableName2 = getLocalTableName("General", (SharedDataStructures.RunningAppNumber), SharedDataStructures.user_id);
+                    localTableName2 = sharedLogics.getLocalTableName("General", (SharedDataStructures.RunningAppNumber), SharedDataStructures.user_id);
                 }
                 else
                 {
-                    localTableName2 = getLocalTableName("General", SharedDataStructures.publishedApID, 0);
+                    localTableName2 = sharedLogics.getLocalTableName("General", SharedDataStructures.publishedApID, 0);
                 }
 
                 connection12.Open();

@@ -346,7 +346,7 @@ namespace Core
                     Helper.currentX = e.X;
                     Helper.currentY = e.Y;
                     Bitmap imageBitmap = (Bitmap)image.Image;
-                    imageBitmap = ResizeBitmap(imageBitmap, newWidth, newHeight);
+                    imageBitmap = Folio.Win.DrawControls.ResizeBitmap(imageBitmap, newWidth, newHeight);
                     image.Parent.Cursor = CoreHelper.CursorFromBitmap(imageBitmap);
 
 

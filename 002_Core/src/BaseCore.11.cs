@@ -87,7 +87,7 @@ namespace Core
 
                 // Reading .Result blocks this thread until the task finishes, so the bottom bar is
                 // updated before any controls are cleared.
-                bool result = clientBottomPublishedApps3(this.launchAppIDGlobal, SharedDataStructures.RunningAppNumber, AppName,
+                bool result = clientBottomPublishedApps3(launchAppIDGlobal, SharedDataStructures.RunningAppNumber, AppName,
                     false).Result;
 
 
@@ -439,7 +439,7 @@ namespace Core
                                 newPanel2.Height);
 
                         gpr.SmoothingMode = SmoothingMode.AntiAlias;
-                        FillRoundedRectangle(gpr, new SolidBrush(Color.White),
+                        RoundRectangle.FillRoundedRectangle(gpr, new SolidBrush(Color.White),
                             rect, newPanel2.Width / 60);
                     }
 

@@ -1,7 +1,6 @@
 using Core;
 using Folio.SharedDataStructure;
 using iTextSharp.text.pdf;
-using Microsoft.IdentityModel.Tokens;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

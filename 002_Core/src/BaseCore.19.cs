@@ -12,7 +12,6 @@ public partial class BaseCore : BaseCoreCtlr
 {
     string apiKey;
     string senderEmail;
-    int x;
 
     /// <summary>
     /// async void means send failures cannot be awaited or caught by callers and surface on the

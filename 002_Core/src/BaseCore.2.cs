@@ -226,7 +226,7 @@ public partial class BaseCore : BaseCoreCtlr
         // DateTime.Now is already local machine time; the result is that value shifted by the
         // static duration.
         DateTime UTC = DateTime.Now;
-        DateTime localTime = UTC.Add(duration);
+        DateTime localTime = UTC.Add(SharedDataStructures.duration);
 
         return localTime;
     }
@@ -575,7 +575,7 @@ public partial class BaseCore : BaseCoreCtlr
                 {
                     fillSearchTable(SharedDataStructures.publishedApID, min);
                 }
-                await transaction.CommitAsync();
+                transaction.Commit();
             }
         }
         else
@@ -586,7 +586,7 @@ public partial class BaseCore : BaseCoreCtlr
                 var (min, max) = fillDesktopIcon(DesktopId, false, false, true);
 
                 await fillSearchTableForFirstLoading(SharedDataStructures.publishedApID);
-                await transaction.CommitAsync();
+                transaction.Commit();
             }
         }
 

@@ -10,7 +10,6 @@ using Microsoft.Extensions.Configuration;
 using System.Threading;
 using System.Web;
 using static Core.BaseCore;
-using static Folio.Win.View.Main;
 using System.IO.Pipes;
 namespace Core
 {

@@ -36,8 +36,6 @@ using Azure.Storage.Blobs;
 using reference = Azure.Storage.Blobs.Models;
 using Flurl.Http;
 using Microsoft.Web.WebView2.Core;
-using Microsoft.IdentityModel.Tokens;
-using System.IdentityModel.Tokens.Jwt;
 using Microsoft.Web.WebView2.WinForms;
 using System.Net.Http;
 

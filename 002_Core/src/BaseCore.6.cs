@@ -77,9 +77,9 @@ namespace Core
             Dictionary<int, string> users = new Dictionary<int, string>();
             if (responses.Count > 0)
             {
-                // One database query per distinct sender. Without DistinctBy, users.Add would
-                // throw on the second message from the same sender.
-                var uSenders = responses.DistinctBy(obj => obj.senderUserId);
+                // One database query per distinct sender (the first message of each). Without
+                // that, users.Add would throw on the second message from the same sender.
+                var uSenders = responses.GroupBy(obj => obj.senderUserId).Select(g => g.First());
                 foreach (var message in uSenders)
                 {
                     using (MySqlConnection connection = new MySqlConnection(SharedDataStructures.connectionString))

@@ -283,7 +283,7 @@ namespace Core
         /// The stream is uploaded from its current position, so a caller that has just written to
         /// it must rewind first.
         /// </summary>
-        public async void UploadNetCore6Stream(Stream mFS, string containerName, string blobName, bool videoOrNot)
+        public async void UploadNetCore6Stream(Stream mFS, string containerName, string blobName, bool videoOrNot = false)
         {
             Stream fs = mFS;
             if (videoOrNot)
@@ -650,7 +650,7 @@ namespace Core
         /// A null or empty blobName returns an empty stream. After a download the stream position
         /// is at its end, so readers must rewind it.
         /// </summary>
-        public static MemoryStream DownloadFromStreamDecryptedAsync(string containerName, string blobName, bool videoOrNot)
+        public static MemoryStream DownloadFromStreamDecryptedAsync(string containerName, string blobName, bool videoOrNot = false)
         {
             MemoryStream ms = new MemoryStream();
             if (!string.IsNullOrEmpty(blobName))

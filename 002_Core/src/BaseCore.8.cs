@@ -19,9 +19,7 @@ using System.ComponentModel;
 using App.Utils;
 using Core.Properties;
 using System.Reflection;
-using NetSparkleUpdater;
 using App.Utils.Models;
-using App.Utils.Downloaders;
 using System.Data.SQLite;
 using Type = System.Type;
 
@@ -160,7 +158,7 @@ namespace Core
             // This row is the version marker read back at start-up: Integer2 holds the schema
             // version the cache was built for, keyed by FileName 'PublishAppProcedures' and
             // FileType 'system table'.
-            string query3 = @"insert into FileCache(AppID,FileName,FileType, integer2) values(" + PredesktopAppID + ",'PublishAppProcedures','system table' ," + tableVersion + ");";
+            string query3 = @"insert into FileCache(AppID,FileName,FileType, integer2) values(" + SharedDataStructures.PredesktopAppID + ",'PublishAppProcedures','system table' ," + tableVersion + ");";
 
             FolioSql.ExecuteSqlStatement(localConnection, query);
             FolioSql.ExecuteSqlStatement(localConnection, query2);
@@ -448,9 +446,9 @@ namespace Core
                 OnCloseApplication = () =>
                 {
                     Form.Close();
-                    // Kill(true) also ends child processes so the installer can replace files that
-                    // would otherwise stay locked.
-                    Process.GetCurrentProcess().Kill(true);
+                    // Ends the process so the installer can replace files that would otherwise stay
+                    // locked (net48's Process.Kill has no entire-tree form).
+                    Process.GetCurrentProcess().Kill();
                 },
                 OnPreparingToExit = (s, e) => { MessageBox.Show("Save work and close the app, about to update application...."); },
                 OnDownloadCompleted = (s, e) => { _autoUpdater.InstallUpdatesAsync(); }

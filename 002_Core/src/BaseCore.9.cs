@@ -349,7 +349,7 @@ public partial class BaseCore : BaseCoreCtlr
         // This sets the published app to the desktop app's RunningID for every later handler; it
         // throws if the desktop app is not in the registry.
         SharedDataStructures.publishedApID =
-            SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.AppID == desktopAppID).RunningID;
+            SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.AppID == SharedDataStructures.desktopAppID).RunningID;
         int CalledProcedureID = SharedDataStructures
             .ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x =>
                 x.CommandID == 6041 && x.Integer1 == 701).CalledProcedureID;

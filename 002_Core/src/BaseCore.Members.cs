@@ -23,6 +23,9 @@ namespace Core
         private readonly VariablesEvents VariablesEvent = new VariablesEvents();
         #endregion
 
+        /// <summary>The updater CreateUpdaterIntance builds; its download callback installs through it.</summary>
+        private App.Utils.DarkModeAutoUpdateOrchastrator _autoUpdater;
+
         #region Client database (buildClientDatabase)
         /// <summary>Folder of the client database: setting ClientDatabase:Folder, else the user's app-data folder.</summary>
         private static string ClientDataFolder => string.IsNullOrEmpty(Program.AppSettings["ClientDatabase:Folder"]) ? Folio.Common.HPath.UserAppDataPath : Program.AppSettings["ClientDatabase:Folder"];
@@ -65,6 +68,10 @@ namespace Core
         private readonly Stopwatch queueprocedurelineWatch = new Stopwatch();
         private Task myNewThread;
         private bool methodExecuted;
+        /// <summary>The window mode of the app panel laid out last: 0 full, 1 to 3 the AppPanelMode sizes.</summary>
+        private int ScreenMode;
+        private static Azure.Storage.Blobs.BlobClient blockBlob;
+        private static readonly SharedLogics sharedLogics = new SharedLogics();
         private readonly SemaphoreSlim semaphore = new SemaphoreSlim(1, 1);
         #endregion
 
@@ -76,6 +83,64 @@ namespace Core
         {
             Form.TopMost = true;
             Form.TopMost = false;
+        }
+
+        /// <summary>
+        /// Gives the app panel a rounded backdrop of the colour, the panel's size, with corners of
+        /// the radius.
+        /// </summary>
+        private void SetAppPanelRoundedBitmap(Control panel, Color color, int radius)
+        {
+            var backdrop = new Bitmap(panel.Width, panel.Height);
+            using (Graphics graphics = Graphics.FromImage(backdrop))
+            using (var brush = new SolidBrush(color))
+            {
+                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+                RoundRectangle.FillRoundedRectangle(graphics, brush, new Rectangle(0, 0, panel.Width, panel.Height), radius);
+            }
+            panel.BackgroundImage = backdrop;
+        }
+
+        /// <summary>
+        /// Gives the app panel the image, scaled to the panel and cut to a rectangle with rounded
+        /// corners of the radius.
+        /// </summary>
+        private void SetAppPanelRoundedImageBitmap(Control panel, Bitmap image, int radius)
+        {
+            var backdrop = new Bitmap(panel.Width, panel.Height);
+            using (Graphics graphics = Graphics.FromImage(backdrop))
+            using (var brush = new TextureBrush(new Bitmap(image, panel.Width, panel.Height)))
+            {
+                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+                RoundRectangle.FillRoundedRectangle(graphics, brush, new Rectangle(0, 0, panel.Width, panel.Height), radius);
+            }
+            panel.BackgroundImage = backdrop;
+        }
+
+        /// <summary>A key pressed in an app panel goes to that panel's app, as a click on it does.</summary>
+        private void newPanel2_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+        {
+            SharedDataStructures.publishedApID = Convert.ToInt32(((Control)sender).AccessibleName);
+            SharedDataStructures.GlobalPublishedApID = SharedDataStructures.publishedApID;
+        }
+
+        /// <summary>
+        /// The server StartNamedPipeServer starts: it listens on the program's pipe (setting
+        /// App:PipeName, else the product title), and each client that connects brings the main
+        /// window to the front.
+        /// </summary>
+        private void InitializeNamedPipeServer()
+        {
+            string pipeName = Program.AppSettings["App:PipeName"] ?? Folio.Client.HAppSettings.ProductTitle;
+            new Thread(() =>
+            {
+                while (true)
+                    using (var pipe = new System.IO.Pipes.NamedPipeServerStream(pipeName))
+                    {
+                        pipe.WaitForConnection();
+                        Form.BeginInvoke((Action)BringFormToFront);
+                    }
+            }) { IsBackground = true }.Start();
         }
 
         /// <summary>
@@ -123,13 +188,6 @@ namespace Core
             SharedDataStructures.ProcedurelinesDictionary.Remove(runningID);
             SharedDataStructures.ProcedurelinesDictionary.Add(runningID, lines);
         }
-
-        /// <summary>
-        /// The client's check of an app against the server: fetches and caches a newer published
-        /// version, then makes sure the app's lines are loaded (LoadAppProceduresAndDataStructuresFromCloudNew).
-        /// </summary>
-        private Task<List<ProcedurelinesClass>> checkAppversionWithServer(int loadAppID, int runningID, int clientVersion, bool cacheFiles)
-            => LoadAppProceduresAndDataStructuresFromCloudNew(loadAppID, runningID, clientVersion, cacheFiles);
 
         /// <summary>
         /// The client table that holds the logical table originalTableName: FileCache's row for the

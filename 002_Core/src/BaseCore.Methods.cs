@@ -23,6 +23,7 @@ using System.Runtime.InteropServices;
 using System.Media;
 using Microsoft.Win32;
 using FlurlClient = Flurl.Http.FlurlClient;
+using HtmlDocument = HtmlAgilityPack.HtmlDocument;
 using System.Runtime.InteropServices;
 using System.Security.Policy;
 

@@ -50,3 +50,30 @@ namespace Core.Tests
         }
     }
 }
+
+namespace Core.Tests
+{
+    public class ClientDatabaseTests
+    {
+        [Fact]
+        public void AFreshClientDatabaseGetsTheCacheTablesAndItsVersionMarker()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".db");
+            using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + file + ";Version=3;Pooling=false;"))
+            using (var form = new CoreForm())
+            {
+                connection.Open();
+                Folio.SharedDataStructure.BaseCoreCtlr.localConnection = connection;
+                typeof(BaseCore).GetMethod("createClientTable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new BaseCore(form), new object[] { 7 });
+
+                var tables = new System.Data.SQLite.SQLiteCommand("select group_concat(name) from (select name from sqlite_master where type='table' order by name)", connection).ExecuteScalar();
+                Assert.Equal("FileCache,PublishAppProcedures", tables);
+                var marker = new System.Data.SQLite.SQLiteCommand("select AppID || ',' || FileType || ',' || Integer2 from FileCache where FileName='PublishAppProcedures'", connection).ExecuteScalar();
+                Assert.Equal(Folio.SharedDataStructure.SharedDataStructures.PredesktopAppID + ",system table,7", marker);
+                var columns = new System.Data.SQLite.SQLiteCommand("select count(*) from pragma_table_info('PublishAppProcedures')", connection).ExecuteScalar();
+                Assert.Equal(35L, columns);
+            }
+            System.IO.File.Delete(file);
+        }
+    }
+}
