@@ -2,15 +2,8 @@ using System;
 using System.Linq;
 using System.IO;
 using System.Windows.Forms;
-using System.Net.NetworkInformation;
-using System.Security.Cryptography;
 using Folio.SharedDataStructure;
 using Folio.Win;
-using Microsoft.Extensions.Configuration;
-using System.Threading;
-using System.Web;
-using static Core.BaseCore;
-using System.IO.Pipes;
 namespace Core
 {
     public partial class BaseCore: BaseCoreCtlr

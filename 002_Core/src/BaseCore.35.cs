@@ -1,10 +1,6 @@
 using System;
 using System.Windows.Forms;
-using System.Data.SqlClient;
-using Newtonsoft.Json;
 using Folio.SharedDataStructure;
-using System.Net.Mail;
-using static iTextSharp.text.pdf.AcroFields;
 
 namespace Core
 {
@@ -14,6 +10,11 @@ namespace Core
     {
         private sealed partial class ou
         {
+            // The captured locals the filters below read.
+            public string string1, string2, string3, string4, string5, variableValue, variableName, parent;
+            public int integer1, integer2, integer3, integer4, integer5, integer6;
+            public double double1, double2, double7;
+
             /// <summary>
             /// The filters in this class all close over fields of the same ou instance (string1 to
             /// string5, integer1 to integer6, double1, double2, double7, variableValue,

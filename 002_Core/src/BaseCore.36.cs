@@ -1,36 +1,24 @@
-using Azure.Storage.Blobs;
-using Azure.Storage.Blobs.Models;
 using Folio.SharedDataStructure;
-using iTextSharp.text;
-using iTextSharp.text.pdf;
-using Microsoft.IdentityModel.Tokens;
-using MySql.Data.MySqlClient;
-using System;
-using System.Collections.Generic;
-using System.DirectoryServices.ActiveDirectory;
-using System.Drawing;
-using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
-using System.Drawing.Printing;
-using System.Media;
-using System.Net.Mail;
-using System.Security.Cryptography;
-using System.Windows.Forms;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement;
-
-using SendGrid.Helpers.Mail;
-using SendGrid;
-using System.Security.Claims;
-using System.IdentityModel.Tokens.Jwt;
-using System.Runtime.ConstrainedExecution;
-using StringBuilder = System.Text.StringBuilder;
 
 namespace Core
 {
     public partial class BaseCore : BaseCoreCtlr
     {
+        /// <summary>The method-level locals of HandleProcedure that pg reads through efx, set anew for each line.</summary>
+        private sealed class ProcedureScope
+        {
+            public int commandID, procedureID, ObjectID, variableTypeNumber;
+            public string leftvalue;
+        }
+
         private sealed partial class pg
         {
+            // The per-line locals of HandleProcedure the predicates below read, and the link to its method-level ones.
+            public ProcedureScope efx;
+            public int newObjectID, newInteger2, newInteger3, newInteger4, newInteger5, newInteger6, newInteger7, newCalledProcedureID;
+            public string newObjectNameResolved, newString4;
+            public double newDouble1, newDouble2, newDouble3, newDouble4, newDouble5;
+
             /// <summary>
             /// Every procedure-line predicate here requires ProcedureID -1, so it only ever picks
             /// lines stored under that one ID; lines of any real procedure are never touched. Each

@@ -64,7 +64,7 @@ namespace Core
             DrawControls.DrawListboxAppProcedureListBox.RemoveAll(x => Convert.ToInt32(x.AccessibleName) != 1);
             // For CustomComboBox
             // Main
-            foreach (var outerPair in DrawControls.DrawCustomComboboxAppProcedureListBox)
+            foreach (var outerPair in DrawControls.DrawCustomComboboxAppProcedureListBox.ToList())
             {
                 if (outerPair.Key > 1)
                 {
@@ -74,7 +74,7 @@ namespace Core
 
             // For Panel
             // Main
-            foreach (var outerPair in DrawControls.DrawPanelAppProcedureListBox)
+            foreach (var outerPair in DrawControls.DrawPanelAppProcedureListBox.ToList())
             {
                 if (outerPair.Key > 1)
                 {

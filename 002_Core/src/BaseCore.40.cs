@@ -12,10 +12,10 @@ using System.Windows.Forms;
 using System.Transactions;
 using System.Data.SQLite;
 using System.Net.Mail;
-using SendGrid;
 using MySql.Data.MySqlClient;
 using Folio.SharedDataStructure;
 using Folio.Win;
+using Folio.Win.CustomControls;
 using System.Drawing.Printing;
 using Microsoft.Win32;
 using System.Net.NetworkInformation;
@@ -35,8 +35,6 @@ using Azure.Core;
 using Azure.Storage.Blobs;
 using reference = Azure.Storage.Blobs.Models;
 using Flurl.Http;
-using Microsoft.Web.WebView2.Core;
-using Microsoft.Web.WebView2.WinForms;
 using System.Net.Http;
 
 namespace Core
@@ -232,7 +230,7 @@ namespace Core
                             {
                                 item.Dispose();
                             }
-                            DrawControls.DrawMapAppProcedureListBox.RemoveAll(x => x.runningID == runningID);
+                            DrawControls.DrawMapAppProcedureListBox.RemoveAll(x => Convert.ToInt32(x.AccessibleName) == runningID);
 
                             DrawControls.DrawWebBrowserTabControlListBox.RemoveAll(x=>x.Tag!=null  && ((CustomTag)x.Tag).runningID == runningID);//This line closes the user controls which are oper but its linked procesus is edited
 

@@ -1,12 +1,12 @@
 using System;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Folio.SharedDataStructure;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using Font = iTextSharp.text.Font;
+using Rectangle = iTextSharp.text.Rectangle;
 
 
 namespace Core
@@ -25,10 +25,10 @@ namespace Core
             // 6 inch page (252 by 432 points at 72 points per inch). Any other value keeps A1.
             switch (type)
             {
-                case 1: doc = new Document(PageSize.LETTER); break;
-                case 2: doc = new Document(PageSize.LEGAL); break;
+                case 1: doc = new Document(PageSize.Letter); break;
+                case 2: doc = new Document(PageSize.Legal); break;
                 case 3: doc = new Document(new Rectangle(3.5f * 72, 6f * 72)); break;
-                case 0: doc = new Document(PageSize.LETTER); break;
+                case 0: doc = new Document(PageSize.Letter); break;
                 default: break;
             }
             using (var ms = new MemoryStream())

@@ -1,8 +1,3 @@
-using System.Data.SQLite;
-using System.Windows.Forms;
-using Folio.SharedDataStructure;
-using Folio.Win;
-
 namespace Core
 {
     /// <summary>

@@ -1,12 +1,3 @@
-using System.Data.SQLite;
-using Folio.SharedDataStructure;
-using System.Windows.Forms;
-using Folio.Win;
-using System.Web;
-using Folio.Win.CustomControls;
-
-
-
 namespace Core
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Data.SQLite;
-using System.Linq;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
 using System.Drawing;
