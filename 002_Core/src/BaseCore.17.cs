@@ -292,7 +292,7 @@ namespace Core
                                 // The decrypted image stream is read several times below.
                                 // Image.FromStream builds each image from it, and ToArray copies
                                 // the whole buffer no matter where the stream position is.
-                                MemoryStream stream = DownloadFromStreamDecryptedAsync(Folio.SharedDataStructure.SharedDataStructures.Azure_PersonalFileContainer, backgroundPic);
+                                MemoryStream stream = DownloadFromStreamDecryptedAsync(Folio.SharedDataStructure.SharedDataStructures.Azure_PersonalFileContainer, backgroundPic, false);
                                 if(BackGroundPanel!=null)
                                 { 
                                     BackGroundPanel.BackgroundImage = Image.FromStream(stream);

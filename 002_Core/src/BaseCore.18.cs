@@ -489,7 +489,7 @@ namespace Core
 		/// </summary>
 		private async void sendTempPasswordEmail(string receiverEmail, string accountName, string tempPass, string storageSize)
 		{
-			var client = new SendGridClient(apiKey);
+			var client = new SendGridClient(apiKey, sendGridHost);
 			var msg = new SendGridMessage()
 			{
 				From = new EmailAddress(senderEmail, "Folio"),
@@ -503,7 +503,7 @@ namespace Core
 
 		private async void sendResetTempPasswordEmail(string receiverEmail, string tempPass)
 		{
-			var client = new SendGridClient(apiKey);
+			var client = new SendGridClient(apiKey, sendGridHost);
 			var msg = new SendGridMessage()
 			{
 				From = new EmailAddress(senderEmail, "Folio"),
@@ -522,7 +522,7 @@ namespace Core
 			{
 				// The public IP is fetched only to include in the request email. Any failure
 				// leaves it null, and the email is still sent with an empty IP.
-				var externalIP = new System.Net.WebClient().DownloadString("https://api.ipify.org");
+				var externalIP = new System.Net.WebClient().DownloadString(Program.AppSettings["IpLookup:PublicIpUrl"]);
 				ipAddress = externalIP;
 			}
 			catch
@@ -530,7 +530,7 @@ namespace Core
 				ipAddress = null;
 			}
 
-			var client = new SendGridClient(apiKey);
+			var client = new SendGridClient(apiKey, sendGridHost);
 			var msg = new SendGridMessage()
 			{
 				From = new EmailAddress(senderEmail, "Folio"),

@@ -7,6 +7,7 @@ using myDouble = System.Double;
 using myInt = System.Int32;
 using myString = System.String;
 using System.Drawing.Drawing2D;
+using Folio.Win;
 
 #pragma warning disable IDE1006 // Naming Styles
 
@@ -143,28 +144,28 @@ namespace Core
                 // value of 12.9 gives 12.
                 if (integer1 > 0)
                 {
-                    drawRectangleX = (myInt)System.Convert.ToDouble(VariableTypeHelper(double1.ToString(), null, integer1, System.Convert.ToInt32(double1), c_integer: 0, c_double: 0, c_decimal: 0));
+                    drawRectangleX = (myInt)System.Convert.ToDouble(VariableTypeHelper(double1.ToString(), null, integer1, System.Convert.ToInt32(double1), null, 0, 0, 0));
                 }
 
                 if (integer2 > 0)
                 {
-                    drawRectangleY = (myInt)System.Convert.ToDouble(VariableTypeHelper(double2.ToString(), null, integer2, System.Convert.ToInt32(double2), c_integer: 0, c_double: 0, c_decimal: 0));
+                    drawRectangleY = (myInt)System.Convert.ToDouble(VariableTypeHelper(double2.ToString(), null, integer2, System.Convert.ToInt32(double2), null, 0, 0, 0));
                 }
 
 
                 if (integer3 > 0)
                 {
-                    drawRectangleWidth = (myInt)System.Convert.ToDouble(VariableTypeHelper(double3.ToString(), null, integer3, System.Convert.ToInt32(double3), c_integer: 0, c_double: 0, c_decimal: 0));
+                    drawRectangleWidth = (myInt)System.Convert.ToDouble(VariableTypeHelper(double3.ToString(), null, integer3, System.Convert.ToInt32(double3), null, 0, 0, 0));
                 }
 
                 if (integer4 > 0)
                 {
-                    drawRectangleHeight = (myInt)System.Convert.ToDouble(VariableTypeHelper(double4.ToString(), null, integer4, System.Convert.ToInt32(double4), c_integer: 0, c_double: 0, c_decimal: 0));
+                    drawRectangleHeight = (myInt)System.Convert.ToDouble(VariableTypeHelper(double4.ToString(), null, integer4, System.Convert.ToInt32(double4), null, 0, 0, 0));
                 }
 
                 if (integer5 > 0)
                 {
-                    drawRectangleCornerRadius = (myInt)System.Convert.ToDouble(VariableTypeHelper(double5.ToString(), null, integer5, System.Convert.ToInt32(double5), c_integer: 0, c_double: 0, c_decimal: 0));
+                    drawRectangleCornerRadius = (myInt)System.Convert.ToDouble(VariableTypeHelper(double5.ToString(), null, integer5, System.Convert.ToInt32(double5), null, 0, 0, 0));
                 }
 
 

@@ -240,10 +240,10 @@ namespace Core
                         day = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == variableName
                         && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
                     }
-                    // DateOnly requires a year of at least 1 and a valid month and day, so any
+                    // DateTime requires a year of at least 1 and a valid month and day, so any
                     // part left at 0 makes this constructor throw. For example, 2024, 2, 30 also
                     // throws because February has no day 30.
-                    DateOnly date = new DateOnly(year, month, day);
+                    DateTime date = new DateTime(year, month, day);
                     // Results use the ISO-style yyyy-MM-dd form, for example 2024-03-05.
                     returnValue = date.ToString("yyyy-MM-dd");
                     break;
@@ -257,9 +257,9 @@ namespace Core
                     returnValue = Time.UTC().ToString("yyyy-MM-dd HH:mm:ss");
                     break;
                 case 8://"Get NIST Date/Time2":"Returns the current date and time from the National Institute of Standards and Technology (NIST)."
-                    // Opens a TCP connection to the public daytime service on port 13 and reads
+                    // Opens a TCP connection to the daytime service (Time:DaytimeServer) on port 13 and reads
                     // until the server closes the stream.
-                    TcpClient client = new TcpClient("time.nist.gov", 13);
+                    TcpClient client = new TcpClient(Program.AppSettings["Time:DaytimeServer"], 13);
                     using (var streamReader = new StreamReader(client.GetStream()))
                     {
                         var res1 = streamReader.ReadToEnd();

@@ -68,7 +68,7 @@ namespace Core
                             // A zero double2 leaves dataType null for the comparison.
                             if (double2 != 0)
                             {
-                                dataType = SharedLogics.ControlPropoties(calledProcedureID: 0, appID: 0, commandID: Convert.ToInt32(double2)).dataValue;
+                                dataType = SharedLogics.ControlPropoties(0, 0, Convert.ToInt32(double2)).dataValue;
                             }
                             // BooleanComparison receives null for either side when double1 is not
                             // 652 or double3 is not 51, so callers must pick those codes to get a

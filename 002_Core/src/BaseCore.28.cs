@@ -304,11 +304,11 @@ namespace Core
                             string tableName1;
                             if (SharedDataStructures.ifCoding == 1)
                             {
-                                tableName1 = getLocalTableName(string2, SharedDataStructures.publishedApID, SharedDataStructures.user_id);
+                                tableName1 = sharedLogics.getLocalTableName(string2, SharedDataStructures.publishedApID, SharedDataStructures.user_id);
                             }
                             else
                             {
-                                tableName1 = getLocalTableName(string2, SharedDataStructures.publishedApID, 0);
+                                tableName1 = sharedLogics.getLocalTableName(string2, SharedDataStructures.publishedApID, 0);
                             }
 
                             if (string2 == "Users")

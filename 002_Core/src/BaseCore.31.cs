@@ -17,7 +17,7 @@ namespace Core
 {
     public partial class BaseCore : BaseCoreCtlr
     {
-        public static SignalRLogics SignalR;
+        public static SignalRLogics SignalR => SharedLogics.SignalR;
         protected MySqlConnection con;
         protected MySqlCommand cmd;
         private int x;
@@ -27,8 +27,8 @@ namespace Core
 
         public string bingSearchForCompanyWebsite(string query)
         {
-            string subscriptionKey = "YOUR_BING_SUBSCRIPTION_KEY";
-            string endpoint = "https://api.bing.microsoft.com/v7.0/search";
+            string subscriptionKey = Program.AppSettings["Bing:SearchKey"];
+            string endpoint = Program.AppSettings["Bing:SearchEndpoint"];
             string uri = endpoint + "?q=" + Uri.EscapeDataString(query);
 
             WebRequest request = WebRequest.Create(uri);

@@ -14,7 +14,7 @@ namespace Core
         /// </summary>
         private void cacheSubappsTolocal(string searchPhase, int incomingAppID)
         {
-            string socialSearchCache = getLocalTableNameFor1001("Search", incomingAppID);
+            string socialSearchCache = getLocalTableNameFor1001("Search", incomingAppID, Folio.SharedDataStructure.SharedDataStructures.user_id);
             // ifnull turns an empty local cache into 0, so the first run copies every matching
             // central row. Local UpdateID holds the central idSocialSearch, which is what makes
             // this maximum usable as a watermark.
