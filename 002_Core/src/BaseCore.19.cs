@@ -13,7 +13,6 @@ public partial class BaseCore : BaseCoreCtlr
     string apiKey = Program.AppSettings["SendGrid:ApiKey"];
     string senderEmail = Program.AppSettings["SendGrid:SenderEmail"];
     string sendGridHost = string.IsNullOrEmpty(Program.AppSettings["SendGrid:Host"]) ? null : Program.AppSettings["SendGrid:Host"];
-    int x;
 
     /// <summary>
     /// async void means send failures cannot be awaited or caught by callers and surface on the
