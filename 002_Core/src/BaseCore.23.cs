@@ -1,8 +1,6 @@
-using System.IdentityModel.Tokens.Jwt;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using HtmlAgilityPack;
-using Microsoft.IdentityModel.Tokens;
 using Folio.SharedDataStructure;
 using System.Transactions;
 using Flurl.Http;

@@ -6,15 +6,12 @@ namespace Core
 {
     public partial class BaseCore : BaseCoreCtlr
     {
-        #region Helpers the steps call on the control library and the shared logic
+        #region Helpers the steps call on the control library
         /// <summary>The control library's image helpers (grey, turn, blends, icon to PNG) that drawBitmap9113 uses.</summary>
         private readonly DrawControls drawControls = new DrawControls();
 
         /// <summary>The control library's modify helpers (SVG to PNG, the picture double click).</summary>
         private readonly ModifyControls modifyControls = new ModifyControls();
-
-        /// <summary>The shared logic's instance members: the client tables' names and the file cache.</summary>
-        private readonly SharedLogics sharedLogics = new SharedLogics();
         #endregion
 
         /// <summary>drawBitmap9113's target: the image of the Bitmap variable being drawn on.</summary>
