@@ -3,27 +3,14 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
-using Newtonsoft.Json;
 using System.Linq;
 using System.Net.Http;
-using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using System.Drawing.Drawing2D;
 using MySql.Data.MySqlClient;
-using System.Data.SqlClient;
-using Azure.Storage;
-using Azure.Storage.Blobs;
-using Azure.Storage.Blobs.Models;
-using Azure.Storage.Blobs.Specialized;
 using System.Net;
 using Folio.SharedDataStructure;
-using System.Diagnostics.Metrics;
-using System.Data.Common;
 using System.Data.SQLite;
-using System.Net.NetworkInformation;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
-using Azure;
 
 namespace Core
 {

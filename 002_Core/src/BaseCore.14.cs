@@ -1,22 +1,11 @@
-using Core;
 using Folio.SharedDataStructure;
-using iTextSharp.text.pdf;
 using MySql.Data.MySqlClient;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using NLog;
-using QRCoder;
 using System;
 using System.Data;
 using System.Data.SQLite;
-using System.Drawing.Imaging;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
-using System.Net.Mail;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
 
 namespace Core
 {

@@ -1,7 +1,4 @@
 using Folio.SharedDataStructure;
-using HtmlAgilityPack;
-using Microsoft.Web.WebView2.Core;
-using MySqlX.XDevAPI.Relational;
 using System.Data;
 using System.Data.SQLite;
 using System.Diagnostics;

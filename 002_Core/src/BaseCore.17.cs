@@ -1,36 +1,16 @@
 using System.IO;
 using MySql.Data.MySqlClient;
-using Newtonsoft.Json;
-using QRCoder;
-using MySqlX.XDevAPI.Common;
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
-using Microsoft.Web.WebView2.WinForms;
-using Microsoft.Win32;
-using Gfx = System.Drawing.Graphics;
-using System.Security.Cryptography;
-using Microsoft.Web.WebView2.Core;
 using static Folio.SharedDataStructure.SharedDataStructures;
-using Process = System.Diagnostics.Process;
-using Timer = System.Windows.Forms.Timer;
 using Folio.Win.CustomControls;
-using Newtonsoft.Json.Linq;
-using NLog;
-using System.Diagnostics;
 using DataRow = System.Data.DataRow;
 using DataTable = System.Data.DataTable;
-using Folio.Win;
 using static Folio.Win.DrawControls;
-using System.Data.Common;
 using System.Data.SQLite;
-using MySqlX.XDevAPI.Relational;
-using System.IO.Compression;
-using System.Text.Json;
 
 namespace Core
 {

@@ -1,17 +1,11 @@
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Data.SQLite;
-using Core;
-using Microsoft.Win32;
 using Folio.SharedDataStructure;
 using Folio.Win;
 using SendGrid.Helpers.Mail;
-using System.Net.Mail;
 using SendGrid;
 using System;
-using Flurl;
-using Flurl.Http;
 
 namespace Core 
 {

@@ -1,22 +1,6 @@
-using System.Text.Json;
-using System.Text.Json.Nodes;
-using HtmlAgilityPack;
 using Folio.SharedDataStructure;
-using System.Transactions;
-using Flurl.Http;
 using System.Diagnostics;
-using Microsoft.Extensions.Configuration;
-using System.ComponentModel.Composition;
-using Microsoft.Win32;
-using NLog;
-using System.Security.Claims;
 using System.Linq;
-using System.Runtime;
-using System.Diagnostics.Eventing.Reader;
-using System.Data.SqlTypes;
-using Azure.Storage.Blobs;
-using Azure;
-using System.Collections.Concurrent;
 
 namespace Core
 {

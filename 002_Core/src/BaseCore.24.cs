@@ -4,10 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
-using static Core.BaseCore;
-using Application = System.Windows.Forms.Application;
-using Cursor = System.Windows.Forms.Cursor;
-using Cursors = System.Windows.Forms.Cursors;
 
 namespace Core
 {

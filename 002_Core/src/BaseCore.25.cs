@@ -2,36 +2,12 @@ using Folio.SharedDataStructure;
 using static Folio.Win.DrawControls;
 using Folio.Win.CustomControls;
 using CustomCombobox;
-using Microsoft.Web.WebView2.Core;
-using Microsoft.Web.WebView2.WinForms;
-using Newtonsoft.Json;
 using System;
-using static System.Net.WebRequestMethods;
-using HtmlAgilityPack;
-using System.Data;
-using System.Data.Common;
-using System.Dynamic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Net.Mail;
-using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using System.Runtime.Serialization.Formatters.Binary;
-using System.Security;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
-using System.IO.Pipes;
-using static System.Drawing.Bitmap;
-using Azure.Storage.Blobs;
-using Azure.Storage.Blobs.Models;
 using System.Windows.Forms;
-using Folio.Win;
-using static System.Net.Mime.MediaTypeNames;
 using static Folio.SharedDataStructure.SharedDataStructures;
-using static Folio.SharedDataStructure.SharedLogics;
-using System.Reflection.Emit;
 
 namespace Core
 {

@@ -5,22 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Windows.Forms;
-using System.Drawing.Imaging;
 using System.Diagnostics;
 using MySql.Data.MySqlClient;
-using iTextSharp.text.pdf;
-using iTextSharp.text;
 using System.Data.SQLite;
-using System.Security.Policy;
-using System.Drawing.Drawing2D;
-using Newtonsoft.Json.Linq;
-using Newtonsoft.Json;
 using Folio.SharedDataStructure;
 using Form = System.Windows.Forms.Form;
-using System.Net.NetworkInformation;
 using static Folio.Win.DrawControls;
-using QRCoder;
-using System.Collections.Concurrent;
 
 namespace Core
 {

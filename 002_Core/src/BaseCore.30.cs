@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Numerics;
 using System.Threading.Tasks;
 using Folio.SharedDataStructure;
 using MySql.Data.MySqlClient;
