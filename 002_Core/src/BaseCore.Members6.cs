@@ -14,7 +14,6 @@ namespace Core
         private readonly ModifyControls modifyControls = new ModifyControls();
 
         /// <summary>The shared logic's instance members: the client tables' names and the file cache.</summary>
-        private readonly SharedLogics sharedLogics = new SharedLogics();
         #endregion
 
         /// <summary>drawBitmap9113's target: the image of the Bitmap variable being drawn on.</summary>

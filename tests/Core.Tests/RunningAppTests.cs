@@ -9,10 +9,12 @@ using Folio.Win;
 using iTextSharp.text.pdf;
 using Xunit;
 
+// Forms and panels measure text through libgdiplus and pango, which crash when two test classes do it at once under Mono.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Core.Tests
 {
     /// <summary>What the running-app files do without a server: PDF variables, PNG files, a declined card.</summary>
-    [Collection("Shared state")]
     public class RunningAppTests
     {
         private const int App = 77;
