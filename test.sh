@@ -4,9 +4,14 @@ set -u
 cd "$(dirname "$0")"
 dotnet build Folio.sln -v q -nologo || exit 1
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+# One X server for all test assemblies, on a display number of this run's own.
+display=$((100 + $$ % 800))
+Xvfb :$display -screen 0 1280x800x24 -nolisten tcp >/dev/null 2>&1 & xvfb=$!
+trap 'kill $xvfb 2>/dev/null' EXIT
+sleep 1
 total=0; bad=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
-  out=$(MONO_IOMAP=all xvfb-run -a mono "$runner" "$dll" -noshadow 2>&1); echo "$out"
+  out=$(DISPLAY=:$display MONO_IOMAP=all mono "$runner" "$dll" -noshadow 2>&1); echo "$out"
   line=$(echo "$out" | grep -E "Total: [0-9]+" | tail -1)
   [ -n "$line" ] || { bad=$((bad+1)); continue; }
   t=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/'); e=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/')

@@ -1202,5 +1202,35 @@ namespace Folio.SharedDataStructure
 
             }//end of using
         }//end of insertUserFilesnew
+
+        /// <summary>
+        /// Sets the system variable of that name (a string variable of the app, 0 for the program's
+        /// own) to value, adding it when there is none.
+        /// </summary>
+        public void updateSystemVariablesTable(string variableName, string value, int appID, int userID)
+        {
+            if (!FolioSql.UpdateToAppVariable(variableName, value, appID, 2))
+                FolioSql.AddToAppVariables(appID, "System", 0, variableName, "string", value, userID);
+        }
+
+        /// <summary>
+        /// Sets the user's string variable of that name to value, adding it when there is none.
+        /// </summary>
+        public void updateStringVariablesTable(string variableName, string value, int appID, int userID)
+        {
+            if (!FolioSql.UpdateToAppVariable(variableName, value, appID, 2))
+                FolioSql.AddToAppVariables(appID, "String", 0, variableName, "string", value, userID);
+        }
+
+        /// <summary>
+        /// Raised by interpretProcedureComponentsNoExecution: the program re-evaluates what depends on
+        /// the variables just updated.
+        /// </summary>
+        public static event EventHandler VariablesUpdated;
+
+        public void interpretProcedureComponentsNoExecution()
+        {
+            VariablesUpdated?.Invoke(this, EventArgs.Empty);
+        }
     }
 }
