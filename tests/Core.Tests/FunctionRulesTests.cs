@@ -5,9 +5,6 @@ using System.Linq;
 using Folio.SharedDataStructure;
 using Xunit;
 
-// Several test classes make a CoreForm and change the shared lists; run them one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Core.Tests
 {
     /// <summary>
