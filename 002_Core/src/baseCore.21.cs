@@ -1,14 +1,13 @@
 using MySql.Data.MySqlClient;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
+using Folio.Win;
 
 namespace Core
 {
