@@ -242,7 +242,7 @@ namespace Core
 
 
 
-                SharedDataStructures.FolioSql.ExecuteSqlStatement(localConnection, cmdStr);
+                FolioSql.ExecuteSqlStatement(localConnection, cmdStr);
                 if (SharedDataStructures.ifCoding == 1)
                 {
                     cmdString = "insert into FileCache(AppID,ResolvedDomain,string1,FileType,UserID,Integer1,Integer2) values(" + appId + ",@domain"

@@ -131,7 +131,7 @@ public partial class BaseCore : BaseCoreCtlr
 
         // The incoming variableType is always overwritten here, so callers' value is ignored; the
         // type comes from the control's dataType for variableNumber.
-        variableType = SharedLogics.ControlPropoties(sessionID: 0, controlcode: variableNumber, excludeRegControl: 0).dataType; // no variable type is passed so here we have to resolve it.  
+        variableType = SharedLogics.ControlPropoties(0, variableNumber, 0).dataType; // no variable type is passed so here we have to resolve it.  
         if (variableType == "Literal Value")
         {
             res = variableValue;
@@ -250,13 +250,13 @@ public partial class BaseCore : BaseCoreCtlr
             string string1 = string3;
             string string2 = string3;
 
-            // VariableID is passed as reach and double4..double6 shift into double1..double3, one
-            // slot lower than their names.
+            // VariableID is passed as the function ID and double4..double6 shift into
+            // double1..double3, one slot lower than their names.
             res = functions_String(
-                reach: VariableID,
-                blankspaces: 0,
-                length: 0,
-                alternative: null,
+                functionID: VariableID,
+                inputValue: 0,
+                calledProcedureID: 0,
+                newObjectNameResolved: null,
                 double1: double4,
                 double2: double5,
                 double3: double6,
@@ -266,25 +266,25 @@ public partial class BaseCore : BaseCoreCtlr
                 string3: null,
                 string4: null,
                 string5: null,
-                dif: 0
+                exceptionID: 0
                 );
         }
         else if (variableType == "Integer")
         {
             string string1 = string3;
             string string2 = string3;
-            // Here VariableID becomes int1 and double4..double6 fill double2..double4, leaving
-            // double1 at 0.
+            // Here VariableID becomes the function ID and double4..double6 fill double1..double3,
+            // leaving inputValue1 at 0.
             res = functions_Integer(
-                     int1: VariableID,
-                    double1: 0,
-                    double2: double4,
-                    double3: double5,
-                    double4: double6,
+                     functionID: VariableID,
+                    inputValue1: 0,
+                    double1: double4,
+                    double2: double5,
+                    double3: double6,
                     string1: string1,
                     string2: string2,
-                    alternative: null,
-                    ctrlDif: 0
+                    string3: null,
+                    exceptionID: 0
                     ).ToString();
 
         }

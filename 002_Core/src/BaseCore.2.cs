@@ -575,7 +575,7 @@ public partial class BaseCore : BaseCoreCtlr
                 {
                     fillSearchTable(SharedDataStructures.publishedApID, min);
                 }
-                transaction.Commit();
+                await transaction.CommitAsync();
             }
         }
         else
@@ -586,7 +586,7 @@ public partial class BaseCore : BaseCoreCtlr
                 var (min, max) = fillDesktopIcon(DesktopId, false, false, true);
 
                 await fillSearchTableForFirstLoading(SharedDataStructures.publishedApID);
-                transaction.Commit();
+                await transaction.CommitAsync();
             }
         }
 

@@ -16,6 +16,7 @@ using SendGrid;
 using MySql.Data.MySqlClient;
 using Folio.SharedDataStructure;
 using Folio.Win;
+using Folio.Win.CustomControls;
 using System.Drawing.Printing;
 using Microsoft.Win32;
 using System.Net.NetworkInformation;

@@ -194,7 +194,7 @@ namespace Core
         /// sign-in app (AppID 1001) and that name gives its number, "table" + Integer1; "0" when
         /// there is none. Runs on the given connection and transaction, else on localConnection.
         /// </summary>
-        public string getLocalTableNameFor1001(string originalTableName, int appID, int userID, SQLiteTransaction tran = null, SQLiteConnection connection = null)
+        public string getLocalTableNameFor1001(string originalTableName, int appID, int userID = 0, SQLiteTransaction tran = null, SQLiteConnection connection = null)
         {
             using (var select = new SQLiteCommand("select Integer1 from FileCache where AppID = 1001 and FileName=@FileName and FileType ='table';", connection ?? localConnection, tran))
             {

@@ -53,6 +53,7 @@ namespace Core.Tests
 
 namespace Core.Tests
 {
+    [Collection("Program")]
     public class ClientDatabaseTests
     {
         [Fact]
@@ -72,6 +73,50 @@ namespace Core.Tests
                 Assert.Equal(Folio.SharedDataStructure.SharedDataStructures.PredesktopAppID + ",system table,7", marker);
                 var columns = new System.Data.SQLite.SQLiteCommand("select count(*) from pragma_table_info('PublishAppProcedures')", connection).ExecuteScalar();
                 Assert.Equal(35L, columns);
+            }
+            System.IO.File.Delete(file);
+        }
+    }
+}
+
+namespace Core.Tests
+{
+    [Collection("Program")]
+    public class CacheLookupTests
+    {
+        [Fact]
+        public void AWebAddressLosesItsWwwAndOtherTextStaysAsItIs()
+        {
+            using (var form = new CoreForm())
+            {
+                var core = new BaseCore(form);
+                Assert.Equal("https://example.com/a/b?c=1", core.NormalizeUrl("https://www.example.com/a/b?c=1"));
+                Assert.Equal("not a url", core.NormalizeUrl("not a url"));
+            }
+        }
+
+        [Fact]
+        public void ACachedFileIsFoundByItsKeyInTheTableFileCacheNames()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".db");
+            using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + file + ";Version=3;Pooling=false;"))
+            using (var form = new CoreForm())
+            {
+                connection.Open();
+                foreach (string sql in new[] {
+                    "create table FileCache(ID INTEGER PRIMARY KEY, AppID int, FileName varchar(500), FileType varchar(15), Integer1 int)",
+                    "insert into FileCache(AppID, FileName, FileType, Integer1) values (1001, 'Cache', 'table', 5)",
+                    "create table table5(FileStorageKey varchar(500), File blob)",
+                    "insert into table5 values ('k1', x'010203'), ('k2', null)" })
+                    new System.Data.SQLite.SQLiteCommand(sql, connection).ExecuteNonQuery();
+                Folio.SharedDataStructure.BaseCoreCtlr.localConnection = connection;
+                var core = new BaseCore(form);
+
+                Assert.Equal(new byte[] { 1, 2, 3 }, core.getFileFromCacheTable("k1"));
+                Assert.Null(core.getFileFromCacheTable("k2"));
+                Assert.Null(core.getFileFromCacheTable("missing"));
+                Assert.Equal(new byte[] { 1, 2, 3 }, core.getFileFromCacheTableForLogin("k1", connection, "table5"));
+                Assert.Null(core.getFileFromCacheTableForLogin("k1", connection, "table6"));
             }
             System.IO.File.Delete(file);
         }
