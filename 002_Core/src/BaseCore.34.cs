@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using System.Windows.Forms;
 using Folio.SharedDataStructure;
 using Folio.Win;
 namespace Core

@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
-using System.Security.Claims;
 using System.Windows.Forms;
 using Folio.Win;
 using Folio.SharedDataStructure;
-using Core.Properties;
 using System.Diagnostics;
-using Azure.Storage.Blobs.Models;
-using System.Net.Http;
 using static Folio.Win.DrawControls;
 
 

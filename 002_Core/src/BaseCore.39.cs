@@ -1,15 +1,11 @@
 using Folio.SharedDataStructure;
 using Folio.Win;
-using Folio.Win.CustomControls;
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Data.SQLite;
 using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Linq;
-using System.Text.Json;
 using System.Windows.Forms;
 
 namespace Core

@@ -1,41 +1,13 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
-using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Threading.Tasks;
-using System.Web;
-using System.Windows.Forms;
-using System.Transactions;
 using System.Data.SQLite;
-using System.Net.Mail;
 using MySql.Data.MySqlClient;
 using Folio.SharedDataStructure;
 using Folio.Win;
 using Folio.Win.CustomControls;
-using System.Drawing.Printing;
-using Microsoft.Win32;
-using System.Net.NetworkInformation;
-using Newtonsoft.Json.Linq;
-using Newtonsoft.Json;
-using Brushes = System.Drawing.Brushes;
-using Font = System.Drawing.Font;
-using Point = System.Drawing.Point;
-using Rectangle = System.Drawing.Rectangle;
-using Size = System.Drawing.Size;
-using File = System.IO.File;
-using NLog;
-using NLog.Config;
-using NLog.Targets;
-using Drawing = System.Drawing;
-using Azure.Core;
-using Azure.Storage.Blobs;
-using reference = Azure.Storage.Blobs.Models;
-using Flurl.Http;
-using System.Net.Http;
 
 namespace Core
 {

@@ -1,21 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Drawing;
-using System.Dynamic;
 using System.Linq;
-using System.Net.Http;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
 using Folio.Win.CustomControls;
 using static Folio.Win.DrawControls;
 using MetroFramework.Controls;
-using Microsoft.VisualBasic;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using NLog;
 using static Folio.SharedDataStructure.SharedDataStructures;
 
 namespace Core

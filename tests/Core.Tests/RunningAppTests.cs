@@ -3,9 +3,11 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using AuthorizeNet.Api.Contracts.V1;
 using Folio.SharedDataStructure;
 using Folio.Win;
+using Folio.Win.CustomControls;
 using iTextSharp.text.pdf;
 using Xunit;
 
@@ -104,6 +106,108 @@ namespace Core.Tests
             Assert.Equal(messageTypeEnum.Error, response.messages.resultCode);
             Assert.Contains("Failed Transaction.", output.ToString());
             Assert.Contains("Error message: This transaction has been declined.", output.ToString());
+        }
+        /// <summary>Runs an async void call to its end on this thread, keeping what it throws from the runner.</summary>
+        private sealed class Inline : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                try { callback(state); } catch (Exception) { }
+            }
+
+            public static void Run(Action call)
+            {
+                SynchronizationContext previous = Current;
+                SetSynchronizationContext(new Inline());
+                try { call(); } finally { SetSynchronizationContext(previous); }
+            }
+        }
+
+        /// <summary>The desktop (running ID 1) and app 5 each hold one entry in every shared list; app 5 shows in a panel.</summary>
+        private static CustomPanel RunTwoApps(string panelKind)
+        {
+            SharedDataStructures.AppRegistryList.Clear();
+            SharedDataStructures.AppComponentsList.Clear();
+            SharedDataStructures.SQLConstructionList.Clear();
+            SharedDataStructures.AppVariablesList.Clear();
+            SharedDataStructures.ProcedurelinesDictionary.Clear();
+            DrawControls.DrawLabelAppProcedureListBox.Clear();
+            DrawControls.DrawPanelAppProcedureListBox.Clear();
+            DrawControls.DrawCustomComboboxAppProcedureListBox.Clear();
+            BaseCore.MidnightNotifierDictionary.Clear();
+            DrawControls.NewPanel2.Clear();
+            foreach (int app in new[] { 1, 5 })
+            {
+                SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = app == 1 ? 1 : 100200, RunningID = app });
+                SharedDataStructures.AppComponentsList.Add(new AppComponents { AppID = app });
+                SharedDataStructures.SQLConstructionList.Add(new SQLConstruction { AppID = app });
+                SharedDataStructures.AppVariablesList.Add(new AppVariables { AppID = app });
+                SharedDataStructures.ProcedurelinesDictionary[app] = new System.Collections.Generic.List<ProcedurelinesClass>();
+                DrawControls.DrawLabelAppProcedureListBox.Add(new Label { AccessibleName = app.ToString() });
+                DrawControls.DrawPanelAppProcedureListBox[app] = new System.Collections.Generic.List<PictureBox>();
+                DrawControls.DrawCustomComboboxAppProcedureListBox[app] = new System.Collections.Generic.List<CustomCombobox.CustomCombobox1>();
+                BaseCore.MidnightNotifierDictionary[app] = new MidnightNotifier();
+                DrawControls.NewPanel2.Add(new CustomPanel { Tag = app.ToString(), AccessibleDescription = panelKind });
+            }
+            SharedDataStructures.publishedApID = 5;
+            return DrawControls.NewPanel2[1];
+        }
+
+        private static void AssertOnlyAppLeft(int app)
+        {
+            Assert.All(SharedDataStructures.AppComponentsList, x => Assert.NotEqual(5, x.AppID));
+            Assert.All(SharedDataStructures.SQLConstructionList, x => Assert.NotEqual(5, x.AppID));
+            Assert.All(SharedDataStructures.AppVariablesList, x => Assert.NotEqual(5, x.AppID));
+            Assert.Contains(SharedDataStructures.AppComponentsList, x => x.AppID == app);
+            Assert.False(SharedDataStructures.ProcedurelinesDictionary.ContainsKey(5));
+            Assert.Equal(new[] { app.ToString() }, DrawControls.DrawLabelAppProcedureListBox.Select(x => x.AccessibleName));
+            Assert.Equal(new[] { app }, DrawControls.DrawPanelAppProcedureListBox.Keys);
+            Assert.Equal(new[] { app }, DrawControls.DrawCustomComboboxAppProcedureListBox.Keys);
+            Assert.Equal(new[] { app }, BaseCore.MidnightNotifierDictionary.Keys);
+            Assert.Equal(new[] { app.ToString() }, DrawControls.NewPanel2.Where(p => p != null).Select(p => p.Tag));
+        }
+
+        [Fact]
+        public void RestartingAnAppDropsItsStateAndRegistersItAnew()
+        {
+            string server = SharedDataStructures.connectionString;
+            using (var connection = new SQLiteConnection("Data Source=:memory:;Version=3;"))
+            using (var form = new CoreForm())
+            {
+                connection.Open();
+                new SQLiteCommand("create table PublishAppProcedures (AppID int, AppVersion int, ProcedureID int, ProcedureLine int)", connection).ExecuteNonQuery();
+                BaseCoreCtlr.localConnection = connection;
+                SharedDataStructures.connectionString = "Server=127.0.0.1;Port=1;User ID=none;Connect Timeout=1;";
+                CustomPanel panel = RunTwoApps("Tray Apps");
+                try
+                {
+                    Inline.Run(new BaseCore(form).restartApp);
+                }
+                finally
+                {
+                    SharedDataStructures.connectionString = server;
+                    BaseCoreCtlr.localConnection = null;
+                }
+
+                AssertOnlyAppLeft(1);
+                Assert.True(panel.IsDisposed);
+                Assert.Equal(new[] { 1, 2 }, SharedDataStructures.AppRegistryList.Select(x => x.RunningID));
+                Assert.Equal(100200, SharedDataStructures.AppRegistryList[1].AppID);
+            }
+        }
+
+        [Fact]
+        public void ReloadingTheWholeAppKeepsOnlyTheDesktop()
+        {
+            using (var form = new CoreForm())
+            {
+                RunTwoApps("published Apps");
+                Inline.Run(new BaseCore(form).reloadWholeApp);
+
+                AssertOnlyAppLeft(1);
+                Assert.Equal(new[] { 1 }, SharedDataStructures.AppRegistryList.Select(x => x.RunningID));
+                Assert.Equal(1, SharedDataStructures.RunningAppNumber);
+            }
         }
     }
 }
