@@ -9,6 +9,7 @@ namespace Core
         /// </summary>
         public BaseCore(CoreForm aCoreForm) : base(aCoreForm)
         {
+            startDesktop();
         }
     }
 }
