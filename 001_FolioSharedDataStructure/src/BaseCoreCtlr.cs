@@ -43,50 +43,61 @@ namespace Folio.SharedDataStructure
         #endregion
 
         #region The runtime's work (Core.BaseCore)
-        // Core.BaseCore overrides every member below; they are virtual rather than abstract only
-        // while part of BaseCore's files is still out of the build.
+        // Core.BaseCore overrides every member below; queueProcedureLines2 is virtual rather than
+        // abstract only while BaseCore.33.cs is still out of the build.
         private NotImplementedException notOverridden(string member) => new NotImplementedException(GetType().FullName + " does not override " + member + ".");
 
         /// <summary>Queues the procedure lines called by clickEvent for the published app and runs them.</summary>
         public virtual void queueProcedureLines2(int clickEvent, int callCommandID = 0, int passedInAppID = 0) => throw notOverridden(nameof(queueProcedureLines2));
 
-        public virtual string functions_String(int functionID, int inputValue = 0,
+        public abstract string functions_String(int functionID, int inputValue = 0,
             int calledProcedureID = 0,
             string newObjectNameResolved = null,
             double double1 = 0, double double2 = 0, double double3 = 0, double double4 = 0,
             string string1 = null, string string2 = null, string string3 = null, string string4 = null,
             string string5 = null,
-            int exceptionID = 0) => throw notOverridden(nameof(functions_String));
+            int exceptionID = 0);
 
-        public virtual bool? functions_Boolean(int functionID, int inputValue, int calledProcedureID, string string1, string string2, string string3, string string4, string string5, double double1, double double2, double double3, double double4, double double5, int exceptionID) => throw notOverridden(nameof(functions_Boolean));
+        public abstract bool? functions_Boolean(int functionID, int inputValue, int calledProcedureID, string string1, string string2, string string3, string string4, string string5, double double1, double double2, double double3, double double4, double double5, int exceptionID);
 
-        public virtual double? functions_Integer(int functionID, double inputValue1 = 0, double double1 = 0, double double2 = 0, double double3 = 0, string string1 = null, string string2 = null, string string3 = null, int exceptionID = 0) => throw notOverridden(nameof(functions_Integer));
+        public abstract double? functions_Integer(int functionID, double inputValue1 = 0, double double1 = 0, double double2 = 0, double double3 = 0, string string1 = null, string string2 = null, string string3 = null, int exceptionID = 0);
 
         /// <summary>Loads (and caches) a published app's lines; true when they are there.</summary>
-        public virtual Task<bool> clientBottomPublishedApps3(int loadAppID, int runningID, string? AppName = null, bool cacheFiles = false) => throw notOverridden(nameof(clientBottomPublishedApps3));
+        public abstract Task<bool> clientBottomPublishedApps3(int loadAppID, int runningID, string? AppName = null, bool cacheFiles = false);
 
         /// <summary>Syncs an app's lines with the server; returns the highest AppSpecificID now held.</summary>
-        public virtual int addProcedureLineForApp(int AppID, int ownerUserID = 0, Boolean dynamicLines = false, int codingAppID = 0) => throw notOverridden(nameof(addProcedureLineForApp));
+        public abstract int addProcedureLineForApp(int AppID, int ownerUserID = 0, Boolean dynamicLines = false, int codingAppID = 0);
 
-        public virtual void refreshMtableList(int AppID, int ownerUserID = 0) => throw notOverridden(nameof(refreshMtableList));
+        public abstract void refreshMtableList(int AppID, int ownerUserID = 0);
 
-        public virtual void updateUserDesktop(int userID, bool dynamicLines = false) => throw notOverridden(nameof(updateUserDesktop));
+        public abstract void updateUserDesktop(int userID, bool dynamicLines = false);
 
-        public virtual void EnableTabStop(string ActiveAppID) => throw notOverridden(nameof(EnableTabStop));
+        public abstract void EnableTabStop(string ActiveAppID);
 
-        public virtual void ChatIncomingMessage(int senderID, string senderName, string message, DateTime senderTime) => throw notOverridden(nameof(ChatIncomingMessage));
+        public abstract void ChatIncomingMessage(int senderID, string senderName, string message, DateTime senderTime);
 
-        public virtual void ChatIncomingNewGroup(string systemGroupName, string groupName, string newGroupGUID) => throw notOverridden(nameof(ChatIncomingNewGroup));
+        public abstract void ChatIncomingNewGroup(string systemGroupName, string groupName, string newGroupGUID);
 
         /// <summary>Uploads a file (or the given stream) to the blob container.</summary>
-        public virtual void UploadNetCore5(string filePath, string containerName, string blobName, bool videoOrNot, Stream fileStream = null) => throw notOverridden(nameof(UploadNetCore5));
+        public abstract void UploadNetCore5(string filePath, string containerName, string blobName, bool videoOrNot, Stream fileStream = null);
 
         /// <summary>Uploads a user's file and records it among the user's personal files.</summary>
-        public virtual void insertUserFilesnew(string givenOriginalFileName, string givenFilename, string givenFileType, int givenFolderID, int givenFileSize, string destinationFile, bool videoOrNot, Stream fs = null) => throw notOverridden(nameof(insertUserFilesnew));
+        public abstract void insertUserFilesnew(string givenOriginalFileName, string givenFilename, string givenFileType, int givenFolderID, int givenFileSize, string destinationFile, bool videoOrNot, Stream fs = null);
 
-        public virtual void AppLogOut() => throw notOverridden(nameof(AppLogOut));
+        public abstract void AppLogOut();
 
-        public virtual void AppClose() => throw notOverridden(nameof(AppClose));
+        public abstract void AppClose();
+
+        // Handlers that the panel modify lines of Folio.Win attach to a drawn panel.
+        public abstract void PanelMouseWheel(object sender, MouseEventArgs e);
+
+        public abstract void PanelMouseEnter(object sender, EventArgs e);
+
+        public abstract void PanelMouseLeave(object sender, EventArgs e);
+
+        public abstract void Panel_DragEnter(object sender, DragEventArgs e);
+
+        public abstract void Panel_DragDrop(object sender, DragEventArgs e);
         #endregion
     }
 }

@@ -610,7 +610,7 @@ namespace Core
 
 
         //Used to consolidate all panel wheel event, so the app can take any panel which contains the onMouseWheel attributes within Components table.
-        public void PanelMouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
+        public override void PanelMouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             // The sender must be a PictureBox whose AccessibleName holds the app ID as an integer
             // and whose Tag holds the component name; otherwise the cast or the conversion throws.
@@ -670,7 +670,7 @@ namespace Core
         }
 
         //Used to consolidate all panel mouse Entering event
-        public void PanelMouseEnter(object sender, EventArgs e)
+        public override void PanelMouseEnter(object sender, EventArgs e)
         {
             PictureBox Panel1 = (PictureBox)sender;
             // These are locals reset on every call, so the comparison below is always true and the
@@ -700,7 +700,7 @@ namespace Core
         /// <summary>
         /// Mirrors PanelMouseEnter and uses the component's onMouseLeave action.
         /// </summary>
-        public void PanelMouseLeave(object sender, EventArgs e)
+        public override void PanelMouseLeave(object sender, EventArgs e)
         {
             PictureBox Panel1 = (PictureBox)sender;
             string mouseLeavePanelName = null;

@@ -110,7 +110,7 @@ namespace Core
         //---------------------------------------------------------------------------------------------------------
         // When doing drag & drop into the FOLIO folder panel from Windows
         //---------------------------------------------------------------------------------------------------------
-        public void Panel_DragEnter(object sender, DragEventArgs e)
+        public override void Panel_DragEnter(object sender, DragEventArgs e)
         {
             // Only Explorer file drops get the Copy effect; any other data leaves the effect
             // unset, so the drop is refused.
@@ -120,7 +120,7 @@ namespace Core
             }
         }
 
-        public void Panel_DragDrop(object sender, DragEventArgs e)
+        public override void Panel_DragDrop(object sender, DragEventArgs e)
         {
             // The sender must be a PictureBox whose Tag holds the panel's component name and whose
             // AccessibleName holds an integer app ID.

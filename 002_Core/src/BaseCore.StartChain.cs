@@ -28,6 +28,7 @@ namespace Core
             CodinglinesEvent.UpdateDesignObjectsEvent += Codinglines_UpdateDesignObjects;
             CodinglinesEvent.UpdateDesignEventsEvent += Codinglines_UpdateDesignEvents;
             VariablesEvent.UpdateVariablesEvent += Variable_UpdateVariables;
+            SharedLogics.VariablesUpdated += (sender, e) => VariablesEvent.FireVariableEvents(0);
 
             // The splash has its own UI thread: loadDeskTopLoginScreen disposes it through Invoke.
             var splash = new Thread(() => Application.Run(new SplashScreen())) { IsBackground = true };

@@ -1,10 +1,7 @@
 using System;
-using System.Data;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
-using MySql.Data.MySqlClient;
 using QRCoder;
 
 namespace Folio.Win
@@ -33,15 +30,10 @@ namespace Folio.Win
             }
         }
 
-        public void PanelMouseEnter(object sender, EventArgs e)
-        {
-            QueuePanelProcedure(PanelComponent(sender)?.onMouseEnter ?? 0);
-        }
+        // The panel handlers that BaseCore holds run there.
+        public void PanelMouseEnter(object sender, EventArgs e) => BaseCoreCtlr.CoreCtrl.PanelMouseEnter(sender, e);
 
-        public void PanelMouseLeave(object sender, EventArgs e)
-        {
-            QueuePanelProcedure(PanelComponent(sender)?.onMouseLeave ?? 0);
-        }
+        public void PanelMouseLeave(object sender, EventArgs e) => BaseCoreCtlr.CoreCtrl.PanelMouseLeave(sender, e);
 
         public void PanelMouseHover(object sender, EventArgs e)
         {
@@ -64,18 +56,7 @@ namespace Folio.Win
             }
         }
 
-        /// <summary>
-        /// Wheel up runs onMouseWheelUp, wheel down onMouseWheelDown; the panel becomes the form's
-        /// active control so the following wheel events reach the same app.
-        /// </summary>
-        public void PanelMouseWheel(object sender, MouseEventArgs e)
-        {
-            Control panel = (Control)sender;
-            AppComponents component = PanelComponent(sender);
-            SharedDataStructures.GlobalPublishedApID = SharedDataStructures.publishedApID;
-            panel.FindForm().ActiveControl = panel;
-            QueuePanelProcedure(e.Delta > 0 ? component?.onMouseWheelUp ?? 0 : component?.onMouseWheelDown ?? 0);
-        }
+        public void PanelMouseWheel(object sender, MouseEventArgs e) => BaseCoreCtlr.CoreCtrl.PanelMouseWheel(sender, e);
 
         /// <summary>A panel double click runs like an image double click (OnDoubleClick, with the pointer stored).</summary>
         private void panel_DoubleClick(object sender, EventArgs e)
@@ -83,71 +64,9 @@ namespace Folio.Win
             image_DoubleClick(sender, e);
         }
 
-        /// <summary>Files dragged from the desktop are accepted as a copy.</summary>
-        private void Panel_DragEnter(object sender, DragEventArgs e)
-        {
-            if (e.Data.GetDataPresent(DataFormats.FileDrop))
-            {
-                e.Effect = DragDropEffects.Copy;
-            }
-        }
+        private void Panel_DragEnter(object sender, DragEventArgs e) => BaseCoreCtlr.CoreCtrl.Panel_DragEnter(sender, e);
 
-        /// <summary>
-        /// Files dropped from the desktop go into the folder held by the panel's folder variable:
-        /// a file is uploaded there, a folder becomes a new sub-folder with its top-level files.
-        /// OnDropCall then runs once.
-        /// </summary>
-        private void Panel_DragDrop(object sender, DragEventArgs e)
-        {
-            AppComponents component = PanelComponent(sender);
-            int dropCallProcedureID = component.OnDropCall;
-            int folderParentID = Convert.ToInt32(SharedDataStructures.AppVariablesList
-                .FirstOrDefault(x => x.VariableName == component.parentFolderVariable && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
-
-            foreach (string item in (string[])e.Data.GetData(DataFormats.FileDrop))
-            {
-                if (File.GetAttributes(item).HasFlag(FileAttributes.Directory))
-                {
-                    int newFolderID;
-                    con.Open();
-                    try
-                    {
-                        cmd = new MySqlCommand("history.new_FolderName", con);
-                        cmd.CommandType = CommandType.StoredProcedure;
-                        cmd.Parameters.AddWithValue("UserIDIn", SharedDataStructures.user_id);
-                        cmd.Parameters.AddWithValue("NewFolderNameIn", NewAES.Instance.EncryptString_AES(Path.GetFileNameWithoutExtension(item)));
-                        cmd.Parameters.AddWithValue("ClientTimeIN", SharedLogics.GetNistTime1());
-                        cmd.Parameters.AddWithValue("FolderParentIDIn", folderParentID);
-                        cmd.Parameters.Add(new MySqlParameter("@NewFolderIDOut", MySqlDbType.Int32)).Direction = ParameterDirection.Output;
-                        cmd.ExecuteNonQuery();
-                        newFolderID = (int)cmd.Parameters["@NewFolderIDOut"].Value;
-                        SignalR.UserDesktopAsyncPostApi();
-                    }
-                    finally
-                    {
-                        con.Close();
-                    }
-                    foreach (string file in Directory.GetFiles(item))
-                    {
-                        UploadDroppedFile(file, newFolderID);
-                    }
-                }
-                else
-                {
-                    UploadDroppedFile(item, folderParentID);
-                }
-            }
-            QueuePanelProcedure(dropCallProcedureID);
-        }
-
-        /// <summary>Stores one dropped file under a new GUID name in the given folder.</summary>
-        static void UploadDroppedFile(string path, int folderID)
-        {
-            string extension = Path.GetExtension(path).Replace(".", "").ToLower();
-            string[] mediaFiles = { "WAV", "MID", "MIDI", "WMA", "MP3", "OGG", "RMA", "AVI", "MP4", "DIVX", "WMV" };
-            BaseCoreCtlr.CoreCtrl.insertUserFilesnew(Path.GetFileNameWithoutExtension(path), Guid.NewGuid().ToString(), extension, folderID,
-                Convert.ToInt32(new FileInfo(path).Length), path, mediaFiles.Contains(extension.ToUpper()), null);
-        }
+        private void Panel_DragDrop(object sender, DragEventArgs e) => BaseCoreCtlr.CoreCtrl.Panel_DragDrop(sender, e);
 
         /// <summary>Text dragged from another control (an image's drag) is accepted as a copy.</summary>
         private void Panel_DragIconEnter(object sender, DragEventArgs e)
