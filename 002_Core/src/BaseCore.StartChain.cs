@@ -6,8 +6,7 @@ namespace Core
     public partial class BaseCore : BaseCoreCtlr
     {
         /// <summary>
-        /// The constructor's start-up work (BaseCore.Start.cs calls it once BaseCore.cs is in the
-        /// build): the window stays hidden behind the splash until loadDeskTopLoginScreen has drawn
+        /// The constructor's start-up work: the window stays hidden behind the splash until loadDeskTopLoginScreen has drawn
         /// the sign-in app.
         /// </summary>
         private void startDesktop()
@@ -29,6 +28,7 @@ namespace Core
             CodinglinesEvent.UpdateDesignObjectsEvent += Codinglines_UpdateDesignObjects;
             CodinglinesEvent.UpdateDesignEventsEvent += Codinglines_UpdateDesignEvents;
             VariablesEvent.UpdateVariablesEvent += Variable_UpdateVariables;
+            SharedLogics.VariablesUpdated += (sender, e) => VariablesEvent.FireVariableEvents(0);
 
             // The splash has its own UI thread: loadDeskTopLoginScreen disposes it through Invoke.
             var splash = new Thread(() => Application.Run(new SplashScreen())) { IsBackground = true };
