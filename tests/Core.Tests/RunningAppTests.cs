@@ -21,6 +21,12 @@ namespace Core.Tests
     {
         private const int App = 77;
 
+        /// <summary>
+        /// The runtime without its constructor, which starts the whole desktop (window, splash thread, sign-in); the
+        /// methods tested here use none of it.
+        /// </summary>
+        private static T Runtime<T>() where T : BaseCore => (T)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(T));
+
         private static string PageText(byte[] pdf)
         {
             using (var reader = new PdfReader(pdf))
@@ -55,7 +61,6 @@ namespace Core.Tests
             SharedDataStructures.ifTemplate = 0;
             SharedDataStructures.user_id = 9;
             using (var connection = new SQLiteConnection("Data Source=:memory:;Version=3;"))
-            using (var form = new CoreForm())
             {
                 connection.Open();
                 foreach (string sql in new[]
@@ -68,7 +73,7 @@ namespace Core.Tests
                 })
                     new SQLiteCommand(sql, connection).ExecuteNonQuery();
 
-                var drawPng = new DrawPNG(form);
+                var drawPng = Runtime<DrawPNG>();
                 drawPng.drawPNG(9010, App, 3, 5, connection);
                 drawPng.drawPNG(9010, App, 3, 5, connection);
 
@@ -172,7 +177,6 @@ namespace Core.Tests
         {
             string server = SharedDataStructures.connectionString;
             using (var connection = new SQLiteConnection("Data Source=:memory:;Version=3;"))
-            using (var form = new CoreForm())
             {
                 connection.Open();
                 new SQLiteCommand("create table PublishAppProcedures (AppID int, AppVersion int, ProcedureID int, ProcedureLine int)", connection).ExecuteNonQuery();
@@ -181,7 +185,7 @@ namespace Core.Tests
                 CustomPanel panel = RunTwoApps("Tray Apps");
                 try
                 {
-                    Inline.Run(new BaseCore(form).restartApp);
+                    Inline.Run(Runtime<BaseCore>().restartApp);
                 }
                 finally
                 {
@@ -199,15 +203,12 @@ namespace Core.Tests
         [Fact]
         public void ReloadingTheWholeAppKeepsOnlyTheDesktop()
         {
-            using (var form = new CoreForm())
-            {
-                RunTwoApps("published Apps");
-                Inline.Run(new BaseCore(form).reloadWholeApp);
+            RunTwoApps("published Apps");
+            Inline.Run(Runtime<BaseCore>().reloadWholeApp);
 
-                AssertOnlyAppLeft(1);
-                Assert.Equal(new[] { 1 }, SharedDataStructures.AppRegistryList.Select(x => x.RunningID));
-                Assert.Equal(1, SharedDataStructures.RunningAppNumber);
-            }
+            AssertOnlyAppLeft(1);
+            Assert.Equal(new[] { 1 }, SharedDataStructures.AppRegistryList.Select(x => x.RunningID));
+            Assert.Equal(1, SharedDataStructures.RunningAppNumber);
         }
     }
 }
