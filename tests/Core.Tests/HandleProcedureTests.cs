@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using Folio.SharedDataStructure;
+using Folio.Win;
+using Folio.Win.CustomControls;
+using Xunit;
+
+namespace Core.Tests
+{
+    /// <summary>
+    /// A small app run through BaseCore.queueProcedureLines2: its start lines (-1) declare two
+    /// variables and draw a panel holding a label and a text box; procedure 5 changes the label
+    /// and binds the minute event to itself.
+    /// </summary>
+    [Collection("Program")]
+    public class HandleProcedureTests : IDisposable
+    {
+        private const int App = 7;
+        private readonly CoreForm form;
+        private readonly BaseCore core;
+
+        public HandleProcedureTests()
+        {
+            SharedDataStructures.publishedApID = App;
+            SharedDataStructures.AppID = App;
+            SharedDataStructures.ifCoding = 0;
+            SharedDataStructures.appName = "Test";
+            SharedDataStructures.AppRegistryList.Add(new AppRegistry { RunningID = App, AppID = 50 });
+            DrawControls.NewPanel2.Add(new CustomPanel { Tag = App.ToString(), AccessibleName = "DesktopAppPanel" });
+            SharedDataStructures.ProcedurelinesDictionary[App] = new List<ProcedurelinesClass>
+            {
+                new ProcedurelinesClass { ProcedureID = 0, ProcedureLine = 0, String1 = "Test" },
+                Start(1, 7004, 1, "counter"),
+                Start(2, 7005, 2, "greeting"),
+                Start(3, 9004, 3, "report", text: "page text"),
+                Start(4, 6003, 10, "panel1", 5, 5, 300, 200),
+                Start(5, 6002, 11, "label1", 10, 10, 100, 20, "hello", 10),
+                Start(6, 6004, 12, "text1", 10, 40, 100, 20, "typed", 10),
+                // Procedure 5: the label's Text (property 107) becomes the literal (51) "changed".
+                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CalledProcedureID = 5, CommandID = 6012, ObjectID = 11, Integer1 = 107, Integer2 = 51, String3 = "changed" },
+                // The minute event (525) runs procedure 5.
+                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 2, CalledProcedureID = 5, CommandID = 6041, Integer1 = 525 },
+            };
+            form = new CoreForm();
+            core = new BaseCore(form);
+            BaseCoreCtlr.Init(core);
+        }
+
+        private static ProcedurelinesClass Start(int line, int command, int objectID, string name, double left = 0, double top = 0, double width = 0, double height = 0, string text = null, int parentID = 0)
+            => new ProcedurelinesClass
+            {
+                ProcedureID = -1, ProcedureLine = line, CalledProcedureID = -1, CommandID = command, ObjectID = objectID, objectNameResolved = name,
+                Double1 = left, Double2 = top, Double3 = width, Double4 = height, String1 = text, String4 = "true", parent = "", ParentID = parentID,
+            };
+
+        public void Dispose()
+        {
+            foreach (MidnightNotifier notifier in BaseCore.MidnightNotifierDictionary.Values)
+            {
+                notifier.Dispose();
+            }
+            BaseCore.MidnightNotifierDictionary.Clear();
+            form.Dispose();
+            SharedDataStructures.ProcedurelinesDictionary.Remove(App);
+            SharedDataStructures.AppRegistryList.RemoveAll(x => x.RunningID == App);
+            SharedDataStructures.AppVariablesList.RemoveAll(x => x.AppID == App);
+            SharedDataStructures.AppComponentsList.RemoveAll(x => x.AppID == App);
+            DrawControls.NewPanel2.Clear();
+            DrawControls.DrawPanelAppProcedureListBox.Remove(App);
+            DrawControls.DrawLabelAppProcedureListBox.Clear();
+            DrawControls.DrawTextboxAppProcedureListBox.Clear();
+        }
+
+        [Fact]
+        public void DeclarationsRegisterTheirVariablesOnceAndMakeThePdf()
+        {
+            core.queueProcedureLines2(-1);
+            core.queueProcedureLines2(-1);
+
+            AppVariables counter = SharedDataStructures.AppVariablesList.Single(x => x.AppID == App && x.VariableName == "counter");
+            Assert.Equal((1, "Integer", 1), (counter.VariableTypeInteger, counter.VariableType, counter.ObjectID));
+            Assert.Equal(2, SharedDataStructures.AppVariablesList.Single(x => x.AppID == App && x.VariableName == "greeting").VariableTypeInteger);
+            AppVariables pdf = SharedDataStructures.AppVariablesList.Single(x => x.AppID == App && x.VariableName == "report");
+            Assert.Equal(8, pdf.VariableTypeInteger);
+            Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(pdf.PDFStream, 0, 4));
+        }
+
+        [Fact]
+        public void DrawLinesPutTheLabelAndTextBoxInThePanelAndRegisterThem()
+        {
+            core.queueProcedureLines2(-1);
+
+            var panel = DrawControls.DrawPanelAppProcedureListBox[App].Single();
+            Assert.Equal("panel1", panel.Tag);
+            Assert.Same(DrawControls.NewPanel2[0], panel.Parent);
+            var label = DrawControls.DrawLabelAppProcedureListBox.Single();
+            Assert.Equal(("hello", "label1"), (label.Text, (string)label.Tag));
+            Assert.Same(panel, label.Parent);
+            Assert.Same(panel, DrawControls.DrawTextboxAppProcedureListBox.Single().Parent);
+            Assert.Equal(new[] { "Panel:panel1", "Label:label1", "Textbox:text1" },
+                SharedDataStructures.AppComponentsList.Where(x => x.AppID == App).Select(x => x.ComponentType + ":" + x.ComponentName));
+        }
+
+        [Fact]
+        public void AModifyLineChangesTheDrawnLabel()
+        {
+            core.queueProcedureLines2(-1);
+            core.queueProcedureLines2(5);
+
+            Assert.Equal("changed", DrawControls.DrawLabelAppProcedureListBox.Single().Text);
+            Assert.Equal("changed", SharedDataStructures.AppComponentsList.Single(x => x.AppID == App && x.ComponentType == "Label").String1);
+        }
+
+        [Fact]
+        public void TheBoundMinuteEventRunsItsProcedure()
+        {
+            Assert.NotEqual(IntPtr.Zero, form.Handle);
+            core.queueProcedureLines2(-1);
+            core.queueProcedureLines2(5);
+            var label = DrawControls.DrawLabelAppProcedureListBox.Single();
+            label.Text = "reset";
+
+            var timer = (System.Timers.Timer)typeof(MidnightNotifier).GetField("MinuteTimer", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(BaseCore.MidnightNotifierDictionary[App]);
+            timer.Interval = 1;
+            var watch = Stopwatch.StartNew();
+            while (label.Text != "changed" && watch.ElapsedMilliseconds < 5000)
+            {
+                System.Windows.Forms.Application.DoEvents();
+            }
+            Assert.Equal("changed", label.Text);
+        }
+    }
+}
