@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
 using Folio.SharedDataStructure;
 using Folio.Win;
 using Folio.Win.CustomControls;
@@ -24,6 +26,7 @@ namespace Core.Tests
 
         public HandleProcedureTests()
         {
+            Reset();
             SharedDataStructures.publishedApID = App;
             SharedDataStructures.AppID = App;
             SharedDataStructures.ifCoding = 0;
@@ -44,8 +47,13 @@ namespace Core.Tests
                 // The minute event (525) runs procedure 5.
                 new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 2, CalledProcedureID = 5, CommandID = 6041, Integer1 = 525 },
             };
+            // The runtime without its constructor, which starts the whole desktop (splash thread,
+            // sign-in); the run needs only its window and its draw and modify controls.
             form = new CoreForm();
-            core = new BaseCore(form);
+            core = (BaseCore)FormatterServices.GetUninitializedObject(typeof(BaseCore));
+            typeof(BaseCoreCtlr).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Form) }, null).Invoke(core, new object[] { form });
+            typeof(BaseCore).GetField("drawControls", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, new DrawControls());
+            typeof(BaseCore).GetField("modifyControls", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, new ModifyControls());
             BaseCoreCtlr.Init(core);
         }
 
@@ -58,12 +66,18 @@ namespace Core.Tests
 
         public void Dispose()
         {
-            foreach (MidnightNotifier notifier in BaseCore.MidnightNotifierDictionary.Values)
+            form.Dispose();
+            Reset();
+        }
+
+        /// <summary>Empties what the app's run fills, whatever ran before.</summary>
+        private static void Reset()
+        {
+            if (BaseCore.MidnightNotifierDictionary.TryGetValue(App, out MidnightNotifier notifier))
             {
                 notifier.Dispose();
+                BaseCore.MidnightNotifierDictionary.Remove(App);
             }
-            BaseCore.MidnightNotifierDictionary.Clear();
-            form.Dispose();
             SharedDataStructures.ProcedurelinesDictionary.Remove(App);
             SharedDataStructures.AppRegistryList.RemoveAll(x => x.RunningID == App);
             SharedDataStructures.AppVariablesList.RemoveAll(x => x.AppID == App);
@@ -129,7 +143,7 @@ namespace Core.Tests
             var watch = Stopwatch.StartNew();
             while (label.Text != "changed" && watch.ElapsedMilliseconds < 5000)
             {
-                System.Windows.Forms.Application.DoEvents();
+                Application.DoEvents();
             }
             Assert.Equal("changed", label.Text);
         }
