@@ -30,13 +30,12 @@ namespace Core
             VariablesEvent.UpdateVariablesEvent += Variable_UpdateVariables;
             SharedLogics.VariablesUpdated += (sender, e) => VariablesEvent.FireVariableEvents(0);
 
-            // The splash has its own UI thread: loadDeskTopLoginScreen disposes it through Invoke.
-            var splash = new Thread(() => Application.Run(new SplashScreen())) { IsBackground = true };
-            splash.SetApartmentState(ApartmentState.STA);
-            splash.Start();
-
             Form.Shown += (sender, e) =>
             {
+                // The splash has its own UI thread: loadDeskTopLoginScreen disposes it through Invoke.
+                var splash = new Thread(() => Application.Run(new SplashScreen())) { IsBackground = true };
+                splash.SetApartmentState(ApartmentState.STA);
+                splash.Start();
                 SharedDataStructures.macAddress = FirstSocketConnetion.GetMacAddress();
                 buildClientDatabase();
                 // The sign-in app runs first, as running app 1.
