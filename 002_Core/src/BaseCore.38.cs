@@ -5,6 +5,7 @@ using Folio.Win;
 using Folio.SharedDataStructure;
 using System.Diagnostics;
 using static Folio.Win.DrawControls;
+using static Folio.SharedDataStructure.SharedDataStructures;
 
 
 namespace Core

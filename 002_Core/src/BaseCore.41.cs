@@ -154,7 +154,7 @@ namespace Core
                             int tempParentAppID = AppRegistryList.FirstOrDefault(x => x.RunningID == GlobalPublishedApID).ParentAppID;
                             for (int i = 0; i < NewPanel2.Count; i++)
                             {
-                                if (NewPanel2[i] != null && NewPanel2[i].Visible && NewPanel2[i].Tag.ToString() == tempParentAppID.ToString() && (Core.desktopAppID != SharedDataStructures.publishedApID))
+                                if (NewPanel2[i] != null && NewPanel2[i].Visible && NewPanel2[i].Tag.ToString() == tempParentAppID.ToString() && (desktopAppID != SharedDataStructures.publishedApID))
                                 {
                                     foreach (Panel j in NewPanel2[i].Controls.OfType<Panel>())
                                     {
@@ -385,7 +385,7 @@ namespace Core
                             }
                             // The desktop and pre-desktop apps are hidden and disposed, but their
                             // state is not cleared and they are not reloaded.
-                            if (SharedDataStructures.publishedApID != Core.desktopAppID && SharedDataStructures.publishedApID != Core.PredesktopAppID)
+                            if (SharedDataStructures.publishedApID != desktopAppID && SharedDataStructures.publishedApID != PredesktopAppID)
                             {
                                 BaseCore actMain = this;
                                 VisiblePanel = VisiblePanel - 1;

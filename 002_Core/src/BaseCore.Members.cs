@@ -107,14 +107,7 @@ namespace Core
         /// </summary>
         private void SetAppPanelRoundedImageBitmap(Control panel, Bitmap image, int radius)
         {
-            var backdrop = new Bitmap(panel.Width, panel.Height);
-            using (Graphics graphics = Graphics.FromImage(backdrop))
-            using (var brush = new TextureBrush(new Bitmap(image, panel.Width, panel.Height)))
-            {
-                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                RoundRectangle.FillRoundedRectangle(graphics, brush, new Rectangle(0, 0, panel.Width, panel.Height), radius);
-            }
-            panel.BackgroundImage = backdrop;
+            panel.BackgroundImage = SetAppPanelRoundedImageBitmapReturn(panel, image, radius);
         }
 
         /// <summary>A key pressed in an app panel goes to that panel's app, as a click on it does.</summary>

@@ -15,10 +15,6 @@ namespace Core
         /// </summary>
         public static Dictionary<int, MidnightNotifier> MidnightNotifierDictionary = new Dictionary<int, MidnightNotifier>();
 
-        /// <summary>The running IDs of the desktop and pre-desktop apps, which closing and restarting leave loaded.</summary>
-        public int desktopAppID => SharedDataStructures.desktopAppID;
-        public int PredesktopAppID => SharedDataStructures.PredesktopAppID;
-
         /// <summary>
         /// The image scaled to the panel and cut to a rectangle with rounded corners of the radius,
         /// as SetAppPanelRoundedImageBitmap draws it, returned instead of set on the panel.
