@@ -46,8 +46,5 @@ namespace Folio.SharedDataStructure
                 return transform(bytesToBeDecrypted, aes.CreateDecryptor());
             }
         }
-
-        /// <summary>Decrypts stored text; the caller decodes the bytes.</summary>
-        public static byte[] AESDecryptString(byte[] bytesToBeDecrypted, byte[] passwordBytes, byte[] salt) => AESDecryptBytes(bytesToBeDecrypted, passwordBytes, salt);
     }
 }

@@ -391,27 +391,5 @@ namespace Folio.SharedDataStructure
         public bool? BooleanValue { get; set; }
         #endregion
 
-        #region The same values under the names some callers use
-        /// <summary>
-        /// AppID (the running app the component belongs to)
-        /// </summary>
-        public int ApplicationID { get => AppID; set => AppID = value; }
-
-        /// <summary>
-        /// AppID (the running app the component belongs to)
-        /// </summary>
-        public int runningID { get => AppID; set => AppID = value; }
-
-        /// <summary>
-        /// ComponentName
-        /// </summary>
-        public string ControlName { get => ComponentName; set => ComponentName = value; }
-
-        /// <summary>
-        /// ComponentName
-        /// </summary>
-        public string ApplicationPanelName { get => ComponentName; set => ComponentName = value; }
-        #endregion
-
     }
 }

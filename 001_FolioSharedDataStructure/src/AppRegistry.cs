@@ -83,10 +83,5 @@ namespace Folio.SharedDataStructure
         /// </summary>
         public bool IfAppPublished { get; set; }
 
-        /// <summary>
-        /// RunningID
-        /// </summary>
-        public int ApplicationID { get => RunningID; set => RunningID = value; }
-
     }
 }

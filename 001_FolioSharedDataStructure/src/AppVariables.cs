@@ -211,42 +211,5 @@ namespace Folio.SharedDataStructure
         /// </summary>
         public bool localVariable { get; set; }
         #endregion
-
-        #region The same values under the names some callers use
-        /// <summary>
-        /// AppID (the running app the variable belongs to)
-        /// </summary>
-        public int ApplicationID { get => AppID; set => AppID = value; }
-
-        /// <summary>
-        /// AppID (the running app the variable belongs to)
-        /// </summary>
-        public int runningID { get => AppID; set => AppID = value; }
-
-        /// <summary>
-        /// ObjectID
-        /// </summary>
-        public int objectID { get => ObjectID; set => ObjectID = value; }
-
-        /// <summary>
-        /// VariableName
-        /// </summary>
-        public string objectName { get => VariableName; set => VariableName = value; }
-
-        /// <summary>
-        /// VariableName (callers compare it with a resolved variable name)
-        /// </summary>
-        public string VariableID { get => VariableName; set => VariableName = value; }
-
-        /// <summary>
-        /// StringValue
-        /// </summary>
-        public string? objectNameValue { get => StringValue; set => StringValue = value; }
-
-        /// <summary>
-        /// IntegerValue as an int
-        /// </summary>
-        public int VariableValueInteger { get => (int)IntegerValue; set => IntegerValue = value; }
-        #endregion
     }
 }

@@ -62,18 +62,6 @@ namespace Folio.SharedDataStructure
         public int lanuchFileManager { get; set; }
         #endregion
 
-        #region ObjectID under the names some call sites use
-        public int ObjectId { get => ObjectID; set => ObjectID = value; }
-        public int objectID { get => ObjectID; set => ObjectID = value; }
-        public int variableNameId { get => ObjectID; set => ObjectID = value; }
-        public int APKCommandLine { get => ObjectID; set => ObjectID = value; }
-        public int APKCommandLineObjpointer { get => ObjectID; set => ObjectID = value; }
-        public int ProcedurelinesClassID { get => ObjectID; set => ObjectID = value; }
-        public int procedureLineID { get => ObjectID; set => ObjectID = value; }
-        public int objectIdOriginal { get => ObjectID; set => ObjectID = value; }
-        public int integerVal { get => ObjectID; set => ObjectID = value; }
-        #endregion
-
         #region Lines of the project model (SharedDataStructures.Procedurelines)
         public int PropertyID { get; set; }
         public int ComponentID { get; set; }

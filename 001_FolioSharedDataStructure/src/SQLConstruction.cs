@@ -86,10 +86,5 @@ namespace Folio.SharedDataStructure
         /// </summary>
         public string connectingStringName { get; set; }
         #endregion
-
-        /// <summary>
-        /// AppID (the running app the row belongs to)
-        /// </summary>
-        public int runningID { get => AppID; set => AppID = value; }
     }
 }

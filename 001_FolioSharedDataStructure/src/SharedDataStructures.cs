@@ -50,9 +50,6 @@ namespace Folio.SharedDataStructure
         /// <summary>Blob storage connection string (setting ConnectionStrings:Storage).</summary>
         public static string strorageconn { get => setting(storageValue, "ConnectionStrings:Storage"); set => storageValue = value; }
 
-        /// <summary>The same storage connection string under the other name some callers use.</summary>
-        public static string storageConnection { get => strorageconn; set => strorageconn = value; }
-
         /// <summary>Blob container of the users' personal files (setting Storage:PersonalFileContainer).</summary>
         public static string Azure_PersonalFileContainer { get => setting(personalFileContainerValue, "Storage:PersonalFileContainer"); set => personalFileContainerValue = value; }
 
@@ -189,11 +186,6 @@ namespace Folio.SharedDataStructure
         public static Dictionary<string, int> dictionary = new Dictionary<string, int>();
         public static int readerQueryPointer;
         public static int maxReaderRowValue;
-
-        /// <summary>The app variables under the name the project-model code uses.</summary>
-        public static List<AppVariables> AppVariables { get => AppVariablesList; set => AppVariablesList = value; }
-        /// <summary>The app components under the name the project-model code uses.</summary>
-        public static List<AppComponents> AppComponents { get => AppComponentsList; set => AppComponentsList = value; }
 
         /// <summary>Procedure lines of the project model (DrawControls.DrawControl).</summary>
         public static List<ProcedurelinesClass> Procedurelines = new List<ProcedurelinesClass>();

@@ -57,7 +57,7 @@ namespace Core
                             // the length.
                             if (double1 == 651)
                             {
-                                string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                                string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                                 keyLength = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(d => d.VariableName == VariableName_7004).IntegerValue);
                             }
                             else if (double1 == 51)
@@ -77,12 +77,12 @@ namespace Core
                             // gives the integer argument.
                             if (double1 == 661)
                             {
-                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                                 string7001VariableName = (SharedDataStructures.AppVariablesList.FirstOrDefault(e => e.VariableName == VariableName_7005).StringValue);
                             }
                             if (double3 == 661)
                             {
-                                string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double4).objectNameResolved;
+                                string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double4).objectNameResolved;
                                 intVar = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(a => a.VariableName == VariableName_7004).IntegerValue);
                             }
                             // wikiResultItems is kept between calls and is fetched again only when
@@ -101,12 +101,12 @@ namespace Core
                             int intVar = 0;
                             if (double1 == 661)
                             {
-                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                                 string7001VariableName = (SharedDataStructures.AppVariablesList.FirstOrDefault(e => e.VariableName == VariableName_7005).StringValue);
                             }
                             if (double3 == 661)
                             {
-                                string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double4).objectNameResolved;
+                                string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double4).objectNameResolved;
                                 intVar = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(a => a.VariableName == VariableName_7004).IntegerValue);
                             }
                             // This is the same cache as case 11. Only a change of search text
@@ -122,7 +122,7 @@ namespace Core
                             // Any selector other than 661 passes null as the search text.
                             if (double1 == 661)
                             {
-                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                                 VariableName_7004 = (SharedDataStructures.AppVariablesList.FirstOrDefault(a => a.VariableName == VariableName_7005).StringValue);
                             }
                             functReturn = bingSearchForCompanyWebsite(VariableName_7004);
@@ -131,7 +131,7 @@ namespace Core
                     case 21:
                         {
                             string string7001Value = null;
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             string7001Value = (SharedDataStructures.AppVariablesList.FirstOrDefault(b => b.VariableName == VariableName_7005).StringValue);
                             // DateTime.Parse follows the current culture. The output is always
                             // normalised, for example to "2024-03-04".
@@ -144,7 +144,7 @@ namespace Core
                             // Nested lookup: the procedure line with id double2 names the variable
                             // whose StringValue is read. If either lookup misses, the step goes to
                             // the exception path.
-                            string string7001Value = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(p => p.variableNameId == double2).objectNameResolved).StringValue;
+                            string string7001Value = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(p => p.ObjectID == double2).objectNameResolved).StringValue;
                             if (Helper.IsValidDateFormat(string7001Value)) functReturn = DateTime.Parse(string7001Value).ToString("yyyy-MM-dd");
                             else functReturn = null;
                             break;
@@ -167,7 +167,7 @@ namespace Core
                         if (double2 == 661)
                         {
 
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                         }
                         else if (double2 == 662)
@@ -187,7 +187,7 @@ namespace Core
                             int webViewFrameId = -1;
                             if (double1 == 651)
                             {
-                                string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                                string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                                 webViewFrameId = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7004).IntegerValue);
                             }
                             // The integer is cast to a single UTF-16 char without a check, so only
@@ -292,13 +292,13 @@ namespace Core
 
                     case 41:
                         {
-                            string doublevariblename_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string doublevariblename_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == doublevariblename_7006).DoubleValue).ToString();
                         }
                         break;
                     case 641:
                         {
-                            string doublevariblename_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string doublevariblename_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == doublevariblename_7006).DoubleValue).ToString();
 
                         }
@@ -315,7 +315,7 @@ namespace Core
                         // name in string3. Any other value leaves it null before decryption.
                         if (double2 == 661) //string variable
                         {
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                         }
                         else if (double2 == 662) //direct string variable
@@ -328,7 +328,7 @@ namespace Core
                         // is used, which must match the one used in case 44 to encrypt.
                         if (double1 > 0)
                         {
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double3).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double3).objectNameResolved;
                             string string7007 = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             functReturn = NewAES.Instance.DecryptString_AES(functReturn, string7007);
                         }
@@ -339,7 +339,7 @@ namespace Core
                     case 44:
                         if (double2 == 661) //string variable
                         {
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                         }
                         else if (double2 == 662) //direct string variable
@@ -351,7 +351,7 @@ namespace Core
                         // decrypts only through the same key choice there.
                         if (double1 > 0)
                         {
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double3).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double3).objectNameResolved;
                             string string7007 = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             functReturn = NewAES.Instance.EncryptString_AES(functReturn, string7007);
                         }
@@ -361,19 +361,19 @@ namespace Core
 
                     case 51:
                         {
-                            string intvariblename_7008 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string intvariblename_7008 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == intvariblename_7008).IntegerValue).ToString();
                         }
                         break;
                     case 651:
                         {
-                            string intvariblename_7008 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string intvariblename_7008 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == intvariblename_7008).IntegerValue).ToString();
                         }
                         break;
                     case 661:
                         {
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                         }
                         break;
@@ -407,7 +407,7 @@ namespace Core
                         // A positive double1 replaces string1 with the variable name resolved from
                         // that procedure-line id before the query value is read.
                         if (double1 > 0)
-                            string1 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double1).objectNameResolved;
+                            string1 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double1).objectNameResolved;
                         functReturn = SharedLogics.getExecutedQueryReaderValue(string1, string2);
                         break;
                     case 100:
@@ -436,7 +436,7 @@ namespace Core
                         // path.
                         if (double2 == 661)
                         {
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                             string3 = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                         }
                         functReturn = string3.Trim();
@@ -446,7 +446,7 @@ namespace Core
                         {
                             if (double2 == 661)
                             {
-                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                                 functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             }
                             else if (double2 == 662)
@@ -463,7 +463,7 @@ namespace Core
                         {
                             if (double2 == 661)
                             {
-                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                                 functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             }
                             else if (double2 == 662)
@@ -478,7 +478,7 @@ namespace Core
                         {
                             if (double2 == 661)
                             {
-                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.variableNameId == double2).objectNameResolved;
+                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
                                 functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             }
                             else if (double2 == 662)

@@ -33,7 +33,7 @@ namespace  Core
                 {
                    // Convert.ToInt32 throws on a name value that is not an integer. The failure is
                    // caught below and yields 0.
-                   string1Resolved = SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.objectID == Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.objectID == exceptionID && item.localVariable).objectNameValue) && !item.localVariable).StringValue;
+                   string1Resolved = SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.ObjectID == Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.ObjectID == exceptionID && item.localVariable).StringValue) && !item.localVariable).StringValue;
                 }
                 switch (functionID)
                 {
@@ -106,23 +106,23 @@ namespace  Core
                             // The variable name comes from the procedure line whose ID equals
                             // exceptionID in the published app's procedure lines. A missing app
                             // key or line throws and yields 0.
-                            string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(item => item.procedureLineID == exceptionID).objectNameResolved;
+                            string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(item => item.ObjectID == exceptionID).objectNameResolved;
 
                             // Only local variables match here; case 651 reads the global variable
                             // of the same name. Both return IntegerValue, not a string value.
-                            returnedValue = SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.objectName == VariableName_7004 && item.localVariable == true).IntegerValue;//new
+                            returnedValue = SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.VariableName == VariableName_7004 && item.localVariable == true).IntegerValue;//new
                         }
                         break;
                     case 651:
                         {
-                            string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(item => item.procedureLineID == exceptionID).objectNameResolved;
-                            returnedValue = SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.objectName == VariableName_7004 && item.localVariable == false).IntegerValue;//new
+                            string VariableName_7004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(item => item.ObjectID == exceptionID).objectNameResolved;
+                            returnedValue = SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.VariableName == VariableName_7004 && item.localVariable == false).IntegerValue;//new
                             break;
                         }
                     case 52:
                         // Matches on objectID alone, so either a local or a global variable can be
                         // returned, whichever comes first in the list.
-                        returnedValue = SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.objectID == exceptionID).IntegerValue;//new
+                        returnedValue = SharedDataStructures.AppVariablesList.FirstOrDefault(item => item.ObjectID == exceptionID).IntegerValue;//new
                         break;
                     case 81:
                         returnedValue = Convert.ToDouble(getValueFromKey(double1, double2, double3, string2, string3));
@@ -140,7 +140,7 @@ namespace  Core
                         // procedure line, overriding the earlier substitution.
                         if (double1 > 0)
                         {
-                             string1Resolved = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(item => item.procedureLineID == exceptionID).objectNameResolved;
+                             string1Resolved = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(item => item.ObjectID == exceptionID).objectNameResolved;
                         }
                         // A non-empty string3 takes priority as the query name. The query value is
                         // read for column string2, and an empty or null value leaves the result at

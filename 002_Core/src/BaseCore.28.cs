@@ -35,7 +35,7 @@ namespace Core
             {
                 if (double1 == 622 || double1 == 632 || double1 == 672 || double1 == 662)
                 {
-                    string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == string1).StringValue;
+                    string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string1).StringValue;
                 }
 
                 switch (functionID)
@@ -216,7 +216,7 @@ namespace Core
                         {
 
                             string temp661 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
-                            VariableNameFrom661 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == temp661).StringValue;
+                            VariableNameFrom661 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == temp661).StringValue;
                         }
                         VariableNameFrom661 = VariableNameFrom661.Replace(" ", "").ToLower();
                         result = AddUser.CreateNewUserID(VariableNameFrom661);
@@ -355,7 +355,7 @@ namespace Core
                         break;
 
                     case 25:
-                        result = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].Max(x => x.objectID);
+                        result = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].Max(x => x.ObjectID);
                         break;
 
 
@@ -368,11 +368,11 @@ namespace Core
                             if (double1 == 651)
                             {
                                 string temp661 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
-                                temp1005 = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == temp661).IntegerValue);
+                                temp1005 = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == temp661).IntegerValue);
                             }
                             else if (double1 == 652)
                             {
-                                temp1005 = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == string1).IntegerValue);
+                                temp1005 = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string1).IntegerValue);
                             }
 
                             if (temp1005 >= 0)
@@ -391,13 +391,13 @@ namespace Core
                     case 53:
                         {
                             string VariableName_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            result = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7006).DoubleValue);
+                            result = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7006).DoubleValue);
                             break;
                         }
                     case 61:
                         {
                             string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            result = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7005).StringValue);
+                            result = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             break;
                         }
                     case 80:
@@ -497,17 +497,17 @@ namespace Core
                         if (double1 == 621)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Day;
                         break;
@@ -515,17 +515,17 @@ namespace Core
                         if (double1 == 621)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Month;
                         break;
@@ -534,17 +534,17 @@ namespace Core
                         if (double1 == 621)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Year;
                         break;
@@ -556,17 +556,17 @@ namespace Core
                         if (double1 == 621)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToInt32((int)Convert.ToDateTime(string1).DayOfWeek);
                         result = result + 1;
@@ -577,17 +577,17 @@ namespace Core
                         if (double1 == 621)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
 
                         DateTime temp405 = Convert.ToDateTime(string1);
@@ -603,17 +603,17 @@ namespace Core
                         if (double1 == 621)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671) //sqlite type format
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Hour;
                         break;
@@ -623,17 +623,17 @@ namespace Core
                         if (double1 == 621)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671) //sqlite type format
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Minute;
                         break;
@@ -643,17 +643,17 @@ namespace Core
                         if (double1 == 621)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671) //sqlite type format
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Second;
                         break;
@@ -663,17 +663,17 @@ namespace Core
                         if (double1 == 621)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671) //sqlite type format
                         {
                             string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7001).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Millisecond;
                         break;
@@ -685,11 +685,11 @@ namespace Core
                         {
                             string temp661 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
 
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == temp661).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == temp661).StringValue;
                         }
                         else if (double1 == 662)
                         {
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == string1).StringValue;
+                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string1).StringValue;
                         }
                         result = string1.IndexOf(string2);
                         break;
@@ -766,7 +766,7 @@ namespace Core
                     case 661:
                         {
                             string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
-                            result = Convert.ToDouble(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableID == VariableName_7005).StringValue);
+                            result = Convert.ToDouble(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             break;
                         }
 

@@ -182,9 +182,9 @@ namespace Core
                         {
                             //remove the clerard controls as they have closing events in various forms ex close a webbrowser on closing the map , reload the map on 
                             //procedure Run
-                            SharedDataStructures.AppComponentsList.RemoveAll(x => x.runningID == runningID);
-                            SharedDataStructures.SQLConstructionList.RemoveAll(x => x.runningID == runningID);
-                            SharedDataStructures.AppVariablesList.RemoveAll(x => x.runningID == runningID);
+                            SharedDataStructures.AppComponentsList.RemoveAll(x => x.AppID == runningID);
+                            SharedDataStructures.SQLConstructionList.RemoveAll(x => x.AppID == runningID);
+                            SharedDataStructures.AppVariablesList.RemoveAll(x => x.AppID == runningID);
 
                             SharedDataStructures.ProcedurelinesDictionary.Remove(runningID);
 

@@ -298,7 +298,7 @@ namespace Core
                             // is chosen at random; Next's upper bound of 4 is exclusive. The
                             // choice is then cached locally and recorded on the server as action
                             // 3, so later runs reuse the same background.
-                            var blobServiceClient = new Azure.Storage.Blobs.BlobServiceClient(Folio.SharedDataStructure.SharedDataStructures.storageConnection);
+                            var blobServiceClient = new Azure.Storage.Blobs.BlobServiceClient(Folio.SharedDataStructure.SharedDataStructures.strorageconn);
                             var containerName = blobServiceClient.GetBlobContainerClient("loginbackground");
                             string Number = "";
                             if (Number == "")

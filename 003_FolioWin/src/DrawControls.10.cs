@@ -195,7 +195,7 @@ namespace Folio.Win
                    x.ObjectID == parentId).StringC3;
                 // Convert.ToInt32 rounds to nearest, with halves going to the even number: 1500.5
                 // gives 1500 and 1501.5 gives 1502.
-                var timervalue = Convert.ToInt32(SharedDataStructures.AppVariables.SingleOrDefault
+                var timervalue = Convert.ToInt32(SharedDataStructures.AppVariablesList.SingleOrDefault
                        (x => x.VariableName == integer5 &&
                        x.AppID == SharedDataStructures.publishedApID).DoubleValue);
 
@@ -406,7 +406,7 @@ namespace Folio.Win
 
             // Font fields in use: String5 is the family, String1 the size, String2 "YES" for bold,
             // String3 the text colour and String4 the background colour.
-            var font = SharedDataStructures.AppComponents.SingleOrDefault(x => x.ComponentName == fontID
+            var font = SharedDataStructures.AppComponentsList.SingleOrDefault(x => x.ComponentName == fontID
                              && x.AppID == integer1 && x.ComponentType == "Font");
 
           
@@ -500,7 +500,7 @@ namespace Folio.Win
                 {
 
                         temp6 = SharedDataStructures
-                            .AppVariables.SingleOrDefault(x => x.VariableName == integer5 &&
+                            .AppVariablesList.SingleOrDefault(x => x.VariableName == integer5 &&
                             x.VariableTypeInteger == 5 && x.AppID == SharedDataStructures.publishedApID).StringValue;
                 }
 
@@ -539,7 +539,7 @@ namespace Folio.Win
                     x.CommandID == 6014 &&
                     x.ObjectID == parentId).StringC3;
 
-            var link = SharedDataStructures.AppVariables.SingleOrDefault(x => x.VariableName == variableValue
+            var link = SharedDataStructures.AppVariablesList.SingleOrDefault(x => x.VariableName == variableValue
                     && x.AppID == SharedDataStructures.publishedApID).StringValue;
 
             var integer3 = SharedDataStructures.ProjectId + "." +
@@ -652,9 +652,9 @@ namespace Folio.Win
 
                 // The variable must exist for the published app; its path is then read only from a
                 // type-5 variable of the same name.
-                if (SharedDataStructures.AppVariables.SingleOrDefault(o => o.VariableName == drawVideoInteger && o.AppID == publishedapId) != null)
+                if (SharedDataStructures.AppVariablesList.SingleOrDefault(o => o.VariableName == drawVideoInteger && o.AppID == publishedapId) != null)
                 {
-                    drawVideoInteger = SharedDataStructures.AppVariables.SingleOrDefault(o => o.VariableName == drawVideoInteger && o.VariableTypeInteger == 5 &&
+                    drawVideoInteger = SharedDataStructures.AppVariablesList.SingleOrDefault(o => o.VariableName == drawVideoInteger && o.VariableTypeInteger == 5 &&
                     o.AppID == publishedapId).StringValue;
 
                     var fileInfo = new FileInfo(drawVideoInteger);
@@ -731,15 +731,15 @@ namespace Folio.Win
                 var variableValue = String.Empty;
                 // A variable defined for this app takes precedence over the one in the published
                 // app.
-                if (SharedDataStructures.AppVariables.SingleOrDefault(x => x.VariableName == variableName5
+                if (SharedDataStructures.AppVariablesList.SingleOrDefault(x => x.VariableName == variableName5
                 && x.AppID == applicationId) != null)
                 {
-                    variableValue = SharedDataStructures.AppVariables.SingleOrDefault(x => x.VariableName == variableName5
+                    variableValue = SharedDataStructures.AppVariablesList.SingleOrDefault(x => x.VariableName == variableName5
                         && x.AppID == applicationId).StringValue;
                 }
                 else
                 {
-                    variableValue = SharedDataStructures.AppVariables.SingleOrDefault(x => x.VariableName == variableName5
+                    variableValue = SharedDataStructures.AppVariablesList.SingleOrDefault(x => x.VariableName == variableName5
                         && x.AppID == SharedDataStructures.publishedApID).StringValue;
                 }
                
@@ -751,15 +751,15 @@ namespace Folio.Win
             if (variableName6 != null && variableName6 != "" && variableName6 != "Int.-1")
             {
                 var variableValue = String.Empty;
-                if (SharedDataStructures.AppVariables.SingleOrDefault(x => x.VariableName == variableName6
+                if (SharedDataStructures.AppVariablesList.SingleOrDefault(x => x.VariableName == variableName6
                 && x.AppID == applicationId) != null)
                 {
-                    variableValue = SharedDataStructures.AppVariables.SingleOrDefault(x => x.VariableName == variableName6
+                    variableValue = SharedDataStructures.AppVariablesList.SingleOrDefault(x => x.VariableName == variableName6
                         && x.AppID == applicationId).StringValue;
                 }
                 else
                 {
-                    variableValue = SharedDataStructures.AppVariables.SingleOrDefault(x => x.VariableName == variableName6
+                    variableValue = SharedDataStructures.AppVariablesList.SingleOrDefault(x => x.VariableName == variableName6
                         && x.AppID == SharedDataStructures.publishedApID).StringValue;
                 }
 
@@ -787,7 +787,7 @@ namespace Folio.Win
                                                x.ComponentType == "Textbox" &&
                                                x.AppID == applicationId)].Double4 =
                                                SharedDataStructures
-                                                   .AppVariables.SingleOrDefault(x => x.VariableName == integer4 &&
+                                                   .AppVariablesList.SingleOrDefault(x => x.VariableName == integer4 &&
                                                    x.VariableTypeInteger == 5 && x.AppID == SharedDataStructures.publishedApID).DoubleValue;
             }
 

@@ -38,7 +38,7 @@ public partial class DrawControls
             // comes from the procedure line with that object id, not from the caller.
             if (commandId == 9899) commandId = 9889;
             var temp65 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                .FirstOrDefault(x => x.ObjectId == objectId)?.objectNameResolved;
+                .FirstOrDefault(x => x.ObjectID == objectId)?.objectNameResolved;
 
             // If no procedure line matches objectId, BrowserName becomes null, so no control will
             // match below.
@@ -112,7 +112,7 @@ public partial class DrawControls
                 // procedure line with that object id. If no line matches, parent becomes null.
                 if (parentId > 0)
                     parent = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .FirstOrDefault(x => x.ObjectId == parentId)?.objectNameResolved;
+                        .FirstOrDefault(x => x.ObjectID == parentId)?.objectNameResolved;
 
                 if (!parent.Equals("Main Form") && !parent.Equals(""))
                 {
@@ -195,7 +195,7 @@ public partial class DrawControls
                 }
                 else if (integer2 == 611)
                 {
-                    var variableName7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectId == integer1)?.objectNameResolved;
+                    var variableName7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == integer1)?.objectNameResolved;
                     visibility = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == variableName7006 && x.VariableTypeInteger == 5 && x.AppID == SharedDataStructures.publishedApID)?.BooleanValue.ToString();
                 }
                 else
@@ -233,7 +233,7 @@ public partial class DrawControls
                 }
                 else if (integer2 == 611)
                 {
-                    var variableName7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectId == integer1).objectNameResolved;
+                    var variableName7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == integer1).objectNameResolved;
                     isVisible = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == variableName7006 && x.VariableTypeInteger == 5 && x.AppID == SharedDataStructures.publishedApID)
                         .BooleanValue;
                 }
@@ -284,7 +284,7 @@ public partial class DrawControls
                 else if (DataTypeString == "Integer Variable By ID")
                 {
                     var temp65 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .FirstOrDefault(x => x.ObjectId == integer3).objectNameResolved;
+                        .FirstOrDefault(x => x.ObjectID == integer3).objectNameResolved;
                     propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
                             x.VariableName == temp65 &&
                             x.AppID == SharedDataStructures.publishedApID)
@@ -361,7 +361,7 @@ public partial class DrawControls
                 else if (DataTypeString == "Integer Variable By ID")
                 {
                     var temp65 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .FirstOrDefault(x => x.ObjectId == integer3).objectNameResolved;
+                        .FirstOrDefault(x => x.ObjectID == integer3).objectNameResolved;
                     propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
                             x.VariableName == temp65 &&
                             x.AppID == SharedDataStructures.publishedApID)
@@ -437,7 +437,7 @@ public partial class DrawControls
                 else if (DataTypeString == "Integer Variable By ID")
                 {
                     var temp65 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .FirstOrDefault(x => x.ObjectId == integer3).objectNameResolved;
+                        .FirstOrDefault(x => x.ObjectID == integer3).objectNameResolved;
                     propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
                             x.VariableName == temp65 &&
                             x.AppID == SharedDataStructures.publishedApID)
@@ -505,7 +505,7 @@ public partial class DrawControls
                 else if (DataTypeString == "Integer Variable By ID")
                 {
                     var temp65 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .FirstOrDefault(x => x.ObjectId == integer3).objectNameResolved;
+                        .FirstOrDefault(x => x.ObjectID == integer3).objectNameResolved;
                     propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
                             x.VariableName == temp65 &&
                             x.AppID == SharedDataStructures.publishedApID)
@@ -558,7 +558,7 @@ public partial class DrawControls
                 if (integer2 > 0)
                 {
                     var RectangleName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .FirstOrDefault(x => x.ObjectId == integer2).objectNameResolved;
+                        .FirstOrDefault(x => x.ObjectID == integer2).objectNameResolved;
                     var RectanglePropertiesData = SharedDataStructures.AppComponentsList
                         .FirstOrDefault(x => x.ComponentName == RectangleName && x.AppID == SharedDataStructures.publishedApID && x.ComponentType == "Rectangle");
 
@@ -616,7 +616,7 @@ public partial class DrawControls
                 else if (DataTypeString == "String Variable By ID")
                 {
                     var variableValue = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .FirstOrDefault(x => x.ObjectId == integer3).objectNameResolved;
+                        .FirstOrDefault(x => x.ObjectID == integer3).objectNameResolved;
                     BrowserURL = SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
                             x.VariableName == variableValue &&
                             x.AppID == SharedDataStructures.publishedApID)

@@ -222,7 +222,7 @@ namespace Folio.Win
             {
                 // A procedure line whose objectIdOriginal equals ParentID must exist for the
                 // published app; otherwise dereferencing the result throws.
-                drawComboboxParent = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.objectIdOriginal == ParentID).objectNameResolved;
+                drawComboboxParent = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == ParentID).objectNameResolved;
                 Console.WriteLine(drawComboboxParent);
             }
 
@@ -231,7 +231,7 @@ namespace Folio.Win
             {
                 // A procedure line with integerVal equal to FontID must exist, because its
                 // resolved name replaces string2 as the font component name.
-                fontVal = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.integerVal == FontID).objectNameResolved;
+                fontVal = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == FontID).objectNameResolved;
                 Console.WriteLine(fontVal);
             }
 

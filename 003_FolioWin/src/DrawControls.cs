@@ -182,7 +182,7 @@ namespace Folio.Win
                         }
                         if (data1235 == 0)
                         {
-                            BlobServiceClient blobServiceClient = new BlobServiceClient(SharedDataStructures.storageConnection);
+                            BlobServiceClient blobServiceClient = new BlobServiceClient(SharedDataStructures.strorageconn);
                             BlobContainerClient containerClient = blobServiceClient.GetBlobContainerClient("loginbackground");
                             string backgroundFileName = "";
                             // backgroundFileName is always empty at this point, so a blob is

@@ -28,7 +28,7 @@ namespace Folio.Win
                 // When objectID is set, the player name comes from the procedure line with that
                 // class ID and overrides the passed name. FirstOrDefault returns null if no line
                 // matches, and reading objectNameResolved on it then throws.
-                videoContainerName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ProcedurelinesClassID == objectID).objectNameResolved;
+                videoContainerName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ObjectID == objectID).objectNameResolved;
                 System.Console.WriteLine(videoContainerName);
             }
             // Each lookup passes only one nonzero code, so each call resolves just one of
@@ -93,7 +93,7 @@ namespace Folio.Win
                         // This resolves a variable name from the procedure line whose class ID is
                         // integer3, then reads that variable's integer value within the published
                         // app. If either lookup finds nothing, the call throws.
-                        string objVariableName_6004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ProcedurelinesClassID == integer3).objectNameResolved;
+                        string objVariableName_6004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ObjectID == integer3).objectNameResolved;
                         propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == objVariableName_6004 && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
 
                     }
@@ -152,7 +152,7 @@ namespace Folio.Win
                     }
                     else if (type == "Integer Variable By ID")
                     {
-                        string objVariableName_6004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ProcedurelinesClassID == integer3).objectNameResolved;
+                        string objVariableName_6004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ObjectID == integer3).objectNameResolved;
                         propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == objVariableName_6004 && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
 
                     }
@@ -204,7 +204,7 @@ namespace Folio.Win
                     }
                     else if (type == "Integer Variable By ID")
                     {
-                        string objVariableName_6004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ProcedurelinesClassID == integer3).objectNameResolved;
+                        string objVariableName_6004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ObjectID == integer3).objectNameResolved;
                         propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == objVariableName_6004 && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
 
 
@@ -265,7 +265,7 @@ namespace Folio.Win
                     }
                     else if (type == "Integer Variable By ID")
                     {
-                        string objVariableName_6004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ProcedurelinesClassID == integer3).objectNameResolved;
+                        string objVariableName_6004 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ObjectID == integer3).objectNameResolved;
                         propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == objVariableName_6004 && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
 
                     }
@@ -308,7 +308,7 @@ namespace Folio.Win
                     if (integer2 > 0)
                     {
 
-                        string RectangleName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ProcedurelinesClassID == integer2).objectNameResolved;
+                        string RectangleName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ObjectID == integer2).objectNameResolved;
 
                         AppComponents rectangle = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == RectangleName && x.AppID == SharedDataStructures.publishedApID && x.ComponentType == "Rectangle");
                         // If no Rectangle with that name exists, the player still gets moved and
@@ -346,7 +346,7 @@ namespace Folio.Win
                     }
                     else if (integer2 == 611)
                     {
-                        string VariableName_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ProcedurelinesClassID == integer3).objectNameResolved;
+                        string VariableName_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(line => line.ObjectID == integer3).objectNameResolved;
                         // The 611 path additionally requires VariableTypeInteger 5, so a variable
                         // of another type makes FirstOrDefault return null and the call throws.
                         visibility = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7006 && x.VariableTypeInteger == 5 && x.AppID == SharedDataStructures.publishedApID).BooleanValue.ToString();

@@ -625,7 +625,7 @@ namespace Folio.Win
                         // Each column value must be a byte array holding the encrypted text. A
                         // non-binary column throws InvalidCastException and DBNull throws too. The
                         // decrypted bytes are read as UTF-8.
-                        bitMap.AddText(System.Text.Encoding.UTF8.GetString(AESEncryption.AESDecryptString((byte[])reader[value], passwordBytes, AESEncryption.saltBytes)), 0);
+                        bitMap.AddText(System.Text.Encoding.UTF8.GetString(AESEncryption.AESDecryptBytes((byte[])reader[value], passwordBytes, AESEncryption.saltBytes)), 0);
                     }
 
                     reader.Close();
@@ -642,7 +642,7 @@ namespace Folio.Win
                     while (reader2.Read())
                     {
 
-                        bitMap.AddText(System.Text.Encoding.UTF8.GetString(AESEncryption.AESDecryptString((byte[])reader2[value], passwordBytes, AESEncryption.saltBytes)), 0);
+                        bitMap.AddText(System.Text.Encoding.UTF8.GetString(AESEncryption.AESDecryptBytes((byte[])reader2[value], passwordBytes, AESEncryption.saltBytes)), 0);
 
                     }
                     reader2.Close();
@@ -662,7 +662,7 @@ namespace Folio.Win
 
                         // Source 2 decodes the decrypted bytes as ASCII, where the other sources
                         // use UTF-8, so non-ASCII text shows as '?' here.
-                        bitMap.AddText(System.Text.Encoding.ASCII.GetString(AESEncryption.AESDecryptString((byte[])reader2[value], passwordBytes, AESEncryption.saltBytes)), 0);
+                        bitMap.AddText(System.Text.Encoding.ASCII.GetString(AESEncryption.AESDecryptBytes((byte[])reader2[value], passwordBytes, AESEncryption.saltBytes)), 0);
                     }
                     reader2.Close();
                     cnn.Close();
@@ -681,7 +681,7 @@ namespace Folio.Win
                     while (reader2.Read())
                     {
 
-                        bitMap.AddText(System.Text.Encoding.UTF8.GetString(AESEncryption.AESDecryptString((byte[])reader2[value], passwordBytes, AESEncryption.saltBytes)), 0);
+                        bitMap.AddText(System.Text.Encoding.UTF8.GetString(AESEncryption.AESDecryptBytes((byte[])reader2[value], passwordBytes, AESEncryption.saltBytes)), 0);
 
                     }
                     reader2.Close();

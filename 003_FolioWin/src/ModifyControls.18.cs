@@ -25,7 +25,7 @@ namespace Folio.Win
             {
                 // The variable's integer value selects which global (ProcedureID -1) procedure
                 // lines hold the signal component's settings.
-                int a = SharedDataStructures.AppVariables.Find(x => x.VariableName == Type && x.VariableTypeInteger == 5 && x.AppID == SharedDataStructures.publishedApID).VariableValueInteger;
+                int a = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == Type && x.VariableTypeInteger == 5 && x.AppID == SharedDataStructures.publishedApID).IntegerValue;
                 int b = SharedDataStructures.Procedurelines.Find(x => x.ProcedureID == -1 && x.CommandID == 7006 && x.ObjectID == a).PropertyID;
                 Type = PropertyType.PropertyType_String(b);
                 // The 7004 match requires ObjectID == a, so parentId ends up equal to a; for any
@@ -36,25 +36,25 @@ namespace Folio.Win
             // component, looked up by the same name it was matched on.
             if (componentName == "Rectangle_Width")
             {
-                int propertyValue = SharedDataStructures.AppVariables.Find(x => x.VariableName == value && x.AppID == applicationId).VariableValueInteger;
+                int propertyValue = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == value && x.AppID == applicationId).IntegerValue;
                 // Double1 to Double4 hold width, height, X and Y, in the order of these four
                 // branches.
-                SharedDataStructures.AppComponents.Find(x => x.ComponentName == componentName && x.AppID == applicationId).Double1 = propertyValue;
+                SharedDataStructures.AppComponentsList.Find(x => x.ComponentName == componentName && x.AppID == applicationId).Double1 = propertyValue;
             }
             if (componentName == "Rectangle_Height")
             {
-                int propertyValue = SharedDataStructures.AppVariables.Find(x => x.VariableName == value && x.AppID == applicationId).VariableValueInteger;
-                SharedDataStructures.AppComponents.Find(x => x.ComponentName == componentName && x.AppID == applicationId).Double2 = propertyValue;
+                int propertyValue = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == value && x.AppID == applicationId).IntegerValue;
+                SharedDataStructures.AppComponentsList.Find(x => x.ComponentName == componentName && x.AppID == applicationId).Double2 = propertyValue;
             }
             if (componentName == "Rectangle_LocationX")
             {
-                int propertyValue = SharedDataStructures.AppVariables.Find(x => x.VariableName == value && x.AppID == applicationId).VariableValueInteger;
-                SharedDataStructures.AppComponents.Find(x => x.ComponentName == componentName && x.AppID == applicationId).Double3 = propertyValue;
+                int propertyValue = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == value && x.AppID == applicationId).IntegerValue;
+                SharedDataStructures.AppComponentsList.Find(x => x.ComponentName == componentName && x.AppID == applicationId).Double3 = propertyValue;
             }
             if (componentName == "Rectangle_LocationY")
             {
-                int propertyValue = SharedDataStructures.AppVariables.Find(x => x.VariableName == value && x.AppID == applicationId).VariableValueInteger;
-                SharedDataStructures.AppComponents.Find(x => x.ComponentName == componentName && x.AppID == applicationId).Double4 = propertyValue;
+                int propertyValue = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == value && x.AppID == applicationId).IntegerValue;
+                SharedDataStructures.AppComponentsList.Find(x => x.ComponentName == componentName && x.AppID == applicationId).Double4 = propertyValue;
             }
             if (commandId == 9123)
             {
@@ -64,7 +64,7 @@ namespace Folio.Win
             // rectangle component and a procedure line.
             if (Type == "Width")//forResizingControl
             {
-                int ioValue = SharedDataStructures.AppVariables.Find(x => x.VariableName == value && x.AppID == applicationId).VariableValueInteger;
+                int ioValue = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == value && x.AppID == applicationId).IntegerValue;
                 // NumericValue to NumericValue4 on the 7006 line hold width, height, left and top,
                 // in the order of these four branches.
                 SharedDataStructures.Procedurelines.Find(x => x.ProcedureID == -1 && x.CommandID == 7006 && x.ObjectID == parentId).NumericValue = ioValue;
@@ -72,19 +72,19 @@ namespace Folio.Win
             }
             if (Type == "Hight")//forResizingControl
             {
-                int ioValue = SharedDataStructures.AppVariables.Find(x => x.VariableName == value && x.AppID == applicationId).VariableValueInteger;
+                int ioValue = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == value && x.AppID == applicationId).IntegerValue;
                 SharedDataStructures.Procedurelines.Find(x => x.ProcedureID == -1 && x.CommandID == 7006 && x.ObjectID == parentId).NumericValue2 = ioValue;
 
             }
             if (Type == "Left")//forResizingControl
             {
-                int ioValue = SharedDataStructures.AppVariables.Find(x => x.VariableName == value && x.AppID == applicationId).VariableValueInteger;
+                int ioValue = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == value && x.AppID == applicationId).IntegerValue;
                 SharedDataStructures.Procedurelines.Find(x => x.ProcedureID == -1 && x.CommandID == 7006 && x.ObjectID == parentId).NumericValue3 = ioValue;
 
             }
             if (Type == "Top")//forResizingControl
             {
-                int ioValue = SharedDataStructures.AppVariables.Find(x => x.VariableName == value && x.AppID == applicationId).VariableValueInteger;
+                int ioValue = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == value && x.AppID == applicationId).IntegerValue;
                 SharedDataStructures.Procedurelines.Find(x => x.ProcedureID == -1 && x.CommandID == 7006 && x.ObjectID == parentId).NumericValue4 = ioValue;
 
             }

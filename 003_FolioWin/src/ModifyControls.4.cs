@@ -46,7 +46,7 @@ namespace Folio.Win
                 // When an object pointer is given, this resolved name is used as the image name,
                 // but only if imageContainerName is empty (see below). FirstOrDefault returns null
                 // when no line matches, so .objectNameResolved then throws.
-                objectName_new = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.APKCommandLineObjpointer == actionID).objectNameResolved;
+                objectName_new = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.ObjectID == actionID).objectNameResolved;
                 Console.WriteLine(objectName_new);
             }
 
@@ -129,19 +129,19 @@ namespace Folio.Win
                 {
                     // A missing variable gives null, and Convert.ToInt32(null) gives 0, so the box
                     // moves to 0.
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
                 }
                 else if (valueType == "Integer Variable Value")
                 {
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
                 }
                 else if (valueType == "Integer Variable By ID")
                 {
-                    var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.APKCommandLine == value_int).objectNameResolved;
+                    var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.ObjectID == value_int).objectNameResolved;
 
                     // Unlike the branches above, this has no ?. operator, so a missing variable
                     // throws when IntegerValue is read.
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue);
                 }
                 else if (valueType == "System Variable")
                 {
@@ -184,13 +184,13 @@ namespace Folio.Win
 
                 // The value is stored on the component record first, so it is kept even if moving
                 // the box below fails.
-                SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer1 = propertyValue; });
+                SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer1 = propertyValue; });
 
                 int propertyValueTop = 0;
 
                 // The other coordinate is read from Double2 of the record, not from the box's
                 // current location.
-                propertyValueTop = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1)?.Double2);
+                propertyValueTop = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1)?.Double2);
 
                 try
                 {
@@ -226,18 +226,18 @@ namespace Folio.Win
                 }
                 else if (valueType == "Variable Value")
                 {
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
                 }
                 else if (valueType == "Integer Variable By ID")
                 {
-                    var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.APKCommandLine == value_int).objectNameResolved;
+                    var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.ObjectID == value_int).objectNameResolved;
 
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue);
 
                 }
                 else if (valueType == "Integer Variable Value")
                 {
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
                 }
                 else if (valueType == "System Variable")
                 {
@@ -281,9 +281,9 @@ namespace Folio.Win
 
                 // Left comes from Double1, while the new Top is written to Integer2. The stored
                 // pair may differ from the box's actual location.
-                propertyValueLeft = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1)?.Double1);
+                propertyValueLeft = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1)?.Double1);
 
-                SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer2 = propertyValue; });
+                SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer2 = propertyValue; });
 
                 Console.WriteLine("Top: " + propertyValue);
                 Console.WriteLine("Left: " + propertyValueLeft);
@@ -313,17 +313,17 @@ namespace Folio.Win
                 }
                 else if (valueType == "Variable Value")
                 {
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
                 }
                 else if (valueType == "Integer Variable Value")
                 {
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
                 }
                 else if (valueType == "Integer Variable By ID")
                 {
-                    var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.APKCommandLine == value_int).objectNameResolved;
+                    var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.ObjectID == value_int).objectNameResolved;
 
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue);
                 }
                 else if (valueType == "System Variable")
                 {
@@ -370,12 +370,12 @@ namespace Folio.Win
 
                 Console.WriteLine("Image: Width: " + propertyValue);
 
-                SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer3 = propertyValue; });
+                SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer3 = propertyValue; });
 
                 int propertyHeight = 0;
 
                 // Height for the new size comes from Double4 of the record.
-                propertyHeight = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1)?.Double4);
+                propertyHeight = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1)?.Double4);
 
                 try
                 {                   
@@ -400,17 +400,17 @@ namespace Folio.Win
                 }
                 else if (valueType == "Variable Value")
                 {
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
                 }
                 else if (valueType == "Integer Variable Value")
                 {
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string)?.IntegerValue);
                 }
                 else if (valueType == "Integer Variable By ID")
                 {
-                    var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.APKCommandLine == value_int).objectNameResolved;
+                    var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.ObjectID == value_int).objectNameResolved;
 
-                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue);
+                    propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue);
                 }
                 else if (valueType == "System Variable")
                 {
@@ -457,10 +457,10 @@ namespace Folio.Win
                
                 int widthPropertyValue = 0;
 
-                SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer4 = propertyValue; });
+                SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer4 = propertyValue; });
 
                 // Width for the new size comes from Double3 of the record.
-                widthPropertyValue = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1)?.Double3);
+                widthPropertyValue = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1)?.Double3);
 
                 try
                 {
@@ -485,11 +485,11 @@ namespace Folio.Win
                 // changes.
                 if (integer2 > 0)
                 {
-                    var RectangleName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.APKCommandLine == actionID).objectNameResolved;
+                    var RectangleName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.ObjectID == actionID).objectNameResolved;
 
                     // Matched by ControlName across all apps. If no record is found, the box
                     // becomes 0 by 0 at the origin.
-                    var rectInfo = SharedDataStructures.AppComponentsList.FirstOrDefault(ac => ac.ControlName == RectangleName && ac.Command4Active == 1);
+                    var rectInfo = SharedDataStructures.AppComponentsList.FirstOrDefault(ac => ac.ComponentName == RectangleName && ac.Command4Active == 1);
 
                     if (rectInfo != null)
                     {
@@ -509,7 +509,7 @@ namespace Folio.Win
             }
             else if (property == "Parent")
             {
-                SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer5 = integer5; });
+                SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer5 = integer5; });
 
                 var parent = "";
                 var parentType = "";
@@ -517,18 +517,18 @@ namespace Folio.Win
 
                 // The parent stored on the record is used unless a parent line id is given. Either
                 // may be null, and then the Equals calls below throw.
-                parent = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ApplicationPanelName == objectName && q.Command4Active == 1)?.ParentNameResolved;
+                parent = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.AppID == ApplicationID && q.ComponentName == objectName && q.Command4Active == 1)?.ParentNameResolved;
 
                 if (parentID > 0)
                 {
-                    parent = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.APKCommandLine == parentID).objectNameResolved;
+                    parent = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.ObjectID == parentID).objectNameResolved;
                 }
 
                 // "Main Form" and an empty string both mean the host surface. Anything else is
                 // looked up to find whether it is a Panel or an Image.
                 if (!parent.Equals("Main Form") && !parent.Equals(""))
                 {
-                    parentType = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ApplicationPanelName == parent)?.ComponentType;
+                    parentType = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.AppID == ApplicationID && q.ComponentName == parent)?.ComponentType;
 
                     if (parentType == "Panel")
                     {
@@ -597,7 +597,7 @@ namespace Folio.Win
                     }
                     else if (integer2 == 611)
                     {
-                        var VariableName_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.APKCommandLine == value_int).objectNameResolved;
+                        var VariableName_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.ObjectID == value_int).objectNameResolved;
 
                         visibility = SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ProcedureID == ProcedureID2 && q.VariableName == VariableName_7006).BooleanValue.ToString();
                     }
@@ -619,7 +619,7 @@ namespace Folio.Win
 
                     // The record is updated after the box, so a parse failure leaves the box
                     // changed but the record not updated.
-                    SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.BooleanValue = Convert.ToBoolean(visibility); });
+                    SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.BooleanValue = Convert.ToBoolean(visibility); });
                     return;
                 }
                 else if (property == "Enable")
@@ -632,7 +632,7 @@ namespace Folio.Win
                     }
                     else if (integer2 == 611)
                     {
-                        var VariableName_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.APKCommandLine == value_int).objectNameResolved;
+                        var VariableName_7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.ObjectID == value_int).objectNameResolved;
 
                         enable = SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ProcedureID == ProcedureID2 && q.VariableName == VariableName_7006).BooleanValue;
                     }
@@ -680,13 +680,13 @@ namespace Folio.Win
                         }
                         else if (value_string == "Varaible Value")
                         {
-                            if (SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.VariableName == string5_2).VariableType.ToLower() == "string")
+                            if (SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == ApplicationID && q.VariableName == string5_2).VariableType.ToLower() == "string")
                             {
-                                Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == string5_2).StringValue);
+                                Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == string5_2).StringValue);
                             }
                             else
                             {
-                                Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == string5_2).IntegerValue);
+                                Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == string5_2).IntegerValue);
                             }
                         }
                         else if (value_string == "Reader")
@@ -869,7 +869,7 @@ namespace Folio.Win
                         // listIndex is the Integer1 slot of this component's record. It picks
                         // which entry of dictionaryList this image reads from. With no active
                         // record, FirstOrDefault returns null and this line throws.
-                        int listIndex = SharedDataStructures.AppComponentsList.FirstOrDefault(ac => ac.ApplicationID == ApplicationID && ac.ControlName == objectName && ac.Command4Active == 1).Integer1;
+                        int listIndex = SharedDataStructures.AppComponentsList.FirstOrDefault(ac => ac.AppID == ApplicationID && ac.ComponentName == objectName && ac.Command4Active == 1).Integer1;
 
                         if (integer3 == 1) // KEY
                         {
@@ -893,7 +893,7 @@ namespace Folio.Win
                             }
                             else if (integer4 == 61)
                             {
-                                keyValue = SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == string5_2).IntegerValue;
+                                keyValue = SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == string5_2).IntegerValue;
                             }
                             else if (integer4 == 51)
                             {
@@ -901,9 +901,9 @@ namespace Folio.Win
                             }
                             else if (integer4 == 651)
                             {
-                                var variableValue = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.APKCommandLine == Integer3).objectNameResolved;
+                                var variableValue = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.ObjectID == Integer3).objectNameResolved;
 
-                                keyValue = SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == variableValue).IntegerValue.ToString();
+                                keyValue = SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == variableValue).IntegerValue.ToString();
                             }
 
                             try
@@ -1086,13 +1086,13 @@ namespace Folio.Win
                         {
                             // A positive integer4 replaces the variable name with the name
                             // resolved from that object pointer.
-                            value_string = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.APKCommandLineObjpointer == integer4).objectNameResolved;
+                            value_string = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.ObjectID == integer4).objectNameResolved;
                             Console.WriteLine(value_string);
                         }
 
                         // This looks up by ApplicationID and calledProcedureID2, while
                         // LocalBitmapList and LocalBitmapMove look up by ProcedureID2 only.
-                        var gettingBitmap = SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string).ImageBitmap;
+                        var gettingBitmap = SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == calledProcedureID2 && q.VariableName == value_string).ImageBitmap;
 
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].BackColor = Color.Transparent;
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].Image = (System.Drawing.Bitmap)gettingBitmap;
@@ -1185,9 +1185,9 @@ namespace Folio.Win
                         // The query state is copied into the shared globals before the lookup. Any
                         // later "Reader" call reads whatever row pointer, table and column map the
                         // last ExecutedQuery left here.
-                        SharedDataStructures.readerQueryPointer = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).rowsNumber;
-                        SharedDataStructures.hashTable = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).hash;
-                        SharedDataStructures.dictionary = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).dic;
+                        SharedDataStructures.readerQueryPointer = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).rowsNumber;
+                        SharedDataStructures.hashTable = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).hash;
+                        SharedDataStructures.dictionary = SharedDataStructures.AppComponentsList.FirstOrDefault(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).dic;
 
                         readerValueImage = null;
 
@@ -1336,7 +1336,7 @@ namespace Folio.Win
                                 // SharedDataStructures.AppID, but the AppID argument comes from
                                 // AppRegistryList for ApplicationID. FirstOrDefault there throws
                                 // if ApplicationID is not registered.
-                                imageArray = sharedLogics.cachefilesToLocalThread(sharedLogics.getLocalTableNameFor1001("Cache", SharedDataStructures.AppID, SharedDataStructures.user_id), fileStorageKey, DrawControls.NTPconnection.GetUtc().ToString(), DrawControls.NTPconnection.GetUtc().ToString(), SharedDataStructures.user_id, SharedDataStructures.AppRegistryList.FirstOrDefault(q => q.ApplicationID == ApplicationID).AppID, SharedDataStructures.ifCoding, false).ToArray();
+                                imageArray = sharedLogics.cachefilesToLocalThread(sharedLogics.getLocalTableNameFor1001("Cache", SharedDataStructures.AppID, SharedDataStructures.user_id), fileStorageKey, DrawControls.NTPconnection.GetUtc().ToString(), DrawControls.NTPconnection.GetUtc().ToString(), SharedDataStructures.user_id, SharedDataStructures.AppRegistryList.FirstOrDefault(q => q.RunningID == ApplicationID).AppID, SharedDataStructures.ifCoding, false).ToArray();
                             }
                         }
 
@@ -1424,12 +1424,12 @@ namespace Folio.Win
                     {
                         // This stores the target on the record only. No handler is attached here,
                         // so it works only if MouseDown is wired by another command.
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer1 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer1 = integer5; });
                         return;
                     }
                     else if (property == "Mouse Wheel Down")
                     {
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer2 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer2 = integer5; });
 
                         // The handler is removed before it is added so that repeated calls keep
                         // exactly one subscription. Removing a handler that was never added does
@@ -1441,7 +1441,7 @@ namespace Folio.Win
                     }
                     else if (property == "Mouse Wheel Up")
                     {
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer3 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer3 = integer5; });
 
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseWheel -= new MouseEventHandler(ImageMouseWheel);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseWheel += new MouseEventHandler(ImageMouseWheel);
@@ -1465,7 +1465,7 @@ namespace Folio.Win
                     }
                     else if (property == "Mouse Down")
                     {
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer1 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer1 = integer5; });
 
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseDown -= new MouseEventHandler(imageMouseDown);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseDown += new MouseEventHandler(imageMouseDown);
@@ -1473,7 +1473,7 @@ namespace Folio.Win
                     }
                     else if (property == "Mouse Up")
                     {
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer2 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer2 = integer5; });
 
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseUp -= new MouseEventHandler(image_MouseUp);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseUp += new MouseEventHandler(image_MouseUp);
@@ -1485,17 +1485,17 @@ namespace Folio.Win
                         // procedure line instead of taken from the value.
                         if (procedureID == 651)
                         {
-                            tempValue = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.APKCommandLineObjpointer == procedureID).objectNameResolved;
+                            tempValue = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.ObjectID == procedureID).objectNameResolved;
                         }
 
                         if (integer3 == 651)
                         {
-                            newString3 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.APKCommandLine == integer3).objectNameResolved;
+                            newString3 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(procedureLines => procedureLines.ObjectID == integer3).objectNameResolved;
                         }
 
                         // Each click variable is created as an Integer set to 0 if missing, or
                         // reset to 0 if present, so a click starts from 0.
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == tempValue).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == tempValue).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, tempValue, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1504,7 +1504,7 @@ namespace Folio.Win
                             FolioSql.UpdateToAppVariable(tempValue, 0, SharedDataStructures.publishedApID, 1, false);
                         }
 
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == newString3).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == newString3).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, newString3, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1513,7 +1513,7 @@ namespace Folio.Win
                             FolioSql.UpdateToAppVariable(newString3, 0, SharedDataStructures.publishedApID, 1, false);
                         }
 
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer3 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer3 = integer5; });
 
                         // The handler is removed and added again so that repeating the command
                         // does not make one click fire it twice.
@@ -1526,7 +1526,7 @@ namespace Folio.Win
                     {
                         // The existence check uses value_string, but the variable created is named
                         // tempValue. After substitution these names can differ.
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == value_string).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == value_string).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, tempValue, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1535,7 +1535,7 @@ namespace Folio.Win
                             FolioSql.UpdateToAppVariable(newString3, 0, SharedDataStructures.publishedApID, 1, false);
                         }
 
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == Type2).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == Type2).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, newString3, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1547,7 +1547,7 @@ namespace Folio.Win
                         Console.WriteLine(tempValue);
                         Console.WriteLine(newString3);
 
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer4 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer4 = integer5; });
 
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseClick -= new MouseEventHandler(imageOnMouseCursorChange);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseClick += new MouseEventHandler(imageOnMouseCursorChange);
@@ -1555,7 +1555,7 @@ namespace Folio.Win
                     }
                     else if (property == "Double Click")
                     {
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == value_string).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == value_string).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, tempValue, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1564,7 +1564,7 @@ namespace Folio.Win
                             FolioSql.UpdateToAppVariable(newString3, 0, SharedDataStructures.publishedApID, 1, false);
                         }
 
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == Type2).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == Type2).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, newString3, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1576,12 +1576,12 @@ namespace Folio.Win
                         Console.WriteLine(tempValue);
                         Console.WriteLine(newString3);
 
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer5 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer5 = integer5; });
                         return;
                     }
                     else if (property == "Right Click")
                     {
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == value_string).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == value_string).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, tempValue, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1590,7 +1590,7 @@ namespace Folio.Win
                             FolioSql.UpdateToAppVariable(tempValue, 0, SharedDataStructures.publishedApID, 1, false);
                         }
 
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == Type2).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == Type2).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, newString3, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1604,7 +1604,7 @@ namespace Folio.Win
 
                         // Right Click uses the MouseDown handler. The record's Integer6 tells it
                         // which procedure to run.
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer6 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer6 = integer5; });
 
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseDown -= new MouseEventHandler(imageMouseDown);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseDown += new MouseEventHandler(imageMouseDown);
@@ -1632,7 +1632,7 @@ namespace Folio.Win
                     {
                         // The key target is kept in Integer64 of the record. The handler reads
                         // keys through PreviewKeyDown.
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer64 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer64 = integer5; });
 
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].PreviewKeyDown -= new PreviewKeyDownEventHandler(ImageKeyDown);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].PreviewKeyDown += new PreviewKeyDownEventHandler(ImageKeyDown);
@@ -1640,7 +1640,7 @@ namespace Folio.Win
                     }
                     else if (property == "Mouse Enter")
                     {
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer2 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer2 = integer5; });
 
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseEnter -= new EventHandler(PanelMouseEnter);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseEnter += new EventHandler(PanelMouseEnter);
@@ -1648,7 +1648,7 @@ namespace Folio.Win
                     }
                     else if (property == "Mouse Leave")
                     {
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer3 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer3 = integer5; });
 
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseLeave -= new EventHandler(PanelMouseLeave);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseLeave += new EventHandler(PanelMouseLeave);
@@ -1656,7 +1656,7 @@ namespace Folio.Win
                     }
                     else if (property == "Mouse Move")
                     {
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer4 = integer5; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer4 = integer5; });
 
                         // "Mouse Move" is wired to MouseHover, which fires once after the pointer
                         // rests, not on each move.
@@ -1698,22 +1698,22 @@ namespace Folio.Win
                     {
                         if (procedureID == 651)
                         {
-                            var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.APKCommandLine == procedureID).objectNameResolved;
+                            var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.ObjectID == procedureID).objectNameResolved;
 
                             // With procedureID 651 the variable name becomes the variable's
                             // integer value as text, so later add/update calls use that text as a
                             // name.
-                            tempValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue).ToString();
+                            tempValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue).ToString();
                         }
 
                         if (integer3 == 651)
                         {
-                            var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.APKCommandLine == integer3).objectNameResolved;
+                            var temp651 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(q => q.ObjectID == integer3).objectNameResolved;
 
-                            newString3 = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ApplicationID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue).ToString();
+                            newString3 = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.AppID == appID && q.ProcedureID == calledProcedureID2 && q.VariableName == temp651).IntegerValue).ToString();
                         }
 
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == value_string).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == value_string).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, tempValue, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1722,7 +1722,7 @@ namespace Folio.Win
                             FolioSql.UpdateToAppVariable(tempValue, 0, SharedDataStructures.publishedApID, 1, false);
                         }
 
-                        if (SharedDataStructures.AppVariablesList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == newString3).Count() == 0)
+                        if (SharedDataStructures.AppVariablesList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.VariableName == newString3).Count() == 0)
                         {
                             FolioSql.AddToAppVariables(SharedDataStructures.publishedApID, SharedDataStructures.appType, SharedDataStructures.appVersion, newString3, "Integer", 0, SharedDataStructures.user_id, false);
                         }
@@ -1731,7 +1731,7 @@ namespace Folio.Win
                             FolioSql.UpdateToAppVariable(newString3, 0, SharedDataStructures.publishedApID, 1, false);
                         }
 
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer5 = value_int; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer5 = value_int; });
 
                         // These handlers are added without removing them first. Each repeat of
                         // this command adds one more subscription.
@@ -1740,7 +1740,7 @@ namespace Folio.Win
                     }
                     else if (property == "Drag Drop")
                     {
-                        SharedDataStructures.AppComponentsList.Where(q => q.ApplicationID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ApplicationPanelName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer6 = value_int; });
+                        SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer6 = value_int; });
 
                         // AllowDrop must be true or DragEnter and DragDrop never fire.
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].AllowDrop = true;
