@@ -27,6 +27,8 @@ namespace Folio.SharedDataStructure
 
         public Form Form { get; }
 
+        public object View => Form;
+
         #region Database handles the runtime shares between its steps
         /// <summary>The open connection to the client database.</summary>
         public static SQLiteConnection localConnection;

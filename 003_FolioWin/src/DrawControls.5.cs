@@ -641,7 +641,7 @@ namespace Folio.Win
             {
                 // Valid only while the controller's View is a Form; any other type makes the cast
                 // throw.
-                return (Form)BaseCoreCtlr.CoreCtrl.Form;
+                return (Form)BaseCoreCtlr.CoreCtrl.View;
             }
         }
 

@@ -103,7 +103,7 @@ namespace Folio.Win
         /// <summary>
         /// The cast throws if View is not a Form.
         /// </summary>
-        public System.Windows.Forms.Form Form => (System.Windows.Forms.Form)Folio.SharedDataStructure.BaseCoreCtlr.CoreCtrl.Form;
+        public System.Windows.Forms.Form Form => (System.Windows.Forms.Form)Folio.SharedDataStructure.BaseCoreCtlr.CoreCtrl.View;
 
     }
 }
