@@ -18,7 +18,7 @@ namespace Folio.Win
         public async void changeControls(int commandId, int objectId, string MapName, int applicationId, string componentName, string value)
         {
             int parentId = 0;
-            // Type starts as the raw value, so the Width/Hight/Left/Top checks below compare the
+            // Type starts as the raw value, so the Width/Height/Left/Top checks below compare the
             // variable name itself unless command 7006 replaces it with a property name.
             string Type = value;
             if (commandId == 7006)//Update Signal Component property (Actual Component not design)
@@ -70,7 +70,7 @@ namespace Folio.Win
                 SharedDataStructures.Procedurelines.Find(x => x.ProcedureID == -1 && x.CommandID == 7006 && x.ObjectID == parentId).NumericValue = ioValue;
 
             }
-            if (Type == "Hight")//forResizingControl
+            if (Type == "Height")//forResizingControl
             {
                 int ioValue = (int)SharedDataStructures.AppVariablesList.Find(x => x.VariableName == value && x.AppID == applicationId).IntegerValue;
                 SharedDataStructures.Procedurelines.Find(x => x.ProcedureID == -1 && x.CommandID == 7006 && x.ObjectID == parentId).NumericValue2 = ioValue;
