@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
 using Folio.Win;
@@ -47,13 +46,8 @@ namespace Core.Tests
                 // The minute event (525) runs procedure 5.
                 new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 2, CalledProcedureID = 5, CommandID = 6041, Integer1 = 525 },
             };
-            // The runtime without its constructor, which starts the whole desktop (splash thread,
-            // sign-in); the run needs only its window and its draw and modify controls.
             form = new CoreForm();
-            core = (BaseCore)FormatterServices.GetUninitializedObject(typeof(BaseCore));
-            typeof(BaseCoreCtlr).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Form) }, null).Invoke(core, new object[] { form });
-            typeof(BaseCore).GetField("drawControls", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, new DrawControls());
-            typeof(BaseCore).GetField("modifyControls", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, new ModifyControls());
+            core = new BaseCore(form);
             BaseCoreCtlr.Init(core);
         }
 
