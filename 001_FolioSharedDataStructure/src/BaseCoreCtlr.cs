@@ -43,12 +43,10 @@ namespace Folio.SharedDataStructure
         #endregion
 
         #region The runtime's work (Core.BaseCore)
-        // Core.BaseCore overrides every member below; queueProcedureLines2 is virtual rather than
-        // abstract only while BaseCore.33.cs is still out of the build.
-        private NotImplementedException notOverridden(string member) => new NotImplementedException(GetType().FullName + " does not override " + member + ".");
+        // Core.BaseCore gives every member below its body.
 
         /// <summary>Queues the procedure lines called by clickEvent for the published app and runs them.</summary>
-        public virtual void queueProcedureLines2(int clickEvent, int callCommandID = 0, int passedInAppID = 0) => throw notOverridden(nameof(queueProcedureLines2));
+        public abstract void queueProcedureLines2(int clickEvent, int callCommandID = 0, int passedInAppID = 0);
 
         public abstract string functions_String(int functionID, int inputValue = 0,
             int calledProcedureID = 0,
