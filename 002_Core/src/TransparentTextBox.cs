@@ -1,0 +1,10 @@
+using System.ComponentModel;
+using MetroFramework.Components;
+
+namespace Core
+{
+    public class TransparentTextBox
+    {
+        private IContainer components;
+    }
+}
