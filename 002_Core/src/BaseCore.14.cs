@@ -83,7 +83,7 @@ namespace Core
                                     // registered before this runs.
                                     int ID = SharedDataStructures.AppRegistryList.Max(x => x.RunningID) + 1;
 
-                                    SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = DesktopApps_ID, AppType = SharedDataStructures.ifCoding, IfServiceApp = false, RunningID = ID, IfTrayApp = false });
+                                    SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = DesktopApps_ID, AppType = SharedDataStructures.ifCoding, IfServiceApp = false, RunningID = ID, IfTrayApp = false, IfADesktopApp = true });
                                     clientBottomPublishedAppsForSearch(DesktopApps_ID, ID, null, false);
                                 }
 

@@ -236,7 +236,7 @@ namespace Core
                 if (!ifAppRegistryExists)
                 {
                     SharedDataStructures.RunningAppNumber = SharedDataStructures.AppRegistryList.Max(x => x.RunningID) + 1;
-                    SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = launchAppID, AppType = 0, IfServiceApp = false, RunningID = SharedDataStructures.RunningAppNumber, TemplateAppData = templateData, IfTrayApp = false });
+                    SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = launchAppID, AppType = 0, IfServiceApp = false, RunningID = SharedDataStructures.RunningAppNumber, TemplateAppData = templateData, IfTrayApp = false, IfAppPublished = true });
 
                 }
                 else

@@ -29,6 +29,9 @@ namespace Core
             CodinglinesEvent.UpdateDesignEventsEvent += Codinglines_UpdateDesignEvents;
             VariablesEvent.UpdateVariablesEvent += Variable_UpdateVariables;
             SharedLogics.VariablesUpdated += (sender, e) => VariablesEvent.FireVariableEvents(0);
+            // The window's shortcuts (Ctrl+W/Q/E, the layouts) go through the form first.
+            Form.KeyPreview = true;
+            Form.KeyDown += Form_KeyDownAsync;
 
             Form.Shown += (sender, e) =>
             {
