@@ -155,7 +155,7 @@ namespace Core
             var client = new WebClient();
             try
             {
-                var content = client.DownloadString("http://ip-api.com/json/" + IP);
+                var content = client.DownloadString(Program.AppSettings["IpLookup:GeoLocationUrl"] + IP);
                 var ipProp = JsonConvert.DeserializeObject<IpProperties>(content);
 
                 if (ipProp.Status == "fail")

@@ -42,7 +42,7 @@ namespace Core
             WebClient webClient = new WebClient();
             // Runs before the try, so a network failure here goes to the caller and no row is
             // written.
-            string VisitorsIPAddr = webClient.DownloadString("https://api.ipify.org");
+            string VisitorsIPAddr = webClient.DownloadString(Program.AppSettings["IpLookup:PublicIpUrl"]);
 
 
             //Create MySQL Server Connection
