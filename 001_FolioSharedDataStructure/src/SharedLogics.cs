@@ -1209,8 +1209,7 @@ namespace Folio.SharedDataStructure
         /// </summary>
         public void updateSystemVariablesTable(string variableName, string value, int appID, int userID)
         {
-            if (!FolioSql.UpdateToAppVariable(variableName, value, appID, 2))
-                FolioSql.AddToAppVariables(appID, "System", 0, variableName, "string", value, userID);
+            setStringVariable(variableName, value, appID, userID, "System");
         }
 
         /// <summary>
@@ -1218,8 +1217,13 @@ namespace Folio.SharedDataStructure
         /// </summary>
         public void updateStringVariablesTable(string variableName, string value, int appID, int userID)
         {
+            setStringVariable(variableName, value, appID, userID, "String");
+        }
+
+        private static void setStringVariable(string variableName, string value, int appID, int userID, string appType)
+        {
             if (!FolioSql.UpdateToAppVariable(variableName, value, appID, 2))
-                FolioSql.AddToAppVariables(appID, "String", 0, variableName, "string", value, userID);
+                FolioSql.AddToAppVariables(appID, appType, 0, variableName, "string", value, userID);
         }
 
         /// <summary>
