@@ -333,10 +333,10 @@ namespace Core
                 SharedDataStructures.publishedApID = passedInAppID;
             }
 
-            // clickEvent picks the lines whose CalledProcedureID equals it. -1 selects the app's
+            // clickEvent picks the lines of that procedure (ProcedureID). -1 selects the app's
             // start lines.
             var procedureList = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                                            .Where(x => x.CalledProcedureID == clickEvent).ToList();
+                                            .Where(x => x.ProcedureID == clickEvent).ToList();
              if (clickEvent == -1)
             {
                 // For this app, the start lines are split so that commands in the range 6001 to

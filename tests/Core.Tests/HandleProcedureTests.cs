@@ -42,9 +42,9 @@ namespace Core.Tests
                 Start(5, 6002, 11, "label1", 10, 10, 100, 20, "hello", 10),
                 Start(6, 6004, 12, "text1", 10, 40, 100, 20, "typed", 10),
                 // Procedure 5: the label's Text (property 107) becomes the literal (51) "changed".
-                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CalledProcedureID = 5, CommandID = 6012, ObjectID = 11, Integer1 = 107, Integer2 = 51, String3 = "changed" },
-                // The minute event (525) runs procedure 5.
-                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 2, CalledProcedureID = 5, CommandID = 6041, Integer1 = 525 },
+                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 6012, ObjectID = 11, Integer1 = 107, Integer2 = 51, String3 = "changed" },
+                // At start-up, the minute event (525) is bound to procedure 5.
+                new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 7, CalledProcedureID = 5, CommandID = 6041, Integer1 = 525 },
             };
             form = new CoreForm();
             core = new BaseCore(form);
@@ -54,7 +54,7 @@ namespace Core.Tests
         private static ProcedurelinesClass Start(int line, int command, int objectID, string name, double left = 0, double top = 0, double width = 0, double height = 0, string text = null, int parentID = 0)
             => new ProcedurelinesClass
             {
-                ProcedureID = -1, ProcedureLine = line, CalledProcedureID = -1, CommandID = command, ObjectID = objectID, objectNameResolved = name,
+                ProcedureID = -1, ProcedureLine = line, CommandID = command, ObjectID = objectID, objectNameResolved = name,
                 Double1 = left, Double2 = top, Double3 = width, Double4 = height, String1 = text, String4 = "true", parent = "", ParentID = parentID,
             };
 
@@ -127,7 +127,6 @@ namespace Core.Tests
         {
             Assert.NotEqual(IntPtr.Zero, form.Handle);
             core.queueProcedureLines2(-1);
-            core.queueProcedureLines2(5);
             var label = DrawControls.DrawLabelAppProcedureListBox.Single();
             label.Text = "reset";
 
