@@ -131,7 +131,7 @@ namespace Core
             string connectionString = SharedDataStructures.connectionString;
             con.Open();
             publishSetName = renameAppAs;
-            string query = "select count(*) from publishedapps where String1=@publishSetName and ProcedureID=0 and ProcedureLine=0 and Active=1;";
+            string query = "select count(*) from centraldbset.publishedapps where String1=@publishSetName and ProcedureID=0 and ProcedureLine=0 and Active=1;";
             var cmd = new MySql.Data.MySqlClient.MySqlCommand(query, con);
             cmd.Parameters.AddWithValue("@publishSetName", publishSetName);
             cmd.ExecuteNonQuery();
@@ -147,7 +147,7 @@ namespace Core
                 publish = true;
             }
             // To check if he domain name already exists
-            query = "select DomainID from domainleases where DomainNameResolved=@domainName;";
+            query = "select DomainID from centraldbset.domainleases where DomainNameResolved=@domainName;";
             cmd = new MySql.Data.MySqlClient.MySqlCommand(query, con);
             // The alias is matched against domain names in lowercase, trimmed, with spaces
             // removed. For example, " My App" is looked up as "myapp". If several rows match, the
@@ -182,7 +182,7 @@ namespace Core
             int appVersion = 1;
             if (publish)
             {
-                query = "select max(AppVersion) from publishedapps where String1=@publishSetName and ProcedureID=0 and ProcedureLine=0 and Active=1;";
+                query = "select max(AppVersion) from centraldbset.publishedapps where String1=@publishSetName and ProcedureID=0 and ProcedureLine=0 and Active=1;";
                 cmd = new MySql.Data.MySqlClient.MySqlCommand(query, con);
                 cmd.Parameters.AddWithValue("@publishSetName", publishSetName);
                 cmd.ExecuteNonQuery();
@@ -209,7 +209,7 @@ namespace Core
             rdr.Close();
             // Every non-header line is copied, keeping its own String1. The Active column is
             // copied as read, since this select does not filter on it.
-            query = "Select * from  appprocedurelines where UserID=" + SharedDataStructures.user_id.ToString() + " and AppID =" + appid.ToString() + " and (ProcedureID!= 0 or ProcedureLine!= 0);";
+            query = "Select * from  centraldbset.appprocedurelines where UserID=" + SharedDataStructures.user_id.ToString() + " and AppID =" + appid.ToString() + " and (ProcedureID!= 0 or ProcedureLine!= 0);";
             cmd = new MySql.Data.MySqlClient.MySqlCommand(query, con);
             cmd.ExecuteNonQuery();
             rdr = cmd.ExecuteReader();

@@ -404,6 +404,7 @@ namespace Core
 
 
                     cmd.Parameters.Add(new MySqlParameter("FileFolderIDIn", givenFolderID));
+                    cmd.ExecuteNonQuery();
 
                     con.Close();
                     ts.Complete();

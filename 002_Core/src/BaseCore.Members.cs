@@ -200,7 +200,7 @@ namespace Core
         #region Sign-out SQL (AppLogOut, AppClose)
         private BaseCore clientCtlr => this;
 
-        /// <summary>Runs the SQL text that follows the ---SQL--- marker of a coding line on the program's database.</summary>
+        /// <summary>Runs each line of the SQL text that follows the ---SQL--- marker of a coding line on the program's database, in turn on one connection.</summary>
         private async Task clientBottomCoding1(string codingText)
         {
             const string marker = "---SQL---";
@@ -208,7 +208,8 @@ namespace Core
             using (var connection = new MySqlConnection(SharedDataStructures.connectionString + ";Allow User Variables=true"))
             {
                 await connection.OpenAsync();
-                await new MySqlCommand(sql, connection).ExecuteNonQueryAsync();
+                foreach (string statement in sql.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                    await new MySqlCommand(statement, connection).ExecuteNonQueryAsync();
             }
         }
 

@@ -1,0 +1,167 @@
+using System;
+using System.Data.SQLite;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using AuthorizeNet.Api.Contracts.V1;
+using AuthorizeNet.Api.Controllers;
+using Folio.SharedDataStructure;
+using MySql.Data.MySqlClient;
+using Xunit;
+
+namespace Core.Tests
+{
+    /// <summary>
+    /// The jobs that reach the server database (002_Core/Database/schema.sql) on the MariaDB of .ci/run,
+    /// as user 912012 (rows of that user and of names holding "issue12" are removed afterwards).
+    /// </summary>
+    [Collection("Program")]
+    public class ServerDatabaseTests : IDisposable
+    {
+        private const int User = 912012;
+        private readonly int oldUser = SharedDataStructures.user_id;
+        private readonly CoreForm form = new CoreForm();
+        private readonly BaseCore core;
+
+        public ServerDatabaseTests()
+        {
+            core = new BaseCore(form);
+            SharedDataStructures.user_id = User;
+            typeof(BaseCore).GetField("con", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, new MySqlConnection(SharedDataStructures.connectionString));
+        }
+
+        public void Dispose()
+        {
+            Sql("delete from history.users where UserName like 'issue12%';" +
+                "delete from history.usersessions where UserID = @v; delete from dbo.userlogouts where UserID = @v;" +
+                "delete from valuesdb.userdesktop where UserID = @v; delete from history.sharedfiles where UserID = @v;" +
+                "delete from valuesdb.codinglines where UserID = @v; delete from centraldbset.appprocedurelines where UserID = @v;" +
+                "delete from centraldbset.publishedapps where UserID = @v; delete from centraldbset.appaliases where aliasnameresolved = 'issue12app';" +
+                "delete from centraldbset.domainleases where DomainNameResolved = 'issue12app'; delete from payments.cardpayments where UserID = @v;" +
+                "delete from history.socialsearch where EntityNameResolved = 'issue12search';", User);
+            SharedDataStructures.user_id = oldUser;
+            createTransactionController.TestAnswer = null;
+            form.Dispose();
+        }
+
+        private static object Sql(string sql, object value = null)
+        {
+            using (var connection = new MySqlConnection(SharedDataStructures.connectionString))
+            {
+                connection.Open();
+                var command = new MySqlCommand(sql, connection);
+                command.Parameters.AddWithValue("@v", value);
+                return command.ExecuteScalar();
+            }
+        }
+
+        private static object Local(string sql) => new SQLiteCommand(sql, BaseCoreCtlr.localConnection).ExecuteScalar();
+
+        [Fact]
+        public void ASignUpGivesANewAccountOnceAndTheSignOutRecordsTheSessionAndTheLogouts()
+        {
+            int id = AddUser.CreateNewUserID("issue12user");
+            Assert.True(id > 0);
+            Assert.Equal("issue12user", Sql("call history.AccountInfo(@v)", id));
+            Assert.Equal(0, AddUser.CreateNewUserID("issue12user"));
+
+            var start = DateTime.UtcNow.AddHours(-2);
+            SharedDataStructures.UserLoginSessions.Add(new UserLoginSession { UserID = User, LoginTimeUTC = start, LoginTimeClient = start.ToLocalTime() });
+            core.userLogOutSessionRecord();
+            Assert.DoesNotContain(SharedDataStructures.UserLoginSessions, s => s.UserID == User);
+            Assert.Equal("02:00", Sql("select left(UTCSessionDuration, 5) from history.usersessions where UserID = @v", User));
+
+            // AppLogOut's first two steps: the SQL of a ---SQL--- coding line.
+            var coding = typeof(BaseCore).GetMethod("clientBottomCoding1", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (var call in new[] { "dE1_I_User_Logout", "dE1_I_User_LogoutSession" })
+                ((Task)coding.Invoke(core, new object[] { "---SQL---\nSET @UserID = " + User + "\nCALL dbo." + call + "(@UserID)" })).Wait();
+            Assert.Equal("0,1", Sql("select group_concat(Session order by Session) from dbo.userlogouts where UserID = @v", User));
+        }
+
+        [Fact]
+        public void TheDesktopsUserIconsOfTheFirstPageThenTheRestReachTheClientsIconTable()
+        {
+            BaseCoreCtlr.localConnection = new SQLiteConnection("Data Source=:memory:");
+            BaseCoreCtlr.localConnection.Open();
+            new SQLiteCommand("create table FileCache(AppID int, FileName text, FileType text, Integer1 int);" +
+                "insert into FileCache values (1001, 'Desktop Icons', 'table', 1), (1001, 'Users', 'table', 2);" +
+                "create table table1(UserSpecificID int, UpdateID int, IconGroup int, Position int, RowNumber int, DomainID int, UserID int," +
+                " AppType int, Action int, ContentType int, Domain text, primary key (UserID, UserSpecificID));" +
+                "create table table2(UserID int, DesktopIconUpdateID int, DesktopIconFirstPageUpdateID int);" +
+                "insert into table2 values (" + User + ", 0, 0);", BaseCoreCtlr.localConnection).ExecuteNonQuery();
+            Sql("insert into valuesdb.userdesktop(UserID, UserSpecificID, Action, IconGroup, Position, DomainID, String1, IsDeleted) values " +
+                "(@v, 1, 1, 1, 0, 501, 'mail', 0), (@v, 2, 1, 2, 0, 502, 'maps', 0), (@v, 3, 1, 1, 1, 503, 'gone', 1)", User);
+            var fill = typeof(BaseCore).GetMethod("fillDesktopIcon", BindingFlags.Instance | BindingFlags.NonPublic);
+            try
+            {
+                Assert.Equal((0, 1), fill.Invoke(core, new object[] { 0, true, false, true, null, null }));
+                Assert.Equal("mail", Local("select group_concat(Domain) from table1"));
+                Assert.Equal((0, 2), fill.Invoke(core, new object[] { 0, false, false, true, null, null }));
+                Assert.Equal("mail,maps", Local("select group_concat(Domain) from (select Domain from table1 order by UserSpecificID)"));
+                Assert.Equal(2, Convert.ToInt32(Local("select DesktopIconUpdateID from table2")));
+            }
+            finally
+            {
+                BaseCoreCtlr.localConnection.Close();
+            }
+        }
+
+        [Fact]
+        public void ACodingAppIsPublishedUnderItsDomainAsTheNextVersion()
+        {
+            int domain = Convert.ToInt32(Sql("insert into centraldbset.domainleases(DomainName, DomainNameResolved) values ('Issue12 App', 'issue12app'); select last_insert_id()"));
+            Sql("insert into valuesdb.codinglines(UserID, AppID, String1) values (@v, 912, 'coded')", User);
+            Sql("insert into centraldbset.appprocedurelines(UserID, AppID, ProcedureID, ProcedureLine, CommandID, String1, OnResize) values " +
+                "(@v, 912, 0, 0, 0, 'coded', 4), (@v, 912, 3, 1, 6002, 'label text', 0)", User);
+
+            core.addToPublishAppFromProcedureLine2("coded", "Issue12 App");
+            core.addToPublishAppFromProcedureLine2("coded", "Issue12 App");
+
+            Assert.Equal("1:0:0:Issue12 App:4,1:3:1:label text:0,2:0:0:Issue12 App:4,2:3:1:label text:0", Sql(
+                "select group_concat(concat_ws(':', AppVersion, ProcedureID, ProcedureLine, String1, OnResize) order by AppVersion, ProcedureID)" +
+                " from centraldbset.publishedapps where UserID = @v and AppID = " + domain, User));
+            Assert.Equal(2, Convert.ToInt32(Sql("call centraldbset.clientBottomPublishedApps3(@v)", domain)));
+            Assert.Equal("1,2", Sql("select group_concat(currentversion order by currentversion) from centraldbset.appaliases where appnumber = @v", domain));
+        }
+
+        [Fact]
+        public void ASharedFilesRecordKeepsItsBlobReference()
+        {
+            var share = typeof(BaseCore).GetMethod("insertSharedFilesnew", BindingFlags.Instance | BindingFlags.NonPublic);
+            share.Invoke(core, new object[] { 77, "notes", "issue12-blob", "txt", 5, 120, "notes.txt", 0, false, null });
+
+            Assert.Equal("77:txt:120:5", Sql("select concat_ws(':', DomainID, FileType, FileSize, FolderID) from history.sharedfiles where BlobStorageRefKey = 'issue12-blob'"));
+            Assert.Equal("issue12-blob", Sql("select BlobStorageRefKey from history.sharedfiles where idSharedFiles = @v",
+                Sql("select idSharedFiles from history.sharedfiles where UserID = @v", User)));
+        }
+
+        [Fact]
+        public void ASearchsStepsAreItsHistory()
+        {
+            core.InsertSearchName("Issue12 Search", false, 0);
+            core.InsertSearchNameWithURL(2, 1, "issue12search", "https://www.issue12search.com", 0);
+
+            // The queries of searchNewItem (BaseCore.Methods.cs).
+            Assert.Equal(2L, Sql("Select count(*) from centraldbset.socialsearchhistory where EntityNameResolved = @v", "issue12search"));
+            Assert.Equal("https://www.issue12search.com", Sql("Select String1 from centraldbset.socialsearchhistory where EntityNameResolved = @v and ActionID = 2 and PlatformID =1 order by idSocialSearch desc limit 1;", "issue12search"));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ACardPaymentIsRecordedOnlyWhenTheGatewayApprovesIt(bool approved)
+        {
+            if (approved)
+                createTransactionController.TestAnswer = request => new createTransactionResponse
+                {
+                    messages = new messagesType { resultCode = messageTypeEnum.Ok },
+                    transactionResponse = new transactionResponse { transId = "issue12-tx", responseCode = "1", messages = new[] { new transactionResponseMessage { code = "1", description = "Approved" } } },
+                };
+
+            new ChargeCreditCard().Run("login", "key", 12.50m, "4111111111111111", "2030-12", "123");
+
+            Assert.Equal(approved ? "12.50:1111:issue12-tx" : null,
+                Sql("select concat_ws(':', Amount, CardLastFour, Confirmation) from payments.cardpayments where UserID = @v", User));
+        }
+    }
+}
