@@ -158,6 +158,8 @@ namespace Core.Tests
                     transactionResponse = new transactionResponse { transId = "issue12-tx", responseCode = "1", messages = new[] { new transactionResponseMessage { code = "1", description = "Approved" } } },
                 };
 
+            // The shared connection is made once, with the connection string of that moment (another test swaps it for a while).
+            SharedLogics.coreShared.con.ConnectionString = SharedDataStructures.connectionString;
             new ChargeCreditCard().Run("login", "key", 12.50m, "4111111111111111", "2030-12", "123");
 
             Assert.Equal(approved ? "12.50:1111:issue12-tx" : null,
