@@ -81,6 +81,7 @@ namespace Core.Tests
         [Fact]
         public void TheDesktopsUserIconsOfTheFirstPageThenTheRestReachTheClientsIconTable()
         {
+            var oldLocal = BaseCoreCtlr.localConnection;
             BaseCoreCtlr.localConnection = new SQLiteConnection("Data Source=:memory:");
             BaseCoreCtlr.localConnection.Open();
             new SQLiteCommand("create table FileCache(AppID int, FileName text, FileType text, Integer1 int);" +
@@ -103,6 +104,7 @@ namespace Core.Tests
             finally
             {
                 BaseCoreCtlr.localConnection.Close();
+                BaseCoreCtlr.localConnection = oldLocal;
             }
         }
 
