@@ -54,3 +54,43 @@ BEGIN
   WHERE AppID = AppIDIn AND ProcedureID = 0 AND ProcedureLine = 0 AND Active = 1;
 END //
 DELIMITER ;
+
+-- Error reports and their history (issue 14).
+-- errorreporting: one row per failed procedure line (ReportError.reportError, columns from its comment), written
+-- through ConnectionStrings:MySqlServer, whose Database=history names this database.
+CREATE DATABASE IF NOT EXISTS history;
+CREATE TABLE IF NOT EXISTS history.errorreporting (
+  errorUID BIGINT NOT NULL AUTO_INCREMENT,
+  errorNumber BIGINT DEFAULT NULL,
+  message TEXT,
+  date DATE DEFAULT NULL,
+  time TIME DEFAULT NULL,
+  UserID INT DEFAULT NULL,
+  os VARCHAR(100) DEFAULT NULL,
+  IPAddress VARCHAR(100) DEFAULT NULL,
+  DatabaseName VARCHAR(100) DEFAULT NULL,
+  ServerName VARCHAR(100) DEFAULT NULL,
+  PRIMARY KEY (errorUID)
+);
+-- The error log of the same failure, naming the app, procedure and line (BaseCore.ErrorLogging, BaseCore.10.cs).
+CREATE TABLE IF NOT EXISTS history.loggingtablehistory (
+  idloggingtablehistory BIGINT NOT NULL AUTO_INCREMENT,
+  UserID INT DEFAULT NULL,
+  exception_linenumber INT DEFAULT NULL,
+  exception_classes VARCHAR(255) DEFAULT NULL,
+  message TEXT,
+  stack_traces TEXT,
+  application_up_time DOUBLE DEFAULT NULL,
+  ClientTime DATETIME DEFAULT NULL,
+  errorProcedureLine_Info VARCHAR(255) DEFAULT NULL,
+  PRIMARY KEY (idloggingtablehistory)
+);
+-- Released resources; the newest ResourceType 10 row is the Windows installer (UpdateGeneralTableSettings,
+-- BaseCore-sharedLogicsIntegration.cs).
+CREATE TABLE IF NOT EXISTS history.resourcehistory (
+  idResourceHistory INT NOT NULL AUTO_INCREMENT,
+  ResourceType INT NOT NULL DEFAULT 0,
+  Integer1 INT NOT NULL DEFAULT 0,
+  String1 TEXT,
+  PRIMARY KEY (idResourceHistory)
+);

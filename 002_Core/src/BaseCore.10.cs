@@ -289,6 +289,7 @@ namespace Core
                  SharedDataStructures.globalProcedureID.ToString() + "@@ProcedureLine: " +
                SharedDataStructures.globalProcedureLine.ToString();
             Console.WriteLine(line);
+            con = new MySql.Data.MySqlClient.MySqlConnection(SharedDataStructures.connectionString);
             con.Open();
             string loggingQuery = "insert into history.loggingtablehistory(UserID,exception_linenumber, exception_classes, message, stack_traces,application_up_time,ClientTime,errorProcedureLine_Info) values (" + SharedDataStructures.user_id.ToString() + "," + line.ToString() + ", @exceptionClass,@message,@stackTrace," + upTime.TotalSeconds.ToString() + ",@clientTime,@errorProcedureLine);";
             var cmd = new MySql.Data.MySqlClient.MySqlCommand(loggingQuery, con);

@@ -43,6 +43,8 @@ namespace Core.Tests
                 Start(6, 6004, 12, "text1", 10, 40, 100, 20, "typed", 10),
                 // Procedure 5: the label's Text (property 107) becomes the literal (51) "changed".
                 new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 6012, ObjectID = 11, Integer1 = 107, Integer2 = 51, String3 = "changed" },
+                // Procedure 6 modifies a label the app never drew (object 99).
+                new ProcedurelinesClass { ProcedureID = 6, ProcedureLine = 4, CommandID = 6012, ObjectID = 99, Integer1 = 107, Integer2 = 51, String3 = "x" },
                 // At start-up, the minute event (525) is bound to procedure 5.
                 new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 7, CalledProcedureID = 5, CommandID = 6041, Integer1 = 525 },
             };
@@ -120,6 +122,20 @@ namespace Core.Tests
 
             Assert.Equal("changed", DrawControls.DrawLabelAppProcedureListBox.Single().Text);
             Assert.Equal("changed", SharedDataStructures.AppComponentsList.Single(x => x.AppID == App && x.ComponentType == "Label").String1);
+        }
+
+        [Fact]
+        public void ALineThatFailsIsLoggedAndReportedWithItsProcedureLine()
+        {
+            SharedDataStructures.user_id = 1414;
+            string Query(string sql) => Convert.ToString(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(SharedDataStructures.connectionString, sql));
+            Query("delete from history.loggingtablehistory where UserID = 1414; delete from history.errorreporting where UserID = 1414");
+
+            core.queueProcedureLines2(6);
+
+            Assert.Equal("AppID: 50@@ProcedureID: 6@@ProcedureLine: 4", Query("select errorProcedureLine_Info from history.loggingtablehistory where UserID = 1414"));
+            Assert.Equal("127.0.0.1", Query("select IPAddress from history.errorreporting where UserID = 1414"));
+            Query("delete from history.loggingtablehistory where UserID = 1414; delete from history.errorreporting where UserID = 1414");
         }
 
         [Fact]
