@@ -417,6 +417,8 @@ namespace Folio.Win
                 cb.TextChanged += new EventHandler<TextChangedEventArgs>(comboboxOnChange2);
                 cb.KeyDown += new KeyEventHandler(comboboxKeyDown2);
                 cb.panel1.MouseClick += new MouseEventHandler(combobox_MouseClick);
+                cb.MouseEnter += combobox_MouseEnter;
+                cb.TabIndexChanged += DrawComboboxAppProcedure_TabIndexChanged;
 
                 cblist--;
 

@@ -215,6 +215,7 @@ namespace Folio.Win
             newPanel.AccessibleName = SharedDataStructures.publishedApID.ToString(); ;
             newPanel.PreviewKeyDown += new PreviewKeyDownEventHandler(panelOnKeyDown);
             newPanel.MouseClick += Panel_MouseClick;
+            newPanel.MouseLeave += AllControls_MouseLeave;
             Console.WriteLine(objectID);
             List<ProcedurelinesClass> gettingLine = null;
             if (objectID != 0)

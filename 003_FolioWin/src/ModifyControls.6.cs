@@ -154,6 +154,9 @@ namespace Folio.Win
                 DraggingTimerMouseDown = e;
                 DraggingTimerTimeout = 0;
                 DraggingTimer.Control = sender;
+                // The long press is told by the timer's second tick (timer_Tick).
+                DraggingTimer.Tick -= timer_Tick;
+                DraggingTimer.Tick += timer_Tick;
                 DraggingTimer.Start();
                 Console.WriteLine($"X: {args.X} Y: {args.Y}");
 

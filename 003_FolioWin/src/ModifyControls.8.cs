@@ -286,6 +286,9 @@ namespace Folio.Win
             // The label is updated once per second, so the minute changes at most one second late.
             ClockTimer2.Interval = 1000;
             ClockTimer2.Start();
+            // A click on the clock switches between the 12- and 24-hour forms.
+            labelHere.Click -= LocalTime_Click2;
+            labelHere.Click += LocalTime_Click2;
             flag = 12; // Set the flag to 12 hours 
             // The label is filled in right away, so it doesn't stay blank until the first tick.
             labelHere.Text = time.ToString("h:mm tt") + "   " + time.ToString("M/d/yyyy");
@@ -299,6 +302,8 @@ namespace Folio.Win
             ClockTimer21.Tick += Hour12_Tick;
             ClockTimer21.Interval = 1000;
             ClockTimer21.Enabled = true;
+            labelHere.Click -= LocalTime_Click;
+            labelHere.Click += LocalTime_Click;
             // Until the first tick this shows only the hour, such as "3 PM".
             labelHere.Text = hour;
         }
