@@ -328,58 +328,58 @@ namespace Core
             try
             {
 
-                // A passed-in ID changes the global active app for everything that runs after this
-                // call, not just for this call.
-                if (passedInAppID > 0)
-                {
-                    SharedDataStructures.publishedApID = passedInAppID;
-                }
+            // A passed-in ID changes the global active app for everything that runs after this
+            // call, not just for this call.
+            if (passedInAppID > 0)
+            {
+                SharedDataStructures.publishedApID = passedInAppID;
+            }
 
-                // clickEvent picks the lines of that procedure (ProcedureID). -1 selects the app's
-                // start lines.
-                var procedureList = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                                                .Where(x => x.ProcedureID == clickEvent).ToList();
-                 if (clickEvent == -1)
+            // clickEvent picks the lines of that procedure (ProcedureID). -1 selects the app's
+            // start lines.
+            var procedureList = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
+                                            .Where(x => x.ProcedureID == clickEvent).ToList();
+             if (clickEvent == -1)
+            {
+                // For this app, the start lines are split so that commands in the range 6001 to
+                // 6999 run first. Both halves then run on the UI thread, sharing one client. The
+                // other lines keep their order after that.
+                if (SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.RunningID == SharedDataStructures.publishedApID).AppID == 105714)
                 {
-                    // For this app, the start lines are split so that commands in the range 6001 to
-                    // 6999 run first. Both halves then run on the UI thread, sharing one client. The
-                    // other lines keep their order after that.
-                    if (SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.RunningID == SharedDataStructures.publishedApID).AppID == 105714)
+                    // Getting two procedures for the uploader, because i have to run it on a different thread
+                    var firstHalf = procedureList.Where(x => x.CommandID > 6000 && x.CommandID < 7000).ToList();
+                    var secondHalf = procedureList.Except(firstHalf).ToList();
+
+                    Form.Invoke(new Action(() =>
                     {
-                        // Getting two procedures for the uploader, because i have to run it on a different thread
-                        var firstHalf = procedureList.Where(x => x.CommandID > 6000 && x.CommandID < 7000).ToList();
-                        var secondHalf = procedureList.Except(firstHalf).ToList();
-
-                        Form.Invoke(new Action(() =>
-                        {
-                            courierWebserviceClient client = new courierWebserviceClient();
-                            HandleProcedure(firstHalf, client);
+                        courierWebserviceClient client = new courierWebserviceClient();
+                        HandleProcedure(firstHalf, client);
 
 
-                            // The procedure line display list is emptied between the two halves, so
-                            // the second half starts with a new list.
-                            DrawControls.ProcedureLineDisplayAppProcedureListBox = new List<ProcedurelinesClass>();
+                        // The procedure line display list is emptied between the two halves, so
+                        // the second half starts with a new list.
+                        DrawControls.ProcedureLineDisplayAppProcedureListBox = new List<ProcedurelinesClass>();
 
                         
 
-                            HandleProcedure(secondHalf, client);
-                        }));
-                    }
-                    else
-                    {
-                        // Create a courier client
-                        courierWebserviceClient client = new courierWebserviceClient();
-                        that_class = this;
-                        HandleProcedure(procedureList, client);
-                    }
-
-                } else
+                        HandleProcedure(secondHalf, client);
+                    }));
+                }
+                else
                 {
                     // Create a courier client
                     courierWebserviceClient client = new courierWebserviceClient();
                     that_class = this;
                     HandleProcedure(procedureList, client);
                 }
+
+            } else
+            {
+                // Create a courier client
+                courierWebserviceClient client = new courierWebserviceClient();
+                that_class = this;
+                HandleProcedure(procedureList, client);
+            }
             }
             catch (Exception ex)
             {
