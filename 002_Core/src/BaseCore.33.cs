@@ -320,11 +320,13 @@ namespace Core
         }
 
         /// <summary>
-        /// An async void method: callers cannot await it, and an exception thrown here is not
-        /// returned to the caller.
+        /// An async void method: callers cannot await it. An exception of a line goes to the error
+        /// log and the error report, not to the caller.
         /// </summary>
         public override async void queueProcedureLines2(int clickEvent, int callCommandID = 0, int passedInAppID = 0)
         {
+            try
+            {
 
             // A passed-in ID changes the global active app for everything that runs after this
             // call, not just for this call.
@@ -377,6 +379,14 @@ namespace Core
                 courierWebserviceClient client = new courierWebserviceClient();
                 that_class = this;
                 HandleProcedure(procedureList, client);
+            }
+            }
+            catch (Exception ex)
+            {
+                // A line that fails is logged with the procedure line it ran (ErrorLogging,
+                // BaseCore.10.cs) and reported to the server (ReportError).
+                ErrorLogging(ex);
+                ReportError.reportError(ex);
             }
         }
     }
