@@ -277,8 +277,232 @@ namespace Core
                     case 6041:
                         bindAppEvent(pg, line, app);
                         break;
+
+                    // Variables: assignment and joining (the handler whose filters are class ou),
+                    // math and functions; the result goes to the variable objectNameResolved.
+                    case CommandCodes.setVariable:
+                        setVariable(line, app);
+                        break;
+                    case CommandCodes.joinStrings:
+                        joinStrings(line, app);
+                        break;
+                    case CommandCodes.mathOperation_integer:
+                        mathOperation_integer(line.Double1, line.Double2, line.Integer2, line.String1, line.objectNameResolved);
+                        break;
+                    case CommandCodes.setFloatMathOperation2:
+                        setFloatMathOperation2(line.Integer3, line.Integer4, line.objectNameResolved, app, line.ProcedureID, line.ProcedureLine, SharedDataStructures.appType, line.String2, line.String3, line.Integer2, line.String1);
+                        break;
+                    case CommandCodes.setMathOperationBoolean:
+                        storeResult(line, app, setMathOperationBoolean(line.Integer3, line.Integer4, line.objectNameResolved, app, line.ProcedureID, line.ProcedureLine, SharedDataStructures.appType, line.String2, line.String3, line.Integer2, line.String1), 5);
+                        break;
+                    case CommandCodes.functions_String:
+                        storeResult(line, app, functions_String(line.Integer1, line.Integer2, line.CalledProcedureID, line.objectNameResolved, line.Double1, line.Double2, line.Double3, line.Double4, line.String1, line.String2, line.String3, line.String4, line.String5, line.ExceptionProcedureID), 2);
+                        break;
+                    case CommandCodes.functions_Integer:
+                        storeResult(line, app, functions_Integer(line.Integer1, line.Integer2, line.Double1, line.Double2, line.Double3, line.String1, line.String2, line.String3, line.ExceptionProcedureID), 1);
+                        break;
+                    case CommandCodes.functions_Double:
+                        storeResult(line, app, functions_Double(line.Integer1, line.Integer2, line.Double1, line.Double2, line.Double3, line.String1, line.String2, line.String3, line.String4, line.String5, line.ExceptionProcedureID), 3);
+                        break;
+                    case CommandCodes.functions_Boolean:
+                        storeResult(line, app, functions_Boolean(line.Integer1, line.Integer2, line.CalledProcedureID, line.String1, line.String2, line.String3, line.String4, line.String5, line.Double1, line.Double2, line.Double3, line.Double4, line.Double5, line.ExceptionProcedureID), 5);
+                        break;
+                    case CommandCodes.functions_Datetime:
+                        storeResult(line, app, functions_Datetime(line.Integer1, line.Integer2, line.CalledProcedureID, line.objectNameResolved, line.Double1, line.Double2, line.Double3, line.Double4, line.String1, line.String2, line.String3, line.String4, line.String5), 2);
+                        break;
+
+                    // IF compares its two values (String2 coded by Integer1, String3 by Integer2;
+                    // Integer4/Integer5 the declarations of "By ID" values) with the operator
+                    // coded in Integer3, or String1; ELSE runs only when the last IF did not.
+                    case CommandCodes.logicOperation:
+                        SharedDataStructures.ifIFEXECUTED = 0;
+                        logicOperation(SharedLogics.ControlPropoties(0, 0, line.Integer3).dataValue ?? line.String1,
+                            VariableTypeHelper(line.String2, null, line.Integer1, line.Integer4, null),
+                            VariableTypeHelper(line.String3, null, line.Integer2, line.Integer5, null), line.CalledProcedureID);
+                        break;
+                    case CommandCodes.logicOperationElse:
+                        lock (SharedDataStructures.__lockObj)
+                        {
+                            if (SharedDataStructures.ifIFEXECUTED == 0)
+                            {
+                                queueProcedureLines2(line.CalledProcedureID, 0, 0);
+                            }
+                        }
+                        break;
+
+                    case CommandCodes.ExecuteQueryProcedure:
+                        ExecuteQueryProcedure(line.objectNameResolved, line.Integer1, line.Integer2, line.String1, line.String2, line.Integer3 == (int)newOption.True, line.String3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String6, line.String7);
+                        break;
+
+                    // The app itself.
+                    case CommandCodes.AppBackgroundColor:
+                        AppBackgroundColor(line.CommandID, app, (int)line.Double2, (int)line.Double3, (int)line.Double4, (int)line.Double5, line.Integer2, line.Integer3, line.Integer4, line.Integer5);
+                        break;
+                    case CommandCodes.AppBackgroundImage:
+                        AppBackgroundImage(line.CommandID, app, bitmapVariable(line.objectNameResolved), line.objectNameResolved);
+                        break;
+                    case CommandCodes.setFormActiveControl:
+                        setFormActiveControl(line.Integer1, line.objectNameResolved, app);
+                        break;
+
+                    // Draw, modify, documents.
+                    case CommandCodes.drawScrollBar:
+                        drawControls.drawScrollBar(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.Double5, line.Double6, line.Double7, line.parent, line.ParentID);
+                        break;
+                    case CommandCodes.drawModifyRichTextBox:
+                        modifyControls.drawModifyRichTextBox(line.CommandID, app, line.CalledProcedureID, line.ID, localConnection, line.String4, line.objectNameResolved, line.String1, line.String2, line.String3, line.Integer1, line.Integer3, line.Integer5, line.String5, line.Integer2, line.Integer4, line.ObjectID, line.Double3);
+                        break;
+                    case CommandCodes.DrawModifyWebBrowserAsync:
+                        drawControls.DrawModifyWebBrowserAsync(line.CommandID, app, line.CalledProcedureID, line.ID, line.String4, line.objectNameResolved, line.String1, line.String2, line.String3, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.CalledProcedureID, line.ObjectID, line.Double1, line.Double2, line.Double3, line.Double4, line.Double5, line.ParentID, line.ExceptionProcedureID);
+                        break;
+                    case CommandCodes.drawPDF2:
+                        drawControls.drawPDF2(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.parent, line.ParentID);
+                        break;
+                    case CommandCodes.drawPNG:
+                        DrawPNG.drawPNG(line.CommandID, app, line.ProcedureID, line.ID, localConnection);
+                        break;
+                    case CommandCodes.endDocument:
+                        EndDocument.endDocument(line.CommandID, app, line.ProcedureID);
+                        break;
+                    case CommandCodes.exportFile:
+                        exportFile(line.Integer1, line.String1, line.Integer4, line.Integer2, line.String2, line.Integer5, line.Integer3, line.String3, line.Integer6, app);
+                        break;
+                    case CommandCodes.exportFileStream:
+                        exportFileStream(line.Integer1, line.String1, line.Integer4, line.Integer2, line.String2, line.Integer5, line.Integer3, line.String3, line.Integer6, app);
+                        break;
+
+                    // Apps.
+                    case CommandCodes.launchApp:
+                        launchApp(line.CalledProcedureID);
+                        break;
+                    case CommandCodes.restartApp:
+                        restartApp();
+                        break;
+                    case CommandCodes.reloadWholeApp:
+                        reloadWholeApp();
+                        break;
+                    case CommandCodes.addToPublishAppFromProcedureLine2:
+                        addToPublishAppFromProcedureLine2(line.String1, line.String2);
+                        break;
+
+                    // Desktop, coding, search, chat and outside services.
+                    case CommandCodes.fillFMSelectFolder:
+                        fillFMSelectFolder(line.String1, line.Integer1, line.Integer2);
+                        break;
+                    case CommandCodes.fillCodingNameDictionary:
+                        fillCodingNameDictionary(line.String1, line.String2, line.String3, line.String4);
+                        break;
+                    case CommandCodes.fillDesktopIconDictionary:
+                        fillDesktopIconDictionary(line.String1, line.String2, bitmapVariable(line.String3));
+                        break;
+                    case CommandCodes.searchNewItem:
+                        searchNewItem(line.String1, line.Integer1 == (int)newOption.True, line.Integer2, app);
+                        break;
+                    case CommandCodes.searchNewWebsite:
+                        searchNewWebsite(line.String1, line.Integer1 == (int)newOption.True, line.Integer2, app);
+                        break;
+                    case CommandCodes.GetChatMessages:
+                        GetChatMessages(line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Double1);
+                        break;
+                    case CommandCodes.ChargeCreditCard_Run:
+                        new ChargeCreditCard().Run(line.String1, line.String2, (decimal)line.Double1, line.String3, line.String4, line.String5);
+                        break;
+                    case CommandCodes.sendTempPasswordEmail:
+                        sendTempPasswordEmail(line.String1, line.String2, line.String3, line.String4);
+                        break;
+                    case CommandCodes.sendResetTempPasswordEmail:
+                        sendResetTempPasswordEmail(line.String1, line.String2);
+                        break;
+                    case CommandCodes.sendNewDomainRequestEmail:
+                        sendNewDomainRequestEmail(line.String1, line.String2);
+                        break;
                 }
             }
+        }
+
+        /// <summary>
+        /// A setVariable line gives the variable objectNameResolved (any type) a value of its
+        /// type. The value code Integer2 (SharedLogics.ControlPropoties) says where the value is:
+        /// 51 the text String3; 651, 661, 641, 611 the integer, string, double or boolean variable
+        /// whose declaration (7004, 7005, 7006, 7007) has the ObjectID Integer5; 652, 662, 642, 612
+        /// that variable named String3. An unknown variable on either side changes nothing.
+        /// </summary>
+        private void setVariable(ProcedurelinesClass line, int app)
+        {
+            var o = new ou { variableName = line.objectNameResolved, string3 = line.String3, integer5 = line.Integer5 };
+            List<ProcedurelinesClass> lines = SharedDataStructures.ProcedurelinesDictionary[app];
+            AppVariables target = SharedDataStructures.AppVariablesList.FirstOrDefault(o.MatchesNamedVariable2);
+            object value = null;
+            switch (SharedLogics.ControlPropoties(0, line.Integer2, 0).dataType)
+            {
+                case "Literal Value": value = line.String3; break;
+                case "Integer Variable By ID":
+                    o.variableValue = lines.FirstOrDefault(o.MatchesProcedureLine25)?.objectNameResolved;
+                    value = SharedDataStructures.AppVariablesList.FirstOrDefault(o.MatchesTypedVariable72)?.IntegerValue;
+                    break;
+                case "String Variable By ID":
+                    o.variableValue = lines.FirstOrDefault(o.MatchesProcedureLine26)?.objectNameResolved;
+                    value = SharedDataStructures.AppVariablesList.FirstOrDefault(o.MatchesTypedVariable75)?.StringValue;
+                    break;
+                case "Boolean Variable By ID":
+                    o.string3 = lines.FirstOrDefault(o.MatchesProcedureLine27)?.objectNameResolved;
+                    goto case "Boolean Variable Value";
+                case "Boolean Variable Value":
+                    value = SharedDataStructures.AppVariablesList.FirstOrDefault(o.MatchesTypedVariable76)?.BooleanValue;
+                    break;
+                case "Double Variable By ID":
+                    o.string3 = lines.FirstOrDefault(o.MatchesProcedureLine28)?.objectNameResolved;
+                    goto case "Double Variable Value";
+                case "Double Variable Value":
+                    value = SharedDataStructures.AppVariablesList.FirstOrDefault(o.MatchesTypedVariable77)?.DoubleValue;
+                    break;
+                case "Integer Variable Value": value = SharedDataStructures.AppVariablesList.FirstOrDefault(o.MatchesTypedVariable73)?.IntegerValue; break;
+                case "String Variable Value": value = SharedDataStructures.AppVariablesList.FirstOrDefault(o.MatchesTypedVariable74)?.StringValue; break;
+            }
+            if (target != null && value != null)
+            {
+                FolioSql.UpdateToAppVariable(target.VariableName, value, app, target.VariableTypeInteger);
+            }
+        }
+
+        /// <summary>
+        /// A joinStrings line sets the string variable objectNameResolved to String1, String2,
+        /// String3 and String5 joined; a part that names a string or integer variable of the app
+        /// gives that variable's value.
+        /// </summary>
+        private void joinStrings(ProcedurelinesClass line, int app)
+        {
+            var o = new ou { string1 = line.String1, string2 = line.String2, string3 = line.String3, string5 = line.String5 };
+            string joined = joinPart(o.string1, o.MatchesNamedVariable6, o.MatchesTypedVariable50, o.MatchesTypedVariable51)
+                + joinPart(o.string2, o.MatchesNamedVariable7, o.MatchesTypedVariable52, o.MatchesTypedVariable53)
+                + joinPart(o.string3, o.MatchesNamedVariable8, o.MatchesTypedVariable54, o.MatchesTypedVariable55)
+                + joinPart(o.string5, o.MatchesNamedVariable9, o.MatchesTypedVariable56, o.MatchesTypedVariable57);
+            FolioSql.UpdateToAppVariable(line.objectNameResolved, joined, app, 2);
+        }
+
+        private static string joinPart(string part, System.Func<AppVariables, bool> named, System.Func<AppVariables, bool> asString, System.Func<AppVariables, bool> asInteger)
+        {
+            if (!SharedDataStructures.AppVariablesList.Any(named))
+            {
+                return part;
+            }
+            AppVariables text = SharedDataStructures.AppVariablesList.FirstOrDefault(asString);
+            return text != null ? text.StringValue : SharedDataStructures.AppVariablesList.FirstOrDefault(asInteger)?.IntegerValue.ToString();
+        }
+
+        /// <summary>Keeps a handler's result in the variable objectNameResolved of that type code.</summary>
+        private static void storeResult(ProcedurelinesClass line, int app, object result, int variableType)
+        {
+            if (result != null)
+            {
+                FolioSql.UpdateToAppVariable(line.objectNameResolved, result, app, variableType);
+            }
+        }
+
+        /// <summary>The picture of the app's bitmap variable of that name (null when there is none).</summary>
+        private static System.Drawing.Bitmap bitmapVariable(string name)
+        {
+            return SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == name && x.VariableType == "Bitmap" && x.AppID == SharedDataStructures.publishedApID)?.ImageBitmap as System.Drawing.Bitmap;
         }
 
         /// <summary>

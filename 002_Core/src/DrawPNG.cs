@@ -16,7 +16,7 @@ namespace Core
         {
         }
 
-        public void drawPNG(int CommandID, int ApplicationID, int ProcedureID, int Id, SQLiteConnection localConnection)
+        public static void drawPNG(int CommandID, int ApplicationID, int ProcedureID, int Id, SQLiteConnection localConnection)
         {
             int width = 0;
             int height = 0;
@@ -26,6 +26,8 @@ namespace Core
             string htype = "";
             string name = "";
             string query = "";
+            SQLiteCommand sqliteCommand;
+            SQLiteDataReader sqliteReader;
             // The coding mode reads design-time lines, and published mode reads published ones. In
             // template mode the AppID filter is dropped, so a matching ID from any app can supply
             // the row.

@@ -73,9 +73,8 @@ namespace Core.Tests
                 })
                     new SQLiteCommand(sql, connection).ExecuteNonQuery();
 
-                var drawPng = Runtime<DrawPNG>();
-                drawPng.drawPNG(9010, App, 3, 5, connection);
-                drawPng.drawPNG(9010, App, 3, 5, connection);
+                DrawPNG.drawPNG(9010, App, 3, 5, connection);
+                DrawPNG.drawPNG(9010, App, 3, 5, connection);
 
                 using (var reader = new SQLiteCommand("select FileType, UserID, Integer1, Integer2, FileContents from FileCache where FileNameResolved = 'blank.png' and AppID = 77", connection).ExecuteReader())
                 {
