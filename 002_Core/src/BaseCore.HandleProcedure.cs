@@ -18,6 +18,8 @@ namespace Core
         /// exception procedure its ExceptionProcedureID). A modify line's property, type, value,
         /// component name and dictionary data are String1, String2, String3, String4 and String5;
         /// a non-zero Integer1, Integer2 or Integer3 makes the handler use the coded one instead.
+        /// The other handlers' numbers are in CommandCodes (README: which field carries which
+        /// argument).
         /// </summary>
         public void HandleProcedure(List<ProcedurelinesClass> procedureList, courierWebserviceClient client)
         {
