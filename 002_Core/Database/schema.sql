@@ -43,6 +43,35 @@ CREATE TABLE IF NOT EXISTS centraldbset.publishedapps (
   OnResize INT NOT NULL DEFAULT 0,
   KEY AppVersion (AppID, AppVersion)
 );
+-- The line fields that ProcedurelinesClass and the client table PublishAppProcedures hold (the backend's
+-- GetProceduresAsync serves them); the defaults keep the publish insert of BaseCore.10.cs working.
+ALTER TABLE centraldbset.publishedapps
+  ADD COLUMN IF NOT EXISTS CalledProcedureID INT NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS ObjectID INT NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS ParentID INT NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS ExceptionProcedureID INT NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS Integer6 INT NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS Integer7 INT NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS Double6 DOUBLE NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS Double7 DOUBLE NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS String6 VARCHAR(500),
+  ADD COLUMN IF NOT EXISTS String7 VARCHAR(500);
+
+-- The groups' chat messages: the backend's SearchMessages gives a group's messages sent after a time
+-- (GetChatHistyMessageAsync, BaseCore.6.cs), in the fields of SearchMessageResponse.
+CREATE TABLE IF NOT EXISTS centraldbset.chatmessages (
+  idchatmessages INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  groupGuid CHAR(36) NOT NULL,
+  messageGuid CHAR(36) NOT NULL,
+  senderUserId INT NOT NULL DEFAULT 0,
+  senderName VARCHAR(200),
+  message TEXT,
+  deviceId VARCHAR(200),
+  deviceType VARCHAR(45),
+  sentTimeUtc DATETIME NOT NULL,
+  timeZone VARCHAR(100),
+  KEY GroupTime (groupGuid, sentTimeUtc)
+);
 
 -- The newest published version of an app: the highest AppVersion of its active header rows,
 -- 0 when it has none (LoadAppProceduresAndDataStructuresFromCloudNew, BaseCore.40.cs, ExecuteScalar).

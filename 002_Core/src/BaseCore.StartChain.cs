@@ -43,6 +43,8 @@ namespace Core
                 buildClientDatabase();
                 // The sign-in app runs first, as running app 1.
                 SharedDataStructures.RunningAppNumber = 1;
+                // As launchApp does: the running app's lines are found under AppID (a modify line's On Click).
+                SharedDataStructures.AppID = SharedDataStructures.RunningAppNumber;
                 SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = SharedDataStructures.PredesktopAppID, RunningID = 1 });
                 displayLoginBackground();
                 loadDeskTopLoginScreen();

@@ -10,6 +10,8 @@ builder.WebHost.UseUrls(builder.Configuration["Backend:BaseUrl"]);
 Db.ConnectionString = builder.Configuration["ConnectionStrings:MySql"];
 
 var app = builder.Build();
+app.MapAppData();
+app.MapSocialData();
 app.Run();
 
 /// <summary>The MariaDB connection of the stand-in.</summary>
