@@ -45,6 +45,8 @@ namespace Core.Tests
                 new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 6012, ObjectID = 11, Integer1 = 107, Integer2 = 51, String3 = "changed" },
                 // At start-up, the minute event (525) is bound to procedure 5.
                 new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 7, CalledProcedureID = 5, CommandID = 6041, Integer1 = 525 },
+                // At start-up, the label's On Click (501) is bound to procedure 5.
+                new ProcedurelinesClass { ID = 8, ProcedureID = -1, ProcedureLine = 8, CalledProcedureID = 5, CommandID = 6012, ObjectID = 11, Integer1 = 501 },
             };
             form = new CoreForm();
             core = new BaseCore(form);
@@ -120,6 +122,18 @@ namespace Core.Tests
 
             Assert.Equal("changed", DrawControls.DrawLabelAppProcedureListBox.Single().Text);
             Assert.Equal("changed", SharedDataStructures.AppComponentsList.Single(x => x.AppID == App && x.ComponentType == "Label").String1);
+        }
+
+        [Fact]
+        public void AnOnClickBoundAtStartUpRunsItsProcedureWhenTheLabelIsClicked()
+        {
+            form.Controls.Add(DrawControls.NewPanel2[0]);
+            core.queueProcedureLines2(-1);
+            var label = DrawControls.DrawLabelAppProcedureListBox.Single();
+            Assert.Equal("hello", label.Text);
+
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(label, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            Assert.Equal("changed", label.Text);
         }
 
         [Fact]

@@ -2,9 +2,7 @@ using System;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Threading.Tasks;
 using Folio.SharedDataStructure;
 using MySql.Data.MySqlClient;
@@ -49,7 +47,7 @@ namespace Core.Tests
         {
             BaseCoreCtlr.localConnection.Close();
             Sql("delete from centraldbset.versions where VersionName = @name", BaseCore.VersionName);
-            Sql("delete from centraldbset.publishedapps where AppID = " + App + " and String1 = @name", "start test");
+            Sql("delete from centraldbset.publishedapps where AppID = " + App, null);
             SharedDataStructures.ProcedurelinesDictionary.Remove(Running);
             BaseCore.VersionName = release;
             Program.AppSettings["ClientDatabase:Folder"] = oldFolder;
@@ -70,31 +68,15 @@ namespace Core.Tests
         {
             foreach (var (version, active) in new[] { (2, 1), (4, 1), (7, 0) })
                 Sql("insert into centraldbset.publishedapps(AppID, AppVersion, String1, Active) values (" + App + ", " + version + ", @name, " + active + ")", "start test");
-            // The backend (setting Backend:BaseUrl) answers GetProceduresAsync/{app}/{version} with two lines.
-            var backend = new HttpListener();
-            backend.Prefixes.Add(Program.AppSettings["Backend:BaseUrl"].TrimEnd('/') + "/");
-            backend.Start();
-            string asked = null;
-            backend.GetContextAsync().ContinueWith(t =>
-            {
-                asked = t.Result.Request.Url.AbsolutePath;
-                byte[] body = Encoding.UTF8.GetBytes("[{\"ID\":1,\"AppID\":" + App + ",\"AppVersion\":4,\"ProcedureID\":0,\"ProcedureLine\":0,\"String1\":\"start test\"}," +
-                    "{\"ID\":2,\"AppID\":" + App + ",\"AppVersion\":4,\"ProcedureID\":1,\"ProcedureLine\":1,\"CommandID\":9113}]");
-                t.Result.Response.ContentType = "application/json";
-                t.Result.Response.OutputStream.Write(body, 0, body.Length);
-                t.Result.Response.Close();
-            });
-            try
-            {
-                core.clientBottomPublishedApps3(App, Running).Wait();
-            }
-            finally
-            {
-                backend.Close();
-            }
+            Sql("insert into centraldbset.publishedapps(AppID, AppVersion, ProcedureID, ProcedureLine, CommandID, CalledProcedureID, String7) values (" + App + ", 4, -1, 1, 6012, 7, @name)", "seven");
 
-            Assert.Equal("/api/AppData/GetProceduresAsync/" + App + "/4", asked);
-            Assert.Equal(new[] { (4, 0, 0), (4, 1, 9113) }, SharedDataStructures.ProcedurelinesDictionary[Running].Select(x => (x.AppVersion, x.ProcedureID, x.CommandID)));
+            // The backend stand-in (Backend:BaseUrl) serves version 4's lines from publishedapps into the client table.
+            core.clientBottomPublishedApps3(App, Running).Wait();
+
+            var cached = new SQLiteCommand("select count(*) from PublishAppProcedures where AppID = " + App + " and AppVersion = 4", BaseCoreCtlr.localConnection).ExecuteScalar();
+            Assert.Equal(2L, Convert.ToInt64(cached));
+            Assert.Equal(new[] { (4, -1, 6012, 7, "seven"), (4, 0, 0, 0, "") },
+                SharedDataStructures.ProcedurelinesDictionary[Running].Select(x => (x.AppVersion, x.ProcedureID, x.CommandID, x.CalledProcedureID, x.String7)));
         }
     }
 }
