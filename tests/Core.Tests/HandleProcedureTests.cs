@@ -47,6 +47,8 @@ namespace Core.Tests
                 new ProcedurelinesClass { ProcedureID = 6, ProcedureLine = 4, CommandID = 6012, ObjectID = 99, Integer1 = 107, Integer2 = 51, String3 = "x" },
                 // At start-up, the minute event (525) is bound to procedure 5.
                 new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 7, CalledProcedureID = 5, CommandID = 6041, Integer1 = 525 },
+                // At start-up, the label's On Click (501) is bound to procedure 5.
+                new ProcedurelinesClass { ID = 8, ProcedureID = -1, ProcedureLine = 8, CalledProcedureID = 5, CommandID = 6012, ObjectID = 11, Integer1 = 501 },
             };
             form = new CoreForm();
             core = new BaseCore(form);
@@ -136,6 +138,18 @@ namespace Core.Tests
             Assert.Equal("AppID: 50@@ProcedureID: 6@@ProcedureLine: 4", Query("select errorProcedureLine_Info from history.loggingtablehistory where UserID = 1414"));
             Assert.Equal("127.0.0.1", Query("select IPAddress from history.errorreporting where UserID = 1414"));
             Query("delete from history.loggingtablehistory where UserID = 1414; delete from history.errorreporting where UserID = 1414");
+        }
+
+        [Fact]
+        public void AnOnClickBoundAtStartUpRunsItsProcedureWhenTheLabelIsClicked()
+        {
+            form.Controls.Add(DrawControls.NewPanel2[0]);
+            core.queueProcedureLines2(-1);
+            var label = DrawControls.DrawLabelAppProcedureListBox.Single();
+            Assert.Equal("hello", label.Text);
+
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(label, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            Assert.Equal("changed", label.Text);
         }
 
         [Fact]
