@@ -547,7 +547,7 @@ namespace Core
 
 
         /// <summary>
-        /// Fetches a 64-pixel favicon through the Google favicon service, uploads it under a new
+        /// Fetches a 64-pixel favicon through the favicon service (Favicon:ServiceUrl), uploads it under a new
         /// GUID and records it in the history. It always returns true, even when no icon was found.
         /// </summary>
         public async Task<bool> CheckAndInsertSearchNameWithFavicon(int actionID, int platfromID, string searchName, string webUrl, int IsUser, int incomingAppID)
@@ -571,7 +571,7 @@ namespace Core
                 {
                     try
                     {
-                        faviconUrl = "https://www.google.com/s2/favicons?sz=64&domain_url=" + webUrl;
+                        faviconUrl = Program.AppSettings["Favicon:ServiceUrl"] + webUrl;
                         data = await httpClient.GetByteArrayAsync(faviconUrl);
                     }
                     catch

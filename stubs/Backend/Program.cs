@@ -9,7 +9,15 @@ builder.Configuration.AddJsonFile(Path.Combine(AppContext.BaseDirectory, "appset
 builder.WebHost.UseUrls(builder.Configuration["Backend:BaseUrl"]);
 Db.ConnectionString = builder.Configuration["ConnectionStrings:MySql"];
 
+builder.Services.AddSignalR();
+builder.Services.AddHostedService<Clocks>();
+
 var app = builder.Build();
+app.MapHubs();
+app.MapMail();
+app.MapSearch();
+app.MapLookups();
+app.MapWiki();
 app.Run();
 
 /// <summary>The MariaDB connection of the stand-in.</summary>
