@@ -1,4 +1,4 @@
-// Stand-in for the program's backend web API (WebApis.cs, Backend:BaseUrl): not the real server. It listens on
+// Stand-in for the program's backend web API (WebApis.cs, Backend:BaseUrl) and outside services (README): not the real servers. It listens on
 // Backend:BaseUrl and answers from MariaDB through ConnectionStrings:MySql, both read from 002_Core/appsettings.json.
 using MySqlConnector;
 
