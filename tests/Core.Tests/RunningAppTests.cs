@@ -182,6 +182,8 @@ namespace Core.Tests
                 BaseCoreCtlr.localConnection = connection;
                 SharedDataStructures.connectionString = "Server=127.0.0.1;Port=1;User ID=none;Connect Timeout=1;";
                 CustomPanel panel = RunTwoApps("Tray Apps");
+                // A chat hub left open by an earlier job would make restartApp finish after an await.
+                Task.Run(() => SharedLogics.SignalR.DisconnectChatHubAsync()).Wait();
                 try
                 {
                     Inline.Run(Runtime<BaseCore>().restartApp);
