@@ -133,10 +133,11 @@ namespace Core
                         }
                         break;
                     case 1117 when line.ProcedureID == -1:
-                        // A named query: the reader "<name>Command" whose String1 is the SQL.
+                        // A named query: the reader "<name>Command" whose String1 is the SQL; its
+                        // row pointer starts at the first row (rows count from 1, BaseCore.4.cs).
                         if (!SharedDataStructures.AppComponentsList.Any(x => x.ComponentType == "Reader" && x.ComponentName == line.objectNameResolved + "Command" && x.AppID == app))
                         {
-                            addComponent(line, "Reader", line.objectNameResolved + "Command");
+                            addComponent(line, "Reader", line.objectNameResolved + "Command").rowsNumber = 1;
                         }
                         break;
                     case 1112 when line.ProcedureID == -1:

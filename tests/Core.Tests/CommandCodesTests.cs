@@ -44,6 +44,8 @@ namespace Core.Tests
             // The query's connection (1112, String5 encrypted) and its parameter @name (1114).
             lines.Add(Line(-1, 1112, "db13", string5: NewAES.Instance.EncryptString_AES(SharedDataStructures.connectionString)));
             lines.Add(Line(-1, 1114, "addRow", string1: "name", string2: "widget"));
+            // The query firstRow (1117): its reader's rows, read from their first.
+            lines.Add(Line(-1, 1117, "firstRow", string1: "select name from valuesdb.i13_items order by id desc", string2: "Remote System Table"));
             lines.AddRange(new[]
             {
                 // 5: counter = 4; counter = counter (INT 3) + 3 (FLOAT 7); copy = the 7004 of ObjectID 1; half = 7 / 2; label1 shows counter.
@@ -64,8 +66,9 @@ namespace Core.Tests
                 Line(9, CommandCodes.setVariable, "answer", integer2: 51, string3: "no"),
                 // 10: launch the app with procedure 8.
                 Line(10, CommandCodes.launchApp, null, called: 8),
-                // 11: run addRow (MySQL, connection db13); the new row's id goes to the 7004 of ObjectID 1.
+                // 11: run addRow (MySQL, connection db13); the new row's id goes to the 7004 of ObjectID 1; label1 shows name of firstRow's first row (91).
                 Line(11, CommandCodes.ExecuteQueryProcedure, "addRow", integer1: 1, integer2: 2, integer6: 651, integer7: 1, string1: "db13", string2: "valuesdb.i13_items"),
+                Line(11, 6012, null, objectID: 21, integer1: 107, integer2: 91, string2: "firstRow", string4: "name"),
                 // 12, 13: an unknown target, an unknown value variable.
                 Line(12, CommandCodes.setVariable, "nobody", integer2: 51, string3: "1"),
                 Line(13, CommandCodes.setVariable, "counter", integer2: 652, string3: "nobody"),
@@ -75,13 +78,13 @@ namespace Core.Tests
         }
 
         private static ProcedurelinesClass Line(int procedure, int command, string name, int objectID = 0, int called = 0, int integer1 = 0, int integer2 = 0, int integer3 = 0,
-            int integer4 = 0, int integer5 = 0, int integer6 = 0, int integer7 = 0, string string1 = null, string string2 = null, string string3 = null, string string5 = null,
+            int integer4 = 0, int integer5 = 0, int integer6 = 0, int integer7 = 0, string string1 = null, string string2 = null, string string3 = null, string string4 = null, string string5 = null,
             double double1 = 0, double double2 = 0)
             => new ProcedurelinesClass
             {
                 ProcedureID = procedure, CommandID = command, objectNameResolved = name, ObjectID = objectID, CalledProcedureID = called,
                 Integer1 = integer1, Integer2 = integer2, Integer3 = integer3, Integer4 = integer4, Integer5 = integer5, Integer6 = integer6, Integer7 = integer7,
-                String1 = string1, String2 = string2, String3 = string3, String5 = string5, Double1 = double1, Double2 = double2,
+                String1 = string1, String2 = string2, String3 = string3, String4 = string4, String5 = string5, Double1 = double1, Double2 = double2,
             };
 
         private static AppVariables Variable(string name) => SharedDataStructures.AppVariablesList.Single(x => x.AppID == App && x.VariableName == name);
@@ -153,7 +156,7 @@ namespace Core.Tests
         }
 
         [Fact]
-        public void AQueryInsertsARowAndKeepsItsId()
+        public void AQueryInsertsARowAndALabelShowsItsFirstRow()
         {
             Sql("create table if not exists valuesdb.i13_items (id int auto_increment primary key, name varchar(40))");
             try
@@ -163,6 +166,7 @@ namespace Core.Tests
                 core.queueProcedureLines2(11);
 
                 Assert.Equal(Convert.ToInt64(Sql("select max(id) from valuesdb.i13_items where name = 'widget'")), Variable("counter").IntegerValue);
+                Assert.Equal("widget", DrawControls.DrawLabelAppProcedureListBox.Single().Text);
             }
             finally
             {
