@@ -53,6 +53,9 @@ namespace Folio.SharedDataStructure
         /// <summary>Blob container of the users' personal files (setting Storage:PersonalFileContainer).</summary>
         public static string Azure_PersonalFileContainer { get => setting(personalFileContainerValue, "Storage:PersonalFileContainer"); set => personalFileContainerValue = value; }
 
+        /// <summary>Address of the blob storage that the media addresses start with (setting Storage:MediaBaseUrl); the container and file follow.</summary>
+        public static string MediaBaseUrl => AppSettings["Storage:MediaBaseUrl"];
+
         /// <summary>
         /// Full path of the client (SQLite) database: setting ClientDatabase:Folder (empty: the
         /// user's app-data folder, Folio) and ClientDatabase:Name.

@@ -190,7 +190,7 @@ namespace Core
                                                                     {
                                                                         // blobUrl is only written to the console; the
                                                                         // download below uses the container and blob name.
-                                                                        string blobUrl = "https://mediastore.example/media/" + Convert.ToString(FillSearchTableReader["String1"]);
+                                                                        string blobUrl = SharedDataStructures.MediaBaseUrl + "/media/" + Convert.ToString(FillSearchTableReader["String1"]);
                                                                         Console.WriteLine(blobUrl);
                                                                         // Despite its name, the result is used as a
                                                                         // MemoryStream without awaiting; a failed download
@@ -427,7 +427,7 @@ namespace Core
                                                                     }
                                                                     else
                                                                     {
-                                                                        string blobUrl = "https://mediastore.example/media/" + Convert.ToString(FillSearchTableReader["String1"]);
+                                                                        string blobUrl = SharedDataStructures.MediaBaseUrl + "/media/" + Convert.ToString(FillSearchTableReader["String1"]);
                                                                         Console.WriteLine(blobUrl);
                                                                         MemoryStream ms1 = DownloadFromStreamDecryptedAsync(SharedDataStructures.Azure_PersonalFileContainer, Convert.ToString(FillSearchTableReader["String1"]),false);
                                                                         Console.WriteLine(ms1.Length);
@@ -463,7 +463,7 @@ namespace Core
                                                                     }
                                                                     else
                                                                     {
-                                                                        string blobUrl = "https://mediastore.example/media/" + Convert.ToString(FillSearchTableReader["String1"]);
+                                                                        string blobUrl = SharedDataStructures.MediaBaseUrl + "/media/" + Convert.ToString(FillSearchTableReader["String1"]);
                                                                         Console.WriteLine(blobUrl);
                                                                         MemoryStream ms1 = DownloadFromStreamDecryptedAsync(SharedDataStructures.Azure_PersonalFileContainer, Convert.ToString(FillSearchTableReader["String1"]),false);
                                                                         Console.WriteLine(ms1.Length);

@@ -525,7 +525,7 @@ namespace Core
             // Construct the SQL INSERT command
             string insertQuery = $"INSERT INTO history.appvariables ({string.Join(", ", parameters.Keys)}) VALUES ({string.Join(", ", parameters.Keys.Select(key => "@" + key))})";
 
-            using (var connection = new MySqlConnection("Server=mysql-server.example; Port=3306; Uid=<DB_USER>; Pwd=<DB_PASSWORD>; SslMode=Preferred;max pool size=100; convert zero datetime=True"))
+            using (var connection = new MySqlConnection(SharedDataStructures.connectionStringServer))
             {
                 connection.Open();
 

@@ -365,7 +365,7 @@ namespace Core
                     int id = Convert.ToInt32(reader2["idFileSystemHistory"]);
                     string FileType = Convert.ToString(reader2["FileType"]);
                     WebClient client = new WebClient();
-                    var imageBytes = client.DownloadData("https://userfiles.example/newuserfiles/" + id.ToString() + "." + FileType);
+                    var imageBytes = client.DownloadData(SharedDataStructures.MediaBaseUrl + "/newuserfiles/" + id.ToString() + "." + FileType);
                     var key = Encoding.ASCII.GetBytes(SharedDataStructures.passPhrase);
                     // The downloaded file is stored encrypted, so it must be decrypted with the
                     // same key and salt before being cached.

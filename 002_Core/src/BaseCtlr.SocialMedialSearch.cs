@@ -139,7 +139,7 @@ namespace Core
                                                 }
                                                 else
                                                 {
-                                                    string UrlAzure = "https://mediastore.example/media/" + System.Convert.ToString(reader["String1"]);
+                                                    string UrlAzure = Folio.SharedDataStructure.SharedDataStructures.MediaBaseUrl + "/media/" + System.Convert.ToString(reader["String1"]);
                                                     Console.WriteLine(UrlAzure);
                                                     // Despite its name, the call is used synchronously
                                                     // here and must return a MemoryStream that is not

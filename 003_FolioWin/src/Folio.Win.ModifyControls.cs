@@ -433,7 +433,7 @@ namespace Folio.Win
 
                         // The URL is built as the file ID, a dot and the type, for example ID 482
                         // with type "mp4" gives ".../newuserfiles/482.mp4".
-                        string path = $"https://media-storage.example/newuserfiles/" + fileID + "." + fileType;
+                        string path = SharedDataStructures.MediaBaseUrl + $"/newuserfiles/" + fileID + "." + fileType;
 
                         if (videoItem.Tag.ToString() == videoContainerName)
                         {
@@ -484,7 +484,7 @@ namespace Folio.Win
                         ext1 = SharedDataStructures.AppVariablesList.FirstOrDefault(variable => variable.VariableName == value + "Extension")?.StringValue;
 
                         
-                        string path = $"https://media-storage.example/newuserfiles/" + right1 + "." + ext1;
+                        string path = SharedDataStructures.MediaBaseUrl + $"/newuserfiles/" + right1 + "." + ext1;
 
                         if (videoItem.Tag.ToString() == videoContainerName)
                         {
@@ -545,7 +545,7 @@ namespace Folio.Win
                             readerAzureDirect.Close();
                         }
 
-                        string path = $"https://media-storage.example/newuserfiles/" + idFileSystemHistory + "." + filetype;
+                        string path = SharedDataStructures.MediaBaseUrl + $"/newuserfiles/" + idFileSystemHistory + "." + filetype;
 
                         if (videoItem.Tag.ToString() == videoContainerName)
                         {
@@ -747,7 +747,7 @@ namespace Folio.Win
                             {
                                 // The key is appended without encoding, for example key "clip7"
                                 // gives ".../mediacache/clip7".
-                                videoItem.URL = $"https://media-storage.example/mediacache/" + FileStorageKey;
+                                videoItem.URL = SharedDataStructures.MediaBaseUrl + $"/mediacache/" + FileStorageKey;
                                 videoItem.settings.setMode("loop", true);
                                 videoItem.Ctlcontrols.play();
 
@@ -768,7 +768,7 @@ namespace Folio.Win
                         {
                             try
                             {
-                                videoItem.URL = $"https://media-storage.example/mediacache/" + FileStorageKey;
+                                videoItem.URL = SharedDataStructures.MediaBaseUrl + $"/mediacache/" + FileStorageKey;
                                 videoItem.settings.autoStart = true;
                                 videoItem.BringToFront();
                                 videoItem.settings.setMode("loop", true);
@@ -843,7 +843,7 @@ namespace Folio.Win
                             try
                             {
 
-                                videoItem.URL = $"https://media-storage.example/mediacache/" + FileStorageKey;
+                                videoItem.URL = SharedDataStructures.MediaBaseUrl + $"/mediacache/" + FileStorageKey;
                                 videoItem.Ctlcontrols.play();
 
                                 videoItem.Focus();
@@ -931,7 +931,7 @@ namespace Folio.Win
                                 // autoStart setting.
                                 videoItem.Visible = true;
                                 videoItem.Dock = System.Windows.Forms.DockStyle.Fill;
-                                videoItem.URL = $"https://media-storage.example/mediacache/" + FileStorageKey;
+                                videoItem.URL = SharedDataStructures.MediaBaseUrl + $"/mediacache/" + FileStorageKey;
                             }
                             catch
                             {

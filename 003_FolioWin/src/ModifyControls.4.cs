@@ -754,7 +754,7 @@ namespace Folio.Win
                         file_type = SharedDataStructures.AppVariablesList.FirstOrDefault(q => q.ProcedureID == ProcedureID2 && q.VariableName == value_string)?.StringValue;
                         // The same variable gives both the storage key and the file extension. For
                         // a string variable both are its StringValue.
-                        string path = $"https://filestore.example/newuserfiles/" + filestoragekey + "." + file_type + "";
+                        string path = SharedDataStructures.MediaBaseUrl + $"/newuserfiles/" + filestoragekey + "." + file_type + "";
 
                         WebClient client = new WebClient();
                         byte[] fileBytes = client.DownloadData(path);
@@ -805,7 +805,7 @@ namespace Folio.Win
 
                         // The downloaded object is named by the numeric row id plus the stored
                         // file type, not by the file name the user sees.
-                        string path = $"https://filestore.example/userfilesencryption/" + fileKey + "." + file_type + "";
+                        string path = SharedDataStructures.MediaBaseUrl + $"/userfilesencryption/" + fileKey + "." + file_type + "";
 
                         WebClient client = new WebClient();
                         byte[] fileBytes = client.DownloadData(path);
