@@ -670,11 +670,16 @@ public partial class DrawControls
                     // The environment is created before the browser and passed to
                     // EnsureCoreWebView2Async. After that call finishes, setting Source navigates
                     // at once instead of starting a default initialization.
-                    var environment =
-                        await CoreWebView2Environment.CreateAsync(userDataFolder: cacheFolderPath);
-
                     var webView = new WebView2();
-                    await webView.EnsureCoreWebView2Async(environment);
+                    try
+                    {
+                        var environment =
+                            await CoreWebView2Environment.CreateAsync(userDataFolder: cacheFolderPath);
+                        await webView.EnsureCoreWebView2Async(environment);
+                    }
+                    // Without WebView2's engine (its WebView2Loader.dll; none under Mono) the browser keeps its
+                    // address and its tab and shows nothing: hidden, it is never painted.
+                    catch (DllNotFoundException) { webView.Visible = false; }
 
                     NewTab.Controls.Add(webView);
                     webView.Dock = DockStyle.Fill;

@@ -70,7 +70,8 @@ namespace Folio.Win
             }
 
             var options = new CoreWebView2EnvironmentOptions(null, null, null);
-            var environment = await CoreWebView2Environment.CreateAsync(null, cacheFolderPath, options);
+            // Without WebView2's engine (its WebView2Loader.dll; none under Mono) the tab control is drawn all the same.
+            try { var environment = await CoreWebView2Environment.CreateAsync(null, cacheFolderPath, options); } catch (DllNotFoundException) { }
 
             // Placement rule: a top-level parent, or pType 2, goes to the coding panel or the
             // app's desktop panel. pType 1 goes into an image container. Any other value goes into
