@@ -18,14 +18,6 @@ namespace Core.Tests
         private readonly CoreForm form = new CoreForm();
         private readonly RecordingCore core;
 
-        /// <summary>BaseCore whose queued procedures are recorded instead of run.</summary>
-        private class RecordingCore : BaseCore
-        {
-            public readonly List<int> Queued = new List<int>();
-            public RecordingCore(CoreForm form) : base(form) { }
-            public override void queueProcedureLines2(int clickEvent, int callCommandID = 0, int passedInAppID = 0) => Queued.Add(clickEvent);
-        }
-
         public FunctionRulesTests()
         {
             core = new RecordingCore(form);
