@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using AuthorizeNet.Api.Contracts.V1;
 using AuthorizeNet.Api.Controllers;
 using Folio.SharedDataStructure;
+using Folio.Win;
 using MySql.Data.MySqlClient;
 using Xunit;
 
@@ -18,7 +19,7 @@ namespace Core.Tests
     [Collection("Program")]
     public class ServerDatabaseTests : IDisposable
     {
-        private const int User = 912012;
+        private const int User = 912012, App = 912;
         private readonly int oldUser = SharedDataStructures.user_id;
         private readonly CoreForm form = new CoreForm();
         private readonly BaseCore core;
@@ -28,6 +29,15 @@ namespace Core.Tests
             core = new BaseCore(form);
             SharedDataStructures.user_id = User;
             typeof(BaseCore).GetField("con", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(core, new MySqlConnection(SharedDataStructures.connectionString));
+            SharedDataStructures.publishedApID = App;
+            SharedDataStructures.AppRegistryList.Add(new AppRegistry { RunningID = App, AppID = App });
+        }
+
+        /// <summary>Publishes the lines as app 912's and runs the procedure through queueProcedureLines2.</summary>
+        private void Run(int procedure, params ProcedurelinesClass[] lines)
+        {
+            SharedDataStructures.ProcedurelinesDictionary[App] = lines.ToList();
+            core.queueProcedureLines2(procedure);
         }
 
         public void Dispose()
@@ -40,6 +50,9 @@ namespace Core.Tests
                 "delete from centraldbset.domainleases where DomainNameResolved = 'issue12app'; delete from payments.cardpayments where UserID = @v;" +
                 "delete from history.socialsearch where EntityNameResolved = 'issue12search';", User);
             SharedDataStructures.user_id = oldUser;
+            SharedDataStructures.ProcedurelinesDictionary.Remove(App);
+            SharedDataStructures.AppRegistryList.RemoveAll(x => x.RunningID == App);
+            SharedDataStructures.AppVariablesList.RemoveAll(x => x.AppID == App);
             createTransactionController.TestAnswer = null;
             form.Dispose();
         }
@@ -60,14 +73,29 @@ namespace Core.Tests
         [Fact]
         public void ASignUpGivesANewAccountOnceAndTheSignOutRecordsTheSessionAndTheLogouts()
         {
-            int id = AddUser.CreateNewUserID("issue12user");
+            // Procedure 661: its first line sets the account name; functions_Integer 10 (Double2 661) signs it up.
+            var lines = new[]
+            {
+                new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 1, CommandID = 7005, ObjectID = 1, objectNameResolved = "account" },
+                new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 2, CommandID = 7004, ObjectID = 2, objectNameResolved = "newUser" },
+                new ProcedurelinesClass { ProcedureID = 661, ProcedureLine = 1, CommandID = 7008, objectNameResolved = "account", Integer2 = 51, String3 = "Issue12 User" },
+                new ProcedurelinesClass { ProcedureID = 661, ProcedureLine = 2, CommandID = 7031, objectNameResolved = "newUser", Integer1 = 10, Double2 = 661 },
+                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 3013 },
+            };
+            Run(-1, lines);
+            int NewUser() => Convert.ToInt32(SharedDataStructures.AppVariablesList.Single(x => x.AppID == App && x.VariableName == "newUser").IntegerValue);
+            core.queueProcedureLines2(661);
+            int id = NewUser();
             Assert.True(id > 0);
             Assert.Equal("issue12user", Sql("call history.AccountInfo(@v)", id));
-            Assert.Equal(0, AddUser.CreateNewUserID("issue12user"));
+            core.queueProcedureLines2(661);
+            Assert.Equal(0, NewUser());
 
+            // The sign-out of reloadWholeApp (3013) records the open session.
             var start = DateTime.UtcNow.AddHours(-2);
             SharedDataStructures.UserLoginSessions.Add(new UserLoginSession { UserID = User, LoginTimeUTC = start, LoginTimeClient = start.ToLocalTime() });
-            core.userLogOutSessionRecord();
+            DrawControls.LoginPanel ??= new System.Windows.Forms.Panel(); // made at the start (BaseCore.8.cs)
+            core.queueProcedureLines2(5);
             Assert.DoesNotContain(SharedDataStructures.UserLoginSessions, s => s.UserID == User);
             Assert.Equal("02:00", Sql("select left(UTCSessionDuration, 5) from history.usersessions where UserID = @v", User));
 
@@ -116,8 +144,8 @@ namespace Core.Tests
             Sql("insert into centraldbset.appprocedurelines(UserID, AppID, ProcedureID, ProcedureLine, CommandID, String1, OnResize) values " +
                 "(@v, 912, 0, 0, 0, 'coded', 4), (@v, 912, 3, 1, 6002, 'label text', 0)", User);
 
-            core.addToPublishAppFromProcedureLine2("coded", "Issue12 App");
-            core.addToPublishAppFromProcedureLine2("coded", "Issue12 App");
+            Run(4, new ProcedurelinesClass { ProcedureID = 4, ProcedureLine = 1, CommandID = 3014, String1 = "coded", String2 = "Issue12 App" });
+            core.queueProcedureLines2(4);
 
             Assert.Equal("1:0:0:Issue12 App:4,1:3:1:label text:0,2:0:0:Issue12 App:4,2:3:1:label text:0", Sql(
                 "select group_concat(concat_ws(':', AppVersion, ProcedureID, ProcedureLine, String1, OnResize) order by AppVersion, ProcedureID)" +
@@ -162,7 +190,7 @@ namespace Core.Tests
 
             // The shared connection is made once, with the connection string of that moment (another test swaps it for a while).
             SharedLogics.coreShared.con.ConnectionString = SharedDataStructures.connectionString;
-            new ChargeCreditCard().Run("login", "key", 12.50m, "4111111111111111", "2030-12", "123");
+            Run(9, new ProcedurelinesClass { ProcedureID = 9, ProcedureLine = 1, CommandID = 9997, String1 = "login", String2 = "key", Double1 = 12.5, String3 = "4111111111111111", String4 = "2030-12", String5 = "123" });
 
             Assert.Equal(approved ? "12.50:1111:issue12-tx" : null,
                 Sql("select concat_ws(':', Amount, CardLastFour, Confirmation) from payments.cardpayments where UserID = @v", User));
