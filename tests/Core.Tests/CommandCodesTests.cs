@@ -23,7 +23,7 @@ namespace Core.Tests
 
         public CommandCodesTests()
         {
-            Reset();
+            AppRun.Reset(App);
             SharedDataStructures.publishedApID = App;
             SharedDataStructures.AppID = App;
             SharedDataStructures.ifCoding = 0;
@@ -101,20 +101,7 @@ namespace Core.Tests
         public void Dispose()
         {
             form.Dispose();
-            Reset();
-        }
-
-        private static void Reset()
-        {
-            SharedDataStructures.ProcedurelinesDictionary.Remove(App);
-            SharedDataStructures.AppRegistryList.RemoveAll(x => x.RunningID == App);
-            SharedDataStructures.AppVariablesList.RemoveAll(x => x.AppID == App);
-            SharedDataStructures.AppComponentsList.RemoveAll(x => x.AppID == App);
-            SharedDataStructures.SQLConstructionList.RemoveAll(x => x.AppID == App);
-            DrawControls.NewPanel2.Clear();
-            DrawControls.DrawPanelAppProcedureListBox.Remove(App);
-            DrawControls.DrawLabelAppProcedureListBox.Clear();
-            DrawControls.DrawTextboxAppProcedureListBox.Clear();
+            AppRun.Reset(App);
         }
 
         [Fact]

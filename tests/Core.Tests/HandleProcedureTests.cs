@@ -25,7 +25,7 @@ namespace Core.Tests
 
         public HandleProcedureTests()
         {
-            Reset();
+            AppRun.Reset(App);
             SharedDataStructures.publishedApID = App;
             SharedDataStructures.AppID = App;
             SharedDataStructures.ifCoding = 0;
@@ -65,25 +65,7 @@ namespace Core.Tests
         public void Dispose()
         {
             form.Dispose();
-            Reset();
-        }
-
-        /// <summary>Empties what the app's run fills, whatever ran before.</summary>
-        private static void Reset()
-        {
-            if (BaseCore.MidnightNotifierDictionary.TryGetValue(App, out MidnightNotifier notifier))
-            {
-                notifier.Dispose();
-                BaseCore.MidnightNotifierDictionary.Remove(App);
-            }
-            SharedDataStructures.ProcedurelinesDictionary.Remove(App);
-            SharedDataStructures.AppRegistryList.RemoveAll(x => x.RunningID == App);
-            SharedDataStructures.AppVariablesList.RemoveAll(x => x.AppID == App);
-            SharedDataStructures.AppComponentsList.RemoveAll(x => x.AppID == App);
-            DrawControls.NewPanel2.Clear();
-            DrawControls.DrawPanelAppProcedureListBox.Remove(App);
-            DrawControls.DrawLabelAppProcedureListBox.Clear();
-            DrawControls.DrawTextboxAppProcedureListBox.Clear();
+            AppRun.Reset(App);
         }
 
         [Fact]
