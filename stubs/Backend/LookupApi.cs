@@ -6,24 +6,21 @@ using System.Numerics;
 
 static class LookupApi
 {
-    static BigInteger Number(IPAddress a) =>
-        new BigInteger((a.IsIPv4MappedToIPv6 ? a.MapToIPv4() : a).GetAddressBytes(), isUnsigned: true, isBigEndian: true);
+    static IPAddress Plain(IPAddress a) => a.IsIPv4MappedToIPv6 ? a.MapToIPv4() : a;
+
+    static BigInteger Number(IPAddress a) => new BigInteger(Plain(a).GetAddressBytes(), isUnsigned: true, isBigEndian: true);
 
     public static void MapLookups(this WebApplication app)
     {
         var rows = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "georanges.tsv"))
             .Where(l => !l.StartsWith('#')).Select(l => l.Split('\t')).ToList();
         string[] fields = rows[0];
-        app.MapGet("/ip", (HttpContext context) =>
-        {
-            var address = context.Connection.RemoteIpAddress;
-            return (address.IsIPv4MappedToIPv6 ? address.MapToIPv4() : address).ToString();
-        });
+        app.MapGet("/ip", (HttpContext context) => Plain(context.Connection.RemoteIpAddress).ToString());
         app.MapGet("/geo/json/{ip}", (string ip) =>
         {
             if (!IPAddress.TryParse(ip, out var address))
                 return Results.Json(new Dictionary<string, object> { ["status"] = "fail", ["message"] = "invalid query", ["query"] = ip });
-            address = address.IsIPv4MappedToIPv6 ? address.MapToIPv4() : address;
+            address = Plain(address);
             var row = rows.Skip(1).FirstOrDefault(r => IPAddress.Parse(r[0]).AddressFamily == address.AddressFamily
                 && Number(IPAddress.Parse(r[0])) <= Number(address) && Number(address) <= Number(IPAddress.Parse(r[1])));
             var answer = new Dictionary<string, object>();
