@@ -388,7 +388,8 @@ namespace Core
 
                 newPanel2.Cursor = System.Windows.Forms.Cursors.Default;
                 newPanel2.Visible = true;
-                newPanel2.AccessibleDescription = "published Apps";
+                // The desktop app (openDesktop) is marked as the panel that other apps are placed on.
+                newPanel2.AccessibleDescription = launchAppIDGlobal == SharedDataStructures.desktopAppID ? "DesktopAppPanel" : "published Apps";
                 newPanel2.AccessibleDefaultActionDescription = "empty";
 
 
@@ -489,7 +490,7 @@ namespace Core
                 newPanel2.Click += selectActiveApp;
                 newPanel2.DoubleClick += selectActiveAppDoubleClick;
                 newPanel2.Tag = SharedDataStructures.publishedApID.ToString();
-                newPanel2.AccessibleName = SharedDataStructures.publishedApID.ToString();
+                newPanel2.AccessibleName = newPanel2.AccessibleDescription == "DesktopAppPanel" ? "DesktopAppPanel" : SharedDataStructures.publishedApID.ToString();
                 newPanel2.PreviewKeyDown +=
                     new System.Windows.Forms.PreviewKeyDownEventHandler(this.newPanel2_PreviewKeyDown);
 

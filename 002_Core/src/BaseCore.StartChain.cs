@@ -1,4 +1,7 @@
+using System.Linq;
 using System.Threading;
+using Folio.Win;
+using Folio.Win.CustomControls;
 using Folio.SharedDataStructure;
 
 namespace Core
@@ -49,6 +52,25 @@ namespace Core
                 displayLoginBackground();
                 loadDeskTopLoginScreen();
             };
+        }
+
+        /// <summary>
+        /// After a sign-in: the desktop app (desktopAppID) is registered as the next running app and fetched and run as
+        /// 3010 runs an app, on a panel marked "DesktopAppPanel" (commandID3010Run2): apps that 3010 opens are placed on
+        /// it, and the desktop's size is read from it. The panel then fills the window in place of the sign-in panel.
+        /// </summary>
+        public void openDesktop()
+        {
+            SharedDataStructures.RunningAppNumber = SharedDataStructures.AppRegistryList.Max(x => x.RunningID) + 1;
+            SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = SharedDataStructures.desktopAppID, RunningID = SharedDataStructures.RunningAppNumber, IfAppPublished = true });
+            launchAppIDGlobal = SharedDataStructures.desktopAppID;
+            webAppType = 0;
+            SharedDataStructures.publishedApID = SharedDataStructures.AppID = SharedDataStructures.appDomainID = SharedDataStructures.RunningAppNumber;
+            commandID3010Run2(SharedDataStructures.desktopAppID, null, 0).Wait();
+            CustomPanel desktop = DrawControls.NewPanel2.Last(x => x != null && x.AccessibleName == "DesktopAppPanel");
+            desktop.Parent = Form;
+            desktop.BringToFront();
+            DrawControls.LoginPanel.Visible = false;
         }
     }
 }

@@ -17,18 +17,14 @@ namespace Core.Tests
     [Collection("Program")]
     public class CommandCodesTests : IDisposable
     {
-        private const int App = 13;
+        private const int App = AppRun.Desktop;
         private readonly CoreForm form;
         private readonly BaseCore core;
 
         public CommandCodesTests()
         {
             AppRun.Reset(App);
-            SharedDataStructures.publishedApID = App;
-            SharedDataStructures.AppID = App;
             SharedDataStructures.ifCoding = 0;
-            SharedDataStructures.AppRegistryList.Add(new AppRegistry { RunningID = App, AppID = 50 });
-            DrawControls.NewPanel2.Add(new CustomPanel { Tag = App.ToString(), AccessibleName = "DesktopAppPanel" });
             form = new CoreForm();
             core = new BaseCore(form);
             BaseCoreCtlr.Init(core);
@@ -73,8 +69,7 @@ namespace Core.Tests
                 Line(12, CommandCodes.setVariable, "nobody", integer2: 51, string3: "1"),
                 Line(13, CommandCodes.setVariable, "counter", integer2: 652, string3: "nobody"),
             });
-            SharedDataStructures.ProcedurelinesDictionary[App] = lines;
-            core.queueProcedureLines2(-1);
+            AppRun.OpenDesktop(core, lines);
         }
 
         private static ProcedurelinesClass Line(int procedure, int command, string name, int objectID = 0, int called = 0, int integer1 = 0, int integer2 = 0, int integer3 = 0,

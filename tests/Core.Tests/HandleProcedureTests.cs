@@ -12,27 +12,22 @@ using Xunit;
 namespace Core.Tests
 {
     /// <summary>
-    /// A small app run through BaseCore.queueProcedureLines2: its start lines (-1) declare two
+    /// A small desktop app, opened by BaseCore.openDesktop and run through BaseCore.queueProcedureLines2: its start lines (-1) declare two
     /// variables and draw a panel holding a label and a text box; procedure 5 changes the label
     /// and binds the minute event to itself.
     /// </summary>
     [Collection("Program")]
     public class HandleProcedureTests : IDisposable
     {
-        private const int App = 7;
+        private const int App = AppRun.Desktop;
         private readonly CoreForm form;
         private readonly BaseCore core;
 
         public HandleProcedureTests()
         {
             AppRun.Reset(App);
-            SharedDataStructures.publishedApID = App;
-            SharedDataStructures.AppID = App;
             SharedDataStructures.ifCoding = 0;
-            SharedDataStructures.appName = "Test";
-            SharedDataStructures.AppRegistryList.Add(new AppRegistry { RunningID = App, AppID = 50 });
-            DrawControls.NewPanel2.Add(new CustomPanel { Tag = App.ToString(), AccessibleName = "DesktopAppPanel" });
-            SharedDataStructures.ProcedurelinesDictionary[App] = new List<ProcedurelinesClass>
+            var lines = new List<ProcedurelinesClass>
             {
                 new ProcedurelinesClass { ProcedureID = 0, ProcedureLine = 0, String1 = "Test" },
                 Start(1, 7004, 1, "counter"),
@@ -53,6 +48,7 @@ namespace Core.Tests
             form = new CoreForm();
             core = new BaseCore(form);
             BaseCoreCtlr.Init(core);
+            AppRun.OpenDesktop(core, lines);
         }
 
         private static ProcedurelinesClass Start(int line, int command, int objectID, string name, double left = 0, double top = 0, double width = 0, double height = 0, string text = null, int parentID = 0)
@@ -72,7 +68,6 @@ namespace Core.Tests
         public void DeclarationsRegisterTheirVariablesOnceAndMakeThePdf()
         {
             core.queueProcedureLines2(-1);
-            core.queueProcedureLines2(-1);
 
             AppVariables counter = SharedDataStructures.AppVariablesList.Single(x => x.AppID == App && x.VariableName == "counter");
             Assert.Equal((1, "Integer", 1), (counter.VariableTypeInteger, counter.VariableType, counter.ObjectID));
@@ -85,8 +80,6 @@ namespace Core.Tests
         [Fact]
         public void DrawLinesPutTheLabelAndTextBoxInThePanelAndRegisterThem()
         {
-            core.queueProcedureLines2(-1);
-
             var panel = DrawControls.DrawPanelAppProcedureListBox[App].Single();
             Assert.Equal("panel1", panel.Tag);
             Assert.Same(DrawControls.NewPanel2[0], panel.Parent);
@@ -101,7 +94,6 @@ namespace Core.Tests
         [Fact]
         public void AModifyLineChangesTheDrawnLabel()
         {
-            core.queueProcedureLines2(-1);
             core.queueProcedureLines2(5);
 
             Assert.Equal("changed", DrawControls.DrawLabelAppProcedureListBox.Single().Text);
@@ -117,7 +109,7 @@ namespace Core.Tests
 
             core.queueProcedureLines2(6);
 
-            Assert.Equal("AppID: 50@@ProcedureID: 6@@ProcedureLine: 4", Query("select errorProcedureLine_Info from history.loggingtablehistory where UserID = 1414"));
+            Assert.Equal("AppID: 2000@@ProcedureID: 6@@ProcedureLine: 4", Query("select errorProcedureLine_Info from history.loggingtablehistory where UserID = 1414"));
             Assert.Equal("127.0.0.1", Query("select IPAddress from history.errorreporting where UserID = 1414"));
             Query("delete from history.loggingtablehistory where UserID = 1414; delete from history.errorreporting where UserID = 1414");
         }
@@ -125,8 +117,6 @@ namespace Core.Tests
         [Fact]
         public void AnOnClickBoundAtStartUpRunsItsProcedureWhenTheLabelIsClicked()
         {
-            form.Controls.Add(DrawControls.NewPanel2[0]);
-            core.queueProcedureLines2(-1);
             var label = DrawControls.DrawLabelAppProcedureListBox.Single();
             Assert.Equal("hello", label.Text);
 
@@ -138,7 +128,6 @@ namespace Core.Tests
         public void TheBoundMinuteEventRunsItsProcedure()
         {
             Assert.NotEqual(IntPtr.Zero, form.Handle);
-            core.queueProcedureLines2(-1);
             var label = DrawControls.DrawLabelAppProcedureListBox.Single();
             label.Text = "reset";
 

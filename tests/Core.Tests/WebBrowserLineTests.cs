@@ -17,35 +17,31 @@ namespace Core.Tests
     [Collection("Program")]
     public class WebBrowserLineTests
     {
-        private const int App = 15;
+        private const int App = AppRun.Desktop;
 
         [Fact]
         public void TheBrowserKeepsItsTabAndAddress()
         {
-            SharedDataStructures.publishedApID = SharedDataStructures.AppID = App;
             SharedDataStructures.ifCoding = 0;
-            SharedDataStructures.appName = "Test";
-            SharedDataStructures.AppRegistryList.Add(new AppRegistry { RunningID = App, AppID = 50 });
-            var panel = new CustomPanel { Tag = App.ToString(), AccessibleName = "DesktopAppPanel" };
-            DrawControls.NewPanel2.Add(panel);
+            CustomPanel panel = null;
             // A 9899 line finds its tab control by the name that the draw gives it (AccessibleName: the app id).
-            SharedDataStructures.ProcedurelinesDictionary[App] = new List<ProcedurelinesClass>
+            var lines = new List<ProcedurelinesClass>
             {
                 new ProcedurelinesClass { ProcedureID = 0, ProcedureLine = 0, String1 = "Test" },
-                new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 1, CommandID = 9889, ObjectID = 20, objectNameResolved = "15", Double3 = 300, Double4 = 200, parent = "" },
-                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 9899, objectNameResolved = "15", String1 = "Create New Web Tab" },
+                new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 1, CommandID = 9889, ObjectID = 20, objectNameResolved = "2", Double3 = 300, Double4 = 200, parent = "" },
+                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 9899, objectNameResolved = "2", String1 = "Create New Web Tab" },
                 // Integer2 51: the value String3 is a literal.
-                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 2, CommandID = 9899, objectNameResolved = "15", String1 = "Browser Go To URL", Integer2 = 51, String3 = "example.org/page" },
+                new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 2, CommandID = 9899, objectNameResolved = "2", String1 = "Browser Go To URL", Integer2 = 51, String3 = "example.org/page" },
             };
             try
             {
                 using (var form = new CoreForm())
                 {
-                    form.Controls.Add(panel);
                     form.Show();
                     var core = new BaseCore(form);
                     BaseCoreCtlr.Init(core);
-                    core.queueProcedureLines2(-1);
+                    AppRun.OpenDesktop(core, lines);
+                    panel = DrawControls.NewPanel2.Single();
                     core.queueProcedureLines2(5);
                     for (int i = 0; i < 50; i++) { Application.DoEvents(); Thread.Sleep(20); }
 
@@ -58,9 +54,7 @@ namespace Core.Tests
             finally
             {
                 DrawControls.DrawWebBrowserTabControlListBox.RemoveAll(x => x.Parent == panel);
-                DrawControls.NewPanel2.Remove(panel);
-                SharedDataStructures.ProcedurelinesDictionary.Remove(App);
-                SharedDataStructures.AppRegistryList.RemoveAll(x => x.RunningID == App);
+                AppRun.Reset(App);
             }
         }
     }
