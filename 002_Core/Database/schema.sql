@@ -106,6 +106,19 @@ CREATE TABLE IF NOT EXISTS history.users (
   UTCTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
   UNIQUE KEY UserName (UserName)
 );
+-- The sign-in (functions_Integer 13) reads the password hash and ChangeRequired; the password line (14) sets them.
+ALTER TABLE history.users
+  ADD COLUMN IF NOT EXISTS Password VARCHAR(255) NULL,
+  ADD COLUMN IF NOT EXISTS ChangeRequired INT NOT NULL DEFAULT 0;
+
+-- The sessions that a sign-in starts (WebApis.CreateUserSessionIdAsync): the user and the device.
+CREATE TABLE IF NOT EXISTS history.usersessionids (
+  SessionID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  UserID INT NOT NULL,
+  MACAddress VARCHAR(64) NULL,
+  UTCTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY UserID (UserID)
+);
 
 -- Sign-up (AddUser.CreateNewUserID, functions_Integer 10): the new account's id in OutUserID;
 -- 0 when the name is taken.

@@ -222,6 +222,40 @@ namespace Core
                         result = AddUser.CreateNewUserID(VariableNameFrom661);
                         break;
 
+                    case 13:
+                        {
+                            // Sign-in: the name String1 (Double1 662: the string variable of that name, above), kept as the
+                            // sign-up keeps it, and the password String2 (Double2 662: the string variable of that name).
+                            // An unknown name (404), a wrong password or an empty field throws: result 0, the exception procedure.
+                            string signInName = string1.Replace(" ", "").ToLower();
+                            string signInPassword = double2 == 662 ? SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string2).StringValue : string2;
+                            UserInfo account = System.Threading.Tasks.Task.Run(() => WebApis.GetSystemLoginAsyncWebApi(signInName)).Result;
+                            if (!PasswordEncryption.encryptPassword(signInPassword, account.password))
+                            {
+                                throw new UnauthorizedAccessException("The password does not match.");
+                            }
+                            // Signed in: changeRequired to the integer variable named String3, the user, the open session.
+                            FolioSql.UpdateToAppVariable(string3, account.changeRequired, SharedDataStructures.publishedApID, 1);
+                            SharedDataStructures.user_id = account.userId;
+                            SharedDataStructures.user_name = signInName;
+                            SharedDataStructures.UserLoginSessions.Add(new UserLoginSession { UserID = account.userId, LoginTimeUTC = Time.UTC(), LoginTimeClient = DateTime.Now });
+                            WebApis.CreateUserSessionIdAsync(account.userId, SharedDataStructures.macAddress);
+                            result = account.userId;
+                            break;
+                        }
+
+                    case 14:
+                        {
+                            // Password: the new password String2 (Double2 662: the string variable of that name), hashed, for the
+                            // name String1 (as the sign-in's) and the user of the integer variable named String3 (Double3 652), else
+                            // the signed-in user. Waits for the backend, so a sign-in after it finds the password.
+                            int passwordUserID = double3 == 652 ? Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string3).IntegerValue) : SharedDataStructures.user_id;
+                            string newPassword = double2 == 662 ? SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string2).StringValue : string2;
+                            System.Threading.Tasks.Task.Run(() => WebApis.CreatePasswordAsyncWebApi(passwordUserID, string1.Replace(" ", "").ToLower(), PasswordEncryption.encryptPassword(newPassword))).Wait();
+                            result = passwordUserID;
+                            break;
+                        }
+
 
 
                     case 11:

@@ -124,19 +124,20 @@ namespace Core
 
         }
 
-        public static void CreatePasswordAsyncWebApi(int UserID, string UserName, string newPassword)
+        public static Task CreatePasswordAsyncWebApi(int UserID, string UserName, string newPassword)
         {
-            var endPointAddress = $"{_baseUrl}/api/UserData/CreatePasswordAsync/" + UserID + " / " + UserName + "/" + newPassword;
+            var endPointAddress = $"{_baseUrl}/api/UserData/CreatePasswordAsync/" + UserID + "/" + UserName + "/" + newPassword;
             try
             {
                 var result = endPointAddress
                 .WithHeader(AuthorizationName, bearerPassword)
                     .PostAsync(null);
-
+                return result;
             }
             catch (FlurlHttpException http)
             {
                 Debug.WriteLine(http.ToString());
+                return null;
             }
 
         }
@@ -146,7 +147,7 @@ namespace Core
         {
             try
             {
-                var endPointAddress = $"{_baseUrl}/api/UserData/CreatePasswordAsync/" + UserID + " / " + MacAddress;
+                var endPointAddress = $"{_baseUrl}/api/UserData/CreateUserSessionIdAsync/" + UserID + "/" + MacAddress;
 
                 var result = endPointAddress
                .WithHeader(AuthorizationName, bearerPassword)
@@ -163,7 +164,7 @@ namespace Core
         {
             try
             {
-                var endPointAddress = $"{_baseUrl}/api/UserData/CreateDeviceApprovalAsync/" + UserID + " / " + MacAddress;
+                var endPointAddress = $"{_baseUrl}/api/UserData/CreateDeviceApprovalAsync/" + UserID + "/" + MacAddress;
 
 
                 var result = endPointAddress.SetQueryParam("currentTime", clientTime, true)

@@ -14,6 +14,7 @@ builder.Services.AddHostedService<Clocks>();
 
 var app = builder.Build();
 app.MapAppData();
+app.MapUserData();
 app.MapSocialData();
 app.MapHubs();
 app.MapMail();

@@ -107,6 +107,44 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ASignInWithTheRightPasswordOpensTheSessionThatTheSignOutRecords()
+        {
+            int id = AddUser.CreateNewUserID("i20signin");
+            try
+            {
+                // 20: the password line (functions_Integer 14) for the account; 21, 22: the sign-in (13) with a wrong, then
+                // the right password, a failure running procedure 23; 5: the sign-out (3013).
+                Run(-1,
+                    new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 1, CommandID = 7004, ObjectID = 1, objectNameResolved = "user" },
+                    new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 2, CommandID = 7005, ObjectID = 2, objectNameResolved = "failed" },
+                    new ProcedurelinesClass { ProcedureID = 20, ProcedureLine = 1, CommandID = 7008, objectNameResolved = "user", Integer2 = 51, String3 = id.ToString() },
+                    new ProcedurelinesClass { ProcedureID = 20, ProcedureLine = 2, CommandID = 7031, objectNameResolved = "user", Integer1 = 14, String1 = "i20signin", String2 = "right", Double3 = 652, String3 = "user" },
+                    new ProcedurelinesClass { ProcedureID = 21, ProcedureLine = 1, CommandID = 7031, objectNameResolved = "user", Integer1 = 13, String1 = "i20signin", String2 = "wrong", ExceptionProcedureID = 23 },
+                    new ProcedurelinesClass { ProcedureID = 22, ProcedureLine = 1, CommandID = 7031, objectNameResolved = "user", Integer1 = 13, String1 = "i20signin", String2 = "right", ExceptionProcedureID = 23 },
+                    new ProcedurelinesClass { ProcedureID = 23, ProcedureLine = 1, CommandID = 7008, objectNameResolved = "failed", Integer2 = 51, String3 = "yes" },
+                    new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 3013 });
+                AppVariables Variable(string name) => SharedDataStructures.AppVariablesList.Single(x => x.AppID == App && x.VariableName == name);
+                core.queueProcedureLines2(20);
+                core.queueProcedureLines2(21);
+                Assert.Equal(0, Variable("user").IntegerValue);
+                Assert.Equal("yes", Variable("failed").StringValue);
+                Assert.Equal(User, SharedDataStructures.user_id);
+                core.queueProcedureLines2(22);
+                Assert.Equal(id, Variable("user").IntegerValue);
+                Assert.Equal(id, SharedDataStructures.user_id);
+
+                DrawControls.LoginPanel ??= new System.Windows.Forms.Panel(); // made at the start (BaseCore.8.cs)
+                core.queueProcedureLines2(5);
+                Assert.Equal(1L, Sql("select count(*) from history.usersessions where UserID = @v and UTCSessionEnd >= UTCSessionStart", id));
+            }
+            finally
+            {
+                Sql("delete from history.usersessions where UserID = @v; delete from history.usersessionids where UserID = @v;" +
+                    "delete from history.users where UserID = @v;", id);
+            }
+        }
+
+        [Fact]
         public void TheDesktopsUserIconsOfTheFirstPageThenTheRestReachTheClientsIconTable()
         {
             var oldLocal = BaseCoreCtlr.localConnection;
