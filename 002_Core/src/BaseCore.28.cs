@@ -234,13 +234,14 @@ namespace Core
                             {
                                 throw new UnauthorizedAccessException("The password does not match.");
                             }
-                            // Signed in: changeRequired to the integer variable named String3, the user, the open session.
+                            // Signed in: changeRequired to the integer variable named String3, the user, the open session, then the desktop.
                             FolioSql.UpdateToAppVariable(string3, account.changeRequired, SharedDataStructures.publishedApID, 1);
                             SharedDataStructures.user_id = account.userId;
                             SharedDataStructures.user_name = signInName;
                             SharedDataStructures.UserLoginSessions.Add(new UserLoginSession { UserID = account.userId, LoginTimeUTC = Time.UTC(), LoginTimeClient = DateTime.Now });
                             WebApis.CreateUserSessionIdAsync(account.userId, SharedDataStructures.macAddress);
                             result = account.userId;
+                            openDesktop();
                             break;
                         }
 

@@ -61,6 +61,7 @@ namespace Core
         /// </summary>
         public void openDesktop()
         {
+            int signInApp = SharedDataStructures.publishedApID;
             SharedDataStructures.RunningAppNumber = SharedDataStructures.AppRegistryList.Max(x => x.RunningID) + 1;
             SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = SharedDataStructures.desktopAppID, RunningID = SharedDataStructures.RunningAppNumber, IfAppPublished = true });
             launchAppIDGlobal = SharedDataStructures.desktopAppID;
@@ -71,6 +72,8 @@ namespace Core
             desktop.Parent = Form;
             desktop.BringToFront();
             DrawControls.LoginPanel.Visible = false;
+            // As 3010 does, the lines after the one that opened it run in the sign-in app.
+            SharedDataStructures.publishedApID = signInApp;
         }
     }
 }

@@ -32,25 +32,33 @@ namespace Core.Tests
 
         /// <summary>
         /// The desktop's start (BaseCore.openDesktop) after the sign-in app, with these lines as the desktop app's
-        /// fetched lines, on a client database holding only the tables that the start reads.
+        /// fetched lines.
         /// </summary>
         public static void OpenDesktop(BaseCore core, List<ProcedurelinesClass> lines)
+        {
+            ClientDatabase();
+            SharedDataStructures.AppRegistryList.Clear();
+            SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = SharedDataStructures.PredesktopAppID, RunningID = 1 });
+            SharedDataStructures.ProcedurelinesDictionary[Desktop] = lines;
+            core.openDesktop();
+            // The desktop's own lines run next, as when its control is clicked (DrawControls.labelClickProcedure2).
+            SharedDataStructures.publishedApID = SharedDataStructures.AppID = Desktop;
+        }
+
+        /// <summary>A client database holding only the tables that the desktop's start reads, and the sign-in panel.</summary>
+        public static void ClientDatabase()
         {
             BaseCoreCtlr.localConnection = new SQLiteConnection("Data Source=:memory:;Version=3;");
             BaseCoreCtlr.localConnection.Open();
             foreach (string sql in new[]
             {
-                "create table PublishAppProcedures (AppID int, AppVersion int)",
+                "create table PublishAppProcedures (AppID int, AppVersion int, ProcedureID int, ProcedureLine int)",
                 "create table FileCache (AppID int, FileName text, FileType text, Integer1 int)",
                 "insert into FileCache values (1001, 'Users', 'table', 1)",
                 "create table table1 (UserID int, FirstAppWindow int)",
             })
                 new SQLiteCommand(sql, BaseCoreCtlr.localConnection).ExecuteNonQuery();
-            SharedDataStructures.AppRegistryList.Clear();
-            SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = SharedDataStructures.PredesktopAppID, RunningID = 1 });
-            SharedDataStructures.ProcedurelinesDictionary[Desktop] = lines;
             DrawControls.LoginPanel = new Panel();
-            core.openDesktop();
         }
     }
 }

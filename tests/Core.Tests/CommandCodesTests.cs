@@ -26,6 +26,8 @@ namespace Core.Tests
             AppRun.Reset(App);
             SharedDataStructures.ifCoding = 0;
             form = new CoreForm();
+            // Shown before the runtime is made, so the start (BaseCore.startDesktop) is not run: the desktop is opened below.
+            form.Show();
             core = new BaseCore(form);
             BaseCoreCtlr.Init(core);
             var lines = new List<ProcedurelinesClass> { new ProcedurelinesClass { ProcedureID = 0, ProcedureLine = 0, String1 = "Test" } };
@@ -68,6 +70,8 @@ namespace Core.Tests
                 // 12, 13: an unknown target, an unknown value variable.
                 Line(12, CommandCodes.setVariable, "nobody", integer2: 51, string3: "1"),
                 Line(13, CommandCodes.setVariable, "counter", integer2: 652, string3: "nobody"),
+                // 14: open app 987013 (a literal id, Integer3 51), which has no lines.
+                Line(14, 3010, null, integer3: 51, string2: "987013"),
             });
             AppRun.OpenDesktop(core, lines);
         }
@@ -135,6 +139,17 @@ namespace Core.Tests
             core.queueProcedureLines2(10);
 
             Assert.Equal(("ss", "yes"), (Variable("log").StringValue, Variable("answer").StringValue));
+        }
+
+        [Fact]
+        public void AnAppThatALineOpensIsPlacedOnTheDesktop()
+        {
+            core.queueProcedureLines2(14);
+
+            CustomPanel desktop = DrawControls.NewPanel2[0], opened = DrawControls.NewPanel2.Single(x => x.AccessibleDescription == "published Apps");
+            Assert.Equal(("DesktopAppPanel", "DesktopAppPanel"), (desktop.AccessibleName, desktop.AccessibleDescription));
+            Assert.Same(form, desktop.Parent);
+            Assert.Same(desktop, opened.Parent);
         }
 
         [Fact]

@@ -129,13 +129,17 @@ namespace Core.Tests
                 Assert.Equal(0, Variable("user").IntegerValue);
                 Assert.Equal("yes", Variable("failed").StringValue);
                 Assert.Equal(User, SharedDataStructures.user_id);
+                AppRun.ClientDatabase();
                 core.queueProcedureLines2(22);
                 Assert.Equal(id, Variable("user").IntegerValue);
                 Assert.Equal(id, SharedDataStructures.user_id);
+                // The desktop app (2000) opened in place of the sign-in panel.
+                var desktop = DrawControls.NewPanel2.Single(x => x.AccessibleName == "DesktopAppPanel");
+                Assert.Equal((2000, false), (SharedDataStructures.AppRegistryList.Single(x => x.RunningID.ToString() == (string)desktop.Tag).AppID, DrawControls.LoginPanel.Visible));
 
-                DrawControls.LoginPanel ??= new System.Windows.Forms.Panel(); // made at the start (BaseCore.8.cs)
                 core.queueProcedureLines2(5);
                 Assert.Equal(1L, Sql("select count(*) from history.usersessions where UserID = @v and UTCSessionEnd >= UTCSessionStart", id));
+                Assert.True(desktop.IsDisposed);
             }
             finally
             {
