@@ -8,18 +8,20 @@ namespace Folio.SharedDataStructure
     public class Favicon
     {
         /// <summary>
-        /// Fetches the site's /favicon.ico (5 s at most). Returns the icon (null when there is
-        /// none) and the address it was asked at.
+        /// Fetches the site's icon from the favicon service (Favicon:ServiceUrl, as
+        /// BaseCore.CheckAndInsertSearchNameWithFavicon does; 5 s at most). Returns the icon (null
+        /// when there is none) and the address it was asked at. It does not come back to the
+        /// caller's context, so a caller on the window's thread can wait for its Result.
         /// </summary>
         public static async Task<Tuple<MemoryStream, string>> checkFavicon(string webUrl)
         {
             string faviconUrl = null;
             try
             {
-                faviconUrl = new Uri(new Uri(webUrl), "/favicon.ico").ToString();
+                faviconUrl = SharedDataStructures.AppSettings["Favicon:ServiceUrl"] + webUrl;
                 using (var httpClient = new HttpClient { Timeout = TimeSpan.FromSeconds(5) })
                 {
-                    byte[] data = await httpClient.GetByteArrayAsync(faviconUrl);
+                    byte[] data = await httpClient.GetByteArrayAsync(faviconUrl).ConfigureAwait(false);
                     return Tuple.Create(new MemoryStream(data), faviconUrl);
                 }
             }

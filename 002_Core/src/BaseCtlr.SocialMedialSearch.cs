@@ -15,6 +15,10 @@ namespace Core
         private void cacheSubappsTolocal(string searchPhase, int incomingAppID)
         {
             string socialSearchCache = getLocalTableNameFor1001("Search", incomingAppID, Folio.SharedDataStructure.SharedDataStructures.user_id);
+            // The value "0" stands for a missing search table (a client whose sign-in app made
+            // none): there is nothing to cache into.
+            if (socialSearchCache == "0")
+                return;
             // ifnull turns an empty local cache into 0, so the first run copies every matching
             // central row. Local UpdateID holds the central idSocialSearch, which is what makes
             // this maximum usable as a watermark.

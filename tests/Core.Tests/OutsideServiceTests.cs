@@ -14,7 +14,7 @@ namespace Core.Tests
 {
     /// <summary>
     /// The jobs that reach an outside service, against its stand-in in stubs/Backend (appsettings.json points at it):
-    /// the chat hub, the e-mail send and the company-website search.
+    /// the chat hub, the e-mail send, the company-website search and the favicon of the web-site search.
     /// </summary>
     [Collection("Shared state")]
     public class OutsideServiceTests : IDisposable
@@ -93,6 +93,24 @@ namespace Core.Tests
         {
             FolioSql.AddToAppVariables(App, "published", 1, "text15", "string", "Contoso", 0);
             Assert.Equal("https://www.contoso.example/", core.functions_String(13, double1: 661, double2: 5));
+        }
+
+        [Fact]
+        public void TheFaviconOfAHeldSiteCanBeWaitedForOnTheWindowsThread()
+        {
+            Tuple<MemoryStream, string> icon = null;
+            var window = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                // As searchNewWebsite (9892) waits for it, on the window's thread.
+                icon = Favicon.checkFavicon("https://www.folio-test.org").Result;
+            }) { IsBackground = true };
+            window.SetApartmentState(ApartmentState.STA);
+            window.Start();
+
+            Assert.True(window.Join(TimeSpan.FromSeconds(20)), "the favicon check froze the window's thread");
+            Assert.Equal(Program.AppSettings["Favicon:ServiceUrl"] + "https://www.folio-test.org", icon.Item2);
+            Assert.NotNull(icon.Item1);
         }
     }
 }
