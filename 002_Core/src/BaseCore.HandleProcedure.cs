@@ -334,6 +334,12 @@ namespace Core
                         break;
 
                     case CommandCodes.ExecuteQueryProcedure:
+                        // The SQL is the query variable's text; a variable with none gets the INSERT
+                        // into String2 that BuildInsertSQL makes from the query's 1114 rows. No
+                        // variable, or no 1114 rows, fails the line.
+                        AppVariables query = SharedDataStructures.AppVariablesList.First(x => x.VariableName == line.objectNameResolved && x.AppID == app);
+                        query.LongStringValue ??= SharedDataStructures.SQLConstructionList.Any(x => x.UserID == SharedDataStructures.user_id && x.AppID == app && x.queryName == line.objectNameResolved && x.CommandID == 1114)
+                            ? BuildInsertSQL(SharedDataStructures.user_id, app, line.objectNameResolved, line.String2) : throw new System.InvalidOperationException("Query " + line.objectNameResolved + " has no 1114 rows");
                         ExecuteQueryProcedure(line.objectNameResolved, line.Integer1, line.Integer2, line.String1, line.String2, line.Integer3 == (int)newOption.True, line.String3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String6, line.String7);
                         break;
 

@@ -33,19 +33,20 @@ namespace Core.Tests
             core = new BaseCore(form);
             BaseCoreCtlr.Init(core);
             var lines = new List<ProcedurelinesClass> { new ProcedurelinesClass { ProcedureID = 0, ProcedureLine = 0, String1 = "Test" } };
-            string[] variables = { "counter", "copy", "half", "name", "greeting", "shout", "flag", "answer", "log", "addRow" };
-            int[] commands = { 7004, 7004, 7006, 7005, 7005, 7005, 7007, 7005, 7005, 7005 };
+            string[] variables = { "counter", "copy", "half", "name", "greeting", "shout", "flag", "answer", "log", "addRow", "noRows" };
+            int[] commands = { 7004, 7004, 7006, 7005, 7005, 7005, 7007, 7005, 7005, 7005, 7005 };
             for (int i = 0; i < variables.Length; i++)
                 lines.Add(Line(-1, commands[i], variables[i], objectID: i + 1));
             lines.Add(new ProcedurelinesClass { ProcedureID = -1, CommandID = 6003, ObjectID = 20, objectNameResolved = "panel1", Double3 = 300, Double4 = 200, String4 = "true", parent = "" });
             lines.Add(new ProcedurelinesClass { ProcedureID = -1, CommandID = 6002, ObjectID = 21, objectNameResolved = "label1", Double3 = 100, Double4 = 20, String4 = "true", parent = "", ParentID = 20 });
             lines.Add(new ProcedurelinesClass { ProcedureID = -1, CommandID = 6004, ObjectID = 22, objectNameResolved = "text1", Double2 = 40, Double3 = 100, Double4 = 20, String4 = "true", parent = "", ParentID = 20 });
             lines.Add(Line(-1, CommandCodes.joinStrings, "log", string1: "log", string2: "s"));
-            // The query's connection (1112, String5 encrypted) and its parameter @name (1114).
+            // The query's connection (1112, String5 encrypted) and its parameters @name, @size (1114).
             lines.Add(Line(-1, 1112, "db13", string5: NewAES.Instance.EncryptString_AES(SharedDataStructures.connectionString)));
             lines.Add(Line(-1, 1114, "addRow", string1: "name", string2: "widget"));
+            lines.Add(Line(-1, 1114, "addRow", string1: "size", string2: "3"));
             // The query firstRow (1117): its reader's rows, read from their first.
-            lines.Add(Line(-1, 1117, "firstRow", string1: "select name from valuesdb.i13_items order by id desc", string2: "Remote System Table"));
+            lines.Add(Line(-1, 1117, "firstRow", string1: "select id from valuesdb.i19_items order by id desc", string2: "Remote System Table"));
             lines.AddRange(new[]
             {
                 // 5: counter = 4; counter = counter (INT 3) + 3 (FLOAT 7); copy = the 7004 of ObjectID 1; half = 7 / 2; label1 shows counter.
@@ -66,12 +67,15 @@ namespace Core.Tests
                 Line(9, CommandCodes.setVariable, "answer", integer2: 51, string3: "no"),
                 // 10: launch the app with procedure 8.
                 Line(10, CommandCodes.launchApp, null, called: 8),
-                // 11: run addRow (MySQL, connection db13); the new row's id goes to the 7004 of ObjectID 1; label1 shows name of firstRow's first row (91).
-                Line(11, CommandCodes.ExecuteQueryProcedure, "addRow", integer1: 1, integer2: 2, integer6: 651, integer7: 1, string1: "db13", string2: "valuesdb.i13_items"),
-                Line(11, 6012, null, objectID: 21, integer1: 107, integer2: 91, string2: "firstRow", string4: "name"),
+                // 11: run addRow (MySQL, connection db13); the new row's id goes to the 7004 of ObjectID 1; label1 shows id of firstRow's first row (91).
+                Line(11, CommandCodes.ExecuteQueryProcedure, "addRow", integer1: 1, integer2: 2, integer6: 651, integer7: 1, string1: "db13", string2: "valuesdb.i19_items"),
+                Line(11, 6012, null, objectID: 21, integer1: 107, integer2: 91, string2: "firstRow", string4: "id"),
                 // 12, 13: an unknown target, an unknown value variable.
                 Line(12, CommandCodes.setVariable, "nobody", integer2: 51, string3: "1"),
                 Line(13, CommandCodes.setVariable, "counter", integer2: 652, string3: "nobody"),
+                // 14, 15: a query with no 1114 rows, a query with no variable.
+                Line(14, CommandCodes.ExecuteQueryProcedure, "noRows", integer1: 1, integer2: 2, string1: "db13", string2: "valuesdb.i19_items"),
+                Line(15, CommandCodes.ExecuteQueryProcedure, "nobody", integer1: 1, integer2: 2, string1: "db13", string2: "valuesdb.i19_items"),
             });
             SharedDataStructures.ProcedurelinesDictionary[App] = lines;
             core.queueProcedureLines2(-1);
@@ -143,22 +147,36 @@ namespace Core.Tests
         }
 
         [Fact]
-        public void AQueryInsertsARowAndALabelShowsItsFirstRow()
+        public void AQueryInsertsARowEachRunAndALabelShowsTheNewId()
         {
-            Sql("create table if not exists valuesdb.i13_items (id int auto_increment primary key, name varchar(40))");
+            Sql("create table if not exists valuesdb.i19_items (id int auto_increment primary key, name varchar(40), size int)");
             try
             {
-                Variable("addRow").LongStringValue = "insert into valuesdb.i13_items (name) values (@name)";
-
+                core.queueProcedureLines2(11);
                 core.queueProcedureLines2(11);
 
-                Assert.Equal(Convert.ToInt64(Sql("select max(id) from valuesdb.i13_items where name = 'widget'")), Variable("counter").IntegerValue);
-                Assert.Equal("widget", DrawControls.DrawLabelAppProcedureListBox.Single().Text);
+                Assert.Equal(2L, Sql("select count(*) from valuesdb.i19_items where name = 'widget' and size = 3"));
+                long id = Convert.ToInt64(Sql("select max(id) from valuesdb.i19_items"));
+                Assert.Equal((id, id.ToString()), (Variable("counter").IntegerValue, DrawControls.DrawLabelAppProcedureListBox.Single().Text));
             }
             finally
             {
-                Sql("drop table valuesdb.i13_items");
+                Sql("drop table valuesdb.i19_items");
             }
+        }
+
+        [Theory]
+        [InlineData(14)]
+        [InlineData(15)]
+        public void AQueryWithNoParametersOrNoVariableIsLoggedAsAFailingLine(int procedure)
+        {
+            SharedDataStructures.user_id = 1919;
+            Sql("delete from history.loggingtablehistory where UserID = 1919; delete from history.errorreporting where UserID = 1919");
+
+            core.queueProcedureLines2(procedure);
+
+            Assert.Equal("AppID: 50@@ProcedureID: " + procedure + "@@ProcedureLine: 0", Sql("select errorProcedureLine_Info from history.loggingtablehistory where UserID = 1919"));
+            Sql("delete from history.loggingtablehistory where UserID = 1919; delete from history.errorreporting where UserID = 1919");
         }
 
         [Theory]
