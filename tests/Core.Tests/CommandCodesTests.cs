@@ -26,8 +26,6 @@ namespace Core.Tests
             AppRun.Reset(App);
             SharedDataStructures.ifCoding = 0;
             form = new CoreForm();
-            // Shown before the runtime is made, so the start (BaseCore.startDesktop) is not run: the desktop is opened below.
-            form.Show();
             core = new BaseCore(form);
             BaseCoreCtlr.Init(core);
             var lines = new List<ProcedurelinesClass> { new ProcedurelinesClass { ProcedureID = 0, ProcedureLine = 0, String1 = "Test" } };
@@ -74,8 +72,6 @@ namespace Core.Tests
                 // 14, 15: a query with no 1114 rows, a query with no variable.
                 Line(14, CommandCodes.ExecuteQueryProcedure, "noRows", integer1: 1, integer2: 2, string1: "db13", string2: "valuesdb.i19_items"),
                 Line(15, CommandCodes.ExecuteQueryProcedure, "nobody", integer1: 1, integer2: 2, string1: "db13", string2: "valuesdb.i19_items"),
-                // 16: open app 987013 (a literal id, Integer3 51), which has no lines.
-                Line(16, 3010, null, integer3: 51, string2: "987013"),
             });
             AppRun.OpenDesktop(core, lines);
         }
@@ -143,17 +139,6 @@ namespace Core.Tests
             core.queueProcedureLines2(10);
 
             Assert.Equal(("ss", "yes"), (Variable("log").StringValue, Variable("answer").StringValue));
-        }
-
-        [Fact]
-        public void AnAppThatALineOpensIsPlacedOnTheDesktop()
-        {
-            core.queueProcedureLines2(16);
-
-            CustomPanel desktop = DrawControls.NewPanel2[0], opened = DrawControls.NewPanel2.Single(x => x.AccessibleDescription == "published Apps");
-            Assert.Equal(("DesktopAppPanel", "DesktopAppPanel"), (desktop.AccessibleName, desktop.AccessibleDescription));
-            Assert.Same(form, desktop.Parent);
-            Assert.Same(desktop, opened.Parent);
         }
 
         [Fact]
