@@ -147,8 +147,9 @@ namespace Core
                 FirstAppWindowCommand.Parameters.AddWithValue("@UserID", SharedDataStructures.user_id);
                 // The query runs twice, once for the null test and once for the value. A missing
                 // row gives null rather than DBNull and reaches Convert.ToInt32, which turns null
-                // into 0.
-                if (!(FirstAppWindowCommand.ExecuteScalar() is System.DBNull))
+                // into 0. A table name "0" stands for a missing Users table (getLocalTableNameFor1001),
+                // which also gives 0.
+                if (FirstAppWindowTableName != "0" && !(FirstAppWindowCommand.ExecuteScalar() is System.DBNull))
                 {
                     FirstAppWindow = Convert.ToInt32(FirstAppWindowCommand.ExecuteScalar());
                 }

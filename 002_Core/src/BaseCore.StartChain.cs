@@ -70,10 +70,9 @@ namespace Core
             commandID3010Run2(SharedDataStructures.desktopAppID, null, 0).Wait();
             CustomPanel desktop = DrawControls.NewPanel2.Last(x => x != null && x.AccessibleName == "DesktopAppPanel");
             desktop.Parent = Form;
-            desktop.BringToFront();
             DrawControls.LoginPanel.Visible = false;
             // As 3010 does, the lines after the one that opened it run in the sign-in app.
-            SharedDataStructures.publishedApID = signInApp;
+            SharedDataStructures.publishedApID = SharedDataStructures.AppID = signInApp;
         }
     }
 }

@@ -54,8 +54,6 @@ namespace Core.Tests
             {
                 "create table PublishAppProcedures (AppID int, AppVersion int, ProcedureID int, ProcedureLine int)",
                 "create table FileCache (AppID int, FileName text, FileType text, Integer1 int)",
-                "insert into FileCache values (1001, 'Users', 'table', 1)",
-                "create table table1 (UserID int, FirstAppWindow int)",
             })
                 new SQLiteCommand(sql, BaseCoreCtlr.localConnection).ExecuteNonQuery();
             DrawControls.LoginPanel = new Panel();
