@@ -45,6 +45,19 @@ namespace Core.Tests
             SharedDataStructures.publishedApID = SharedDataStructures.AppID = Desktop;
         }
 
+        /// <summary>
+        /// The runtime of a window that is shown before it is made, so that the program's own start (BaseCore.startDesktop) is
+        /// not run, with the desktop opened.
+        /// </summary>
+        public static BaseCore ShownDesktop(CoreForm form, List<ProcedurelinesClass> lines)
+        {
+            form.Show();
+            var core = new BaseCore(form);
+            BaseCoreCtlr.Init(core);
+            OpenDesktop(core, lines);
+            return core;
+        }
+
         /// <summary>A client database holding only the tables that the desktop's start reads, and the sign-in panel.</summary>
         public static void ClientDatabase()
         {

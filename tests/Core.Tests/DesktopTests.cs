@@ -24,12 +24,7 @@ namespace Core.Tests
             {
                 using (var form = new CoreForm())
                 {
-                    // Shown before the runtime is made, so that the program's own start (BaseCore.startDesktop) is not run.
-                    form.Show();
-                    var core = new BaseCore(form);
-                    BaseCoreCtlr.Init(core);
-                    AppRun.OpenDesktop(core, lines);
-                    core.queueProcedureLines2(5);
+                    AppRun.ShownDesktop(form, lines).queueProcedureLines2(5);
 
                     CustomPanel desktop = DrawControls.NewPanel2[0], opened = DrawControls.NewPanel2.Single(x => x.AccessibleDescription == "published Apps");
                     Assert.Equal(("DesktopAppPanel", "DesktopAppPanel"), (desktop.AccessibleName, desktop.AccessibleDescription));

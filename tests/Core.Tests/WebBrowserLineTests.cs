@@ -37,10 +37,7 @@ namespace Core.Tests
             {
                 using (var form = new CoreForm())
                 {
-                    form.Show();
-                    var core = new BaseCore(form);
-                    BaseCoreCtlr.Init(core);
-                    AppRun.OpenDesktop(core, lines);
+                    var core = AppRun.ShownDesktop(form, lines);
                     panel = DrawControls.NewPanel2.Single();
                     core.queueProcedureLines2(5);
                     for (int i = 0; i < 50; i++) { Application.DoEvents(); Thread.Sleep(20); }
