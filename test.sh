@@ -4,11 +4,12 @@ set -u
 cd "$(dirname "$0")"
 dotnet build Folio.sln -v q -nologo || exit 1
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
-# One X server for all test assemblies, on a display number of this run's own.
+# One X server for all test assemblies, on a display number of this run's own. Without -noreset it starts over
+# whenever its last client leaves, and a test assembly that connects meanwhile finds no display.
 display=$((100 + $$ % 800))
-Xvfb :$display -screen 0 1280x800x24 -nolisten tcp >/dev/null 2>&1 & xvfb=$!
+Xvfb :$display -screen 0 1280x800x24 -nolisten tcp -noreset >/dev/null 2>&1 & xvfb=$!
 trap 'kill $xvfb 2>/dev/null' EXIT
-sleep 1
+for i in $(seq 30); do [ -S /tmp/.X11-unix/X$display ] && break; sleep 0.5; done
 total=0; bad=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   out=$(DISPLAY=:$display MONO_IOMAP=all mono "$runner" "$dll" -noshadow 2>&1); echo "$out"

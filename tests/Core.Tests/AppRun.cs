@@ -8,6 +8,14 @@ namespace Core.Tests
 {
     internal static class AppRun
     {
+        /// <summary>
+        /// A window made on one of xunit's threads would put the window's synchronization context there: a continuation
+        /// posted to it then waits for a message loop that no test runs, and xunit waits for that continuation for ever.
+        /// A test that wants the window's context sets it itself.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void NoWindowContext() => WindowsFormsSynchronizationContext.AutoInstall = false;
+
         /// <summary>Empties what a run of the app fills, whatever ran before.</summary>
         public static void Reset(int app)
         {
@@ -39,6 +47,8 @@ namespace Core.Tests
             ClientDatabase();
             SharedDataStructures.AppRegistryList.Clear();
             SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = SharedDataStructures.PredesktopAppID, RunningID = 1 });
+            // As lines read from the client database hold it (LoadDatafromClientDBToDataStructure): a null column reads "".
+            lines.ForEach(x => x.ResolvedDomain ??= "");
             SharedDataStructures.ProcedurelinesDictionary[Desktop] = lines;
             core.openDesktop();
             // The desktop's own lines run next, as when its control is clicked (DrawControls.labelClickProcedure2).
@@ -72,4 +82,11 @@ namespace Core.Tests
             DrawControls.LoginPanel = new Panel();
         }
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>The attribute of C# module initializers, which net48 does not hold.</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute { }
 }
