@@ -9,9 +9,9 @@ namespace Core.Tests
     internal static class AppRun
     {
         /// <summary>
-        /// A window made on one of xunit's threads would put the window's synchronization context there: a continuation
-        /// posted to it then waits for a message loop that no test runs, and xunit waits for that continuation for ever.
-        /// A test that wants the window's context sets it itself.
+        /// A window made on one of xunit's threads would leave the window's synchronization context there. A later test's
+        /// own context hands its continuations on to it, where they wait for a message loop that no test runs, and xunit
+        /// waits for them for ever. A test that pumps the window's messages sets the window's context itself (ShownDesktop).
         /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void NoWindowContext() => WindowsFormsSynchronizationContext.AutoInstall = false;
@@ -62,6 +62,8 @@ namespace Core.Tests
         public static BaseCore ShownDesktop(CoreForm form, List<ProcedurelinesClass> lines)
         {
             form.Show();
+            // The window's thread as the program's message loop makes it: what the drawing awaits comes back to it (DoEvents).
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             var core = new BaseCore(form);
             BaseCoreCtlr.Init(core);
             OpenDesktop(core, lines);
