@@ -180,7 +180,7 @@ namespace Folio.SharedDataStructure
         public static List<UserLoginSession> UserLoginSessions = new List<UserLoginSession>();
         public static List<FileManager> FileManagerList = new List<FileManager>();
         public static Dictionary<int, string> fontNameDictionary = new Dictionary<int, string>();
-        public static List<Hashtable> dictionaryList = new List<Hashtable>();
+        public static List<IDictionary> dictionaryList = new List<IDictionary>();
         public static Dictionary<int, Dictionary<string, List<object>>> buildArrayList = new Dictionary<int, Dictionary<string, List<object>>>();
 
         /// <summary>Rows of the last query read (row number from 1, then the columns in order).</summary>

@@ -107,6 +107,8 @@ namespace Core
 										[FileCache](ID INTEGER PRIMARY KEY,
 										AppID int DEFAULT 0,										
 										FileName varchar(500),
+										FileNameResolved varchar(500),
+										FileContents BLOB,
 										FileType varchar(15),
 										UserID int DEFAULT 0, 
 										Integer1 int DEFAULT 0,

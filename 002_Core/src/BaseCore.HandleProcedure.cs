@@ -124,11 +124,11 @@ namespace Core
                         }
                         break;
                     case 1235 when line.ProcedureID == -1:
-                        // A dictionary is a Hashtable of dictionaryList; the component's Integer1
-                        // is its index there.
+                        // A dictionary is a Dictionary<object, object> of dictionaryList (a 1235 line gives
+                        // no key or value type); the component's Integer1 is its index there.
                         if (!SharedDataStructures.AppComponentsList.Any(pg.egj))
                         {
-                            SharedDataStructures.dictionaryList.Add(new System.Collections.Hashtable());
+                            SharedDataStructures.dictionaryList.Add((System.Collections.IDictionary)ConstructDictionary(typeof(object), typeof(object)));
                             addComponent(line, "Dictionary", line.objectNameResolved).Integer1 = SharedDataStructures.dictionaryList.Count - 1;
                         }
                         break;
@@ -368,7 +368,7 @@ namespace Core
                         drawControls.drawPDF2(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.parent, line.ParentID);
                         break;
                     case CommandCodes.drawPNG:
-                        DrawPNG.drawPNG(line.CommandID, app, line.ProcedureID, line.ID, localConnection);
+                        DrawPNG.drawPNG(line.CommandID, SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.RunningID == app).AppID, line.ProcedureID, line.ID, localConnection);
                         break;
                     case CommandCodes.endDocument:
                         EndDocument.endDocument(line.CommandID, app, line.ProcedureID);

@@ -1,7 +1,9 @@
 // Stand-in for the backend's live-update hubs (SignalR:ChatHubUrl, SignalR:AppHistoryHubUrl, SignalR:UserDesktopHubUrl, which
 // SignalRLogics.cs joins) and for the chat send that feeds the chat hub (POST api/Chat/MulticastMessageAsync, WebApis.cs).
-// A change that one session sends to a hub reaches the hub's other listeners; a chat message reaches every chat listener.
+// A change that one session sends to a hub reaches the hub's other listeners; a chat message reaches every chat listener
+// and is kept in centraldbset.chatmessages, where SearchMessages (SocialDataApi.cs) finds it.
 using Microsoft.AspNetCore.SignalR;
+using MySqlConnector;
 
 /// <summary>The chat hub: its listeners get ChatMessage(senderID, senderName, message, senderTime).</summary>
 public class ChatHub : Hub { }
@@ -17,8 +19,8 @@ public class UserDesktopHub : Hub
     public Task UserDesktopChanged(int userID) => Clients.Others.SendAsync("UserDesktopChanged", userID);
 }
 
-/// <summary>The body of WebApis.MulticastMessageAsync (the fields the hub passes on).</summary>
-public record ChatPost(Guid groupUUID, int senderId, string senderName, string messageBody, DateTime createdTimeUtc);
+/// <summary>The body of WebApis.MulticastMessageAsync (the fields the hub passes on and the store keeps).</summary>
+public record ChatPost(Guid groupUUID, Guid messageId, int senderId, string senderName, string messageBody, DateTime createdTimeUtc);
 
 static class Hubs
 {
@@ -31,6 +33,18 @@ static class Hubs
         {
             if (post.groupUUID == Guid.Empty || post.messageBody == null)
                 return Results.BadRequest("groupUUID and messageBody are required");
+            using (var connection = await Db.OpenAsync())
+            {
+                var insert = new MySqlCommand("INSERT INTO centraldbset.chatmessages (groupGuid, messageGuid, senderUserId, senderName, message, sentTimeUtc) " +
+                    "VALUES (@group, @message, @sender, @name, @text, @time)", connection);
+                insert.Parameters.AddWithValue("@group", post.groupUUID.ToString());
+                insert.Parameters.AddWithValue("@message", post.messageId.ToString());
+                insert.Parameters.AddWithValue("@sender", post.senderId);
+                insert.Parameters.AddWithValue("@name", post.senderName);
+                insert.Parameters.AddWithValue("@text", post.messageBody);
+                insert.Parameters.AddWithValue("@time", post.createdTimeUtc);
+                await insert.ExecuteNonQueryAsync();
+            }
             await chat.Clients.All.SendAsync("ChatMessage", post.senderId, post.senderName, post.messageBody, post.createdTimeUtc);
             return Results.Ok();
         });

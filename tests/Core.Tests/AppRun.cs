@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data.SQLite;
+using System.Reflection;
 using System.Windows.Forms;
 using Folio.SharedDataStructure;
 using Folio.Win;
@@ -44,7 +45,7 @@ namespace Core.Tests
         /// </summary>
         public static void OpenDesktop(BaseCore core, List<ProcedurelinesClass> lines)
         {
-            ClientDatabase();
+            ClientDatabase(core);
             SharedDataStructures.AppRegistryList.Clear();
             SharedDataStructures.AppRegistryList.Add(new AppRegistry { AppID = SharedDataStructures.PredesktopAppID, RunningID = 1 });
             // As lines read from the client database hold it (LoadDatafromClientDBToDataStructure): a null column reads "".
@@ -70,17 +71,12 @@ namespace Core.Tests
             return core;
         }
 
-        /// <summary>A client database holding only the tables that the desktop's start reads, and the sign-in panel.</summary>
-        public static void ClientDatabase()
+        /// <summary>A new client database with the tables that the program makes (createClientTable), and the sign-in panel.</summary>
+        public static void ClientDatabase(BaseCore core)
         {
             BaseCoreCtlr.localConnection = new SQLiteConnection("Data Source=:memory:;Version=3;");
             BaseCoreCtlr.localConnection.Open();
-            foreach (string sql in new[]
-            {
-                "create table PublishAppProcedures (AppID int, AppVersion int, ProcedureID int, ProcedureLine int)",
-                "create table FileCache (AppID int, FileName text, FileType text, Integer1 int)",
-            })
-                new SQLiteCommand(sql, BaseCoreCtlr.localConnection).ExecuteNonQuery();
+            typeof(BaseCore).GetMethod("createClientTable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(core, new object[] { 1 });
             DrawControls.LoginPanel = new Panel();
         }
     }

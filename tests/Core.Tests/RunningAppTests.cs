@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Core.Tests
 {
-    /// <summary>What the running-app files do without a server: PDF variables, PNG files, a declined card.</summary>
+    /// <summary>What the running-app files do without a server: PDF variables, a declined card.</summary>
     public class RunningAppTests
     {
         private const int App = 77;
@@ -52,43 +52,6 @@ namespace Core.Tests
             string page = PageText(pdf.PDFStream);
             Assert.Contains("(Second text)", page);
             Assert.Contains("(Stamped)", page);
-        }
-
-        [Fact]
-        public void DrawPngStoresATransparentPngOfTheLinesSizeAndReplacesItLater()
-        {
-            SharedDataStructures.ifCoding = 0;
-            SharedDataStructures.ifTemplate = 0;
-            SharedDataStructures.user_id = 9;
-            using (var connection = new SQLiteConnection("Data Source=:memory:;Version=3;"))
-            {
-                connection.Open();
-                foreach (string sql in new[]
-                {
-                    "create table PublishAppProcedures (ID int, AppID int, CommandID int, ProcedureID int, ProcedureLine int, String1 text, String2 text, String3 text, String4 text, String5 text)",
-                    "create table AppVariables (VariableName text, IntegerValue int)",
-                    "create table FileCache (AppID int, FileContents blob, FileNameResolved text, FileType text, UserID int, Integer1 int, Integer2 int)",
-                    "insert into PublishAppProcedures values (5, 77, 9010, 3, 2, 'blank.png', 'Literal Value', '40', 'Variable Value', 'rows')",
-                    "insert into AppVariables values ('rows', 30)",
-                })
-                    new SQLiteCommand(sql, connection).ExecuteNonQuery();
-
-                DrawPNG.drawPNG(9010, App, 3, 5, connection);
-                DrawPNG.drawPNG(9010, App, 3, 5, connection);
-
-                using (var reader = new SQLiteCommand("select FileType, UserID, Integer1, Integer2, FileContents from FileCache where FileNameResolved = 'blank.png' and AppID = 77", connection).ExecuteReader())
-                {
-                    Assert.True(reader.Read());
-                    Assert.Equal("png", reader.GetString(0));
-                    Assert.Equal(new long[] { 9, 40, 30 }, new[] { reader.GetInt64(1), reader.GetInt64(2), reader.GetInt64(3) });
-                    using (var image = new Bitmap(new MemoryStream((byte[])reader["FileContents"])))
-                    {
-                        Assert.Equal(new Size(40, 30), image.Size);
-                        Assert.Equal(0, image.GetPixel(20, 15).A);
-                    }
-                    Assert.False(reader.Read());
-                }
-            }
         }
 
         [Fact]

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Data.SQLite;
 using System.Linq;
 using System.Reflection;
@@ -129,7 +133,7 @@ namespace Core.Tests
                 Assert.Equal(0, Variable("user").IntegerValue);
                 Assert.Equal("yes", Variable("failed").StringValue);
                 Assert.Equal(User, SharedDataStructures.user_id);
-                AppRun.ClientDatabase();
+                AppRun.ClientDatabase(core);
                 core.queueProcedureLines2(22);
                 Assert.Equal(id, Variable("user").IntegerValue);
                 Assert.Equal(id, SharedDataStructures.user_id);
@@ -145,6 +149,91 @@ namespace Core.Tests
             {
                 Sql("delete from history.usersessions where UserID = @v; delete from history.usersessionids where UserID = @v;" +
                     "delete from history.users where UserID = @v;", id);
+            }
+        }
+
+        [Fact]
+        public void APngLineOfAnOpenedAppStoresItsPictureUnderTheAppsOwnID()
+        {
+            const int Opened = 912024;
+            Sql("insert into centraldbset.publishedapps(AppID, AppVersion, String1, Active) values (@v, 1, 'issue24', 1);" +
+                "insert into centraldbset.publishedapps(AppID, AppVersion, ProcedureID, ProcedureLine, CommandID, String1, String2, String3, String4, String5)" +
+                " values (@v, 1, 14, 1, 9010, 'tulip.png', 'Literal Value', '64', 'Literal Value', '32')", Opened);
+            int running = 0;
+            try
+            {
+                // The desktop's procedure 5 opens the app (3010, a literal id), which the program fetches and registers.
+                AppRun.OpenDesktop(core, new List<ProcedurelinesClass>
+                {
+                    new ProcedurelinesClass { ProcedureID = 0, ProcedureLine = 0, String1 = "Test" },
+                    new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 3010, Integer3 = 51, String2 = Opened.ToString() },
+                });
+                core.queueProcedureLines2(5);
+                running = SharedDataStructures.AppRegistryList.Single(x => x.AppID == Opened).RunningID;
+                Assert.NotEqual(Opened, running);
+
+                // Two clicks in the opened app run its procedure 14 under its running number (DrawControls.labelClickProcedure2).
+                SharedDataStructures.publishedApID = SharedDataStructures.AppID = running;
+                core.queueProcedureLines2(14);
+                Local("update FileCache set FileContents = null");
+                core.queueProcedureLines2(14);
+
+                using (var reader = new SQLiteCommand("select AppID, FileType, Integer1, Integer2, FileContents from FileCache where FileNameResolved = 'tulip.png'", BaseCoreCtlr.localConnection).ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal((Opened, "png", 64L, 32L), (reader.GetInt32(0), reader.GetString(1), reader.GetInt64(2), reader.GetInt64(3)));
+                    using (var image = new Bitmap(new MemoryStream((byte[])reader["FileContents"])))
+                        Assert.Equal((new Size(64, 32), ImageFormat.Png.Guid), (image.Size, image.RawFormat.Guid));
+                    Assert.False(reader.Read());
+                }
+            }
+            finally
+            {
+                Sql("delete from centraldbset.publishedapps where AppID = @v", Opened);
+                AppRun.Reset(running);
+                AppRun.Reset(AppRun.Desktop);
+            }
+        }
+
+        [Fact]
+        public void TheChatHistoryLineShowsABubbleAndKeepsTheSenderTextAndTimeOfEachMessage()
+        {
+            int id = AddUser.CreateNewUserID("i25chat");
+            string group = Guid.NewGuid().ToString(), first = Guid.NewGuid().ToString();
+            SharedDataStructures.user_id = id;
+            try
+            {
+                Sql("insert into centraldbset.chatmessages(groupGuid, messageGuid, senderUserId, message, sentTimeUtc) values (@v, '" + first + "', " + id + ", 'first', utc_timestamp() - interval 1 minute)", group);
+                WebApis.MulticastMessageAsync(group, id, "i25chat", "second", "desktop");
+                for (int i = 0; i < 100 && Convert.ToInt32(Sql("select count(*) from centraldbset.chatmessages where groupGuid = @v", group)) < 2; i++)
+                    System.Threading.Thread.Sleep(100);
+
+                // The desktop's start declares the group's variable (1), three dictionaries (2, 3, 4) and an image list box
+                // (5); its procedure 5 sets the group and runs the chat-history line.
+                AppRun.OpenDesktop(core, new List<ProcedurelinesClass>
+                {
+                    new ProcedurelinesClass { ProcedureID = 0, ProcedureLine = 0, String1 = "Test" },
+                    new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 1, CommandID = 7005, ObjectID = 1, objectNameResolved = "group" },
+                    new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 2, CommandID = 1235, ObjectID = 2, objectNameResolved = "senders", Integer1 = 1 },
+                    new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 3, CommandID = 1235, ObjectID = 3, objectNameResolved = "texts", Integer1 = 2 },
+                    new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 4, CommandID = 1235, ObjectID = 4, objectNameResolved = "times", Integer1 = 3 },
+                    new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 5, CommandID = 6020, ObjectID = 5, objectNameResolved = "bubbles", Double3 = 750, Double4 = 300, String4 = "true", parent = "" },
+                    new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 7008, objectNameResolved = "group", Integer2 = 51, String3 = group },
+                    new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 2, CommandID = 9996, Integer1 = 661, Double1 = 1, Integer2 = 2, Integer3 = 3, Integer4 = 4, Integer5 = 5 },
+                });
+                core.queueProcedureLines2(5);
+
+                System.Collections.IDictionary Dictionary(string name) => SharedDataStructures.dictionaryList[SharedDataStructures.AppComponentsList.Single(x => x.AppID == AppRun.Desktop && x.ComponentName == name).Integer1];
+                Assert.Equal(2, DrawControls.DrawImageListboxAppProcedureListBox.Single(x => (string)x.Tag == "bubbles").ItemList.Count);
+                Assert.Equal((id, "first"), (Dictionary("senders")[first], Dictionary("texts")[first]));
+                Assert.Equal(new object[] { "first", "second" }, Dictionary("texts").Values.Cast<object>().OrderBy(x => x));
+                Assert.Equal(2, Dictionary("times").Values.OfType<DateTime>().Count());
+            }
+            finally
+            {
+                Sql("delete from centraldbset.chatmessages where groupGuid = @v", group);
+                Sql("delete from history.users where UserID = @v", id);
+                AppRun.Reset(AppRun.Desktop);
             }
         }
 
