@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Data.SQLite;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -199,11 +199,13 @@ namespace Core.Tests
         public void TheChatHistoryLineShowsABubbleAndKeepsTheSenderTextAndTimeOfEachMessage()
         {
             int id = AddUser.CreateNewUserID("i25chat");
-            string group = Guid.NewGuid().ToString(), first = Guid.NewGuid().ToString();
+            string group = Guid.NewGuid().ToString();
             SharedDataStructures.user_id = id;
             try
             {
-                Sql("insert into centraldbset.chatmessages(groupGuid, messageGuid, senderUserId, message, sentTimeUtc) values (@v, '" + first + "', " + id + ", 'first', utc_timestamp() - interval 1 minute)", group);
+                Sql("insert into centraldbset.chatmessages(groupGuid, messageGuid, senderUserId, message, sentTimeUtc)" +
+                    " select @v, uuid(), UserID, 'first', utc_timestamp() - interval 1 minute from history.users where UserName = 'i25chat'", group);
+                string first = Convert.ToString(Sql("select messageGuid from centraldbset.chatmessages where groupGuid = @v", group));
                 WebApis.MulticastMessageAsync(group, id, "i25chat", "second", "desktop");
                 for (int i = 0; i < 100 && Convert.ToInt32(Sql("select count(*) from centraldbset.chatmessages where groupGuid = @v", group)) < 2; i++)
                     System.Threading.Thread.Sleep(100);
