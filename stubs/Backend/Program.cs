@@ -21,6 +21,7 @@ app.MapMail();
 app.MapSearch();
 app.MapLookups();
 app.MapWiki();
+app.MapKeyVault();
 app.Run();
 
 /// <summary>The MariaDB connection of the stand-in.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using Folio.SharedDataStructure;
 using Xunit;
 
 namespace Core.Tests
@@ -33,6 +34,35 @@ namespace Core.Tests
             finally
             {
                 BaseCore.getBlockBlob("foliomedia", blob).DeleteIfExists();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void AFileThatIsNotAVideoIsStoredEncryptedUnderTheVaultsKeyAndPlainBesideIt()
+        {
+            string file = Path.GetTempFileName(), blob = "i28-" + Guid.NewGuid().ToString("N") + ".png";
+            var bytes = new byte[5000];
+            new Random(28).NextBytes(bytes);
+            File.WriteAllBytes(file, bytes);
+            using (var form = new CoreForm())
+            {
+                // As a dropped file that is not a video: encrypted to the first container, plain to the second.
+                var core = new BaseCore(form);
+                Task.Run(() => core.UploadFileToContainersAsync(file, "foliomedia", "foliomedia-n", blob, false)).Wait();
+            }
+            try
+            {
+                var encrypted = BaseCore.getBlockBlob("foliomedia", blob);
+                Assert.NotEqual(bytes, encrypted.DownloadContent().Value.Content.ToArray());
+                Assert.Contains(SharedDataStructures.AppSettings["KeyVault:Uri"] + "keys/folioMediaFiles/", encrypted.GetProperties().Value.Metadata["encryptiondata"]);
+                Assert.Equal(bytes, BaseCore.getBlockBlob("foliomedia-n", blob).DownloadContent().Value.Content.ToArray());
+                Assert.Equal(bytes, BaseCore.DownloadFromStreamDecryptedAsync("foliomedia", blob, false).ToArray());
+            }
+            finally
+            {
+                BaseCore.getBlockBlob("foliomedia", blob).DeleteIfExists();
+                BaseCore.getBlockBlob("foliomedia-n", blob).DeleteIfExists();
                 File.Delete(file);
             }
         }
