@@ -37,8 +37,9 @@ static class KeyVault
     public static void MapKeyVault(this WebApplication app)
     {
         string vaultUri = app.Configuration["KeyVault:Uri"];
+        string Kid(string name, string version) => vaultUri + "keys/" + name + "/" + version;
         app.MapGet("/keys/{name}", (string name) =>
-            Results.Json(new { key = new { kid = vaultUri + "keys/" + name + "/" + Version(Key(name)), kty = "RSA" } }));
+            Results.Json(new { key = new { kid = Kid(name, Version(Key(name))), kty = "RSA" } }));
         app.MapPost("/keys/{name}/{version}/wrapKey", (string name, string version, KeyOperation operation) =>
             Run(name, version, operation, (rsa, value) => rsa.Encrypt(value, RSAEncryptionPadding.OaepSHA1)));
         app.MapPost("/keys/{name}/{version}/unwrapKey", (string name, string version, KeyOperation operation) =>
@@ -54,7 +55,7 @@ static class KeyVault
             try
             {
                 byte[] result = work(rsa, System.Buffers.Text.Base64Url.DecodeFromChars(operation.value));
-                return Results.Json(new { kid = vaultUri + "keys/" + name + "/" + version, value = System.Buffers.Text.Base64Url.EncodeToString(result) });
+                return Results.Json(new { kid = Kid(name, version), value = System.Buffers.Text.Base64Url.EncodeToString(result) });
             }
             catch (CryptographicException e)
             {
