@@ -569,14 +569,14 @@ namespace Folio.SharedDataStructure
                     {
                         if (SharedDataStructures.dictionary.ContainsKey(value))
                         {
-                            if (SharedDataStructures.hashTable[goToPointer].GetType().Name == "Byte[]")
+                            if (SharedDataStructures.hashTable[SharedDataStructures.readerQueryPointer][SharedDataStructures.dictionary[value]].GetType().Name == "Byte[]")
                             {
-                                byte[] getReaderByte = (byte[])SharedDataStructures.hashTable[goToPointer][SharedDataStructures.dictionary[value]];
+                                byte[] getReaderByte = (byte[])SharedDataStructures.hashTable[SharedDataStructures.readerQueryPointer][SharedDataStructures.dictionary[value]];
                                 returnValue = Encoding.UTF8.GetString(getReaderByte);
                             }
                             else
                             {
-                                returnValue = SharedDataStructures.hashTable[goToPointer][SharedDataStructures.dictionary[value]].ToString();
+                                returnValue = SharedDataStructures.hashTable[SharedDataStructures.readerQueryPointer][SharedDataStructures.dictionary[value]].ToString();
                             }
                         }
                     }//end of checking if the required row exists
@@ -731,7 +731,7 @@ namespace Folio.SharedDataStructure
                     // Retrieve blob
                     blockBlob = getBlockBlob(containerName, blobName);
 
-                    blockBlob.DownloadToAsync(result);
+                    blockBlob.DownloadTo(result);
 
                 }
                 else
@@ -978,23 +978,23 @@ namespace Folio.SharedDataStructure
         public static string getTypeByStream(byte[] fileTypeByte)
         {
             string fileClass = bytesToHexString(fileTypeByte).ToUpper();
-            if (fileClass.Contains("FFD8FF"))//JPEG (jpg)
+            if (fileClass.StartsWith("FFD8FF", StringComparison.Ordinal))//JPEG (jpg)
             {
                 return "jpg";
             }
-            else if (fileClass.Contains("89504E47"))//PNG (png)
+            else if (fileClass.StartsWith("89504E47", StringComparison.Ordinal))//PNG (png)
             {
                 return "png";
             }
-            else if (fileClass.Contains("47494638"))//GIF (gif)
+            else if (fileClass.StartsWith("47494638", StringComparison.Ordinal))//GIF (gif)
             {
                 return "gif";
             }
-            else if (fileClass.Contains("49492A00"))//TIFF (tif)
+            else if (fileClass.StartsWith("49492A00", StringComparison.Ordinal))//TIFF (tif)
             {
                 return "tif";
             }
-            else if (fileClass.Contains("424D"))//Windows Bitmap (bmp)
+            else if (fileClass.StartsWith("424D", StringComparison.Ordinal))//Windows Bitmap (bmp)
             {
                 return "bmp";
             }
