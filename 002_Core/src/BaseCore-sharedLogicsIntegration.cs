@@ -430,9 +430,9 @@ namespace Core
                     saveFileDialog1.Title = "Save an Image File";
                     saveFileDialog1.FileName = strFileName + "." + strFileType;
                     saveFileDialog1.FilterIndex = FilterIndex;
-                    // The dialog result is ignored. On cancel, FileName keeps the suggested name,
-                    // so the branches below may still write using that name.
-                    saveFileDialog1.ShowDialog();
+                    // On cancel, FileName keeps the suggested name, so the export stops there
+                    // before the branches below write anything.
+                    if (saveFileDialog1.ShowDialog() != DialogResult.OK) return;
                     if (IamgeStream != null && saveFileDialog1.FileName != "")
                     {
                         //Save pdf or images
@@ -565,7 +565,7 @@ namespace Core
                     saveFileDialog1.Title = "Save an Image File";
                     saveFileDialog1.FileName = strFileName + "." + strFileType;
                     saveFileDialog1.FilterIndex = FilterIndex;
-                    saveFileDialog1.ShowDialog();
+                    if (saveFileDialog1.ShowDialog() != DialogResult.OK) return;
                     if (PDFstream != null)
                     {
                         //Save pdf or images
