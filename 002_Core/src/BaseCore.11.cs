@@ -573,11 +573,12 @@ namespace Core
 
                     if (serviceForegroundCallCounter > 0)
                     {
-                        // Only the first active 9995 line's procedure is called. That line is not
-                        // filtered on Integer1, so it can be a line that the count above excluded.
+                        // Only the first active 9995 line's procedure is called. That line uses
+                        // the same Integer1 filter as the count above.
                         int callServiceAppProcedureID = SharedDataStructures
                             .ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                            .FirstOrDefault(x => x.CommandID == 9995 && x.Commented == 0).ProcedureID;
+                            .FirstOrDefault(x => x.CommandID == 9995 && x.Commented == 0 &&
+                                                 (x.Integer1 != 1 && x.Integer1 != 9)).ProcedureID;
 
                         // Double7 = 1 flags every active service line while the call is pending.
                         // It is cleared after the call finishes on the UI thread.
