@@ -209,6 +209,10 @@ namespace Core
                                                                 cmd.Parameters.AddWithValue("@IconFile", null);
                                                             }
                                                         }
+                                                        else
+                                                        {
+                                                            cmd.Parameters.AddWithValue("@IconFile", null);
+                                                        }
                                                     }
                                                     else
                                                     {
@@ -492,6 +496,10 @@ namespace Core
                                                             updateString1.Prepare();
                                                             Console.WriteLine("actionID3: " + updateString1.CommandText);
                                                             updateString1.ExecuteNonQuery();
+                                                        }
+                                                        else
+                                                        {
+                                                            cmd.Parameters.AddWithValue("@IconFile", null);
                                                         }
                                                     }
                                                     else
