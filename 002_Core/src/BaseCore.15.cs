@@ -16,8 +16,7 @@ namespace Core
         /// Applies one batch of server rows to the local SQLite table tableName inside a single
         /// transaction, then records the highest TableSpecificID seen and its ServerUTC in the
         /// FileCache row for this domain and string1. Any exception inside the loop rolls back
-        /// every insert and delete of the batch, and the exception is swallowed, so the caller gets
-        /// no signal that nothing was written.
+        /// every insert and delete of the batch, and the exception is then rethrown to the caller.
         /// </summary>
         void FillMtable(int lastUpdateID, DataTable dt, string tableName, string domainAppName, string inputFromString1, int textType, string encryptionKey)
         {
@@ -537,9 +536,10 @@ namespace Core
                     }
                     catch
                     {
-                        // The exception is swallowed after the rollback, so a failed batch looks
-                        // the same to the caller as an empty one.
+                        // The exception is rethrown after the rollback, so the caller learns that
+                        // the batch was not written.
                         forbulktransaction.Rollback();
+                        throw;
                     }
                 }
 
