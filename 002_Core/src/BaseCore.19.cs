@@ -15,8 +15,7 @@ public partial class BaseCore : BaseCoreCtlr
     string sendGridHost = string.IsNullOrEmpty(Program.AppSettings["SendGrid:Host"]) ? null : Program.AppSettings["SendGrid:Host"];
 
     /// <summary>
-    /// async void means send failures cannot be awaited or caught by callers and surface on the
-    /// synchronization context or thread pool.
+    /// async void means callers cannot await the send; send failures are caught and dropped here.
     /// </summary>
     async void sendNewfeedBackEmail(string receiverEmail, string userName)
     {
@@ -47,7 +46,13 @@ public partial class BaseCore : BaseCoreCtlr
 
         // ConfigureAwait(false) lets the rest run off the UI thread; the response is not
         // inspected, so rejected sends go unnoticed.
-        var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
+        try
+        {
+            var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
+        }
+        catch (Exception)
+        {
+        }
     }
 
     async void sendFirstTimeSessionEmail(string receiverEmail, string userName)
@@ -75,7 +80,13 @@ public partial class BaseCore : BaseCoreCtlr
 
         msg.AddTo(new SendGrid.Helpers.Mail.EmailAddress(receiverEmail));
 
-        var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
+        try
+        {
+            var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
+        }
+        catch (Exception)
+        {
+        }
     }
 
     async void sendDeviceVerifyCodeEmail(string receiverEmail, string verificationCode)
@@ -92,7 +103,13 @@ public partial class BaseCore : BaseCoreCtlr
 
         msg.AddTo(new SendGrid.Helpers.Mail.EmailAddress(receiverEmail));
 
-        var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
+        try
+        {
+            var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
+        }
+        catch (Exception)
+        {
+        }
     }
 
     /// <summary>
