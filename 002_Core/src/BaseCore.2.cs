@@ -33,6 +33,9 @@ namespace Core;
 
 public partial class BaseCore : BaseCoreCtlr
 {
+    private static EventHandler clickAnimationTickHandler;
+    private static Bitmap clickAnimationFrame;
+
     private void CapturePanel_MouseClick(object sender, MouseEventArgs e)
     {
         PictureBox CapturePanel = (PictureBox)sender;
@@ -61,10 +64,14 @@ public partial class BaseCore : BaseCoreCtlr
                 frameHeight = animationBitmap.Height;
 
                 ClickAnimationTimer.Interval = 5;
-                // A new Tick handler is attached on every click and never removed, so after
-                // several clicks one timer tick runs several handlers, each capturing its own
-                // panel and app ID.
-                ClickAnimationTimer.Tick += (sender2, e2) => { AnimationTimer_Tick(sender2, e2, CapturePanel, item.Key); };
+                // The previous click's Tick handler is removed before the new one is attached, so
+                // one timer tick runs only the handler for the latest panel and app ID.
+                if (clickAnimationTickHandler != null)
+                {
+                    ClickAnimationTimer.Tick -= clickAnimationTickHandler;
+                }
+                clickAnimationTickHandler = (sender2, e2) => { AnimationTimer_Tick(sender2, e2, CapturePanel, item.Key); };
+                ClickAnimationTimer.Tick += clickAnimationTickHandler;
                 ClickAnimationTimer.Start();
 
                 // The hit rectangle is divided back by the scale to get panel coordinates, and the
@@ -104,7 +111,7 @@ public partial class BaseCore : BaseCoreCtlr
         // and frameY 270 gives 9 on the next.
         int numberOfFrames = (int)(frameY / offset); //To control the animation speed, changing the divitor will affect the speed of the animation. Directly decreasing the number of frames.
 
-        using (Bitmap image = new Bitmap(newWidth, newHeight))
+        Bitmap image = new Bitmap(newWidth, newHeight);
         {
             using (Graphics g = Graphics.FromImage(image))
             {
@@ -112,10 +119,11 @@ public partial class BaseCore : BaseCoreCtlr
 
                 // Draw over the previous frame
                 g.DrawImage(animationBitmap, frameX, frameY, frameWidth, frameHeight);
-                // The bitmap is disposed when the using block ends, so the forced Refresh/Update
-                // below must paint it while it is still alive; the next tick clears Image before
-                // drawing again.
+                // The bitmap stays alive while the panel shows it and is disposed once the next
+                // frame replaces it; the next tick clears Image before drawing again.
                 capturePanel.Image = image;
+                clickAnimationFrame?.Dispose();
+                clickAnimationFrame = image;
 
                 capturePanel.Refresh();
                 capturePanel.Update();
@@ -196,13 +204,13 @@ public partial class BaseCore : BaseCoreCtlr
         }
 
         // The user ID is concatenated into the SQL text and only the sub-app name is passed as a
-        // parameter; the connection is opened here and is not closed in this method.
-        MySqlConnection connection = new MySqlConnection(SharedDataStructures.connectionString);
+        // parameter; the connection is opened here and disposed when this method ends.
+        using MySqlConnection connection = new MySqlConnection(SharedDataStructures.connectionString);
         connection.Open();
         string selectAppIDquery = "Select AppID,String1 from valuesdb.codinglines where UserID=" + SharedDataStructures.user_id + " and ProcedureID = 0 and ProcedureLine = 0 and IsActive=1 and String1=@subName and Active=1 ;";
         MySqlCommand selectCommand1 = new MySqlCommand(selectAppIDquery, connection);
         selectCommand1.Parameters.AddWithValue("@subName", subName ?? "");
-        MySqlDataReader reader = selectCommand1.ExecuteReader();
+        using MySqlDataReader reader = selectCommand1.ExecuteReader();
         // If several rows match, the last one read sets AppID and appName.
         while (reader.Read())
         {
@@ -528,16 +536,15 @@ public partial class BaseCore : BaseCoreCtlr
 
 
     //This function can and should be called to refresh any Desktop, and will bring in the Static structures required.
-    private async void DataLoader_DoWork(object sender, DoWorkEventArgs e)
+    private void DataLoader_DoWork(object sender, DoWorkEventArgs e)
     {
         var parameters = (Tuple<int, DataTable>)e.Argument;
 
         DataTable table = parameters.Item2;
         int DesktopId = parameters.Item1;
 
-        // As an async void DoWork handler, the worker treats the job as finished at the first
-        // await, so RunWorkerCompleted can fire before fillSqlite is done.
-        await fillSqlite(table, SharedDataStructures.publishedApID, false);
+        // The fill is waited on here, so RunWorkerCompleted fires only after fillSqlite is done.
+        fillSqlite(table, SharedDataStructures.publishedApID, false).GetAwaiter().GetResult();
 
 
         string str = "Loaded data";
@@ -554,7 +561,7 @@ public partial class BaseCore : BaseCoreCtlr
     }
 
     //This function can and should be called to refresh any Desktop, and will bring in the Static structures required.
-    private async void DesktopIconsDataLoader_DoWork(object sender, DoWorkEventArgs e)
+    private void DesktopIconsDataLoader_DoWork(object sender, DoWorkEventArgs e)
     {
         var parameters = (Tuple<int, DataTable>)e.Argument;
 
@@ -563,8 +570,8 @@ public partial class BaseCore : BaseCoreCtlr
 
         if (DesktopId > 0)
         {
-            // The transaction is committed after await and async void, with the same
-            // completion-timing caveat as DataLoader_DoWork.
+            // The transaction is committed before DoWork returns, so the completed handler
+            // runs after it.
             using (var transaction = localConnection.BeginTransaction())
             {
                 var (min, max) = fillDesktopIcon(DesktopId, false);
@@ -575,7 +582,7 @@ public partial class BaseCore : BaseCoreCtlr
                 {
                     fillSearchTable(SharedDataStructures.publishedApID, min);
                 }
-                await transaction.CommitAsync();
+                transaction.Commit();
             }
         }
         else
@@ -585,8 +592,8 @@ public partial class BaseCore : BaseCoreCtlr
             {
                 var (min, max) = fillDesktopIcon(DesktopId, false, false, true);
 
-                await fillSearchTableForFirstLoading(SharedDataStructures.publishedApID);
-                await transaction.CommitAsync();
+                fillSearchTableForFirstLoading(SharedDataStructures.publishedApID).GetAwaiter().GetResult();
+                transaction.Commit();
             }
         }
 
