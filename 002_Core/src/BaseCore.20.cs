@@ -419,7 +419,7 @@ namespace Core
                             var runningIDnum = SharedDataStructures.AppRegistryList.Where(n => n.AppType == SharedDataStructures.ifCoding && n.AppID == 100479 && n.IfServiceApp == true && n.CallingAppRunningID.ToString() == Win.DrawControls.NewPanel2[OneOpened].Tag.ToString()).FirstOrDefault().RunningID;
                             // Only the first 20 slots of NewPanel2 are searched, and the loop
                             // stops at the first panel whose Tag matches.
-                            for (int n = 0; n < 20; n++)
+                            for (int n = 0; n < 20 && n < Win.DrawControls.NewPanel2.Count; n++)
                             {
                                 if (Win.DrawControls.NewPanel2[n] != null)
                                 {
