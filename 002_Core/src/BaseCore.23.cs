@@ -221,8 +221,8 @@ namespace Core
                     case 70:
                         {
                             // "hh" is the 12-hour hour with no AM/PM marker. After the round trip,
-                            // times after noon parse as morning hours, so at 15:00 case 74 gives
-                            // "03". Year, day, month, minute, second and millisecond are
+                            // times after noon parse as morning hours, so case 74 formats with
+                            // "HH". Year, day, month, minute, second and millisecond are
                             // unaffected.
                             string currentDateTime = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss.fff");
                             DateTime currentDateTime2 = DateTime.Parse(currentDateTime);
@@ -247,7 +247,7 @@ namespace Core
 
                     case 74:
                         {
-                            string currentDateTime = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss.fff");
+                            string currentDateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
                             DateTime currentDateTime2 = DateTime.Parse(currentDateTime);
                             functReturn = (currentDateTime2.Hour).ToString("00.##");
                         }
