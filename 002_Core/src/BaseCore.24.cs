@@ -208,7 +208,7 @@ namespace Core
 					// Values are compared by ToString, so the integer 5 matches the string "5".
 					// When several values match, the first one in enumeration order wins. A null
 					// stored value throws here.
-					keyValue = d.FirstOrDefault(x => x.Value.ToString() == valueData.ToString()).Key;
+					keyValue = d.FirstOrDefault(x => x.Value.ToString() == valueData?.ToString()).Key;
 					break;
 				default:
 					break;
@@ -447,9 +447,9 @@ namespace Core
 
 
 					// The lookup depends on type: a boxed Int32 5 does not equal a string "5" or a
-					// long 5. Only a key of the same type and value is found. Codes 61 and 661
-					// with no matching branch look up a null key.
-					if (SharedDataStructures.dictionaryList[dictionaryId].Contains(keyValue))
+					// long 5. Only a key of the same type and value is found. Code 61 sets no
+					// key, so it finds nothing.
+					if (keyValue != null && SharedDataStructures.dictionaryList[dictionaryId].Contains(keyValue))
 					{
 						valueValue = SharedDataStructures.dictionaryList[dictionaryId][keyValue];
 					}
