@@ -81,14 +81,14 @@ namespace Core
                 {
                     returnValue = control.Text;
                 }
-                if (double1 == 304)
+                if (double1 == 304 && control != null)
                 {
                     // For 304 the plain Text above is replaced by the list's SelectedItem, so the
                     // later assignments always win over control.Text.
                     CustomBitmapListbox cc = (CustomBitmapListbox)control;
                     returnValue = cc.SelectedItem;
                 }
-                if (double1 == 301)
+                if (double1 == 301 && control != null)
                 {
                     // Combobox text comes from ComboboxText rather than Control.Text, which this
                     // control type does not use for its displayed value.
@@ -96,7 +96,7 @@ namespace Core
                     returnValue = cc.ComboboxText;
                 }
 
-                if (double1 == 309)
+                if (double1 == 309 && control != null)
                 {
                     CustomBitmapTextbox cc = (CustomBitmapTextbox)control;
                     // The visible text of this textbox lives in its inner transparentTextBox1, not
@@ -169,7 +169,7 @@ namespace Core
                     x.ComponentName == selectedControlName && x.ComponentType == ComponentType
                     && x.AppID == SharedDataStructures.publishedApID)?.Integer1.ToString();
             }
-            else if (property == "Drag Item Index" && double1 == 311)
+            else if (property == "Drag Item Index" && double1 == 311 && control != null)
             {
                 CustomImageListBox cc = (CustomImageListBox)control;
                 returnValue = cc.SelectedItem;
