@@ -32,25 +32,25 @@ public partial class BaseCore : BaseCoreCtlr
                 }
                 break;
             case "<":
-                if (leftValueDynamic < rightValueDynamic)
+                if (((bool)leftValueDynamic).CompareTo((bool)rightValueDynamic) < 0)
                 {
                     lBooleanIsValid = true;
                 }
                 break;
             case ">":
-                if (leftValueDynamic > rightValueDynamic)
+                if (((bool)leftValueDynamic).CompareTo((bool)rightValueDynamic) > 0)
                 {
                     lBooleanIsValid = true;
                 }
                 break;
             case "<=":
-                if (leftValueDynamic <= rightValueDynamic)
+                if (((bool)leftValueDynamic).CompareTo((bool)rightValueDynamic) <= 0)
                 {
                     lBooleanIsValid = true;
                 }
                 break;
             case ">=":
-                if (leftValueDynamic >= rightValueDynamic)
+                if (((bool)leftValueDynamic).CompareTo((bool)rightValueDynamic) >= 0)
                 {
                     lBooleanIsValid = true;
                 }
