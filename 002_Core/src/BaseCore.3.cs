@@ -44,8 +44,8 @@ namespace Core
                 string CacheTableName = getLocalTableNameFor1001("Cache", AppID, SharedDataStructures.user_id);
 
                 // These three AppIDs skip the comparison with the server maximum and always reload
-                // the full line set into the local table. Nothing is cleared first, so rows
-                // already present are inserted again unless the table rejects them.
+                // the full line set into the local table. The owner's Type 1 rows of this app are
+                // cleared first, inside the same transaction, so the reload replaces them.
                 if (AppID == 21 || AppID == 100307 || AppID == 105714)
                 {
                     var getFdsHistory = new MySqlCommand("centraldbset.addProcedureLineForSubAppS", mySqlConnection);
@@ -59,16 +59,18 @@ namespace Core
                     // without a commit.
                     using (SQLiteTransaction trans = localConnection.BeginTransaction())
                     {
+                        SQLiteCommand clearLines = new SQLiteCommand("delete from " + ProceduresTableName + " where UserID = @UserID and AppID = @AppID and Type = 1;", localConnection);
+                        clearLines.Parameters.AddWithValue("@UserID", ownerUserID);
+                        clearLines.Parameters.AddWithValue("@AppID", AppID);
+                        clearLines.ExecuteNonQuery();
                         using (MySqlDataReader Reader3 = getFdsHistory.ExecuteReader())
                         {
 
                             while (Reader3.Read())
                             {
-                                // This column list has no Double6/7, Integer6/7, String6/7,
-                                // Contributor, ServerUTC or ExceptionProcedureID. The extra
-                                // parameters bound below for those names do not appear in the
+                                // Every parameter bound below has a matching column in this
                                 // statement.
-                                var smt2 = @"INSERT INTO " + ProceduresTableName + " (AppSpecificID, UserID, AppID, ProcedureID, ProcedureLine, CommandID, ObjectNameResolved,Double1,Double2, Double3,Double4,Double5,Integer1,Integer2,Integer3, Integer4, Integer5, String1, String2, String3, String4, String5, Parent,ParentID, Active,Commented,IsActive,ObjectID,CalledProcedureID,Type) VALUES (@AppSpecificID, @UserID, @AppID, @ProcedureID, @ProcedureLine, @CommandID, @ObjectNameResolved,@Double1,@Double2, @Double3,@Double4,@Double5,@Integer1,@Integer2,@Integer3, @Integer4, @Integer5, @String1, @String2, @String3, @String4, @String5, @Parent,@ParentID, @Active,@Commented,@IsActive,@ObjectID,@CalledProcedureID,@Type)";
+                                var smt2 = @"INSERT INTO " + ProceduresTableName + " (AppSpecificID, UserID, AppID, ProcedureID, ProcedureLine, CommandID, ObjectNameResolved,Double1,Double2, Double3,Double4,Double5,Double6,Double7,Integer1,Integer2,Integer3, Integer4, Integer5,Integer6,Integer7, String1, String2, String3, String4, String5,String6,String7, Parent,ParentID, Active,Commented,IsActive,ObjectID,CalledProcedureID,Type,Contributor,ExceptionProcedureID,ServerUTC) VALUES (@AppSpecificID, @UserID, @AppID, @ProcedureID, @ProcedureLine, @CommandID, @ObjectNameResolved,@Double1,@Double2, @Double3,@Double4,@Double5,@Double6,@Double7,@Integer1,@Integer2,@Integer3, @Integer4, @Integer5,@Integer6,@Integer7, @String1, @String2, @String3, @String4, @String5,@String6,@String7, @Parent,@ParentID, @Active,@Commented,@IsActive,@ObjectID,@CalledProcedureID,@Type,@Contributor,@ExceptionProcedureID,@ServerUTC)";
 
                                 SQLiteCommand sqLiteCommands = new SQLiteCommand(smt2, localConnection);
 
@@ -850,11 +852,16 @@ namespace Core
                                                 forDeletePAramsAfterUnComment.ExecuteNonQuery();
                                                 if (dynamicLines)
                                                 {
-                                                    // Child lines are matched by ParentID against the
-                                                    // record's new AppSpecificID, not its ReferenceRow.
-                                                    // Only children already pointing at the new id are
-                                                    // marked inactive.
-                                                    SharedDataStructures.ProcedurelinesDictionary[runningAppID].Where(x => x.ParentID == Convert.ToInt32(Reader3["AppSpecificID"])).ToList().ForEach(y => y.IsActive = 0);
+                                                    // In-memory lines after the affected one move up
+                                                    // by one, as in the local table.
+                                                    SharedDataStructures.ProcedurelinesDictionary[runningAppID].Where(x => x.ProcedureID == Convert.ToInt32(Reader3["ProcedureID"]) && x.ProcedureLine > Convert.ToInt32(Reader3["ProcedureLine"])).ToList().ForEach(y => y.ProcedureLine = y.ProcedureLine - 1);
+                                                    // A child declaration names its parent's ObjectID
+                                                    // in ParentID, so children of a removed declaration
+                                                    // are matched by the record's ObjectID.
+                                                    if (Convert.ToInt32(Reader3["ProcedureID"]) == -1)
+                                                    {
+                                                        SharedDataStructures.ProcedurelinesDictionary[runningAppID].Where(x => x.ProcedureID == -1 && x.ParentID > 0 && x.ParentID == Convert.ToInt32(Reader3["ObjectID"])).ToList().ForEach(y => y.IsActive = 0);
+                                                    }
                                                 }
                                             }
                                         }
