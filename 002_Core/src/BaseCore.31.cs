@@ -39,9 +39,17 @@ namespace Core
             HttpWebResponse response = (HttpWebResponse)request.GetResponseAsync().Result;
             string json = new StreamReader(response.GetResponseStream()).ReadToEnd();
             dynamic results = JsonConvert.DeserializeObject<Root>(json);
-            // Throws when the search returns no web pages or an empty value list; only the first
-            // result's URL is returned.
-            return results.webPages.value[0].url;
+            // Returns null when the search returns no web pages or an empty value list; only the
+            // first result's URL is returned.
+            if (results.webPages == null || results.webPages.value == null)
+            {
+                return null;
+            }
+            foreach (var page in results.webPages.value)
+            {
+                return page.url;
+            }
+            return null;
         }
 
         #endregion
@@ -56,26 +64,26 @@ namespace Core
             {
                 return null;
             }
-            // Contains searches the whole hex string, not just the start, so a signature found
-            // anywhere in the bytes matches. Order matters: "424D" is short and checked last so
+            // StartsWith checks only the start of the hex string, so a signature must be at the
+            // beginning of the bytes. Order matters: "424D" is short and checked last so
             // longer signatures win first.
-            if (fileHex.Contains("FFD8FF"))
+            if (fileHex.StartsWith("FFD8FF", StringComparison.Ordinal))
             {
                 return "jpg";
             }
-            else if (fileHex.Contains("89504E47"))
+            else if (fileHex.StartsWith("89504E47", StringComparison.Ordinal))
             {
                 return "png";
             }
-            else if (fileHex.Contains("47494638"))
+            else if (fileHex.StartsWith("47494638", StringComparison.Ordinal))
             {
                 return "gif";
             }
-            else if (fileHex.Contains("49492A00"))
+            else if (fileHex.StartsWith("49492A00", StringComparison.Ordinal))
             {
                 return "tif";
             }
-            else if (fileHex.Contains("424D"))
+            else if (fileHex.StartsWith("424D", StringComparison.Ordinal))
             {
                 return "bmp";
             }
@@ -172,9 +180,8 @@ namespace Core
                     // The file dropped on the panel was a 'folder'
                     //--------------------------------------------------------------
                     int newFolderIDOut = 0;
-                    // For a folder path with a dot in its name, the part after the last dot is
-                    // dropped, e.g. "Q1.Reports" becomes "Q1".
-                    string myFolder = Path.GetFileNameWithoutExtension(item);
+                    // The whole folder name is kept, including any dots, e.g. "Q1.Reports".
+                    string myFolder = Path.GetFileName(item);
 
                     //----
                     // Add a folder

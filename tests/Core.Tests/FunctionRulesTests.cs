@@ -191,7 +191,7 @@ namespace Core.Tests
         [InlineData(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D }, BaseCore.FileType.Image, "png")]
         [InlineData(new byte[] { 0x00, 0x00, 0x01, 0x00, 0x01 }, BaseCore.FileType.Icon, null)]
         [InlineData(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0 }, BaseCore.FileType.Unknown, "jpg")]
-        [InlineData(new byte[] { 0x00, 0x42, 0x4D, 0x00 }, BaseCore.FileType.Unknown, "bmp")]
+        [InlineData(new byte[] { 0x00, 0x42, 0x4D, 0x00 }, BaseCore.FileType.Unknown, null)]
         [InlineData(new byte[] { 0x89, 0x50, 0x4E }, BaseCore.FileType.Unknown, null)]
         public void FileSignaturesGiveTheFileType(byte[] bytes, BaseCore.FileType type, string extension)
         {
