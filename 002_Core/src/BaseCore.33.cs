@@ -344,7 +344,7 @@ namespace Core
                 // For this app, the start lines are split so that commands in the range 6001 to
                 // 6999 run first. Both halves then run on the UI thread, sharing one client. The
                 // other lines keep their order after that.
-                if (SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.RunningID == SharedDataStructures.publishedApID).AppID == 105714)
+                if (SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.RunningID == SharedDataStructures.publishedApID)?.AppID == 105714)
                 {
                     // Getting two procedures for the uploader, because i have to run it on a different thread
                     var firstHalf = procedureList.Where(x => x.CommandID > 6000 && x.CommandID < 7000).ToList();
