@@ -50,9 +50,9 @@ namespace Core
             else if (leftValueQ.Equals((int)Folio.SharedDataStructure.VariableTypes.VTYPES.LINT))
             {
                 // LINT operands are looked up with type code 1, the same code used for INT
-                // variables, and the LongValue is read from that match.
+                // variables, and their IntegerValue, a long, is read from that match.
                 firstValueD = (Folio.SharedDataStructure.SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string2 && x.VariableTypeInteger == 1
-                && x.AppID == Folio.SharedDataStructure.SharedDataStructures.publishedApID).LongValue);
+                && x.AppID == Folio.SharedDataStructure.SharedDataStructures.publishedApID).IntegerValue);
             }
             else if (leftValueQ.Equals((int)Folio.SharedDataStructure.VariableTypes.VTYPES.DOUBLE))
             {
@@ -61,7 +61,7 @@ namespace Core
                 firstValueD = (Folio.SharedDataStructure.SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string2 && x.VariableTypeInteger == 3
                 && x.AppID == Folio.SharedDataStructure.SharedDataStructures.publishedApID).DoubleValue);
             }
-            // The right operand has no LINT branch, so a LINT right operand stays 0.
+            // The right operand is read from string3 the same way as the left one.
             if (rightValueQ.Equals((int)Folio.SharedDataStructure.VariableTypes.VTYPES.FLOAT))
             {
                 secondValueD = (Convert.ToDouble(string3));
@@ -69,6 +69,11 @@ namespace Core
             else if (rightValueQ.Equals((int)Folio.SharedDataStructure.VariableTypes.VTYPES.INT))
             {
                 secondValueD = (Folio.SharedDataStructure.SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string3 && x.VariableTypeInteger == 1 
+                && x.AppID == Folio.SharedDataStructure.SharedDataStructures.publishedApID).IntegerValue);
+            }
+            else if (rightValueQ.Equals((int)Folio.SharedDataStructure.VariableTypes.VTYPES.LINT))
+            {
+                secondValueD = (Folio.SharedDataStructure.SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string3 && x.VariableTypeInteger == 1
                 && x.AppID == Folio.SharedDataStructure.SharedDataStructures.publishedApID).IntegerValue);
             }
             else if (rightValueQ.Equals((int)Folio.SharedDataStructure.VariableTypes.VTYPES.DOUBLE))
