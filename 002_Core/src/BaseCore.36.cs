@@ -222,7 +222,7 @@ namespace Core
             internal bool eke(AppVariables x) => x.VariableName == newObjectNameResolved && x.VariableType == "Bitmap" && x.AppID == SharedDataStructures.publishedApID;
             internal bool ekf(AppVariables x) => x.VariableName == newObjectNameResolved && x.VariableType == "Bitmap" && x.AppID == SharedDataStructures.publishedApID;
             internal bool ekg(AppVariables x) => x.VariableName == newString4 && x.VariableTypeInteger == 1 && x.AppID == SharedDataStructures.publishedApID;
-            internal bool ekh(AppComponents x) => x.ComponentName == newObjectNameResolved && x.AppID == SharedDataStructures.AppID && x.ComponentType == "Rectangle";
+            internal bool ekh(AppComponents x) => x.ComponentName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID && x.ComponentType == "Rectangle";
             internal bool eki(ProcedurelinesClass x) => x.ProcedureID == -1 && x.CommandID == 9100 && x.ObjectID == newObjectID;
             internal bool ekj(ProcedurelinesClass x) => x.ProcedureID == -1 && x.CommandID == 9050 && x.ObjectID == newInteger6;
             internal bool ekk(ProcedurelinesClass x) => x.ProcedureID == -1 && x.CommandID == 9123 && x.ObjectID == newInteger7;
