@@ -110,8 +110,6 @@ namespace Core
             }
             DrawControls.AppPanelBackgroundDictionary.Clear();
             DrawControls.AudioDictionary.Clear();
-            DrawControls.DrawImageAppProcedure2.Clear();
-            ((Dictionary<int, Dictionary<string, List<object>>>)SharedDataStructures.buildArrayList).Clear();
             if (DrawControls.NewPanel != null && DrawControls.NewPanel.Visible)
             {
                 DrawControls.NewPanel.Visible = false;
@@ -136,9 +134,9 @@ namespace Core
                         }
                         if (originalCalledAppID == 1001)//calledAppID
                         {
-                            // This takes the registry entry whose RunningID equals Count - 1. For
-                            // example, with three entries it looks for RunningID 2.
-                            SharedDataStructures.publishedApID = SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.RunningID == (SharedDataStructures.AppRegistryList.Count - 1)).RunningID;
+                            // This takes the registry entry whose RunningID equals Count - 1. After the
+                            // pruning above only RunningID 1 is left, so the desktop's 1 is used.
+                            SharedDataStructures.publishedApID = SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.RunningID == (SharedDataStructures.AppRegistryList.Count - 1))?.RunningID ?? 1;
                             // ifCoding was reset to 0 above, so the user id argument passed here
                             // is always 0.
                             var TableName = getLocalTableNameFor1001("General", SharedDataStructures.publishedApID, (SharedDataStructures.ifCoding == 1) ? SharedDataStructures.user_id : 0);
@@ -196,7 +194,7 @@ namespace Core
 
                             Console.WriteLine(SharedDataStructures.publishedApID);
                             //added for @autorun - START
-                            var call_ProcedureID = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.CommandID == 9993).CalledProcedureID;
+                            var call_ProcedureID = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.CommandID == 9993)?.CalledProcedureID ?? 0;
                             Console.WriteLine(call_ProcedureID);
                             if (call_ProcedureID > 0)
                             {
