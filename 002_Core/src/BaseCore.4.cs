@@ -46,7 +46,7 @@ namespace Core
                         .FirstOrDefault(x => x.ComponentType == "Reader" &&
                                                       x.ComponentName == qValue &&
                                                       x.AppID == SharedDataStructures.publishedApID)
-                        .String1;
+                        ?.String1;
 
                     if (!string.IsNullOrEmpty(SQL))
                     {
