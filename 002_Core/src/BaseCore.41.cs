@@ -289,7 +289,7 @@ namespace Core
                 {
                     return;
                 }
-                for (int i = appPanelIndex + 1; i <= NewPanel2.Count - 1; i++)
+                for (int i = (appPanelIndex + 1) % NewPanel2.Count; i <= NewPanel2.Count - 1; i++)
                 {
                     //get the latest one and make visible, this sets as if the first panel has a placeholder body
                     //when the next panel get published it is taken
@@ -302,12 +302,11 @@ namespace Core
                         SharedDataStructures.GlobalPublishedApID = Convert.ToInt32(NewPanel2[i].Tag.ToString());
                         break;
                     }
-                    // Wraps to the start. The loop's i++ then makes the next index 1, not 0, so
-                    // index 0 is skipped. If no other hidden published panel exists, the loop
-                    // never ends and the UI thread hangs, and the current panel stays hidden.
+                    // Wraps to the start. The loop's i++ then makes the next index 0. The loop ends
+                    // at the latest on the current panel, hidden above, which is shown again.
                     if (i == NewPanel2.Count - 1)
                     {
-                        i = 0;
+                        i = -1;
                     }
                 }
 
@@ -341,7 +340,7 @@ namespace Core
                 {
                     return;
                 }
-                for (int i = appPanelIndex - 1; i >= 0; i--)
+                for (int i = (appPanelIndex + NewPanel2.Count - 1) % NewPanel2.Count; i >= 0; i--)
                 {
                     //get the latest one and make visible, this sets as if the first panel has a placeholder body
                     //when the next panel get published it is taken
@@ -354,8 +353,8 @@ namespace Core
                         SharedDataStructures.GlobalPublishedApID = Convert.ToInt32(NewPanel2[i].Tag.ToString());
                         break;
                     }
-                    // Setting i to Count makes the loop's i-- continue from the last index. With
-                    // no hidden candidate the loop never ends, as with Ctrl+.
+                    // Setting i to Count makes the loop's i-- continue from the last index. The loop
+                    // ends at the latest on the current panel, hidden above, which is shown again.
                     if (i == 0)
                     {
                         i = NewPanel2.Count;
@@ -963,12 +962,11 @@ namespace Core
 
         /// <summary>
         /// Sizes the service panel and centres it over the host, returning true once placed. In
-        /// coding mode it is sized from NewPanel instead. Only the first 20 slots are searched, so
-        /// NewPanel2 with fewer than 20 entries throws ArgumentOutOfRangeException before a match.
+        /// coding mode it is sized from NewPanel instead. Only the first 20 slots are searched.
         /// </summary>
         private bool PlaceServiceAppPanel(CustomPanel hostPanel, int serviceRunningID)
         {
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < 20 && i < NewPanel2.Count; i++)
             {
                 if (NewPanel2[i] != null && NewPanel2[i].Tag.ToString() == serviceRunningID.ToString())
                 {
