@@ -139,6 +139,7 @@ namespace Core
                 try
                 {
                   insertcmdOne.ExecuteNonQuery();
+                  addedCount++;
                 }
                 catch (Exception ex)
                 {
