@@ -92,7 +92,7 @@ namespace Core
 
                         var userExist = cmd.ExecuteScalar();
 
-                        string resolvedName1 = userExist.ToString();
+                        string resolvedName1 = Convert.ToString(userExist) ?? "";
                         //this can store the username weather the tutor or the student by cut the account name from 
                         int index = resolvedName1.IndexOf('@');
                         // An account name of the form "x@x" becomes just "x". For example,
