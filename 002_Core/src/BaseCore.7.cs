@@ -29,6 +29,9 @@ namespace Core
         protected void addLatestProcedureLineForApp(int AppID, int MaxLocalAppSpcificID, string tableName)
         {
             MySqlConnection con = new MySqlConnection(SharedDataStructures.connectionString);
+            MySqlDataReader reader = null;
+            try
+            {
             con.Open();
             Console.WriteLine(SharedDataStructures.thisAppID);
             Console.WriteLine(AppID);
@@ -39,7 +42,7 @@ namespace Core
             cmd2.Parameters.Add("@UserIDIn", MySqlDbType.Int32).Value = SharedDataStructures.user_id;
             cmd2.Parameters.Add("@AppIDIn", MySqlDbType.Int32).Value = AppID;
             cmd2.Parameters.Add("@maxLocalAppSpecificID", MySqlDbType.Int32).Value = MaxLocalAppSpcificID;
-            MySqlDataReader reader = cmd2.ExecuteReader();
+            reader = cmd2.ExecuteReader();
             // All inserts for one call share a single SQLite transaction, so the fetched lines
             // land in the local table together or not at all. The MySQL reader stays open for the
             // whole loop and is closed before the commit.
@@ -100,6 +103,12 @@ namespace Core
                 }
                 reader.Close();
                 transaction.Commit();
+            }
+            }
+            finally
+            {
+                reader?.Close();
+                con.Close();
             }
         }
 
@@ -256,11 +265,11 @@ namespace Core
             }
             else
             {
-                using (fs = new ObservableFileStream(filePath, FileMode.Open, (current) => { Console.WriteLine("Uploading " + (((double)current / (double)fs.Length) * 100).ToString()); }
-))
-                {
-                }
+                fs = new ObservableFileStream(filePath, FileMode.Open, (current) => { Console.WriteLine("Uploading " + (((double)current / (double)fs.Length) * 100).ToString()); }
+);
             }
+            try
+            {
             if (videoOrNot)
             {
                 Console.WriteLine("media");
@@ -275,6 +284,12 @@ namespace Core
 
                 BlobClient blockBlob = GetBlobClientEncryptionNETCore5(containerName, blobName);
                 await blockBlob.UploadAsync(fs);
+            }
+            }
+            finally
+            {
+                if (fileStream == null)
+                    fs.Dispose();
             }
 
         }
@@ -315,11 +330,11 @@ namespace Core
             }
             else
             {
-            using (fs = new ObservableFileStream(filePath, FileMode.Open, (current) => { Console.WriteLine("Uploading " + (((double)current / (double)fs.Length) * 100).ToString()); }
-            ))
+            fs = new ObservableFileStream(filePath, FileMode.Open, (current) => { Console.WriteLine("Uploading " + (((double)current / (double)fs.Length) * 100).ToString()); }
+            );
+            }
+            try
             {
-            }
-            }
             
             if (videoOrNot)
             {
@@ -338,6 +353,12 @@ namespace Core
 
                 BlobClient blockBlob = GetBlobClientEncryptionNETCore5(containerName, blobName);
                 await blockBlob.UploadAsync(fs);
+            }
+            }
+            finally
+            {
+                if (fileStream == null)
+                    fs.Dispose();
             }
 
         }
@@ -417,6 +438,10 @@ namespace Core
                 {
                     ts.Dispose();
                     Console.WriteLine(givenOriginalFileName + ": " + ex.ToString());
+                }
+                finally
+                {
+                    con.Close();
                 }
             }
 
@@ -528,14 +553,14 @@ namespace Core
         {
             Console.WriteLine(givenFilename);
 
-            using (var ts = new System.Transactions.TransactionScope())
+            using (var ts = new System.Transactions.TransactionScope(System.Transactions.TransactionScopeAsyncFlowOption.Enabled))
             {
                 try
                 {
                     if (fs == null)
                     {
 
-                        UploadFileToContainersAsync(destinationFile, "foliomedia", "foliomedia-n", givenFilename, videoOrNot);
+                        await UploadFileToContainersAsync(destinationFile, "foliomedia", "foliomedia-n", givenFilename, videoOrNot);
                     }
                     else
                     {
@@ -612,6 +637,10 @@ namespace Core
                     con.Close();
                     ts.Dispose();
                     Console.WriteLine(givenOriginalFileName + ": " + ex.ToString());
+                }
+                finally
+                {
+                    con.Close();
                 }
             }
 
