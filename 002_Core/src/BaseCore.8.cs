@@ -546,7 +546,7 @@ namespace Core
 
                 var targetLine = SharedDataStructures.ProcedurelinesDictionary[dynamicAppID].FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 601);
 
-                if (dynamicAppID == SharedDataStructures.publishedApID && targetLine.CalledProcedureID > 0)
+                if (dynamicAppID == SharedDataStructures.publishedApID && targetLine != null && targetLine.CalledProcedureID > 0)
                 {
                     if (targetLine.Integer2 == 652)
                     {
@@ -612,7 +612,7 @@ namespace Core
 
                 var targetLine = SharedDataStructures.ProcedurelinesDictionary[dynamicAppID].FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 602);
 
-                if (dynamicAppID == SharedDataStructures.publishedApID && targetLine.CalledProcedureID > 0 &&
+                if (dynamicAppID == SharedDataStructures.publishedApID && targetLine != null && targetLine.CalledProcedureID > 0 &&
                     targetLine.CalledProcedureID > 0)
                     lock (SharedDataStructures.__lockObj)
                     {
