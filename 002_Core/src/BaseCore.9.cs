@@ -42,9 +42,9 @@ public partial class BaseCore : BaseCoreCtlr
                 .ProcedurelinesDictionary[newDesignCodingAppID]
                 .FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 604);
             // FirstOrDefault gives null when no line has CommandID 6041 and Integer1 604, and
-            // reading CalledProcedureID then throws; only a positive ID means a procedure is
+            // that case is skipped; only a positive ID means a procedure is
             // bound.
-            if (targetLine.CalledProcedureID > 0)
+            if (targetLine != null && targetLine.CalledProcedureID > 0)
                 lock (SharedDataStructures.__lockObj)
                 {
                     Form.BeginInvoke(
@@ -73,7 +73,7 @@ public partial class BaseCore : BaseCoreCtlr
                 .FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 605);
             // Even when a line is bound, it is queued only when the running app is the published
             // one, so events from other registered apps are ignored.
-            if (app_ID_Local_var == SharedDataStructures.publishedApID && targetLine.CalledProcedureID > 0)
+            if (app_ID_Local_var == SharedDataStructures.publishedApID && targetLine != null && targetLine.CalledProcedureID > 0)
                 lock (SharedDataStructures.__lockObj)
                 {
                     Form.BeginInvoke(
@@ -245,7 +245,7 @@ public partial class BaseCore : BaseCoreCtlr
             // RunningID worked out above is not used for the lookup.
             ProcedurelinesClass targetLine = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
                 .FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 603);
-            if (targetLine.CalledProcedureID > 0)
+            if (targetLine != null && targetLine.CalledProcedureID > 0)
             {
                 var tempInt = 0;
                 var tempInt1 = 0;
@@ -255,7 +255,7 @@ public partial class BaseCore : BaseCoreCtlr
                 // ID.
                 if (targetLine.Integer2 == (int)Definition.mlCommandTarget.mlTargetAppVariable)
                     tempInt = Convert.ToInt32(SharedDataStructures.AppVariablesList
-                        .FirstOrDefault(x => x.VariableName == targetLine.String2 && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
+                        .FirstOrDefault(x => x.VariableName == targetLine.String2 && x.AppID == SharedDataStructures.publishedApID)?.IntegerValue);
                 else if (targetLine.Integer2 == (int)Definition.mlCommandTarget.mlTargetObject)
                 {
                     // Object definitions are the lines with ProcedureID -1 and CommandID 7004;
@@ -265,13 +265,13 @@ public partial class BaseCore : BaseCoreCtlr
                     string variableName = aobj.objectNameResolved;
                     tempInt = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
                         x.VariableName == variableName && x.VariableTypeInteger == 1 && x.AppID == SharedDataStructures.publishedApID)
-                        .IntegerValue);
+                        ?.IntegerValue);
                 }
 
                 if (targetLine.Integer3 ==
                     (int)Definition.mlCommandTarget.mlTargetAppVariable)
                     tempInt1 = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
-                        x.VariableName == targetLine.String4 && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
+                        x.VariableName == targetLine.String4 && x.AppID == SharedDataStructures.publishedApID)?.IntegerValue);
                 // The procedure is queued only when the stored ID equals the ID of the procedure
                 // whose lines changed; for example, a variable holding 12 fires only on changes to
                 // procedure 12.
@@ -305,26 +305,26 @@ public partial class BaseCore : BaseCoreCtlr
                 SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.AppID == app_ID_Local_var).RunningID;
             ProcedurelinesClass targetLine = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
                 .FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 606);
-            if (targetLine.CalledProcedureID > 0)
+            if (targetLine != null && targetLine.CalledProcedureID > 0)
             {
                 var tempInt = 0;
                 var tempInt1 = 0;
                 if (targetLine.Integer2 == (int)Definition.mlCommandTarget.mlTargetAppVariable)
                     tempInt = Convert.ToInt32(SharedDataStructures.AppVariablesList
-                        .FirstOrDefault(x => x.VariableName == targetLine.String2 && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
+                        .FirstOrDefault(x => x.VariableName == targetLine.String2 && x.AppID == SharedDataStructures.publishedApID)?.IntegerValue);
                 else if (targetLine.Integer2 == (int)Definition.mlCommandTarget.mlTargetObject)
                 {
                     var aobj = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == 7004 && x.ObjectID == targetLine.Integer3);
                     string variableName = aobj.objectNameResolved;
                     tempInt = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
                         x.VariableName == variableName && x.VariableTypeInteger == 1 && x.AppID == SharedDataStructures.publishedApID)
-                        .IntegerValue);
+                        ?.IntegerValue);
                 }
 
                 if (targetLine.Integer3 ==
                     (int)Definition.mlCommandTarget.mlTargetAppVariable)
                     tempInt1 = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
-                        x.VariableName == targetLine.String4 && x.AppID == SharedDataStructures.publishedApID).IntegerValue);
+                        x.VariableName == targetLine.String4 && x.AppID == SharedDataStructures.publishedApID)?.IntegerValue);
                 if (targetLine.CalledProcedureID > 0 && tempInt == procedureID)
                     lock (SharedDataStructures.__lockObj)
                     {
@@ -352,7 +352,7 @@ public partial class BaseCore : BaseCoreCtlr
             SharedDataStructures.AppRegistryList.FirstOrDefault(x => x.AppID == SharedDataStructures.desktopAppID).RunningID;
         int CalledProcedureID = SharedDataStructures
             .ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x =>
-                x.CommandID == 6041 && x.Integer1 == 701).CalledProcedureID;
+                x.CommandID == 6041 && x.Integer1 == 701)?.CalledProcedureID ?? 0;
         if (CalledProcedureID > 0)
             lock (SharedDataStructures.__lockObj)
             {
@@ -375,7 +375,7 @@ public partial class BaseCore : BaseCoreCtlr
             .ProcedurelinesDictionary[SharedDataStructures.publishedApID]
             .FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 703);
         // A FolderID of -1 skips saving the folder, but the bound procedure is still queued below.
-        if (e.FolderID != -1)
+        if (targetLine != null && e.FolderID != -1)
         {
             if (targetLine.Integer2 == (int)Definition.mlCommandTarget.mlTargetAppVariable)
             {
@@ -423,7 +423,7 @@ public partial class BaseCore : BaseCoreCtlr
             }
         }
 
-        if (targetLine.CalledProcedureID > 0)
+        if (targetLine != null && targetLine.CalledProcedureID > 0)
             lock (SharedDataStructures.__lockObj)
             {
                 Form.BeginInvoke(new Action(() =>
@@ -491,8 +491,7 @@ public partial class BaseCore : BaseCoreCtlr
         ProcedurelinesClass targetLine = SharedDataStructures
             .ProcedurelinesDictionary[SharedDataStructures.publishedApID]
             .FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 708);
-        // Only this handler checks for null, so a missing event line for file sync just does
-        // nothing.
+        // A missing event line for file sync just does nothing.
         if (targetLine != null && targetLine.CalledProcedureID > 0)
             lock (SharedDataStructures.__lockObj)
             {
