@@ -187,11 +187,21 @@ namespace Core
             }
             else
             {
+                string cacheConnectionString = localConnection.ConnectionString;
                 var th = new Thread(() =>
                 {
                     Thread.CurrentThread.IsBackground = true;
+                    try
                     {
-                        cachefilesToLocalThread(tableName, fileUrl, latestUse, firstTime, userID, appID, appType, localConnection, null, doNotCache);
+                        using (var threadConnection = new SQLiteConnection(cacheConnectionString))
+                        {
+                            threadConnection.Open();
+                            cachefilesToLocalThread(tableName, fileUrl, latestUse, firstTime, userID, appID, appType, threadConnection, null, doNotCache);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.WriteLine(e.Message);
                     }
                 });
                 th.Start();
@@ -214,7 +224,14 @@ namespace Core
                 var th = new Thread(() =>
                 {
                     Thread.CurrentThread.IsBackground = true;
-                    cachefilesToLocalThread(tableName, fileUrl, latestUse, firstTime, userID, appID, appType, writeConnection1, tran, doNotCache);
+                    try
+                    {
+                        cachefilesToLocalThread(tableName, fileUrl, latestUse, firstTime, userID, appID, appType, writeConnection1, tran, doNotCache);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.WriteLine(e.Message);
+                    }
                 });
                 th.Start();
             }
@@ -282,7 +299,14 @@ namespace Core
                                     {
                                         Thread thread = new Thread(() =>
                                         {
-                                           cacheSubappsTolocal(searchNameResolved, incomingAppID);
+                                            try
+                                            {
+                                                cacheSubappsTolocal(searchNameResolved, incomingAppID);
+                                            }
+                                            catch (Exception e)
+                                            {
+                                                Debug.WriteLine(e.Message);
+                                            }
                                         }
                                        );
 
@@ -335,11 +359,15 @@ namespace Core
                     finally
                     {
                         methodExecuted = false;
+                        semaphore.Release();
                     }
                 }
                 // The semaphore is released only on the path that acquired it, after the flag has
                 // been reset in finally.
-                semaphore.Release();
+                else
+                {
+                    semaphore.Release();
+                }
             }
         }
 
@@ -426,7 +454,14 @@ namespace Core
                                         {
                                             Thread thread = new Thread(() =>
                                             {
-                                               cacheSubappsTolocal(searchURLResolved,incomingAppID);
+                                                try
+                                                {
+                                                    cacheSubappsTolocal(searchURLResolved,incomingAppID);
+                                                }
+                                                catch (Exception e)
+                                                {
+                                                    Debug.WriteLine(e.Message);
+                                                }
                                             }
                                             );
 
@@ -482,9 +517,13 @@ namespace Core
                     finally
                     {
                         methodExecuted = false;
+                        semaphore.Release();
                     }
                 }
-                semaphore.Release();
+                else
+                {
+                    semaphore.Release();
+                }
             }
         }
 
@@ -619,7 +658,14 @@ namespace Core
                     Thread thread = new Thread(() =>
                     {
                         // This uses searchName as given, not the resolved form.
-                        cacheSubappsTolocal(searchName, incomingAppID);
+                        try
+                        {
+                            cacheSubappsTolocal(searchName, incomingAppID);
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.WriteLine(e.Message);
+                        }
                     }
                     );
 
