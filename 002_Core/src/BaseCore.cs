@@ -15,6 +15,8 @@ namespace Core
 {
     public partial class BaseCore : BaseCoreCtlr
     {
+        private static EventHandler moveLeftTickHandler;
+        private static EventHandler moveRightTickHandler;
         protected async void loadDeskTopLoginScreen()
         {
             // Runs only once per process. The flag is set before any loading, so a second call
@@ -108,6 +110,7 @@ namespace Core
                 // Interval is 10 seconds, so a change in resolution is noticed at most one
                 // interval after it happens.
                 checkResolutionTimer.Interval = 10000;
+                checkResolutionTimer.Start();
             }
         }
 
@@ -350,9 +353,11 @@ namespace Core
             mainX = (AppCapture.Width / 4) + (mainAppWidth / 4);
             mainY = AppCapture.Height / 4;
 
-            // Every call attaches another Tick handler to the same timer.
+            // Each call replaces the Tick handler attached by the previous call.
             MoveLeftAnimationTimer.Interval = 5;
-            MoveLeftAnimationTimer.Tick += (object sender, EventArgs e) => AnimationMoveLeftTimer_Tick(sender, e, capturePanel);
+            MoveLeftAnimationTimer.Tick -= moveLeftTickHandler;
+            moveLeftTickHandler = (object sender, EventArgs e) => AnimationMoveLeftTimer_Tick(sender, e, capturePanel);
+            MoveLeftAnimationTimer.Tick += moveLeftTickHandler;
             MoveLeftAnimationTimer.Start();
         }
 
@@ -393,7 +398,9 @@ namespace Core
             mainY = AppCapture.Height / 4;
 
             MoveRightAnimationTimer.Interval = 5;
-            MoveRightAnimationTimer.Tick += (object sender, EventArgs e) => AnimationMoveRightTimer_Tick(sender, e, capturePanel, newCapture);
+            MoveRightAnimationTimer.Tick -= moveRightTickHandler;
+            moveRightTickHandler = (object sender, EventArgs e) => AnimationMoveRightTimer_Tick(sender, e, capturePanel, newCapture);
+            MoveRightAnimationTimer.Tick += moveRightTickHandler;
             MoveRightAnimationTimer.Start();
         }
 
@@ -468,7 +475,7 @@ namespace Core
                     }
 
                 }
-                capturePanel.Image = bitMap2;
+                capturePanel.Image = new Bitmap(bitMap2);
                 capturePanel.Refresh();
                 capturePanel.Update();
             }
@@ -590,7 +597,7 @@ namespace Core
                         drawCount++;
                     }
                 }
-                capturePanel.Image = frame;
+                capturePanel.Image = new Bitmap(frame);
                 capturePanel.Refresh();
                 capturePanel.Update();
             }
