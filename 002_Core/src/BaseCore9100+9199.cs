@@ -202,7 +202,7 @@ namespace Core
                 string Name7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
             .FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == 7006 && x.ObjectID == integer6).objectNameResolved;
                 str = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == Name7006 &&
-                x.AppID == SharedDataStructures.publishedApID && x.VariableTypeInteger == 1).IntegerValue.ToString();
+                x.AppID == SharedDataStructures.publishedApID && x.VariableTypeInteger == 3).DoubleValue.ToString();
             }
 
             else if (integer5 == 642)
