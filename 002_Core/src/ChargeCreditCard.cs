@@ -65,6 +65,8 @@ namespace Core
             Console.WriteLine("Success, Auth Code : " + response.transactionResponse.authCode);
           
                 coreShared.con.Open();
+                try
+                {
 
                     coreShared.cmd = new MySqlCommand("payments.new_cardPayment", coreShared.con);
                     coreShared.cmd.CommandType = System.Data.CommandType.StoredProcedure;
@@ -77,8 +79,12 @@ namespace Core
                     coreShared.cmd.Parameters.Add(new MySqlParameter("ConfirmationIN", response.transactionResponse.transId));
 
                 coreShared.cmd.ExecuteNonQuery();
+                }
+                finally
+                {
 
                     coreShared.con.Close();
+                }
 
             Console.WriteLine("Successfully created transaction with Transaction ID: " + response.transactionResponse.transId);
 
