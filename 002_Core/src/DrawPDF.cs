@@ -65,7 +65,7 @@ namespace Core
             // drawn by command 6003 with that ID. This throws if no such line exists.
             if (ParentID > 0)
             {
-                var drawParentPdfProcEvents = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].Where(x => (x.ProcedureID == -1) && ( x.CommandID == 6003 && x.ObjectID == ParentID)).FirstOrDefault();
+                var drawParentPdfProcEvents = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].Where(p => (p.ProcedureID == -1) && ( p.CommandID == 6003 && p.ObjectID == ParentID)).FirstOrDefault();
                 top = drawParentPdfProcEvents.objectNameResolved;
                 Console.WriteLine(top);
             }
@@ -103,7 +103,7 @@ namespace Core
                     {
                         // Runtime apps are found by panel Tag, which holds the published app ID as
                         // text. If nothing matches, the loop below throws.
-                        var defaultAppPanel = Folio.Win.DrawControls.NewPanel2.Where(x => x.Tag.ToString() == SharedDataStructures.publishedApID.ToString()).FirstOrDefault();
+                        var defaultAppPanel = Folio.Win.DrawControls.NewPanel2.Where(p => p.Tag.ToString() == SharedDataStructures.publishedApID.ToString()).FirstOrDefault();
                         foreach (Panel panel in defaultAppPanel.Controls.OfType<Panel>())
                         {
                             if (panel.AccessibleDescription == "App Apps")
@@ -120,7 +120,7 @@ namespace Core
                 List<PictureBox> drawPdfAppPicBoxList;
                 if (Folio.Win.DrawControls.DrawPanelAppProcedureListBox.TryGetValue(ApplicationID, out drawPdfAppPicBoxList))
                 {
-                    var drawPdfAppPicBoxes = drawPdfAppPicBoxList.Where(x => x.Tag.ToString() == parent).FirstOrDefault();
+                    var drawPdfAppPicBoxes = drawPdfAppPicBoxList.Where(p => p.Tag.ToString() == top).FirstOrDefault();
                     // If no picture box matches, the viewer is given no parent and stays off
                     // screen, although it is still added to the list.
                     if (drawPdfAppPicBoxes != null)
