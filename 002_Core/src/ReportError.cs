@@ -63,14 +63,16 @@ namespace Core
                 // First 9 characters of the message, for example "Object re".
                 string messageText = ex.Message.Substring(0, Math.Min(9, ex.Message.Length));
 
-                mysqlcom = "insert into errorreporting(errorNumber,message," +
-                    "os,UserID,IPAddress) values(@errorNumber,@message,@os,@userId,@ipAddress);";
+                mysqlcom = "insert into errorreporting(errorNumber,message,`date`,`time`," +
+                    "os,UserID,IPAddress) values(@errorNumber,@message,@date,@time,@os,@userId,@ipAddress);";
 
                 MySqlCommand comm = new MySqlCommand(mysqlcom,server);
                 // The hash code differs per exception instance, so identical errors get different
                 // numbers.
                 comm.Parameters.AddWithValue("@errorNumber", ex.GetHashCode());
                 comm.Parameters.AddWithValue("@message", lineText + " --- " + messageText);
+                comm.Parameters.AddWithValue("@date", today.Date);
+                comm.Parameters.AddWithValue("@time", today.TimeOfDay);
                 comm.Parameters.AddWithValue("@os", os);
                 comm.Parameters.AddWithValue("@userId", SharedDataStructures.user_id);
                 comm.Parameters.AddWithValue("@ipAddress", VisitorsIPAddr);
