@@ -320,10 +320,10 @@ namespace Core
                 DrawControls.NewPanel2[runningApp].Location = new Point(0, 0);
                 // The panel grows to the primary screen's full bounds, whichever screen it is on.
                 DrawControls.NewPanel2[runningApp].Size = new Size(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height);
-                // Unlike the other handlers, this lookup does not filter by app ID, so the first
-                // component with this name in any app wins.
+                // As in the other handlers, this lookup matches the component name within the
+                // clicked panel's app.
                 AppComponents component = SharedDataStructures.AppComponentsList.FirstOrDefault(item =>
-                    item.ComponentName == panel.Tag.ToString());
+                    item.ComponentName == panel.Tag.ToString() && item.AppID == SharedDataStructures.thisAppID);
                 if (component != null)
                 {
                     appId = component.AppID;
