@@ -309,6 +309,7 @@ namespace Core
                             var blockBlob = containerName.GetBlobClient(Number);
                             var content = new MemoryStream();
                             blockBlob.DownloadTo(content);
+                            content.Position = 0;
                             using (var command = new System.Data.SQLite.SQLiteCommand(localConnection))
                             {
                                 command.CommandText = "update " + localTableNameFor1001 + " set SignInBackground = @SignInBackground  where idGeneral = 1;";
@@ -635,6 +636,7 @@ namespace Core
                             }
                             catch
                             {
+                                ms.Position = 0;
                                 bmp = new Bitmap(modifyControls.ConvertSVGtoPNG(ms));
                             }
                         }
@@ -690,6 +692,7 @@ namespace Core
                                     }
                                     catch
                                     {
+                                        stream.Position = 0;
                                         bmp = new Bitmap(modifyControls.ConvertSVGtoPNG(stream));
                                     }
                                 }
