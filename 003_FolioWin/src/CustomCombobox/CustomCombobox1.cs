@@ -699,6 +699,7 @@ namespace CustomCombobox
 
             Rectangle boundsBackHeader;
             //Bitmap global variable
+            Bitmap oldBG = ComboboxBG;
             ComboboxBG = new Bitmap(width, height);
             //create boundries for header control
             boundsBackHeader = new Rectangle(0, 0, width - 1, height - 1);
@@ -719,6 +720,8 @@ namespace CustomCombobox
             }
             panel1.BackgroundImage = ComboboxBG;
             panel1.BackgroundImageLayout = ImageLayout.Stretch;
+            if (oldBG != null)
+                oldBG.Dispose();
             }
         }
 
@@ -879,8 +882,8 @@ namespace CustomCombobox
                 }
                 else
                 {
-                    this.Width = tempW;
-                    this.Height = tempH;
+                    this.Width = _controlWidth;
+                    this.Height = _controlHeight;
                     customComboboxItemList.Visible = false;
                     this.ListBoxVisible = false;
                 }
