@@ -219,6 +219,8 @@ namespace Folio.Win.CustomControls
         {
             ItemList.Remove(inputText);
             ItemToal = ItemList.Count();
+            if (TopVisibleItem > ItemToal)
+                TopVisibleItem = ItemToal;
             PaintBackground(Width, Height);
             paint();
         }
@@ -309,6 +311,7 @@ namespace Folio.Win.CustomControls
 
             if (width > 0 && height > 0)
             {
+                Bitmap oldBG = ListBoxBG;
                 ListBoxBG = new Bitmap(width, height);
                 // One pixel is taken off each side so the inset border stroke stays inside the
                 // bitmap.
@@ -322,6 +325,8 @@ namespace Folio.Win.CustomControls
 
                 BackgroundImage = ListBoxBG;
                 BackgroundImageLayout = ImageLayout.Stretch;
+                if (oldBG != null)
+                    oldBG.Dispose();
             }
         }
 
@@ -472,10 +477,10 @@ namespace Folio.Win.CustomControls
             {
                 int y = e.Y;
 
-                // Hit testing uses Height / VisibleItemNumber, while paint uses (Height - 10) with
-                // a 6-pixel offset, so clicks near row edges can land on the neighbouring row.
-                int itemHeight = Height / VisibleItemNumber;
-                HighlightItemIndex = y / itemHeight;
+                // Hit testing uses the same row geometry as paint: (Height - 10) with a 6-pixel
+                // offset.
+                int itemHeight = Math.Max(1, (Height - 10) / VisibleItemNumber);
+                HighlightItemIndex = Math.Max(0, y - 6) / itemHeight;
 
                 // Clicks below the last item clear SelectedItem instead of indexing past the list.
                 if (HighlightItemIndex + BottomVisibleItem <= ItemToal - 1)
@@ -535,7 +540,10 @@ namespace Folio.Win.CustomControls
                 HighlightItemIndex += 1;
             }
             else
-                HighlightItemIndex = MaxItemIndex++;
+            {
+                MaxItemIndex++;
+                HighlightItemIndex = MaxItemIndex <= VisibleItemNumber - 1 ? MaxItemIndex - 1 : MaxItemIndex;
+            }
 
             PaintBackground(Width, Height);
 
