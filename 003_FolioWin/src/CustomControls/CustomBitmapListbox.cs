@@ -165,9 +165,9 @@ namespace Folio.Win.CustomControls
             // The range is one unit per item plus one. For 8 items, Maximum is (8+1)*10 = 90.
             vScrollBar1Maximum = (itemCount+1) * vScrollBarUnit;
             vScrollBar1.Maximum = vScrollBar1Maximum;
-            // thumbSize is not used. If ItemToal is 0 and VisibleItemNumber is 1, the divisor is 0
-            // and this line throws DivideByZeroException.
-            int thumbSize = vScrollBar1Maximum / (itemCount + itemsPerPanel - 1);
+            // thumbSize is not used. The divisor is kept at 1 or more so that this line cannot
+            // throw DivideByZeroException.
+            int thumbSize = vScrollBar1Maximum / Math.Max(1, itemCount + itemsPerPanel - 1);
             vScrollBar1.LargeChange = vScrollBarUnit;
             vScrollBar1.SmallChange = vScrollBarUnit;
             vScrollBar1.Minimum = 0;
@@ -317,10 +317,14 @@ namespace Folio.Win.CustomControls
                     VisibleItemNumber = TopVisibleItem;
                     dropDownListItemHeight = dropDownListItemHeight * ItemToal;
                     // Setting ControlHeight recomputes VisibleItemNumber from the new height and
-                    // resets the view, so TopVisibleItem is set again by the paint call that
+                    // resets the view, so the row counts are set again before the paint call that
                     // follows.
+                    int maxVisibleItemNumber = MaxVisibleItemNumber;
                     this.ControlHeight = dropDownListItemHeight;
                     this.Height = dropDownListItemHeight;
+                    MaxVisibleItemNumber = maxVisibleItemNumber;
+                    VisibleItemNumber = ItemToal;
+                    TopVisibleItem = ItemToal;
                     PaintBackground(this.Width, dropDownListItemHeight);
                     paint(-1, TopVisibleItem);
                 }
@@ -364,7 +368,7 @@ namespace Folio.Win.CustomControls
         }
         /// <summary>
         /// Sizes of zero or less are replaced with 30x20 so that creating the Bitmap does not
-        /// throw. A new Bitmap is made on every call and the previous one is not disposed.
+        /// throw. A new Bitmap is made on every call and the previous one is disposed.
         /// </summary>
         public void PaintBackground(int width,int height)
         {
@@ -374,6 +378,7 @@ namespace Folio.Win.CustomControls
                 height = 20;
             if (width > 0 && height > 0)
             {
+                Bitmap oldBG = ListBoxBG;
                 ListBoxBG = new Bitmap(width, height);
                 // The rectangle is 1 pixel smaller than the bitmap, and the border pen is set to
                 // Inset, so the border stroke stays inside the image.
@@ -390,6 +395,8 @@ namespace Folio.Win.CustomControls
                 }
                 this.BackgroundImage= ListBoxBG;
                 this.BackgroundImageLayout = ImageLayout.Stretch;
+                if (oldBG != null)
+                    oldBG.Dispose();
             }
         }
         /// <summary>
@@ -564,9 +571,8 @@ namespace Folio.Win.CustomControls
                 int mousePositionX = e.X;
                 // Calculate the index of the selected item based on the mouse position
                 int mousePositionY = e.Y;
-                // Row height here is Height divided by the visible row count, not textHeight, so
-                // after rounding it can differ from the height used when drawing.
-                int itemHeight = Height / VisibleItemNumber;
+                // Row height here is textHeight, the same height used when drawing.
+                int itemHeight = textHeight;
                 HighlightItemIndex = mousePositionY / itemHeight;
                 if ((HighlightItemIndex + BottomVisibleItem) <= ItemToal - 1)
                 {
@@ -736,9 +742,10 @@ namespace Folio.Win.CustomControls
             HighlightItemIndex = p.Y / itemHeight;
             if ((HighlightItemIndex + BottomVisibleItem) <= ItemToal - 1)
             {
-                // Hovering moves the highlight. MaxItemIndex holds the absolute index of the
-                // hovered item, but HighlightItemIndex keeps the value relative to the window.
+                // Hovering moves the highlight. MaxItemIndex and HighlightItemIndex hold the
+                // absolute index of the hovered item.
                 MaxItemIndex = HighlightItemIndex + BottomVisibleItem;
+                HighlightItemIndex = MaxItemIndex;
                 PaintBackground(Width, Height);
                 paint(MaxItemIndex,0);
                 SelectedItem = ItemList[MaxItemIndex];
