@@ -92,9 +92,12 @@ namespace Folio.Win.CustomControls
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
-            // A single click also raises CustomMouseDoubleClick and its highlight logic, in
-            // addition to the MouseClick handler wired in the constructor.
-            OnCustomMouseDoubleClick(e);
+            // Only a multi-click reaches CustomMouseDoubleClick here. Single clicks are handled
+            // by the MouseClick handler wired in the constructor.
+            if (e.Clicks >= 2)
+            {
+                OnCustomMouseDoubleClick(e);
+            }
         }
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {
@@ -131,8 +134,8 @@ namespace Folio.Win.CustomControls
                 int x = e.X;
                 int y = e.Y;
                 int heigth = ImageHeight;
-                // Unlike the MouseClick handler, this row calculation does not subtract topGap.
-                HighlightItemIndex = y / heigth;
+                // Like the MouseClick handler, topGap is removed first.
+                HighlightItemIndex = (y - topGap) / heigth;
                 // The condition allows an index equal to ItemToal, one past the last item. paint
                 // simply draws no image for it.
                 if (HighlightItemIndex + BottomVisibleItem <= ItemToal)
@@ -219,7 +222,7 @@ namespace Folio.Win.CustomControls
             // Maximum 60.
             vScrollBar1Maximum = (length + 1) * vScrollBarUnit;
             vScrollBar1.Maximum = vScrollBar1Maximum;
-            int largeChange = vScrollBar1Maximum / (length + visibleNumber - 1);
+            int largeChange = vScrollBar1Maximum / Math.Max(1, length + visibleNumber - 1);
             // One page and one arrow click are both one item's worth of units, matching the step
             // used in vScrollBar1_Scroll.
             vScrollBar1.LargeChange = vScrollBarUnit;
@@ -376,7 +379,9 @@ namespace Folio.Win.CustomControls
                     TopVisibleItem = ItemToal;
                     VisibleItemNumber = TopVisibleItem;
                     dropDownListItemHeight = dropDownListItemHeight * ItemToal;
+                    int maxVisibleItemNumber = MaxVisibleItemNumber;
                     ControlHeight = dropDownListItemHeight;
+                    MaxVisibleItemNumber = maxVisibleItemNumber;
                     this.Height = dropDownListItemHeight;
                     PaintBackground(Width, dropDownListItemHeight);
                     paint(-1, TopVisibleItem, IsVertical);
@@ -427,6 +432,7 @@ namespace Folio.Win.CustomControls
                 }
 
                 PaintBackground(Width, Height);
+                HighlightItemIndex = 0;
                 paint(0);
             }
         }
@@ -662,6 +668,7 @@ namespace Folio.Win.CustomControls
             }
             if (width > 0 && height > 0)
             {
+                Bitmap previousBG = ListBoxBG;
                 ListBoxBG = new Bitmap(width, height);
                 // Width - 1 and Height - 1 keep the right and bottom border edges inside the
                 // bitmap.
@@ -681,11 +688,17 @@ namespace Folio.Win.CustomControls
                 {
                     // An image background replaces the brush-filled rounded rectangle entirely, so
                     // neither the border nor the radius shows.
+                    Bitmap brushBG = ListBoxBG;
                     ListBoxBG = ResizeImage(imageBackground, width, height);
+                    brushBG.Dispose();
                 }
 
                 BackgroundImage = ListBoxBG;
                 BackgroundImageLayout = ImageLayout.Stretch;
+                if (previousBG != null && previousBG != ListBoxBG)
+                {
+                    previousBG.Dispose();
+                }
             }
         }
 
@@ -799,10 +812,13 @@ namespace Folio.Win.CustomControls
                                     // the slice is not squashed. A 200 px tall image with
                                     // lastItemIndex 0.2 keeps its top 40 px.
                                     Rectangle cropArea = new Rectangle(0, 0, originalWidth, (int)(originalHeight * lastItemIndex));
-                                    // The cast requires the items to be Bitmap instances.
-                                    Bitmap croppedImage = ((Bitmap)ItemList[i]).Clone(cropArea, ItemList[i].PixelFormat);
-                                    graphics.DrawImage(croppedImage, imgRect);
-                                    croppedImage.Dispose();
+                                    if (cropArea.Height > 0 && imgRect.Height > 0)
+                                    {
+                                        // The cast requires the items to be Bitmap instances.
+                                        Bitmap croppedImage = ((Bitmap)ItemList[i]).Clone(cropArea, ItemList[i].PixelFormat);
+                                        graphics.DrawImage(croppedImage, imgRect);
+                                        croppedImage.Dispose();
+                                    }
                                 }
                                 else
                                 {
@@ -1021,7 +1037,7 @@ namespace Folio.Win.CustomControls
                 // Converts one wheel notch (a Delta of 120) into scrollbar units. With 5 items and
                 // 4 visible rows: 100 / 9 = 11 units per notch.
                 int step = maxValue / (totalRows + visibleRows);
-                decimal visibleRowsFraction = (decimal)visibleRows / totalRows;
+                decimal visibleRowsFraction = (decimal)visibleRows / Math.Max(1, totalRows);
 
                 // 滚动滚动条
                 int newValue = vScrollBar.Value - ((value_change / 120) * step);
@@ -1106,8 +1122,8 @@ namespace Folio.Win.CustomControls
                 }
             }
             PaintBackground(Width, Height);
-            // Keyboard moves always repaint in the row layout, whatever IsVertical is.
-            paint(HighlightItemIndex, 0, false);
+            // Keyboard moves repaint in the control's current layout.
+            paint(HighlightItemIndex, 0, IsVertical);
         }
 
         public void KeyMoveHighlightItemUp()
@@ -1125,7 +1141,7 @@ namespace Folio.Win.CustomControls
                 }
             }
             PaintBackground(Width, Height);
-            paint(HighlightItemIndex, 0, false);
+            paint(HighlightItemIndex, 0, IsVertical);
         }
 
         private void customListbox11_MouseMove(object sender, MouseEventArgs e)
@@ -1134,13 +1150,13 @@ namespace Folio.Win.CustomControls
             // client coordinates for the row calculation.
             Point clientPoint = PointToClient(Control.MousePosition);
             // Calculate the item index of the mouse cursor
-            HighlightItemIndex = clientPoint.Y / ImageHeight;
+            HighlightItemIndex = clientPoint.Y / ImageHeight + BottomVisibleItem;
 
             // Hover accepts only existing items, up to ItemToal - 1. It paints the hovered row
-            // while leaving HighlightItemIndex as the raw on-screen row number.
-            if (HighlightItemIndex + BottomVisibleItem <= ItemToal - 1)
+            // and keeps its item index in HighlightItemIndex.
+            if (HighlightItemIndex <= ItemToal - 1)
             {
-                MaxItemIndex = HighlightItemIndex + BottomVisibleItem;
+                MaxItemIndex = HighlightItemIndex;
                 PaintBackground(Width, Height);
                 paint(MaxItemIndex,0, IsVertical);
             }
