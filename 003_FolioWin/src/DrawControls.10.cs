@@ -167,7 +167,7 @@ namespace Folio.Win
                     SharedDataStructures.Procedurelines.SingleOrDefault(x =>
                     x.ProcedureID == -1 &&
                     x.CommandID == commandId &&
-                    x.ObjectID == objectId).StringC1;
+                    x.ObjectID == objectId)?.StringC1;
         
             // The ids set here come after the lookup above and do not change it.
             if (componentName == "Panel")
@@ -496,7 +496,7 @@ namespace Folio.Win
 
                 string temp6 = "";
                 // A value of "-1" skips the variable lookup and leaves the path empty.
-                if (integer5 != "-1")
+                if (integer5 != SharedDataStructures.ProjectId + ".-1")
                 {
 
                         temp6 = SharedDataStructures
@@ -564,8 +564,8 @@ namespace Folio.Win
                      (x => x.Tag.ToString() == integer3 &&
                      Convert.ToInt32(x.AccessibleName) == applicationId) != -1)
                     {
-                        Tabparent = (MetroFramework.Controls.MetroTabControl)SharedDataStructures.Panelcontrols
-                                         .SingleOrDefault(x => x.Tag.ToString() == integer3 && Convert.ToInt32(x.AccessibleName) == applicationId);
+                        Tabparent = SharedDataStructures.Panelcontrols
+                                         .SingleOrDefault(x => x.Tag.ToString() == integer3 && Convert.ToInt32(x.AccessibleName) == applicationId) as MetroFramework.Controls.MetroTabControl;
                     }
                     PictureBox pictureBox = new PictureBox()
                     {
@@ -591,8 +591,8 @@ namespace Folio.Win
                      (x => x.Tag.ToString() == integer3 &&
                      Convert.ToInt32(x.AccessibleName) == applicationId) != -1)
                     {
-                        Tabparent = (MetroFramework.Controls.MetroTabControl)SharedDataStructures.Panelcontrols
-                                         .SingleOrDefault(x => x.Tag.ToString() == integer3 && Convert.ToInt32(x.AccessibleName) == applicationId);
+                        Tabparent = SharedDataStructures.Panelcontrols
+                                         .SingleOrDefault(x => x.Tag.ToString() == integer3 && Convert.ToInt32(x.AccessibleName) == applicationId) as MetroFramework.Controls.MetroTabControl;
                     }
                     PictureBox pictureBox = new PictureBox()
                     {
@@ -864,7 +864,7 @@ namespace Folio.Win
                 SharedDataStructures.DrawnControls[SharedDataStructures.DrawnControls.FindIndex(x =>
                            x.ComponentName == integer3 && x.AppID == applicationId)].ComponentType == "Panel")
             {
-                parent = (MetroFramework.Controls.MetroTabControl)SharedDataStructures.Panelcontrols
+                parent2 = SharedDataStructures.Panelcontrols
                .SingleOrDefault(x => x.Tag.ToString() == integer3 && Convert.ToInt32(x.AccessibleName) == applicationId);
             }
             else
@@ -880,10 +880,11 @@ namespace Folio.Win
                 {
                     Name = value,
                     AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink,
-                    UseStyleColors = false
+                    UseStyleColors = false,
+                    Tag = value
                 };
 
-                ((Form)parent2).Controls.Add(tabControl);
+                parent2.Controls.Add(tabControl);
                 // BringToFront keeps the new tab control above sibling controls on the form.
                 tabControl.BringToFront();
                 // Registering in both lists lets later lookups find it as a parent and lets the
@@ -894,7 +895,7 @@ namespace Folio.Win
                 {
                     ComponentName = value,
                     ComponentType = componentName,
-                    ParentAccessName = ((Form)parent2).Name,
+                    ParentAccessName = parent2.Name,
                     AppID = applicationId
                 });
             }
@@ -904,9 +905,12 @@ namespace Folio.Win
                 {
                     Name = value,
                     AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink,
-                    UseStyleColors = false
+                    UseStyleColors = false,
+                    Tag = value
                 };
-                parent.Controls.Add(tabControl);
+                TabPage tabPage = new TabPage(value);
+                tabPage.Controls.Add(tabControl);
+                parent.TabPages.Add(tabPage);
                 SharedDataStructures.Panelcontrols.Add(tabControl);
 
                 SharedDataStructures.DrawnControls.Add(new ControlComponent
@@ -947,7 +951,7 @@ namespace Folio.Win
                     // Panels lists panels already drawn; those are moved rather than recreated.
                     if (!SharedDataStructures.Panels.Contains(value))
                     {
-                        if ((Form)parentControl != this.Form)
+                        if ((Control)parentControl != this.Form)
                         {
                             Panel panel = new Panel()
                             {
@@ -1046,7 +1050,7 @@ namespace Folio.Win
                         var panel = SharedDataStructures.Panelcontrols.SingleOrDefault(x => x.Name == value
                         && Convert.ToInt32(x.AccessibleName) == applicationId);
 
-                        if ((Form)parentControl != this.Form)
+                        if ((Control)parentControl != this.Form)
                         {
                             if (tabControl == null)
                             {
