@@ -613,8 +613,8 @@ namespace Folio.Win
             if (DrawImageAppProcedure2.ContainsKey(ApplicationID))
             {
                 // If the name already exists, Add throws, the exception is swallowed, and the
-                // existing PictureBox is reconfigured below. Each such call adds its Click and
-                // DoubleClick handlers again.
+                // existing PictureBox is reconfigured below. Its Click and DoubleClick handlers
+                // are attached only once.
                 try
                 {
                     DrawImageAppProcedure2[ApplicationID].Add(objectName, new PictureBox());
@@ -759,9 +759,11 @@ namespace Folio.Win
                 DrawImageAppProcedure2[ApplicationID][objectName].Enabled = true;
             }
 
+            DrawImageAppProcedure2[ApplicationID][objectName].Click -= new EventHandler(modifyControls.imageClickProcedure2);
             DrawImageAppProcedure2[ApplicationID][objectName].Click += new EventHandler(modifyControls.imageClickProcedure2);
 
             DrawImageAppProcedure2[ApplicationID][objectName].BackgroundImageLayout = ImageLayout.Stretch;
+            DrawImageAppProcedure2[ApplicationID][objectName].DoubleClick -= new EventHandler(modifyControls.image_DoubleClick);
             DrawImageAppProcedure2[ApplicationID][objectName].DoubleClick += new EventHandler(modifyControls.image_DoubleClick);
         }
         #endregion
