@@ -301,7 +301,7 @@ namespace Folio.Win
             }
         }
 
-        private void CoreWebView2_ContextMenuRequested(object? sender, CoreWebView2ContextMenuRequestedEventArgs args)
+        private async void CoreWebView2_ContextMenuRequested(object? sender, CoreWebView2ContextMenuRequestedEventArgs args)
         {
 
             CoreWebView2 webView2 = (CoreWebView2?)sender;
@@ -408,12 +408,20 @@ namespace Folio.Win
 
             };
 
-            // This sends a synchronous HTTP request before the menu is shown, so the menu waits
+            // This sends an HTTP request before the menu is shown, so the menu waits
             // for the server's response. The PDF item appears only when the link's Content-Type
             // subtype is exactly "pdf".
-            if (args.ContextMenuTarget.HasLinkUri && GetFileTypeFromUrl(args.ContextMenuTarget.LinkUri) == "pdf")
+            CoreWebView2Deferral deferral = args.GetDeferral();
+            try
             {
-                menuList.Insert(menuList.Count, newMenu1);
+                if (args.ContextMenuTarget.HasLinkUri && await GetFileTypeFromUrlAsync(args.ContextMenuTarget.LinkUri) == "pdf")
+                {
+                    menuList.Insert(menuList.Count, newMenu1);
+                }
+            }
+            catch
+            {
+
             }
 
             CoreWebView2ContextMenuItem newMenu2 = webView21.CoreWebView2.Environment.CreateContextMenuItem("Quick Save", null,
@@ -506,6 +514,8 @@ namespace Folio.Win
             {
 
             }
+
+            deferral.Complete();
 
 
         }
