@@ -413,7 +413,7 @@ namespace Folio.Win
                 // then throw.
                 panel.FindForm().ActiveControl = panel;
 
-                if (Control.MouseButtons == MouseButtons.Left)
+                if (e.Button == MouseButtons.Left)
                 {
                     for (int s = 0; s < NewPanel2.Count; s++)
                     {
