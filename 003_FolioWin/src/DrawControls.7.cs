@@ -181,9 +181,8 @@ namespace Folio.Win
             int nn = fontRow + 1;
             if (ParentID > 0)
             {
-                // The resolved parent name is written to the shared field. The fallback lookup
-                // further down still matches on the original parent argument, so a resolved name
-                // has no effect there.
+                // The resolved parent name is written to the shared field, and the fallback lookup
+                // further down matches on that field.
                 SharedDataStructures.drawTextboxParent = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == (int)CommandTypes.Draw && x.ObjectID == ParentID).objectNameResolved;
                 Console.WriteLine(SharedDataStructures.drawTextboxParent);
             }
@@ -285,7 +284,7 @@ namespace Folio.Win
             {
                 if (DrawPanelAppProcedureListBox.TryGetValue(ApplicationID, out var lists))
                 {
-                    var foundImage = lists.FirstOrDefault(x => x.Tag.ToString() == parent);
+                    var foundImage = lists.FirstOrDefault(x => x.Tag.ToString() == SharedDataStructures.drawTextboxParent);
 
                     if (foundImage != null)
                     {
