@@ -455,15 +455,15 @@ namespace Folio.Win
             // app ID.
             int propertyID = SharedDataStructure.SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentType == "Textbox" && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID && x.ComponentName == textboxTag).propotyID;
             // For components with propotyID 2, any non-digit clears the whole box. Clearing raises
-            // TextChanged again with an empty string. textBoxVal1 was captured earlier, so String3
-            // below still gets the rejected text.
+            // TextChanged again with an empty string. String3 below reads the box's current text,
+            // so the rejected text is not kept.
             if (propertyID == 2 && Regex.IsMatch(tb.Text, "[^0-9]"))
             {
                 tb.Text = string.Empty;
             }
             // Every matching component record gets the current text in String3, so later reads of
             // the component see what was typed.
-            SharedDataStructure.SharedDataStructures.AppComponentsList.Where(x => x.ComponentType == "Textbox" && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID && x.ComponentName == textboxTag).ToList().ForEach(c => c.String3 = textBoxVal1);
+            SharedDataStructure.SharedDataStructures.AppComponentsList.Where(x => x.ComponentType == "Textbox" && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID && x.ComponentName == textboxTag).ToList().ForEach(c => c.String3 = tb.Text);
 
             int onKeyDownRes = 0;
             int onKeyDownIntervalRes = 0;
@@ -495,14 +495,14 @@ namespace Folio.Win
                         if (!textboxTextChange_StopWatch.IsRunning)
                         {
                             textboxTextChange_StopWatch.Start();
-                            // T_Elapsed is attached again every time a delay starts, and it is
-                            // never detached. Each later start therefore adds another handler to
-                            // the same timer t.
+                            // T_Elapsed is detached and attached again every time a delay starts,
+                            // so the timer t holds a single handler.
                             t.Start();
                             // This runs only when the stopwatch was not already running, so
                             // further typing inside the window does not restart the delay. With an
                             // interval of 500, the procedure is queued on the first tick after 500
                             // ms from the first keystroke, not from the last one.
+                            t.Elapsed -= T_Elapsed;
                             t.Elapsed += T_Elapsed;
                         }
                     }
