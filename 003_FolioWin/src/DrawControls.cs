@@ -480,6 +480,7 @@ namespace Folio.Win
                                 {
                                     // The SVG fallback reuses the same stream, which the failed
                                     // Bitmap decode may have moved away from the start.
+                                    FileStream.Position = 0;
                                     Image1 = new Bitmap(modifyControls.ConvertSVGtoPNG(FileStream));
                                 }
                             }
@@ -519,6 +520,7 @@ namespace Folio.Win
                                     }
                                     catch
                                     {
+                                        dnb1.Position = 0;
                                         Image1 = new Bitmap(modifyControls.ConvertSVGtoPNG(dnb1));
                                     }
                                 }
