@@ -454,10 +454,10 @@ namespace Folio.Win
             else if (property == "Fill Listbox")
             {
 
-                // bitMap is not null-checked in this branch. A missing list box throws
-                // NullReferenceException on the first AddText, after the query has already run.
+                // A missing list box skips the Reader source before its query runs. The List
+                // source does not check bitMap and throws NullReferenceException on the first AddText.
                 CustomBitmapListbox? bitMap = DrawControls.DrawListboxAppProcedureListBox.FirstOrDefault(x => x.Tag.ToString() == listBoxName && Convert.ToInt32(x.AccessibleName) == ApplicationID);
-                if (propertytype == "Reader")
+                if (bitMap != null && propertytype == "Reader")
                 {
 
                     var query = "";
@@ -607,9 +607,9 @@ namespace Folio.Win
 
                 }
 
-                // bitMap is not null-checked here either, and a missing list box throws only after
-                // the query has opened its reader.
+                // A missing list box ends here, before the query runs.
                 CustomBitmapListbox? bitMap = DrawControls.DrawListboxAppProcedureListBox.FirstOrDefault(x => x.Tag.ToString() == listBoxName && Convert.ToInt32(x.AccessibleName) == ApplicationID);
+                if (bitMap == null) return;
                 if (fromType == 0)
                 {
 
@@ -1494,8 +1494,9 @@ namespace Folio.Win
                 {
 
                     SharedDataStructures.AppComponentsList.Where(x => x.AppID == ApplicationID && x.ComponentName == listBoxName).ToList().ForEach(c => c.OnDoubleClick = calledProcedureID);
-                    // This subscribes without removing first. Each call adds another handler, so
-                    // one double-click runs ListBoxDoubleClick once per call made.
+                    // The handler is removed before being added, so repeated calls leave exactly
+                    // one subscription.
+                    comboBox.CustomMouseDoubleClick -= new EventHandler<System.Windows.Forms.MouseEventArgs>(this.ListBoxDoubleClick);
                     comboBox.CustomMouseDoubleClick += new EventHandler<System.Windows.Forms.MouseEventArgs>(this.ListBoxDoubleClick);
                 }
             }
