@@ -1481,7 +1481,7 @@ namespace Folio.Win
                 if (!(parent.Equals("Main Form") || parent.Equals(""))) // not the main form and not no parent.
                 {
                     parentType = SharedDataStructures.AppComponentsList
-                                .Where(x => x.ComponentName == panelName && x.ComponentType == "Panel" && x.AppID == ApplicationID).FirstOrDefault()?.ComponentType;
+                                .Where(x => x.ComponentName == parent && (x.ComponentType == "Panel" || x.ComponentType == "Image") && x.AppID == ApplicationID).FirstOrDefault()?.ComponentType;
 
                     if (parentType == "Panel")
                     {
@@ -1731,6 +1731,8 @@ namespace Folio.Win
 
                             var target2 = SharedDataStructures.AppComponentsList
                                .Where(x => x.AppID == ApplicationID && x.ComponentType == controlType && x.ComponentName == controlName).FirstOrDefault();
+
+                            if (target2 == null) { continue; }
 
                             // Children get the same key and procedure with the same
                             // replace-on-duplicate rule as the panel.
@@ -2107,8 +2109,9 @@ namespace Folio.Win
                     // AllowDrop must be true for DragEnter and DragDrop to fire.
                     getPanel.AllowDrop = true;
 
-                    // These handlers are added without removing earlier ones, so each run adds
-                    // another subscription.
+                    // Earlier subscriptions are removed first, so each handler is attached once.
+                    getPanel.DragEnter -= Panel_DragEnter;
+                    getPanel.DragDrop -= Panel_DragDrop;
                     getPanel.DragEnter += Panel_DragEnter;
                     getPanel.DragDrop += Panel_DragDrop;
                 }
@@ -2118,24 +2121,20 @@ namespace Folio.Win
             {
                 #region
                 // The names default to the original type and value. With 651, each becomes the
-                // integer value of a 7004 variable as text; for example, 42 becomes "42".
+                // name from its 7004 definition line.
                 string x = prevtype;
                 string y = prevvalue;
 
                 if (integer2 == 651)
                 {
-                    x = Convert.ToInt32(SharedDataStructures.AppVariablesList.Where(a => a.AppID == SharedDataStructures.publishedApID && a.VariableTypeInteger == 1 && a.VariableName ==
-                    SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .Where(c => (c.ProcedureID == -1) && (c.CommandID == 7004) && c.ObjectID == integer4).FirstOrDefault().objectNameResolved)
-                        .FirstOrDefault().IntegerValue).ToString();
+                    x = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
+                        .Where(c => (c.ProcedureID == -1) && (c.CommandID == 7004) && c.ObjectID == integer4).FirstOrDefault().objectNameResolved;
                 }
 
                 if (integer3 == 651)
                 {
-                    y = Convert.ToInt32(SharedDataStructures.AppVariablesList.Where(a => a.AppID == SharedDataStructures.publishedApID && a.VariableTypeInteger == 1 && a.VariableName ==
-                    SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .Where(c => (c.ProcedureID == -1) && (c.CommandID == 7004) && c.ObjectID == integer5).FirstOrDefault().objectNameResolved)
-                        .FirstOrDefault().IntegerValue).ToString();
+                    y = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
+                        .Where(c => (c.ProcedureID == -1) && (c.CommandID == 7004) && c.ObjectID == integer5).FirstOrDefault().objectNameResolved;
 
                 }
 
@@ -2179,7 +2178,9 @@ namespace Folio.Win
 
                 if (getPanel != null)
                 {
-                    // Each run adds another MouseMove and GiveFeedback subscription.
+                    // Earlier MouseMove and GiveFeedback subscriptions are removed before adding.
+                    getPanel.MouseMove -= new MouseEventHandler(Image_MouseMove);
+                    getPanel.GiveFeedback -= new GiveFeedbackEventHandler(DragSource_GiveFeedback);
                     getPanel.MouseMove += new MouseEventHandler(Image_MouseMove);
                     getPanel.GiveFeedback += new GiveFeedbackEventHandler(DragSource_GiveFeedback);
                 }
@@ -2210,8 +2211,10 @@ namespace Folio.Win
 
                 if (getPanel != null)
                 {
-                    // AllowDrop enables the drag events; handlers accumulate on repeated runs.
+                    // AllowDrop enables the drag events; handlers are attached once.
                     getPanel.AllowDrop = true;
+                    getPanel.DragEnter -= Panel_DragIconEnter;
+                    getPanel.DragDrop -= new DragEventHandler(Panel_IconDrop);
                     getPanel.DragEnter += Panel_DragIconEnter;
                     getPanel.DragDrop += new DragEventHandler(Panel_IconDrop);
                 }
@@ -2229,8 +2232,8 @@ namespace Folio.Win
                 
                 if (getPanel != null)
                 {
-                    // MouseDown is added each run without removal, so the handler can fire more
-                    // than once.
+                    // MouseDown is removed before it is added, so the handler fires once.
+                    getPanel.MouseDown -= new MouseEventHandler(PanelMouseDown);
                     getPanel.MouseDown += new MouseEventHandler(PanelMouseDown);
                 }
                
@@ -2247,7 +2250,8 @@ namespace Folio.Win
 
                 if (getPanel != null)
                 {
-                    // MouseUp subscriptions accumulate the same way.
+                    // MouseUp is removed before it is added the same way.
+                    getPanel.MouseUp -= new MouseEventHandler(PanelMouseUp);
                     getPanel.MouseUp += new MouseEventHandler(PanelMouseUp);
                 }
                 #endregion
