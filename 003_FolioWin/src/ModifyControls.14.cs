@@ -16,24 +16,42 @@ namespace Folio.Win
             byte[] bytes = null;
 
             string commandQuery = "select File from "+Cachetablename+" where FileStorageKey = @fileLocation and UserID = @userId; ";
-            SharedLogics.coreShared.localConnection = new SQLiteConnection(SharedDataStructures.SQLiteConnectionString);
-            SharedLogics.coreShared.localConnection.Open();
-            SharedLogics.coreShared.command = new SQLiteCommand(commandQuery, SharedLogics.coreShared.localConnection);
-            // A null key is bound as SQL NULL, and "= NULL" never matches, so a null location
-            // always yields null.
-            SharedLogics.coreShared.command.Parameters.AddWithValue("@fileLocation", (object)fileLocation ?? DBNull.Value);
-            SharedLogics.coreShared.command.Parameters.AddWithValue("@userId", SharedDataStructures.user_id.ToString());
-            SQLiteDataReader reader = SharedLogics.coreShared.command.ExecuteReader();
-            // If several rows match, the last non-NULL File read wins; NULL entries never
-            // overwrite an earlier value.
-            while (reader.Read())
+            SQLiteConnection connection = new SQLiteConnection(SharedDataStructures.SQLiteConnectionString);
+            SharedLogics.coreShared.localConnection = connection;
+            SQLiteCommand command = null;
+            SQLiteDataReader reader = null;
+            try
             {
-                if (!reader.IsDBNull(reader.GetOrdinal("File")))
+                connection.Open();
+                command = new SQLiteCommand(commandQuery, connection);
+                SharedLogics.coreShared.command = command;
+                // A null key is bound as SQL NULL, and "= NULL" never matches, so a null location
+                // always yields null.
+                command.Parameters.AddWithValue("@fileLocation", (object)fileLocation ?? DBNull.Value);
+                command.Parameters.AddWithValue("@userId", SharedDataStructures.user_id.ToString());
+                reader = command.ExecuteReader();
+                // If several rows match, the last non-NULL File read wins; NULL entries never
+                // overwrite an earlier value.
+                while (reader.Read())
                 {
-                    bytes = (byte[])reader["File"];
+                    if (!reader.IsDBNull(reader.GetOrdinal("File")))
+                    {
+                        bytes = (byte[])reader["File"];
+                    }
                 }
             }
-            reader.Close();
+            finally
+            {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+                if (command != null)
+                {
+                    command.Dispose();
+                }
+                connection.Dispose();
+            }
             return bytes;
         }
     }
