@@ -172,10 +172,10 @@ namespace Folio.Win
                 parentComponentName = SharedDataStructures.AppComponentsList.Where(x => x.ComponentName == textBoxName && x.AppID == ApplicationID).FirstOrDefault()?.ParentNameResolved;          
                 if (!parentComponentName.Equals("Main Form") && !parentComponentName.Equals(""))
                 {
-                    // Take(1) limits the search to the first component in the whole list. A
-                    // parent's type is found only when that component is the parent; otherwise
-                    // parentComponentTypeInt stays 0 and the parent is searched for as a panel.
-                    parentComponentType = SharedDataStructures.AppComponentsList.Take(1).Where(x => x.ComponentName == type && x.AppID==ApplicationID).FirstOrDefault()?.ComponentType;
+                    // The parent's type is looked up by name among this application's components.
+                    // When it is not found, parentComponentTypeInt stays 0 and the parent is
+                    // searched for as a panel.
+                    parentComponentType = SharedDataStructures.AppComponentsList.Where(x => x.ComponentName == type && x.AppID==ApplicationID).FirstOrDefault()?.ComponentType;
 
                     if (parentComponentType == "Panel")
                     {
