@@ -198,6 +198,10 @@ namespace Folio.Win
 
                 //get textbox to move
                 var TextBoxItem = DrawControls.DrawTextboxAppProcedureListBox.FirstOrDefault(x => x.Tag.ToString() == textBoxName && Convert.ToInt32(x.AccessibleName) == ApplicationID);
+                if (TextBoxItem == null)
+                {
+                    return;
+                }
 
                 if (parent.Equals("Main Form") || parent.Equals(""))
                 {
@@ -1238,9 +1242,13 @@ namespace Folio.Win
 
 
                     // Add event handlers for the DragEnter and DragDrop events
+                    TextBoxItem.transparentTextBox1.DragEnter -= new System.Windows.Forms.DragEventHandler(
+                        this.TextBox_DragEnter);
                     TextBoxItem.transparentTextBox1.DragEnter += new System.Windows.Forms.DragEventHandler(
                         this.TextBox_DragEnter);
-                    // Each call subscribes both handlers with no removal first.
+                    // Earlier subscriptions are removed first.
+                    TextBoxItem.transparentTextBox1.DragDrop -= new System.Windows.Forms.DragEventHandler(
+                        this.TextBox_DragDrop);
                     TextBoxItem.transparentTextBox1.DragDrop += new System.Windows.Forms.DragEventHandler(
                         this.TextBox_DragDrop);
                 }
