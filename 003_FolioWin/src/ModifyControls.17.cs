@@ -81,10 +81,12 @@ namespace Folio.Win
         {
             var ffjMpeg = new FFMpegConverter();
             FileInfo fi = new FileInfo(fileName);
-            // The .ts file sits beside the source with the same base name, so two inputs named
-            // alike in one folder overwrite each other, and any existing .ts there is replaced by
-            // -y.
+            // The .ts file sits beside the source with the same base name (a unique name when the
+            // source is itself .ts), so two inputs named alike in one folder overwrite each other,
+            // and any existing .ts there is replaced by -y.
             string output = Path.Combine(fi.DirectoryName, Path.GetFileNameWithoutExtension(fileName) + ".ts");
+            if (string.Equals(output, fi.FullName, StringComparison.OrdinalIgnoreCase))
+                output = Path.Combine(fi.DirectoryName, Path.GetFileNameWithoutExtension(fileName) + "." + Guid.NewGuid().ToString("N") + ".ts");
             // Annex B start codes are required for H.264 in a transport stream; -c copy keeps this
             // lossless, so all clips must share codecs and parameters.
             ffjMpeg.Invoke($"-i \"{fileName}\" -c copy -bsf:v h264_mp4toannexb -f mpegts -y \"{output}\"");
