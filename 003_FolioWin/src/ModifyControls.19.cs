@@ -75,7 +75,7 @@ namespace Folio.Win{
                             // The new parent name is stored on the component record before the
                             // control is moved. The record is stored even if the control cannot be
                             // moved below.
-                            Folio.SharedDataStructure.SharedDataStructures.AppComponentsList.Where(x => x.ComponentType == componentName && x.AppID == applicationId).ToList().ForEach(c => c.ParentNameResolved = value);
+                            Folio.SharedDataStructure.SharedDataStructures.AppComponentsList.Where(x => x.ComponentName == componentName && x.AppID == applicationId).ToList().ForEach(c => c.ParentNameResolved = value);
 
                         string parent = "";
                         string Tag = "";
@@ -187,7 +187,7 @@ namespace Folio.Win{
                         }
                         // The visibility text is saved to String4 in the form it was read, not
                         // normalized.
-                        Folio.SharedDataStructure.SharedDataStructures.AppComponentsList.Where(x => x.ComponentType == componentName && x.AppID == applicationId).ToList().ForEach(c => c.String4 = tempV);
+                        Folio.SharedDataStructure.SharedDataStructures.AppComponentsList.Where(x => x.ComponentName == componentName && x.AppID == applicationId).ToList().ForEach(c => c.String4 = tempV);
 
                     }
                     else if (property == "Enable")
