@@ -63,7 +63,7 @@ namespace Folio.Win
                 newString3 = Type2;
             }
 
-            string string4_2 = property;
+            string string4_2 = string4;
 
             //Transaction Values/////
             string property1 = SharedLogics.ControlPropoties(integer1, 0, 0).property; //get correct property
@@ -562,15 +562,13 @@ namespace Folio.Win
                 {
                     if (parentIntType == 0)
                     {
-                        var textboxTest = DrawControls.DrawTextboxAppProcedureListBox.FirstOrDefault(f => f.Name == parent);
-                        
                         if (DrawControls.DrawPanelAppProcedureListBox.TryGetValue(ApplicationID, out List<PictureBox> panelList))
                         {
-                            var myPanel = panelList.FirstOrDefault(frm => frm.Name == parent);
+                            var myPanel = panelList.FirstOrDefault(frm => frm.Tag.ToString() == parent);
 
                             if (myPanel != null)
                             {
-                                textboxTest.Parent = myPanel;
+                                DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].Parent = myPanel;
                             }
                         }
                     }
@@ -1128,12 +1126,12 @@ namespace Folio.Win
                         // of double4 shows nothing.
                         int increment = Convert.ToInt32(double3);
 
-                        if (double4 == 2)
+                        if (double4 == 2 && increment != 0)
                         {
                             // Right-to-left pan: the first crop starts at the right edge of the
                             // bitmap (bitmap width minus box width) and steps left by increment.
                             // For example, a 500 px bitmap in a 200 px box with increment 50 gives
-                            // crops at 300, 250, … 0. An increment of 0 never ends this loop.
+                            // crops at 300, 250, … 0. An increment of 0 shows nothing.
                             for (int i = ((System.Drawing.Image)(Bitmap)gettingBitmap).Width - myImageWidth; i >= 0; i -= increment)
                             {
                                 if (i < 0)
@@ -1151,7 +1149,7 @@ namespace Folio.Win
                                 DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].Update();
                             }
                         }
-                        if (double4 == 1)
+                        if (double4 == 1 && increment != 0)
                         {
                             // Left-to-right pan over the same range, ending at an offset where the
                             // crop's right edge meets the bitmap's right edge. A bitmap narrower
@@ -1733,9 +1731,11 @@ namespace Folio.Win
 
                         SharedDataStructures.AppComponentsList.Where(q => q.AppID == ApplicationID && q.ProcedureID == ProcedureID2 && q.ComponentName == objectName && q.Command4Active == 1).ToList().ForEach(q => { q.Integer5 = value_int; });
 
-                        // These handlers are added without removing them first. Each repeat of
-                        // this command adds one more subscription.
+                        // These handlers are removed before they are added, so repeating this
+                        // command keeps exactly one subscription.
+                        DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseMove -= new System.Windows.Forms.MouseEventHandler(Image_MouseMove);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].MouseMove += new System.Windows.Forms.MouseEventHandler(Image_MouseMove);
+                        DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].GiveFeedback -= new GiveFeedbackEventHandler(DragSource_GiveFeedback);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].GiveFeedback += new GiveFeedbackEventHandler(DragSource_GiveFeedback);
                     }
                     else if (property == "Drag Drop")
@@ -1745,7 +1745,9 @@ namespace Folio.Win
                         // AllowDrop must be true or DragEnter and DragDrop never fire.
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].AllowDrop = true;
 
+                        DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].DragEnter -= new System.Windows.Forms.DragEventHandler(Image_DragEnter);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].DragEnter += new System.Windows.Forms.DragEventHandler(Image_DragEnter);
+                        DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].DragDrop -= new System.Windows.Forms.DragEventHandler(Image_DragDrop);
                         DrawControls.DrawImageAppProcedure2[ApplicationID][objectName].DragDrop += new System.Windows.Forms.DragEventHandler(Image_DragDrop);
                     }
                 }
