@@ -102,8 +102,8 @@ namespace Folio.Win
             }
             
             if (procToRun > 0) {
-                // The procedure is queued under the app id of the last matched component, not the
-                // one read from the control.
+                // The procedure is queued under the app id of the component matched here.
+                SharedDataStructures.AppID = imageItm.AppID;
                 SharedDataStructures.publishedApID = SharedDataStructures.AppID;
                 BaseCoreCtlr.CoreCtrl.queueProcedureLines2(procToRun, 0, 0);
             }
@@ -139,6 +139,7 @@ namespace Folio.Win
             }
             if (procToRun > 0)
             {
+                SharedDataStructures.AppID = imageItm.AppID;
                 SharedDataStructures.publishedApID = SharedDataStructures.AppID;
                 BaseCoreCtlr.CoreCtrl.queueProcedureLines2(procToRun, 0, 0);
             }
@@ -164,7 +165,10 @@ namespace Folio.Win
                     bitmap_.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
 
                     // Convert memory stream to Bitmap
-                    pngimgage = Image.FromStream(memoryStream);
+                    using (Image streamImage = Image.FromStream(memoryStream))
+                    {
+                        pngimgage = new Bitmap(streamImage);
+                    }
                 }
             }
             return pngimgage;
@@ -209,7 +213,7 @@ namespace Folio.Win
         }
         
         /// <summary>
-        /// Scales an image down to the container width while keeping its aspect ratio; an image
+        /// Scales an image down to fit the container while keeping its aspect ratio; an image
         /// already fitting both dimensions is returned unchanged.
         /// </summary>
         public Image resizeImage(Image image, Control container)
@@ -221,6 +225,11 @@ namespace Folio.Win
                 // For example, an 800 by 600 image in a 400 wide container has ratio 1.333, giving
                 // 400 by 300.
                 int newHeight = (int)(newWidth /aspectRatio); 
+                if (newHeight > container.Height)
+                {
+                    newHeight = container.Height;
+                    newWidth = (int)(newHeight * aspectRatio);
+                }
 
                 // The result is a new Bitmap; the source image is left to the caller.
                 return new Bitmap(image, newWidth, newHeight);
@@ -366,7 +375,6 @@ namespace Folio.Win
                         // reading ExceptionProcedureID from it cannot hit a null.
                         if (SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].Count(x =>x.CommandID == 6009 && x.Integer1 == 515) >0) 
                         {
-                            BaseCoreCtlr.CoreCtrl.queueProcedureLines2(mouseWhellUpEvent, 0, 0);
                             int procedure = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.CommandID == 6009 && x.Integer1 == 515).ExceptionProcedureID; 
                             if (procedure > 0) {
                                  // BeginInvoke defers the exception procedure until after this
@@ -415,6 +423,7 @@ namespace Folio.Win
                 }
 
                 if (procToRun > 0) {
+                    SharedDataStructures.AppID = imageItm.AppID;
                     SharedDataStructures.publishedApID = SharedDataStructures.AppID;
                     BaseCoreCtlr.CoreCtrl.queueProcedureLines2(procToRun, 0, 0);
                 }
@@ -463,7 +472,6 @@ namespace Folio.Win
                     {
                         if (SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].Count(x =>x.CommandID == 6020 && x.Integer1 == 515) >0) 
                         {
-                            BaseCoreCtlr.CoreCtrl.queueProcedureLines2(mouseWhellUpEvent, 0, 0);
                             int procedure = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.CommandID == 6020 && x.Integer1 == 515).ExceptionProcedureID; 
                             if (procedure > 0) {
                                  this.Form.BeginInvoke(new Action(() =>
