@@ -38,9 +38,8 @@ namespace Folio.Win
                     }
 
 
-                // FirstOrDefault is dereferenced directly, so a missing matching component throws
-                // NullReferenceException here rather than skipping the drag.
-                onDrag = SharedDataStructure.SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == pictureBox.Tag.ToString() && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID).OnDrag;
+                // A missing matching component leaves onDrag false, so the drag is skipped.
+                onDrag = SharedDataStructure.SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == pictureBox.Tag.ToString() && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID)?.OnDrag ?? false;
 
                 // The drag cursor is set only when the parent has cursor change enabled and the
                 // image itself allows dragging; otherwise the right press has no effect.
@@ -85,7 +84,7 @@ namespace Folio.Win
                             isSection = ac.MouseCursorChange;
                         }
 
-                    onDrag = SharedDataStructure.SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == pictureBox.Tag.ToString() && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID).OnDrag;
+                    onDrag = SharedDataStructure.SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == pictureBox.Tag.ToString() && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID)?.OnDrag ?? false;
 
                     if (isSection && onDrag)
                     {
@@ -130,7 +129,7 @@ namespace Folio.Win
                         isSection = ac.MouseCursorChange;
                     }
 
-                onDrag = SharedDataStructure.SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == pictureBox.Tag.ToString() && x.ComponentType == "Image" && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID).OnDrag;
+                onDrag = SharedDataStructure.SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == pictureBox.Tag.ToString() && x.ComponentType == "Image" && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID)?.OnDrag ?? false;
 
                 if (isSection && onDrag)
                 {
@@ -265,9 +264,9 @@ namespace Folio.Win
                     }
                 }
 
-                // This second lookup is not null-checked, so when no component matched above it
-                // throws instead of returning.
-                onDrag = SharedDataStructure.SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == pictureBox.Tag.ToString() && x.ComponentType == "Image" && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID).OnDrag;
+                // When no component matched above, this second lookup leaves onDrag false and
+                // nothing further happens.
+                onDrag = SharedDataStructure.SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == pictureBox.Tag.ToString() && x.ComponentType == "Image" && x.AppID == SharedDataStructure.SharedDataStructures.publishedApID)?.OnDrag ?? false;
 
                 if (isSection && onDrag)
                 {
