@@ -190,7 +190,7 @@ namespace Folio.Win
                             // The copy into a new Dictionary preserves insertion order for
                             // unmodified dictionaries, so "first match" follows the order in which
                             // entries were added.
-                            variableResolved = SharedLogics.CastDict(SharedDataStructures.dictionaryList[listIndex]).ToDictionary(entry => entry.Key, entry => entry.Value).FirstOrDefault(x => x.Value == valueValue).Key;
+                            variableResolved = SharedLogics.CastDict(SharedDataStructures.dictionaryList[listIndex]).ToDictionary(entry => entry.Key, entry => entry.Value).FirstOrDefault(x => object.Equals(x.Value, (object)valueValue)).Key;
                         }
                         else
                         {
@@ -366,7 +366,7 @@ namespace Folio.Win
 
                             // Reverse lookup by value, the same as the append branch. The key of
                             // the first matching entry is the result.
-                            variableResolved = SharedLogics.CastDict(SharedDataStructures.dictionaryList[listIndex]).ToDictionary(entry => entry.Key, entry => entry.Value).FirstOrDefault(x => x.Value == valueValue).Key;
+                            variableResolved = SharedLogics.CastDict(SharedDataStructures.dictionaryList[listIndex]).ToDictionary(entry => entry.Key, entry => entry.Value).FirstOrDefault(x => object.Equals(x.Value, (object)valueValue)).Key;
                         }
                         else
                         {
@@ -558,7 +558,7 @@ namespace Folio.Win
                                 valueValue = SharedLogics.getReaderValue(dictionaryData, 0);
                             }
 
-                            variableResolved = SharedLogics.CastDict(SharedDataStructures.dictionaryList[listIndex]).ToDictionary(entry => entry.Key, entry => entry.Value).FirstOrDefault(x => x.Value == valueValue).Key;
+                            variableResolved = SharedLogics.CastDict(SharedDataStructures.dictionaryList[listIndex]).ToDictionary(entry => entry.Key, entry => entry.Value).FirstOrDefault(x => object.Equals(x.Value, (object)valueValue)).Key;
                         }
                         else
                         {
@@ -705,9 +705,9 @@ namespace Folio.Win
                     {
                         if (property == "Insert Item")
                         {
-                            // propertyValue is still 0 in this branch, so the positioned overload
-                            // is the one called.
-                            if (propertyValue >= 0)
+                            // A usable index selects the positioned overload. Otherwise the
+                            // highlighted item is used (index -1), as in Remove Item.
+                            if (index >= 0)
                             {
                                 CustomBox.InsertItem(returnImage, index);
                             }
@@ -718,7 +718,7 @@ namespace Folio.Win
                         }
                         else if (property == "Update Item")
                         {
-                            if (propertyValue >= 0)
+                            if (index >= 0)
                             {
                                 CustomBox.UpdateItem(returnImage, index);
                             }
@@ -1557,6 +1557,7 @@ namespace Folio.Win
                         // handler on the control.
                         SharedDataStructures.AppComponentsList.Where(x => x.AppID == ApplicationID && x.ComponentName == imageListBoxName && x.ComponentType == controlType).ToList().ForEach(c => c.OnDoubleClick = calledProcedureID);
 
+                        CustomBox.CustomMouseDoubleClick -= new EventHandler<MouseEventArgs>(ImageListBoxItem_DoubleClick);
                         CustomBox.CustomMouseDoubleClick += new EventHandler<MouseEventArgs>(ImageListBoxItem_DoubleClick);
                     }
                 }
@@ -1579,6 +1580,8 @@ namespace Folio.Win
 
                     // MouseMove starts the drag and GiveFeedback controls the cursor while it
                     // runs. Both are needed for the cursor change.
+                    CustomBox.MouseMove -= new MouseEventHandler(ImageList_MouseMove);
+                    CustomBox.GiveFeedback -= new GiveFeedbackEventHandler(ImageListDragSource_GiveFeedback);
                     CustomBox.MouseMove += new MouseEventHandler(ImageList_MouseMove);
                     CustomBox.GiveFeedback += new GiveFeedbackEventHandler(ImageListDragSource_GiveFeedback);
                 }
@@ -1615,6 +1618,8 @@ namespace Folio.Win
                         // AllowDrop must be true, or Windows Forms never raises DragEnter or
                         // DragDrop for this control.
                         CustomBox.AllowDrop = true;
+                        CustomBox.DragEnter -= new DragEventHandler(ImageList_DragIconEnter);
+                        CustomBox.DragDrop -= new DragEventHandler(ImageList_IconDrop);
                         CustomBox.DragEnter += new DragEventHandler(ImageList_DragIconEnter);
                         CustomBox.DragDrop += new DragEventHandler(ImageList_IconDrop);
 
@@ -1644,6 +1649,8 @@ namespace Folio.Win
                         // Drops are enabled here, so the web-file drag handlers receive DragEnter
                         // and DragDrop.
                         CustomBox.AllowDrop = true;
+                        CustomBox.DragEnter -= new System.Windows.Forms.DragEventHandler(WebView_DragEnter);
+                        CustomBox.DragDrop -= new DragEventHandler(WebView_DragDrop);
                         CustomBox.DragEnter += new System.Windows.Forms.DragEventHandler(WebView_DragEnter);
                         CustomBox.DragDrop += new DragEventHandler(WebView_DragDrop);
                     }
