@@ -116,7 +116,7 @@ namespace Folio.Win
                     // call below passes the same 1.
                     int variableTypeNumber = 1;
                     int variableExists = SharedDataStructures.AppVariablesList.Count(x => x.VariableName == variableName && x.VariableTypeInteger == variableTypeNumber && x.AppID == SharedDataStructures.publishedApID);
-                    MessageBox.Show(dropRowNumber.ToString());
+                    Console.WriteLine(dropRowNumber.ToString());
 
                     // The row number is inserted when no matching variable exists and updated
                     // otherwise. This keeps a single record per name, type and app.
