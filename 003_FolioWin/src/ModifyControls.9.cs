@@ -294,12 +294,12 @@ namespace Folio.Win
                     parentName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].Where(x => x.ProcedureID == -1 
                     && x.CommandID == 6003 && x.ObjectID == parentID).FirstOrDefault().objectNameResolved;
                 }
-                // The label's own ComponentType is read, not the parent's, so the Panel and Image
-                // branches depend on what the label record holds. Any other type keeps
+                // The parent's ComponentType is read, so the Panel and Image branches depend on
+                // what the parent record holds. Any other type keeps
                 // exceptionCaused at 0 and is treated as a panel.
                 if (!parentName.Equals("Main Form") && !parentName.Equals(""))
                 {
-                    parentObjectType = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == labelName && x.AppID == ApplicationID)?.ComponentType;
+                    parentObjectType = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == parentName && x.AppID == ApplicationID)?.ComponentType;
                     if (parentObjectType == "Panel")
                     {
                         exceptionCaused = 0;
@@ -456,8 +456,8 @@ namespace Folio.Win
                     // missing component throws.
                     int dictionaryIndexValue = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == value && x.AppID == ApplicationID && x.ComponentType == "Dictionary").Integer1;
                     // integer3 1 is a reverse lookup: it finds the first key whose value matches.
-                    // The match is by reference, because both sides are object or dynamic, so
-                    // equal boxed numbers or distinct string instances do not match. With no match
+                    // The match uses object.Equals, so equal boxed numbers or distinct string
+                    // instances with the same text match. With no match
                     // the key is null and ToString throws.
                     if (integer3 == 1)
                     {
@@ -469,7 +469,7 @@ namespace Folio.Win
 
                         Console.WriteLine("value: " + valueValue);
 
-                        readerValue = dictionaryValues.FirstOrDefault(x => x.Value == valueValue).Key.ToString(); //Gets the Key From Value
+                        readerValue = dictionaryValues.FirstOrDefault(x => object.Equals(x.Value, (object)valueValue)).Key.ToString(); //Gets the Key From Value
 
                         Console.WriteLine("key: " + readerValue);
                     }
