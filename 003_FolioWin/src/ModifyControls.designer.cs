@@ -100,11 +100,12 @@ namespace Folio.Win
 
             if (objectId > 0)
             {
+                int lookupCommandId = commandId;
                 if (commandId == 9202 || commandId == 9203 || commandId == 9204)
                 {
-                    commandId = 9201;
+                    lookupCommandId = 9201;
                 }
-                ProcedurelinesClass ProcedureLinesItem2 = SharedDataStructures.ProcedurelinesDictionary[publishedApID].FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == commandId && x.ObjectID == objectId);
+                ProcedurelinesClass ProcedureLinesItem2 = SharedDataStructures.ProcedurelinesDictionary[publishedApID].FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == lookupCommandId && x.ObjectID == objectId);
                 timerName = ProcedureLinesItem2?.objectNameResolved;
 
                 Console.WriteLine(timerName);
