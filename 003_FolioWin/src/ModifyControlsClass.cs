@@ -191,6 +191,7 @@ namespace Folio.Win
                         // Every matching PDF variable gets the new bytes. The stamper is disposed
                         // first, at the end of the reader block, so ms holds the finished document
                         // when it is read.
+                        if (PdfBt.Length > 0)
                         SharedDataStructures.AppVariablesList.Where(x => x.VariableName == PDFName && x.VariableTypeInteger == 8 && x.AppID == SharedDataStructures.publishedApID).ToList().ForEach(c => c.PDFStream = PdfBt);
 
                     }
