@@ -319,7 +319,7 @@ namespace Folio.Win
                     Console.WriteLine(value);
                     // ParentNameResolved is written from value before parentId can replace the
                     // parent name below.
-                    SharedDataStructures.AppComponentsList.Where(x => x.ComponentType == componentName && x.AppID == applicationId).ToList().ForEach(c => c.ParentNameResolved = value);
+                    SharedDataStructures.AppComponentsList.Where(x => x.ComponentName == componentName && x.AppID == applicationId).ToList().ForEach(c => c.ParentNameResolved = value);
                     string parent = "";
                     string componentType = "";
 
@@ -828,7 +828,7 @@ namespace Folio.Win
                             Console.WriteLine("value: " + valueValue);
                             // If no entry matches, FirstOrDefault returns a default pair with a
                             // null key, and ToString then throws.
-                            var pair = wanted.FirstOrDefault(x => x.Value == valueValue);
+                            var pair = wanted.FirstOrDefault(x => object.Equals(x.Value, (object)valueValue));
                             readerValue = pair.Key.ToString();
 
                         }
