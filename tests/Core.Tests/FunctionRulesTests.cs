@@ -142,6 +142,9 @@ namespace Core.Tests
             Assert.Equal(8, Value("r"));
             core.setFloatMathOperation2((int)VariableTypes.VTYPES.INT, (int)VariableTypes.VTYPES.FLOAT, "r", App, 0, 0, "published", "a", "8", (int)ProcedureTypes.VARIABLE_DIVIDE, "double");
             Assert.Equal(0.5, Value("r"));
+            Var("big", "Integer", 5000000000L);
+            core.setFloatMathOperation2((int)VariableTypes.VTYPES.FLOAT, (int)VariableTypes.VTYPES.LINT, "r", App, 0, 0, "published", "1", "big", (int)ProcedureTypes.VARIABLE_ADD, "double");
+            Assert.Equal(5000000001d, Value("r"));
 
             int boolean = (int)VariableTypes.VTYPES.BOOLEAN, variable = (int)VariableTypes.VTYPES.VARIABLE;
             Var("on", "Boolean", true);
@@ -151,8 +154,8 @@ namespace Core.Tests
             Assert.True(core.setMathOperationBoolean(variable, boolean, "b", App, 0, 0, "published", "on", "true", (int)ProcedureTypes.BOOLEAN_AND, null));
             Assert.False(core.setMathOperationBoolean(variable, variable, "b", App, 0, 0, "published", "on", "off", (int)ProcedureTypes.BOOLEAN_AND, null));
 
-            Assert.Equal(new[] { false, true, true, true, false, false },
-                new[] { "==", "!=", "XOR", "NAND", "NOR", "&&" }.Select(op => core.BooleanComparison(1, 0, op)));
+            Assert.Equal(new[] { false, true, true, true, false, false, false, true },
+                new[] { "==", "!=", "XOR", "NAND", "NOR", "&&", "<", ">=" }.Select(op => core.BooleanComparison(1, 0, op)));
         }
 
         [Fact]

@@ -92,6 +92,19 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ALetterTypedIntoADigitsOnlyBoxIsNotKeptInTheRecord()
+        {
+            AppComponents record = SharedDataStructures.AppComponentsList.Single(x => x.AppID == App && x.ComponentType == "Textbox");
+            record.propotyID = 2;
+            TransparentTextBox box = DrawControls.DrawTextboxAppProcedureListBox.Single().transparentTextBox1;
+
+            box.Text = "12a";
+
+            Assert.Equal("", box.Text);
+            Assert.Equal("", record.String3);
+        }
+
+        [Fact]
         public void AModifyLineChangesTheDrawnLabel()
         {
             core.queueProcedureLines2(5);
@@ -111,6 +124,7 @@ namespace Core.Tests
 
             Assert.Equal("AppID: 2000@@ProcedureID: 6@@ProcedureLine: 4", Query("select errorProcedureLine_Info from history.loggingtablehistory where UserID = 1414"));
             Assert.Equal("127.0.0.1", Query("select IPAddress from history.errorreporting where UserID = 1414"));
+            Assert.Equal("1", Query("select count(*) from history.errorreporting where UserID = 1414 and `date` is not null and `time` is not null"));
             Query("delete from history.loggingtablehistory where UserID = 1414; delete from history.errorreporting where UserID = 1414");
         }
 

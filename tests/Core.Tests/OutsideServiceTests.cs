@@ -93,6 +93,12 @@ namespace Core.Tests
         {
             FolioSql.AddToAppVariables(App, "published", 1, "text15", "string", "Contoso", 0);
             Assert.Equal("https://www.contoso.example/", core.functions_String(13, double1: 661, double2: 5));
+
+            // A name that no held page matches gives no address, and no exception procedure.
+            SharedDataStructures.AppVariablesList.RemoveAll(x => x.AppID == App);
+            FolioSql.AddToAppVariables(App, "published", 1, "text15", "string", "zzqxvj", 0);
+            Assert.Null(core.functions_String(13, double1: 661, double2: 5, exceptionID: 31));
+            Assert.Empty(core.Queued);
         }
 
         [Fact]

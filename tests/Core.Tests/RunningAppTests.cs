@@ -52,6 +52,26 @@ namespace Core.Tests
             string page = PageText(pdf.PDFStream);
             Assert.Contains("(Second text)", page);
             Assert.Contains("(Stamped)", page);
+
+            // Page 5 (integer7 51: the page is double7) of a one-page document keeps the document and queues the
+            // exception procedure.
+            byte[] before = pdf.PDFStream;
+            using (var form = new CoreForm())
+            {
+                var core = new RecordingCore(form);
+                BaseCoreCtlr controller = BaseCoreCtlr.CoreCtrl;
+                BaseCoreCtlr.Init(core);
+                try
+                {
+                    new ModifyControls().modifyPDFItems("Invoice", 0, 9006, App, 10, 20, 0, 0, 5, 51, 51, 0, 0, 0, 51, 51, null, null, "Lost", 42);
+                }
+                finally
+                {
+                    BaseCoreCtlr.Init(controller);
+                }
+                Assert.Equal(new[] { 42 }, core.Queued);
+            }
+            Assert.Same(before, pdf.PDFStream);
         }
 
         [Fact]
@@ -161,6 +181,54 @@ namespace Core.Tests
                 Assert.True(panel.IsDisposed);
                 Assert.Equal(new[] { 1, 2 }, SharedDataStructures.AppRegistryList.Select(x => x.RunningID));
                 Assert.Equal(100200, SharedDataStructures.AppRegistryList[1].AppID);
+            }
+        }
+
+        [Theory]
+        [InlineData(Keys.OemPeriod, true)]  // the only other panel is a tray app's
+        [InlineData(Keys.OemPeriod, false)] // the current panel is the last
+        [InlineData(Keys.Oemcomma, true)]   // the current panel is the first
+        public void ControlPeriodAndCommaShowTheNextPublishedPanelOrKeepTheCurrentOne(Keys key, bool currentFirst)
+        {
+            var current = new CustomPanel { Tag = "5", AccessibleDescription = "published Apps" };
+            var other = new CustomPanel { Tag = "6", AccessibleDescription = currentFirst ? "Tray Apps" : "published Apps", Visible = false };
+            DrawControls.NewPanel2.Clear();
+            DrawControls.NewPanel2.AddRange(currentFirst ? new[] { current, other } : new[] { other, current });
+            SharedDataStructures.publishedApID = SharedDataStructures.GlobalPublishedApID = 5;
+            var keyDown = typeof(BaseCore).GetMethod("Form_KeyDownAsync", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var press = new Thread(() => Inline.Run(() => keyDown.Invoke(Runtime<BaseCore>(), new object[] { null, new KeyEventArgs(Keys.Control | key) }))) { IsBackground = true };
+            try
+            {
+                press.Start();
+                Assert.True(press.Join(TimeSpan.FromSeconds(10)), "the key press did not return");
+                CustomPanel shown = currentFirst ? current : other;
+                Assert.True(shown.Visible);
+                Assert.Equal(Convert.ToInt32(shown.Tag), SharedDataStructures.GlobalPublishedApID);
+            }
+            finally
+            {
+                DrawControls.NewPanel2.Clear();
+            }
+        }
+
+        [Fact]
+        public void ASearchThatCannotReachTheServerLetsTheNextSearchRun()
+        {
+            string server = SharedDataStructures.connectionString;
+            using (var form = new CoreForm())
+            {
+                var core = new RecordingCore(form);
+                SharedDataStructures.connectionString = "Server=127.0.0.1;Port=1;User ID=none;Connect Timeout=1;";
+                try
+                {
+                    Inline.Run(() => core.searchNewItem("Issue Search", false, 0, App));
+                }
+                finally
+                {
+                    SharedDataStructures.connectionString = server;
+                }
+                var semaphore = (SemaphoreSlim)typeof(BaseCore).GetField("semaphore", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(core);
+                Assert.Equal(1, semaphore.CurrentCount);
             }
         }
 

@@ -299,6 +299,33 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ASearchRowOfPlatform21WithoutAnIconReachesTheClientsSearchTable()
+        {
+            var oldLocal = BaseCoreCtlr.localConnection;
+            BaseCoreCtlr.localConnection = new SQLiteConnection("Data Source=:memory:");
+            BaseCoreCtlr.localConnection.Open();
+            new SQLiteCommand("create table FileCache(AppID int, FileName text, FileType text, Integer1 int);" +
+                "insert into FileCache values (1001, 'Desktop Icons', 'table', 1), (1001, 'Search', 'table', 2);" +
+                "create table table1(UserID int, UserSpecificID int, Domain text);" +
+                "insert into table1 values (" + User + ", 1, 'issue12search');" +
+                "create table table2(UpdateID int, ActionID int, EntityName text, EntityNameResolved text, PlatformID int," +
+                " String1 text, String2 text, String3 text, Integer1 int, Integer2 int, IconFile blob);", BaseCoreCtlr.localConnection).ExecuteNonQuery();
+            Sql("insert into history.socialsearch(ActionID, PlatformID, EntityName, EntityNameResolved, String1) values (1, 21, 'Issue12 Search', @v, 'Issue12 Search')", "issue12search");
+            // A reload of the whole app (another test's) leaves loading stopped.
+            BaseCore.stopLoading = false;
+            try
+            {
+                typeof(BaseCore).GetMethod("fillSearchTable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(core, new object[] { App, 0, null, null });
+                Assert.Equal("1:21:", Local("select ActionID || ':' || PlatformID || ':' || ifnull(IconFile, '') from table2 where EntityNameResolved = 'issue12search'"));
+            }
+            finally
+            {
+                BaseCoreCtlr.localConnection.Close();
+                BaseCoreCtlr.localConnection = oldLocal;
+            }
+        }
+
+        [Fact]
         public void ASearchsStepsAreItsHistory()
         {
             core.InsertSearchName("Issue12 Search", false, 0);

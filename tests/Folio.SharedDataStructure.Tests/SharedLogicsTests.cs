@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using Xunit;
@@ -74,6 +75,26 @@ namespace Folio.SharedDataStructure.Tests
             Assert.Equal(SharedLogics.FileType.Icon, SharedLogics.GetFileType(new byte[] { 0x00, 0x00, 0x01, 0x00 }));
             Assert.Equal(SharedLogics.FileType.Unknown, SharedLogics.GetFileType(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0 }));
             Assert.Equal(SharedLogics.FileType.Unknown, SharedLogics.GetFileType(new byte[] { 0x89, 0x50, 0x4E }));
+
+            // The extension comes from a signature at the start of the bytes only.
+            Assert.Equal("png", SharedLogics.getTypeByStream(new byte[] { 0x89, 0x50, 0x4E, 0x47 }));
+            Assert.Null(SharedLogics.getTypeByStream(new byte[] { 0x00, 0x42, 0x4D, 0x00 }));
+        }
+
+        [Fact]
+        public void AReaderValueWithoutARowNumberComesFromTheCurrentRow()
+        {
+            SharedDataStructures.hashTable = new Dictionary<int, List<object>>
+            {
+                [1] = new List<object> { "first", 1 },
+                [2] = new List<object> { "second", 3 },
+            };
+            SharedDataStructures.dictionary = new Dictionary<string, int> { ["Name"] = 0, ["Count"] = 1 };
+            SharedDataStructures.readerQueryPointer = 2;
+
+            Assert.Equal("second", SharedLogics.getReaderValue("Name"));
+            Assert.Equal("first", SharedLogics.getReaderValue("Name", 1));
+            Assert.Equal(Tuple.Create(false, 3.0), SharedLogics.getReaderValueDouble("Count"));
         }
     }
 }

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using Folio.SharedDataStructure;
+using Folio.Win.CustomControls;
 using Xunit;
 
 namespace Folio.Win.Tests
@@ -31,6 +34,93 @@ namespace Folio.Win.Tests
         }
 
         class PasswordBox : PasswordTextBox { public int Style => CreateParams.Style; }
+
+        class TextList : CustomBitmapListbox
+        {
+            public void DoubleClickAt(int y) => OnMouseDoubleClick(new MouseEventArgs(MouseButtons.Left, 2, 10, y, 0));
+        }
+
+        class ImageList : CustomImageListBox
+        {
+            public void ClickAt(int y) => OnMouseClick(new MouseEventArgs(MouseButtons.Left, 1, 10, y, 0));
+        }
+
+        [Fact]
+        public void ListsPickTheRowDrawnUnderThePointerAndClearWithOneRow()
+        {
+            using (var texts = new TextList { VerticalBar = true })
+            using (var images = new ImageList { VerticalBar = true })
+            {
+                texts.ControlHeight = 200; // 7 rows of 25 px
+                for (int i = 0; i < 7; i++)
+                    texts.AddText("item" + i, 0);
+                texts.DoubleClickAt(160); // row 6 is drawn from y 150 to 175
+                Assert.Equal("item6", texts.SelectedItem);
+
+                int doubleClicks = 0;
+                images.CustomMouseDoubleClick += (s, e) => doubleClicks++;
+                images.ControlHeight = 305;
+                for (int i = 0; i < 3; i++)
+                    images.AddImage(new Bitmap(10, 10));
+                images.ClickAt(103); // row 0 is drawn from y 6 to 106
+                Assert.Equal(0, doubleClicks);
+                Assert.Equal(0, images.HighlightItemIndex);
+
+                // One row high, with the scroll bar on.
+                texts.ControlHeight = 40;
+                images.ControlHeight = 50;
+                texts.ClearList();
+                images.ClearList();
+            }
+        }
+
+        [Fact]
+        public void ATimerNamedByItsObjectIdTakesTheNewInterval()
+        {
+            const int App = 4242;
+            SharedDataStructures.publishedApID = App;
+            SharedDataStructures.ProcedurelinesDictionary[App] = new List<ProcedurelinesClass>
+            {
+                new ProcedurelinesClass { ProcedureID = -1, CommandID = 9201, ObjectID = 3, objectNameResolved = "clock" },
+            };
+            var timer = new CustomTimer { Tag = "clock", AccessibleName = App.ToString(), Interval = 1000 };
+            DrawControls.DrawTimerAppProcedureListBox.Add(timer);
+            try
+            {
+                // 9202 with a literal (51): integer2 is the new interval.
+                new ModifyControls().DrawModifyTimer(9202, App, null, 0, 51, 250, 0, 0, 0, 3, 0);
+                Assert.Equal(250, timer.Interval);
+            }
+            finally
+            {
+                DrawControls.DrawTimerAppProcedureListBox.Remove(timer);
+                timer.Dispose();
+            }
+        }
+
+        [Fact]
+        public void APanWithAZeroStepEnds()
+        {
+            const int App = 4712;
+            DrawControls.DrawImageAppProcedure2[App] = new Dictionary<string, PictureBox> { ["Pic"] = new PictureBox { Width = 20, Height = 10 } };
+            var strip = new AppVariables { AppID = App, ProcedureID = 7, VariableName = "strip", ImageBitmap = new Bitmap(50, 10) };
+            SharedDataStructures.AppVariablesList.Add(strip);
+            try
+            {
+                // integer2 251 is LocalBitmapMove; double3 (the step) 0, double4 1 and 2 (the directions).
+                foreach (int direction in new[] { 1, 2 })
+                {
+                    var pan = Task.Run(() => new ModifyControls().drawModifyImageContainer(6001, App, 7, 0, null, "", "Pic", "Image", "strip", "", "",
+                        0, 0, 0, 251, 0, 0, 0, 0, 0, direction, 0, 0));
+                    Assert.True(pan.Wait(TimeSpan.FromSeconds(10)), "the pan never ended");
+                }
+            }
+            finally
+            {
+                DrawControls.DrawImageAppProcedure2.Remove(App);
+                SharedDataStructures.AppVariablesList.Remove(strip);
+            }
+        }
 
         [Fact]
         public void APasswordBoxAsksForAMaskedEdit()
