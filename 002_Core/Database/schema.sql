@@ -616,7 +616,7 @@ BEGIN
   SET ContactIDOut = IFNULL((SELECT MIN(ContactID) FROM accounting.contacts WHERE CompanyID = CompanyIDIn), 0);
 END //
 DELIMITER ;
--- Error reports and their history (issue 14).
+-- Error reports and their history.
 -- errorreporting: one row per failed procedure line (ReportError.reportError, columns from its comment), written
 -- through ConnectionStrings:MySqlServer, whose Database=history names this database.
 CREATE DATABASE IF NOT EXISTS history;

@@ -78,7 +78,7 @@ namespace Core.Tests
         public void ATemporaryPasswordEmailIsWrittenWithItsRecipientAndText()
         {
             string folder = Program.AppSettings["Mail:Folder"] is string f && f.Length > 0 ? f : Path.Combine(Path.GetTempPath(), "folio-mail");
-            string recipient = "issue15-" + Guid.NewGuid().ToString("N") + "@example.com";
+            string recipient = "temporary-password-" + Guid.NewGuid().ToString("N") + "@example.com";
             typeof(BaseCore).GetMethod("sendTempPasswordEmail", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(core, new object[] { recipient, "ann15", "Tmp-4711", "5" });
 

@@ -18,7 +18,7 @@ namespace Core.Tests
 {
     /// <summary>
     /// The jobs that reach the server database (002_Core/Database/schema.sql) on the MariaDB of .ci/run,
-    /// as user 912012 (rows of that user and of names holding "issue12" are removed afterwards).
+    /// as user 912012 (rows of that user and of names holding "sample" are removed afterwards).
     /// </summary>
     [Collection("Program")]
     public class ServerDatabaseTests : IDisposable
@@ -46,13 +46,13 @@ namespace Core.Tests
 
         public void Dispose()
         {
-            Sql("delete from history.users where UserName like 'issue12%';" +
+            Sql("delete from history.users where UserName like 'sample%';" +
                 "delete from history.usersessions where UserID = @v; delete from dbo.userlogouts where UserID = @v;" +
                 "delete from valuesdb.userdesktop where UserID = @v; delete from history.sharedfiles where UserID = @v;" +
                 "delete from valuesdb.codinglines where UserID = @v; delete from centraldbset.appprocedurelines where UserID = @v;" +
-                "delete from centraldbset.publishedapps where UserID = @v; delete from centraldbset.appaliases where aliasnameresolved = 'issue12app';" +
-                "delete from centraldbset.domainleases where DomainNameResolved = 'issue12app'; delete from payments.cardpayments where UserID = @v;" +
-                "delete from history.socialsearch where EntityNameResolved = 'issue12search';", User);
+                "delete from centraldbset.publishedapps where UserID = @v; delete from centraldbset.appaliases where aliasnameresolved = 'sampleapp';" +
+                "delete from centraldbset.domainleases where DomainNameResolved = 'sampleapp'; delete from payments.cardpayments where UserID = @v;" +
+                "delete from history.socialsearch where EntityNameResolved = 'samplesearch';", User);
             SharedDataStructures.user_id = oldUser;
             SharedDataStructures.ProcedurelinesDictionary.Remove(App);
             SharedDataStructures.AppRegistryList.RemoveAll(x => x.RunningID == App);
@@ -82,7 +82,7 @@ namespace Core.Tests
             {
                 new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 1, CommandID = 7005, ObjectID = 1, objectNameResolved = "account" },
                 new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 2, CommandID = 7004, ObjectID = 2, objectNameResolved = "newUser" },
-                new ProcedurelinesClass { ProcedureID = 661, ProcedureLine = 1, CommandID = 7008, objectNameResolved = "account", Integer2 = 51, String3 = "Issue12 User" },
+                new ProcedurelinesClass { ProcedureID = 661, ProcedureLine = 1, CommandID = 7008, objectNameResolved = "account", Integer2 = 51, String3 = "Sample User" },
                 new ProcedurelinesClass { ProcedureID = 661, ProcedureLine = 2, CommandID = 7031, objectNameResolved = "newUser", Integer1 = 10, Double2 = 661 },
                 new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 3013 },
             };
@@ -91,7 +91,7 @@ namespace Core.Tests
             core.queueProcedureLines2(661);
             int id = NewUser();
             Assert.True(id > 0);
-            Assert.Equal("issue12user", Sql("call history.AccountInfo(@v)", id));
+            Assert.Equal("sampleuser", Sql("call history.AccountInfo(@v)", id));
             core.queueProcedureLines2(661);
             Assert.Equal(0, NewUser());
 
@@ -156,7 +156,7 @@ namespace Core.Tests
         public void APngLineOfAnOpenedAppStoresItsPictureUnderTheAppsOwnID()
         {
             const int Opened = 912024;
-            Sql("insert into centraldbset.publishedapps(AppID, AppVersion, String1, Active) values (@v, 1, 'issue24', 1);" +
+            Sql("insert into centraldbset.publishedapps(AppID, AppVersion, String1, Active) values (@v, 1, 'Opened app', 1);" +
                 "insert into centraldbset.publishedapps(AppID, AppVersion, ProcedureID, ProcedureLine, CommandID, String1, String2, String3, String4, String5)" +
                 " values (@v, 1, 14, 1, 9010, 'tulip.png', 'Literal Value', '64', 'Literal Value', '32')", Opened);
             int running = 0;
@@ -272,15 +272,15 @@ namespace Core.Tests
         [Fact]
         public void ACodingAppIsPublishedUnderItsDomainAsTheNextVersion()
         {
-            int domain = Convert.ToInt32(Sql("insert into centraldbset.domainleases(DomainName, DomainNameResolved) values ('Issue12 App', 'issue12app'); select last_insert_id()"));
+            int domain = Convert.ToInt32(Sql("insert into centraldbset.domainleases(DomainName, DomainNameResolved) values ('Sample App', 'sampleapp'); select last_insert_id()"));
             Sql("insert into valuesdb.codinglines(UserID, AppID, String1) values (@v, 912, 'coded')", User);
             Sql("insert into centraldbset.appprocedurelines(UserID, AppID, ProcedureID, ProcedureLine, CommandID, String1, OnResize) values " +
                 "(@v, 912, 0, 0, 0, 'coded', 4), (@v, 912, 3, 1, 6002, 'label text', 0)", User);
 
-            Run(4, new ProcedurelinesClass { ProcedureID = 4, ProcedureLine = 1, CommandID = 3014, String1 = "coded", String2 = "Issue12 App" });
+            Run(4, new ProcedurelinesClass { ProcedureID = 4, ProcedureLine = 1, CommandID = 3014, String1 = "coded", String2 = "Sample App" });
             core.queueProcedureLines2(4);
 
-            Assert.Equal("1:0:0:Issue12 App:4,1:3:1:label text:0,2:0:0:Issue12 App:4,2:3:1:label text:0", Sql(
+            Assert.Equal("1:0:0:Sample App:4,1:3:1:label text:0,2:0:0:Sample App:4,2:3:1:label text:0", Sql(
                 "select group_concat(concat_ws(':', AppVersion, ProcedureID, ProcedureLine, String1, OnResize) order by AppVersion, ProcedureID)" +
                 " from centraldbset.publishedapps where UserID = @v and AppID = " + domain, User));
             Assert.Equal(2, Convert.ToInt32(Sql("call centraldbset.clientBottomPublishedApps3(@v)", domain)));
@@ -291,10 +291,10 @@ namespace Core.Tests
         public void ASharedFilesRecordKeepsItsBlobReference()
         {
             var share = typeof(BaseCore).GetMethod("insertSharedFilesnew", BindingFlags.Instance | BindingFlags.NonPublic);
-            share.Invoke(core, new object[] { 77, "notes", "issue12-blob", "txt", 5, 120, "notes.txt", 0, false, null });
+            share.Invoke(core, new object[] { 77, "notes", "sample-blob", "txt", 5, 120, "notes.txt", 0, false, null });
 
-            Assert.Equal("77:txt:120:5", Sql("select concat_ws(':', DomainID, FileType, FileSize, FolderID) from history.sharedfiles where BlobStorageRefKey = 'issue12-blob'"));
-            Assert.Equal("issue12-blob", Sql("select BlobStorageRefKey from history.sharedfiles where idSharedFiles = @v",
+            Assert.Equal("77:txt:120:5", Sql("select concat_ws(':', DomainID, FileType, FileSize, FolderID) from history.sharedfiles where BlobStorageRefKey = 'sample-blob'"));
+            Assert.Equal("sample-blob", Sql("select BlobStorageRefKey from history.sharedfiles where idSharedFiles = @v",
                 Sql("select idSharedFiles from history.sharedfiles where UserID = @v", User)));
         }
 
@@ -307,16 +307,16 @@ namespace Core.Tests
             new SQLiteCommand("create table FileCache(AppID int, FileName text, FileType text, Integer1 int);" +
                 "insert into FileCache values (1001, 'Desktop Icons', 'table', 1), (1001, 'Search', 'table', 2);" +
                 "create table table1(UserID int, UserSpecificID int, Domain text);" +
-                "insert into table1 values (" + User + ", 1, 'issue12search');" +
+                "insert into table1 values (" + User + ", 1, 'samplesearch');" +
                 "create table table2(UpdateID int, ActionID int, EntityName text, EntityNameResolved text, PlatformID int," +
                 " String1 text, String2 text, String3 text, Integer1 int, Integer2 int, IconFile blob);", BaseCoreCtlr.localConnection).ExecuteNonQuery();
-            Sql("insert into history.socialsearch(ActionID, PlatformID, EntityName, EntityNameResolved, String1) values (1, 21, 'Issue12 Search', @v, 'Issue12 Search')", "issue12search");
+            Sql("insert into history.socialsearch(ActionID, PlatformID, EntityName, EntityNameResolved, String1) values (1, 21, 'Sample Search', @v, 'Sample Search')", "samplesearch");
             // A reload of the whole app (another test's) leaves loading stopped.
             BaseCore.stopLoading = false;
             try
             {
                 typeof(BaseCore).GetMethod("fillSearchTable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(core, new object[] { App, 0, null, null });
-                Assert.Equal("1:21:", Local("select ActionID || ':' || PlatformID || ':' || ifnull(IconFile, '') from table2 where EntityNameResolved = 'issue12search'"));
+                Assert.Equal("1:21:", Local("select ActionID || ':' || PlatformID || ':' || ifnull(IconFile, '') from table2 where EntityNameResolved = 'samplesearch'"));
             }
             finally
             {
@@ -328,12 +328,12 @@ namespace Core.Tests
         [Fact]
         public void ASearchsStepsAreItsHistory()
         {
-            core.InsertSearchName("Issue12 Search", false, 0);
-            core.InsertSearchNameWithURL(2, 1, "issue12search", "https://www.issue12search.com", 0);
+            core.InsertSearchName("Sample Search", false, 0);
+            core.InsertSearchNameWithURL(2, 1, "samplesearch", "https://www.samplesearch.com", 0);
 
             // The queries of searchNewItem (BaseCore.Methods.cs).
-            Assert.Equal(2L, Sql("Select count(*) from centraldbset.socialsearchhistory where EntityNameResolved = @v", "issue12search"));
-            Assert.Equal("https://www.issue12search.com", Sql("Select String1 from centraldbset.socialsearchhistory where EntityNameResolved = @v and ActionID = 2 and PlatformID =1 order by idSocialSearch desc limit 1;", "issue12search"));
+            Assert.Equal(2L, Sql("Select count(*) from centraldbset.socialsearchhistory where EntityNameResolved = @v", "samplesearch"));
+            Assert.Equal("https://www.samplesearch.com", Sql("Select String1 from centraldbset.socialsearchhistory where EntityNameResolved = @v and ActionID = 2 and PlatformID =1 order by idSocialSearch desc limit 1;", "samplesearch"));
         }
 
         [Theory]
@@ -345,14 +345,14 @@ namespace Core.Tests
                 createTransactionController.TestAnswer = request => new createTransactionResponse
                 {
                     messages = new messagesType { resultCode = messageTypeEnum.Ok },
-                    transactionResponse = new transactionResponse { transId = "issue12-tx", responseCode = "1", messages = new[] { new transactionResponseMessage { code = "1", description = "Approved" } } },
+                    transactionResponse = new transactionResponse { transId = "sample-tx", responseCode = "1", messages = new[] { new transactionResponseMessage { code = "1", description = "Approved" } } },
                 };
 
             // The shared connection is made once, with the connection string of that moment (another test swaps it for a while).
             SharedLogics.coreShared.con.ConnectionString = SharedDataStructures.connectionString;
             Run(9, new ProcedurelinesClass { ProcedureID = 9, ProcedureLine = 1, CommandID = 9997, String1 = "login", String2 = "key", Double1 = 12.5, String3 = "4111111111111111", String4 = "2030-12", String5 = "123" });
 
-            Assert.Equal(approved ? "12.50:1111:issue12-tx" : null,
+            Assert.Equal(approved ? "12.50:1111:sample-tx" : null,
                 Sql("select concat_ws(':', Amount, CardLastFour, Confirmation) from payments.cardpayments where UserID = @v", User));
         }
     }
