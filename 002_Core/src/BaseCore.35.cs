@@ -8,7 +8,7 @@ namespace Core
     // as well as components of a running app
     public partial class BaseCore : Folio.SharedDataStructure.BaseCoreCtlr
     {
-        private sealed partial class ou
+        private sealed partial class VariableFilters
         {
             // The captured locals the filters below read.
             public string string1, string2, string3, string4, string5, variableValue, variableName, parent;
@@ -16,7 +16,7 @@ namespace Core
             public double double1, double2, double7;
 
             /// <summary>
-            /// The filters in this class all close over fields of the same ou instance (string1 to
+            /// The filters in this class all close over fields of the same VariableFilters instance (string1 to
             /// string5, integer1 to integer6, double1, double2, double7, variableValue,
             /// variableName, parent). Each field must be set before the filter runs, because each
             /// comparison reads the field's value at the moment it is called, not when the filter

@@ -4,34 +4,34 @@ namespace Core;
 
 public partial class BaseCore : BaseCoreCtlr
 {
-    private sealed partial class pg
+    private sealed partial class LineFilters
     {
         /// <summary>
         /// Matches a query row by its left value and query name, limited to the published app. The
         /// same test recurs in most SQLConstruction predicates below, so a change to how queries
         /// are identified has to be made in each copy.
         /// </summary>
-        internal bool elx(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy5(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool ely(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy6(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool elz(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy7(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool ema(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy8(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emb(ProcedurelinesClass x)
+        internal bool Declaration1133OfObjectIDCopy2(ProcedurelinesClass x)
         {
             // Matches a procedure line by command and object. A ProcedureID of -1 restricts the
             // match to lines not attached to a real procedure; lines inside an actual procedure
@@ -39,72 +39,72 @@ public partial class BaseCore : BaseCoreCtlr
             return (x.ProcedureID == -1 && x.CommandID == 1133) && x.ObjectID == newObjectID;
         }
 
-        internal bool emc(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy9(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emd(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy10(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool eme(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy11(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emf(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy12(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emg(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy13(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emh(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy14(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emi(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy15(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emj(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy16(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emk(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy17(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool eml(SQLConstruction x)
+        internal bool AnyAppsQueryNamedObjectNameResolvedWithScopeLeftvalueCopy5(SQLConstruction x)
         {
             // Unlike most query predicates here, this one leaves out the AppID check, so a row
             // from any app with the same left value and query name also matches.
-            return x.LeftValue == efx.leftvalue && x.queryName == newObjectNameResolved;
+            return x.LeftValue == scope.leftvalue && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emm(SQLConstruction x)
+        internal bool AnyAppsQueryNamedObjectNameResolvedWithScopeLeftvalueCopy6(SQLConstruction x)
         {
             // Leaves out the AppID check, so a query with this left value and name in any app
             // matches.
-            return x.LeftValue == efx.leftvalue && x.queryName == newObjectNameResolved;
+            return x.LeftValue == scope.leftvalue && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emn(ProcedurelinesClass x)
+        internal bool Declaration1113OfObjectIDCopy2(ProcedurelinesClass x)
         {
             // Same shape as the 1133 match, for command 1113, keyed on newObjectID.
             return (x.ProcedureID == -1 && x.CommandID == 1113) && x.ObjectID == newObjectID;
         }
 
-        internal bool emo(ProcedurelinesClass x)
+        internal bool Declaration7005OfInteger4Copy2(ProcedurelinesClass x)
         {
             // Uses newInteger4 rather than newObjectID as the object key. Which of the new* fields
             // a predicate reads decides which stored value it looks up, so changing that field
@@ -112,20 +112,20 @@ public partial class BaseCore : BaseCoreCtlr
             return (x.ProcedureID == -1 && x.CommandID == 7005) && x.ObjectID == newInteger4;
         }
 
-        internal bool emp(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy18(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emq(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy19(SQLConstruction x)
         {
             // The same three conditions as the other query matches, tested in a different order.
             // The && operators short-circuit, but no condition has a side effect, so the order
             // does not change the result.
-            return (x.LeftValue == efx.leftvalue && x.queryName == newObjectNameResolved) && x.AppID == SharedDataStructures.publishedApID;
+            return (x.LeftValue == scope.leftvalue && x.queryName == newObjectNameResolved) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool emr(ProcedurelinesClass x)
+        internal bool Declaration7006OfInteger5Copy2(ProcedurelinesClass x)
         {
             // Command 7006 is keyed on newInteger5 here, while other 7006 predicates compare
             // against newInteger4 or one of the newDouble fields. The same command may be looked
@@ -133,196 +133,196 @@ public partial class BaseCore : BaseCoreCtlr
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newInteger5;
         }
 
-        internal bool ems(ProcedurelinesClass x)
+        internal bool Declaration7001OfInteger5Copy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7001) && x.ObjectID == newInteger5;
         }
 
-        internal bool emt(ProcedurelinesClass x)
+        internal bool Declaration7002OfInteger5Copy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7002) && x.ObjectID == newInteger5;
         }
 
-        internal bool emu(ProcedurelinesClass x)
+        internal bool Declaration7003OfInteger5Copy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7003) && x.ObjectID == newInteger5;
         }
 
-        internal bool emv(ProcedurelinesClass x)
+        internal bool Declaration7004OfInteger5Copy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7004) && x.ObjectID == newInteger5;
         }
 
-        internal bool emw(ProcedurelinesClass x)
+        internal bool Declaration7005OfInteger5Copy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7005) && x.ObjectID == newInteger5;
         }
 
-        internal bool emx(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy20(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool emy(SQLConstruction x)
-        {
-            // Leaves out the AppID check, so a same-named query from another app can match.
-            return x.LeftValue == efx.leftvalue && x.queryName == newObjectNameResolved;
-        }
-
-        internal bool emz(SQLConstruction x)
+        internal bool AnyAppsQueryNamedObjectNameResolvedWithScopeLeftvalueCopy7(SQLConstruction x)
         {
             // Leaves out the AppID check, so a same-named query from another app can match.
-            return x.LeftValue == efx.leftvalue && x.queryName == newObjectNameResolved;
+            return x.LeftValue == scope.leftvalue && x.queryName == newObjectNameResolved;
         }
 
-        internal bool ena(SQLConstruction x)
-        {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
-        }
-
-        internal bool enb(SQLConstruction x)
+        internal bool AnyAppsQueryNamedObjectNameResolvedWithScopeLeftvalueCopy8(SQLConstruction x)
         {
             // Leaves out the AppID check, so a same-named query from another app can match.
-            return x.LeftValue == efx.leftvalue && x.queryName == newObjectNameResolved;
+            return x.LeftValue == scope.leftvalue && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enc(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy21(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool end(SQLConstruction x)
+        internal bool AnyAppsQueryNamedObjectNameResolvedWithScopeLeftvalueCopy9(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            // Leaves out the AppID check, so a same-named query from another app can match.
+            return x.LeftValue == scope.leftvalue && x.queryName == newObjectNameResolved;
         }
 
-        internal bool ene(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy22(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enf(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy23(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool eng(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy24(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enh(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy25(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool eni(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy26(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enj(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy27(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enk(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy28(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enl(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy29(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enm(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy30(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enn(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy31(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool eno(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy32(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enp(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy33(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enq(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy34(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enr(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy35(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool ens(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy36(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool ent(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy37(SQLConstruction x)
         {
-            return (x.LeftValue == efx.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
         }
 
-        internal bool enu(ProcedurelinesClass x)
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy38(SQLConstruction x)
+        {
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+        }
+
+        internal bool QueryNamedObjectNameResolvedWithScopeLeftvalueCopy39(SQLConstruction x)
+        {
+            return (x.LeftValue == scope.leftvalue && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved;
+        }
+
+        internal bool Declaration1133OfObjectIDCopy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 1133) && x.ObjectID == newObjectID;
         }
 
-        internal bool env(SQLConstruction x)
+        internal bool QueryNamedObjectNameResolvedCopy3(SQLConstruction x)
         {
             // Matches on query name and app only, with no left value test, so any query of that
             // name in the published app qualifies whatever its left value.
             return x.queryName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool enw(SQLConstruction x)
+        internal bool UsersQuery1133NamedObjectNameResolved(SQLConstruction x)
         {
             // Scoped to the current user as well as the published app, and requires command 1133.
             // A row saved under another user id never matches, even when the name and app agree.
             return ((x.UserID == SharedDataStructures.user_id && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved) && x.CommandID == 1133;
         }
 
-        internal bool enx(SQLConstruction x)
+        internal bool UsersQuery1134NamedObjectNameResolved(SQLConstruction x)
         {
             // The same user and app scoping as the 1133 match above, but for command 1134. Rows
             // with the same name and different command ids stay separate.
             return ((x.UserID == SharedDataStructures.user_id && x.AppID == SharedDataStructures.publishedApID) && x.queryName == newObjectNameResolved) && x.CommandID == 1134;
         }
 
-        internal bool eny(AppVariables x)
+        internal bool VariableNamedObjectNameResolved(AppVariables x)
         {
             return x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool enz(AppVariables x)
+        internal bool VariableNamedObjectNameResolvedCopy2(AppVariables x)
         {
             return x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eoa(ProcedurelinesClass x)
+        internal bool Declaration1113OfObjectIDCopy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 1113) && x.ObjectID == newObjectID;
         }
 
-        internal bool eob(ProcedurelinesClass x)
+        internal bool Declaration1235OfObjectID(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 1235) && x.ObjectID == newObjectID;
         }
 
-        internal bool eoc(AppComponents x)
+        internal bool DictionaryComponentNamedObjectNameResolvedCopy2(AppComponents x)
         {
             // Matches only components of type "Dictionary" in the published app. A component with
             // the same name and another type is skipped, and the type string is compared exactly
@@ -330,7 +330,7 @@ public partial class BaseCore : BaseCoreCtlr
             return (x.ComponentName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.ComponentType == "Dictionary";
         }
 
-        internal bool eod(ProcedurelinesClass x)
+        internal bool Declaration1117OfDouble1Copy2(ProcedurelinesClass x)
         {
             // ObjectID is compared to newDouble1. Because that field is named as a double, the
             // comparison is presumably numeric and exact, so the stored object id has to equal the
@@ -338,99 +338,99 @@ public partial class BaseCore : BaseCoreCtlr
             return (x.ProcedureID == -1 && x.CommandID == 1117) && x.ObjectID == newDouble1;
         }
 
-        internal bool eoe(ProcedurelinesClass x)
+        internal bool Declaration7004OfInteger5Copy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7004) && x.ObjectID == newInteger5;
         }
 
-        internal bool eof(ProcedurelinesClass x)
+        internal bool Declaration1235OfObjectIDCopy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 1235) && x.ObjectID == newObjectID;
         }
 
-        internal bool eog(AppComponents x)
+        internal bool DictionaryComponentNamedObjectNameResolvedCopy3(AppComponents x)
         {
             return (x.ComponentName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.ComponentType == "Dictionary";
         }
 
-        internal bool eoh(ProcedurelinesClass x)
+        internal bool Declaration7004OfInteger2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7004) && x.ObjectID == newInteger2;
         }
 
-        internal bool eoi(ProcedurelinesClass x)
+        internal bool Declaration7004OfInteger5Copy4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7004) && x.ObjectID == newInteger5;
         }
 
-        internal bool eoj(ProcedurelinesClass x)
+        internal bool Declaration1235OfObjectIDCopy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 1235) && x.ObjectID == newObjectID;
         }
 
-        internal bool eok(AppComponents x)
+        internal bool DictionaryComponentNamedObjectNameResolvedCopy4(AppComponents x)
         {
             return (x.ComponentName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.ComponentType == "Dictionary";
         }
 
-        internal bool eol(ProcedurelinesClass x)
+        internal bool Declaration1235OfObjectIDCopy4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 1235) && x.ObjectID == newObjectID;
         }
 
-        internal bool eom(AppComponents x)
+        internal bool DictionaryComponentNamedObjectNameResolvedCopy5(AppComponents x)
         {
             return (x.ComponentName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.ComponentType == "Dictionary";
         }
 
-        internal bool eon(ProcedurelinesClass x)
+        internal bool Declaration9004OfInteger5(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 9004) && x.ObjectID == newInteger5;
         }
 
-        internal bool eoo(ProcedurelinesClass x)
+        internal bool Declaration8001OfInteger2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 8001) && x.ObjectID == newInteger2;
         }
 
-        internal bool eop(ProcedurelinesClass x)
+        internal bool Declaration7005OfInteger5Copy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7005) && x.ObjectID == newInteger5;
         }
 
-        internal bool eoq(ProcedurelinesClass x)
+        internal bool Declaration7006OfDouble1Copy2(ProcedurelinesClass x)
         {
             // One of several 7006 matches, each keyed on a different newDouble field. Keep each
             // paired with its own field, or the handlers look up the wrong object.
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newDouble1;
         }
 
-        internal bool eor(ProcedurelinesClass x)
+        internal bool Declaration7006OfDouble2Copy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newDouble2;
         }
 
-        internal bool eos(ProcedurelinesClass x)
+        internal bool Declaration7006OfDouble3Copy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newDouble3;
         }
 
-        internal bool eot(ProcedurelinesClass x)
+        internal bool Declaration7006OfDouble4Copy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newDouble4;
         }
 
-        internal bool eou(ProcedurelinesClass x)
+        internal bool Declaration7006OfDouble1Copy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newDouble1;
         }
 
-        internal bool eov(ProcedurelinesClass x)
+        internal bool Declaration7006OfDouble2Copy4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newDouble2;
         }
 
-        internal bool eow(ProcedurelinesClass x)
+        internal bool Declaration9100OfInteger5(ProcedurelinesClass x)
         {
             // Command 9100 is matched against newInteger5 here. Elsewhere it is keyed on
             // newInteger2, newInteger3 or newDouble5, depending on which captured value holds the
@@ -438,45 +438,45 @@ public partial class BaseCore : BaseCoreCtlr
             return (x.ProcedureID == -1 && x.CommandID == 9100) && x.ObjectID == newInteger5;
         }
 
-        internal bool eox(ProcedurelinesClass x)
+        internal bool Declaration7006OfDouble1Copy4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newDouble1;
         }
 
-        internal bool eoy(ProcedurelinesClass x)
+        internal bool Declaration7006OfDouble2Copy5(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newDouble2;
         }
 
-        internal bool eoz(ProcedurelinesClass x)
+        internal bool Declaration9004OfInteger5Copy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 9004) && x.ObjectID == newInteger5;
         }
 
-        internal bool epa(ProcedurelinesClass x)
+        internal bool Declaration9050OfInteger2(ProcedurelinesClass x)
         {
-            // Four identical 9050 predicates (epa through epd) read newInteger2. Each one sees
+            // Four identical 9050 predicates (Declaration9050OfInteger2 through Declaration9050OfInteger2Copy4) read newInteger2. Each one sees
             // whatever newInteger2 holds when it runs, so changing that field between calls
             // changes which line matches.
             return (x.ProcedureID == -1 && x.CommandID == 9050) && x.ObjectID == newInteger2;
         }
 
-        internal bool epb(ProcedurelinesClass x)
+        internal bool Declaration9050OfInteger2Copy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 9050) && x.ObjectID == newInteger2;
         }
 
-        internal bool epc(ProcedurelinesClass x)
+        internal bool Declaration9050OfInteger2Copy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 9050) && x.ObjectID == newInteger2;
         }
 
-        internal bool epd(ProcedurelinesClass x)
+        internal bool Declaration9050OfInteger2Copy4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 9050) && x.ObjectID == newInteger2;
         }
 
-        internal bool epe(ProcedurelinesClass x)
+        internal bool Declaration9100OfInteger2Copy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 9100) && x.ObjectID == newInteger2;
         }
@@ -485,20 +485,20 @@ public partial class BaseCore : BaseCoreCtlr
         /// Stores newCalledProcedureID in the line's OnResize slot. Whatever value that field holds
         /// at the call is written unchanged, including one that was never set.
         /// </summary>
-        internal void epf(ProcedurelinesClass c)
+        internal void SetOnResizeToCalledProcedureID(ProcedurelinesClass c)
         {
             c.OnResize = newCalledProcedureID;
         }
 
         /// <summary>
-        /// epg and eph are identical; both set onDoubleClick to newCalledProcedureID.
+        /// SetOnDoubleClickToCalledProcedureID and SetOnDoubleClickToCalledProcedureIDCopy2 are identical; both set onDoubleClick to newCalledProcedureID.
         /// </summary>
-        internal void epg(ProcedurelinesClass c)
+        internal void SetOnDoubleClickToCalledProcedureID(ProcedurelinesClass c)
         {
             c.onDoubleClick = newCalledProcedureID;
         }
 
-        internal void eph(ProcedurelinesClass c)
+        internal void SetOnDoubleClickToCalledProcedureIDCopy2(ProcedurelinesClass c)
         {
             c.onDoubleClick = newCalledProcedureID;
         }
@@ -507,7 +507,7 @@ public partial class BaseCore : BaseCoreCtlr
         /// Assigns the activate handler. The value written is whatever newCalledProcedureID holds
         /// when this runs.
         /// </summary>
-        internal void epi(ProcedurelinesClass c)
+        internal void SetOnActivateToCalledProcedureID(ProcedurelinesClass c)
         {
             c.onActivate = newCalledProcedureID;
         }
@@ -515,7 +515,7 @@ public partial class BaseCore : BaseCoreCtlr
         /// <summary>
         /// Assigns the language-change handler procedure id.
         /// </summary>
-        internal void epj(ProcedurelinesClass c)
+        internal void SetOnLanguageChangeToCalledProcedureID(ProcedurelinesClass c)
         {
             c.OnLanguageChange = newCalledProcedureID;
         }
@@ -524,17 +524,17 @@ public partial class BaseCore : BaseCoreCtlr
         /// Sets the enter handler. The leave handler is assigned separately below, so setting one
         /// leaves the other unchanged.
         /// </summary>
-        internal void epk(ProcedurelinesClass c)
+        internal void SetOnEnterToCalledProcedureID(ProcedurelinesClass c)
         {
             c.onEnter = newCalledProcedureID;
         }
 
-        internal void epl(ProcedurelinesClass c)
+        internal void SetOnLeaveToCalledProcedureID(ProcedurelinesClass c)
         {
             c.onLeave = newCalledProcedureID;
         }
 
-        internal bool epm(ProcedurelinesClass x)
+        internal bool Declaration7005OfInteger3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7005) && x.ObjectID == newInteger3;
         }
@@ -543,7 +543,7 @@ public partial class BaseCore : BaseCoreCtlr
         /// Assigns the procedure called on mtable update. The matching query id is set by the next
         /// method from a different field.
         /// </summary>
-        internal void epn(ProcedurelinesClass c)
+        internal void SetOnMtableUpdateToCalledProcedureID(ProcedurelinesClass c)
         {
             c.onMtableUpdate = newCalledProcedureID;
         }
@@ -552,7 +552,7 @@ public partial class BaseCore : BaseCoreCtlr
         /// Takes its value from newInteger2, not from newCalledProcedureID, so the query id and the
         /// update procedure come from separate captured fields.
         /// </summary>
-        internal void epo(ProcedurelinesClass c)
+        internal void SetOnMtableQueryIDToInteger2(ProcedurelinesClass c)
         {
             c.onMtableQueryID = newInteger2;
         }
@@ -561,82 +561,82 @@ public partial class BaseCore : BaseCoreCtlr
         /// Stores newCalledProcedureID in the lanuchFileManager member, under that name as it
         /// stands.
         /// </summary>
-        internal void epp(ProcedurelinesClass c)
+        internal void SetLanuchFileManagerToCalledProcedureID(ProcedurelinesClass c)
         {
             c.lanuchFileManager = newCalledProcedureID;
         }
 
-        internal bool epq(ProcedurelinesClass x)
+        internal bool Declaration6020OfObjectID(ProcedurelinesClass x)
         {
             // Matches unattached lines with command 6020 for the current object.
             return (x.ProcedureID == -1 && x.CommandID == 6020) && x.ObjectID == newObjectID;
         }
 
-        internal bool epr(ProcedurelinesClass x)
+        internal bool Declaration6001OfObjectID(ProcedurelinesClass x)
         {
             // Matches unattached lines with command 6001 for the current object.
             return (x.ProcedureID == -1 && x.CommandID == 6001) && x.ObjectID == newObjectID;
         }
 
-        internal bool eps(ProcedurelinesClass x)
+        internal bool Declaration9100OfInteger3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 9100) && x.ObjectID == newInteger3;
         }
 
-        internal bool ept(ProcedurelinesClass x)
+        internal bool Declaration7005OfInteger4Copy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7005) && x.ObjectID == newInteger4;
         }
 
-        internal bool epu(ProcedurelinesClass x)
+        internal bool Declaration9100OfDouble5(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 9100) && x.ObjectID == newDouble5;
         }
 
-        internal bool epv(AppComponents x)
+        internal bool ImageListboxComponentNamedObjectNameResolved(AppComponents x)
         {
             // Restricted to "ImageListbox" components. The comparison is ordinal and
             // case-sensitive, so a stored type with different casing does not match.
             return (x.AppID == SharedDataStructures.publishedApID && x.ComponentType == "ImageListbox") && x.ComponentName == newObjectNameResolved;
         }
 
-        internal bool epw(AppComponents x)
+        internal bool ImageComponentNamedObjectNameResolved(AppComponents x)
         {
             // Restricted to "Image" components. An "ImageListbox" of the same name does not match,
             // because string equality is exact rather than a prefix test.
             return (x.AppID == SharedDataStructures.publishedApID && x.ComponentType == "Image") && x.ComponentName == newObjectNameResolved;
         }
 
-        internal bool epx(ProcedurelinesClass x)
+        internal bool DeclarationOfScopeCommandIDOfObjectIDCopy2(ProcedurelinesClass x)
         {
-            // The command id comes from efx.commandID instead of a literal, so this one predicate
-            // serves whatever command efx holds at the moment of the call.
-            return (x.ProcedureID == -1 && x.CommandID == efx.commandID) && x.ObjectID == newObjectID;
+            // The command id comes from scope.commandID instead of a literal, so this one predicate
+            // serves whatever command scope holds at the moment of the call.
+            return (x.ProcedureID == -1 && x.CommandID == scope.commandID) && x.ObjectID == newObjectID;
         }
 
-        internal bool epy(AppVariables x)
+        internal bool VariableOfTypeCode2NamedObjectNameResolved(AppVariables x)
         {
             // Only variables with VariableTypeInteger 2 in the published app match, so a
             // same-named variable of another type is ignored.
             return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == 2) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool epz(ProcedurelinesClass x)
+        internal bool DeclarationOfScopeCommandIDOfObjectIDCopy3(ProcedurelinesClass x)
         {
-            return (x.ProcedureID == -1 && x.CommandID == efx.commandID) && x.ObjectID == newObjectID;
+            return (x.ProcedureID == -1 && x.CommandID == scope.commandID) && x.ObjectID == newObjectID;
         }
 
-        internal bool eqa(AppVariables x)
+        internal bool VariableOfTypeCode2NamedObjectNameResolvedCopy2(AppVariables x)
         {
             return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == 2) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqb(ProcedurelinesClass x)
+        internal bool DeclarationOfScopeCommandIDOfObjectIDCopy4(ProcedurelinesClass x)
         {
-            return (x.ProcedureID == -1 && x.CommandID == efx.commandID) && x.ObjectID == newObjectID;
+            return (x.ProcedureID == -1 && x.CommandID == scope.commandID) && x.ObjectID == newObjectID;
         }
 
-        internal bool eqc(AppVariables x)
+        internal bool VariableOfTypeCode2NamedObjectNameResolvedCopy3(AppVariables x)
         {
             return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == 2) && x.AppID == SharedDataStructures.publishedApID;
         }
@@ -645,32 +645,32 @@ public partial class BaseCore : BaseCoreCtlr
         /// Matches by name and app with no type filter, so a variable of any type with that name
         /// qualifies.
         /// </summary>
-        internal bool eqd(AppVariables x)
+        internal bool VariableNamedObjectNameResolvedCopy3(AppVariables x)
         {
             return x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqe(ProcedurelinesClass x)
+        internal bool DeclarationOfScopeCommandIDOfObjectIDCopy5(ProcedurelinesClass x)
         {
-            return (x.ProcedureID == -1 && x.CommandID == efx.commandID) && x.ObjectID == newObjectID;
+            return (x.ProcedureID == -1 && x.CommandID == scope.commandID) && x.ObjectID == newObjectID;
         }
 
-        internal bool eqf(ProcedurelinesClass x)
-        {
-            return (x.ProcedureID == -1 && x.CommandID == 7004) && x.ObjectID == newInteger5;
-        }
-
-        internal bool eqg(ProcedurelinesClass x)
-        {
-            return (x.ProcedureID == -1 && x.CommandID == efx.commandID) && x.ObjectID == newObjectID;
-        }
-
-        internal bool eqh(ProcedurelinesClass x)
+        internal bool Declaration7004OfInteger5Copy5(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7004) && x.ObjectID == newInteger5;
         }
 
-        internal bool eqi(ProcedurelinesClass x)
+        internal bool DeclarationOfScopeCommandIDOfObjectIDCopy6(ProcedurelinesClass x)
+        {
+            return (x.ProcedureID == -1 && x.CommandID == scope.commandID) && x.ObjectID == newObjectID;
+        }
+
+        internal bool Declaration7004OfInteger5Copy6(ProcedurelinesClass x)
+        {
+            return (x.ProcedureID == -1 && x.CommandID == 7004) && x.ObjectID == newInteger5;
+        }
+
+        internal bool Declaration7005OfInteger5Copy4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7005) && x.ObjectID == newInteger5;
         }
@@ -679,7 +679,7 @@ public partial class BaseCore : BaseCoreCtlr
         /// Matches any component with this name in any app, with no app or type filter. If names
         /// repeat across apps, the first match found by the caller wins.
         /// </summary>
-        internal bool eqj(AppComponents x)
+        internal bool AnyAppsComponentNamedObjectNameResolved(AppComponents x)
         {
             return x.ComponentName == newObjectNameResolved;
         }
@@ -688,7 +688,7 @@ public partial class BaseCore : BaseCoreCtlr
         /// Keyed on newString4 rather than newObjectNameResolved, so it finds a second, separately
         /// named variable.
         /// </summary>
-        internal bool eqk(AppVariables x)
+        internal bool VariableNamedString4(AppVariables x)
         {
             return x.VariableName == newString4 && x.AppID == SharedDataStructures.publishedApID;
         }
@@ -696,163 +696,163 @@ public partial class BaseCore : BaseCoreCtlr
         /// <summary>
         /// Same as the newString4 lookup above, but also requires VariableTypeInteger 2.
         /// </summary>
-        internal bool eql(AppVariables x)
+        internal bool VariableOfTypeCode2NamedString4(AppVariables x)
         {
             return (x.VariableName == newString4 && x.VariableTypeInteger == 2) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqm(AppVariables x)
+        internal bool VariableOfTypeCodeScopeVariableTypeNumberNamedObjectNameResolved(AppVariables x)
         {
-            // The required variable type comes from efx.variableTypeNumber, so the accepted type
-            // follows whatever efx holds at the call.
-            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == efx.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
+            // The required variable type comes from scope.variableTypeNumber, so the accepted type
+            // follows whatever scope holds at the call.
+            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == scope.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqn(AppComponents x)
-        {
-            return x.ComponentName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID;
-        }
-
-        internal bool eqo(AppComponents x)
+        internal bool ComponentNamedObjectNameResolved(AppComponents x)
         {
             return x.ComponentName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqp(AppVariables x)
+        internal bool ComponentNamedObjectNameResolvedCopy2(AppComponents x)
         {
-            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == efx.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
+            return x.ComponentName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqq(AppVariables x)
+        internal bool VariableOfTypeCodeScopeVariableTypeNumberNamedObjectNameResolvedCopy2(AppVariables x)
         {
-            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == efx.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
+            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == scope.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqr(ProcedurelinesClass x)
+        internal bool VariableOfTypeCodeScopeVariableTypeNumberNamedObjectNameResolvedCopy3(AppVariables x)
+        {
+            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == scope.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
+        }
+
+        internal bool Declaration7004OfInteger4Copy2(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7004) && x.ObjectID == newInteger4;
         }
 
-        internal bool eqs(ProcedurelinesClass x)
+        internal bool Declaration7005OfInteger4Copy4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7005) && x.ObjectID == newInteger4;
         }
 
-        internal bool eqt(AppComponents x)
+        internal bool AnyAppsComponentNamedObjectNameResolvedCopy2(AppComponents x)
         {
             return x.ComponentName == newObjectNameResolved;
         }
 
-        internal bool equ(AppVariables x)
+        internal bool VariableOfTypeCodeScopeVariableTypeNumberNamedObjectNameResolvedCopy4(AppVariables x)
         {
-            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == efx.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
+            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == scope.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqv(AppVariables x)
+        internal bool VariableOfTypeCodeScopeVariableTypeNumberNamedObjectNameResolvedCopy5(AppVariables x)
         {
-            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == efx.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
+            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == scope.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqw(AppVariables x)
+        internal bool VariableOfTypeCodeScopeVariableTypeNumberNamedObjectNameResolvedCopy6(AppVariables x)
         {
-            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == efx.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
+            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == scope.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqx(AppVariables x)
+        internal bool VariableNamedObjectNameResolvedCopy4(AppVariables x)
         {
             return x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqy(AppVariables x)
+        internal bool VariableOfTypeCodeScopeVariableTypeNumberNamedObjectNameResolvedCopy7(AppVariables x)
         {
-            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == efx.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
+            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == scope.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool eqz(AppComponents x)
+        internal bool AnyAppsComponentNamedObjectNameResolvedCopy3(AppComponents x)
         {
             return x.ComponentName == newObjectNameResolved;
         }
 
-        internal bool era(AppVariables x)
+        internal bool VariableOfTypeCodeScopeVariableTypeNumberNamedObjectNameResolvedCopy8(AppVariables x)
         {
-            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == efx.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
+            return (x.VariableName == newObjectNameResolved && x.VariableTypeInteger == scope.variableTypeNumber) && x.AppID == SharedDataStructures.publishedApID;
         }
 
-        internal bool erb(ProcedurelinesClass x)
+        internal bool DeclarationOfScopeCommandIDOfObjectIDCopy7(ProcedurelinesClass x)
         {
-            return (x.ProcedureID == -1 && x.CommandID == efx.commandID) && x.ObjectID == newObjectID;
+            return (x.ProcedureID == -1 && x.CommandID == scope.commandID) && x.ObjectID == newObjectID;
         }
 
-        internal bool erc(ProcedurelinesClass x)
+        internal bool Declaration7004OfDouble1Copy4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7004) && x.ObjectID == newDouble1;
         }
 
-        internal bool erd(AppVariables x)
+        internal bool VariableOfTypeCode3NamedObjectNameResolved(AppVariables x)
         {
             // Requires VariableTypeInteger 3. A variable with the same name and a different type
             // code is not found.
             return (x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.VariableTypeInteger == 3;
         }
 
-        internal bool ere(AppComponents x)
+        internal bool AnyAppsComponentNamedObjectNameResolvedCopy4(AppComponents x)
         {
             return x.ComponentName == newObjectNameResolved;
         }
 
-        internal bool erf(AppComponents x)
+        internal bool AnyAppsComponentNamedObjectNameResolvedCopy5(AppComponents x)
         {
             return x.ComponentName == newObjectNameResolved;
         }
 
-        internal bool erg(AppComponents x)
+        internal bool AnyAppsComponentNamedObjectNameResolvedCopy6(AppComponents x)
         {
             return x.ComponentName == newObjectNameResolved;
         }
 
-        internal bool erh(ProcedurelinesClass x)
+        internal bool Declaration7006OfInteger5Copy3(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newInteger5;
         }
 
-        internal bool eri(AppVariables x)
+        internal bool VariableOfTypeCode3NamedObjectNameResolvedCopy2(AppVariables x)
         {
             return (x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.VariableTypeInteger == 3;
         }
 
-        internal bool erj(AppVariables x)
+        internal bool VariableOfTypeCode3NamedObjectNameResolvedCopy3(AppVariables x)
         {
             return (x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.VariableTypeInteger == 3;
         }
 
-        internal bool erk(ProcedurelinesClass x)
+        internal bool Declaration7006OfInteger4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newInteger4;
         }
 
-        internal bool erl(AppVariables x)
+        internal bool VariableOfTypeCode3NamedObjectNameResolvedCopy4(AppVariables x)
         {
             return (x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.VariableTypeInteger == 3;
         }
 
-        internal bool erm(AppVariables x)
+        internal bool VariableOfTypeCode3NamedObjectNameResolvedCopy5(AppVariables x)
         {
             return (x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.VariableTypeInteger == 3;
         }
 
-        internal bool ern(AppVariables x)
+        internal bool VariableOfTypeCode3NamedObjectNameResolvedCopy6(AppVariables x)
         {
             return (x.VariableName == newObjectNameResolved && x.AppID == SharedDataStructures.publishedApID) && x.VariableTypeInteger == 3;
         }
 
-        internal bool ero(ProcedurelinesClass x)
+        internal bool Declaration7006OfInteger5Copy4(ProcedurelinesClass x)
         {
             return (x.ProcedureID == -1 && x.CommandID == 7006) && x.ObjectID == newInteger5;
         }
 
-        internal bool erp(ProcedurelinesClass x)
+        internal bool DeclarationOfScopeCommandIDOfObjectIDCopy8(ProcedurelinesClass x)
         {
-            return (x.ProcedureID == -1 && x.CommandID == efx.commandID) && x.ObjectID == newObjectID;
+            return (x.ProcedureID == -1 && x.CommandID == scope.commandID) && x.ObjectID == newObjectID;
         }
     }
 }

@@ -23,16 +23,16 @@ namespace Core
         /// </summary>
         public void HandleProcedure(List<ProcedurelinesClass> procedureList, courierWebserviceClient client)
         {
-            var efx = new ProcedureScope();
+            var scope = new ProcedureScope();
             foreach (ProcedurelinesClass line in procedureList)
             {
-                efx.commandID = line.CommandID;
-                efx.procedureID = line.ProcedureID;
-                efx.ObjectID = line.ObjectID;
-                efx.leftvalue = line.String1;
-                var pg = new pg
+                scope.commandID = line.CommandID;
+                scope.procedureID = line.ProcedureID;
+                scope.ObjectID = line.ObjectID;
+                scope.leftvalue = line.String1;
+                var filters = new LineFilters
                 {
-                    efx = efx,
+                    scope = scope,
                     newObjectID = line.ObjectID,
                     newObjectNameResolved = line.objectNameResolved,
                     newInteger2 = line.Integer2,
@@ -59,31 +59,31 @@ namespace Core
                     // Variables (ProcedureID -1): VariableTypeInteger 1 integer, 2 string (a date
                     // is kept as text, ModifyControlsClass.cs), 3 double, 5 boolean, 6 bitmap,
                     // 8 PDF, 9 colour.
-                    case 7004 when line.ProcedureID == -1: declareVariable(pg, line, "Integer", 1); break;
-                    case 7005 when line.ProcedureID == -1: declareVariable(pg, line, "String", 2); break;
-                    case 7006 when line.ProcedureID == -1: declareVariable(pg, line, "Double", 3); break;
-                    case 7007 when line.ProcedureID == -1: declareVariable(pg, line, "Boolean", 5); break;
-                    case 7001 when line.ProcedureID == -1: declareVariable(pg, line, "Date", 2); break;
+                    case 7004 when line.ProcedureID == -1: declareVariable(filters, line, "Integer", 1); break;
+                    case 7005 when line.ProcedureID == -1: declareVariable(filters, line, "String", 2); break;
+                    case 7006 when line.ProcedureID == -1: declareVariable(filters, line, "Double", 3); break;
+                    case 7007 when line.ProcedureID == -1: declareVariable(filters, line, "Boolean", 5); break;
+                    case 7001 when line.ProcedureID == -1: declareVariable(filters, line, "Date", 2); break;
                     case 9100 when line.ProcedureID == -1:
-                        if (!SharedDataStructures.AppVariablesList.Any(pg.eiu))
+                        if (!SharedDataStructures.AppVariablesList.Any(filters.BitmapVariableNamedObjectNameResolved))
                         {
                             addVariable(line, "Bitmap", 6);
                         }
                         break;
                     case 8501 when line.ProcedureID == -1:
-                        if (!SharedDataStructures.AppVariablesList.Any(pg.egu))
+                        if (!SharedDataStructures.AppVariablesList.Any(filters.BitmapListVariableNamedObjectNameResolved))
                         {
                             addVariable(line, "BitmapList", 0).ImageBitmapList = new List<object>();
                         }
                         break;
                     case 8301 when line.ProcedureID == -1:
-                        if (!SharedDataStructures.AppVariablesList.Any(pg.egp))
+                        if (!SharedDataStructures.AppVariablesList.Any(filters.VideoListVariableNamedObjectNameResolved))
                         {
                             addVariable(line, "VideoList", 0);
                         }
                         break;
                     case 9121 when line.ProcedureID == -1:
-                        if (!SharedDataStructures.AppVariablesList.Any(pg.ejy))
+                        if (!SharedDataStructures.AppVariablesList.Any(filters.PolygonAppVariableNamedObjectNameResolved))
                         {
                             AppVariables polygon = addVariable(line, "Polygon", 0);
                             polygon.AppType = "Polygon";
@@ -93,7 +93,7 @@ namespace Core
                     case 9050 when line.ProcedureID == -1:
                         // Colour: Double2..Double5 are red, green, blue, alpha (BaseCore.22.cs
                         // reads AppColor of the type 9 variable).
-                        if (!SharedDataStructures.AppVariablesList.Any(x => pg.eqd(x) && x.VariableTypeInteger == 9))
+                        if (!SharedDataStructures.AppVariablesList.Any(x => filters.VariableNamedObjectNameResolvedCopy3(x) && x.VariableTypeInteger == 9))
                         {
                             addVariable(line, "Color", 9).AppColor = new AppVariables.AppColorClass
                             {
@@ -112,13 +112,13 @@ namespace Core
 
                     // Components (ProcedureID -1).
                     case 8001 when line.ProcedureID == -1:
-                        if (!SharedDataStructures.AppComponentsList.Any(pg.ekx))
+                        if (!SharedDataStructures.AppComponentsList.Any(filters.FontComponentNamedObjectNameResolved))
                         {
                             addComponent(line, "Font", line.objectNameResolved);
                         }
                         break;
                     case 9123 when line.ProcedureID == -1:
-                        if (!SharedDataStructures.AppComponentsList.Any(pg.ekh))
+                        if (!SharedDataStructures.AppComponentsList.Any(filters.RectangleComponentNamedObjectNameResolved))
                         {
                             addComponent(line, "Rectangle", line.objectNameResolved);
                         }
@@ -126,7 +126,7 @@ namespace Core
                     case 1235 when line.ProcedureID == -1:
                         // A dictionary is a Dictionary<object, object> of dictionaryList (a 1235 line gives
                         // no key or value type); the component's Integer1 is its index there.
-                        if (!SharedDataStructures.AppComponentsList.Any(pg.egj))
+                        if (!SharedDataStructures.AppComponentsList.Any(filters.DictionaryComponentNamedObjectNameResolved))
                         {
                             SharedDataStructures.dictionaryList.Add((System.Collections.IDictionary)ConstructDictionary(typeof(object), typeof(object)));
                             addComponent(line, "Dictionary", line.objectNameResolved).Integer1 = SharedDataStructures.dictionaryList.Count - 1;
@@ -147,7 +147,7 @@ namespace Core
                     case 1134 when line.ProcedureID == -1:
                         // A row of a query's SQL construction: LeftValue String1, RightValue
                         // String2, TableName String3, Database String4, connectingString String5.
-                        if (!SharedDataStructures.SQLConstructionList.Any(x => pg.elk(x) && x.CommandID == line.CommandID))
+                        if (!SharedDataStructures.SQLConstructionList.Any(x => filters.QueryNamedObjectNameResolvedWithScopeLeftvalue(x) && x.CommandID == line.CommandID))
                         {
                             SharedDataStructures.SQLConstructionList.Add(new SQLConstruction
                             {
@@ -170,31 +170,31 @@ namespace Core
                     // Draw lines (ProcedureID -1) draw the control and register it.
                     case 6001:
                         drawControls.drawImage2(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.parent, line.ParentID);
-                        registerControl(pg, line, "Image");
+                        registerControl(filters, line, "Image");
                         break;
                     case 6002:
                         drawControls.DrawLabel2(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.Double5, line.parent, line.ParentID, line.ExceptionProcedureID);
-                        registerControl(pg, line, "Label");
+                        registerControl(filters, line, "Label");
                         break;
                     case 6003:
                         drawControls.drawPanel2(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.Double7, line.parent, line.ObjectID, line.ParentID);
-                        registerControl(pg, line, "Panel");
+                        registerControl(filters, line, "Panel");
                         break;
                     case 6004:
                         drawControls.drawBitmapTextbox(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.Double5, line.Double6, line.Double7, line.parent, line.ParentID);
-                        registerControl(pg, line, "Textbox");
+                        registerControl(filters, line, "Textbox");
                         break;
                     case 6010:
                         drawControls.drawCustomBitmapCombobox(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.Double5, line.Double6, line.Double7, line.parent, line.ParentID);
-                        registerControl(pg, line, "Combobox");
+                        registerControl(filters, line, "Combobox");
                         break;
                     case 6019:
                         drawControls.drawCustomListbox(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.Double5, line.Double6, line.Double7, line.parent, line.ParentID);
-                        registerControl(pg, line, "Listbox");
+                        registerControl(filters, line, "Listbox");
                         break;
                     case 6020:
                         drawControls.drawCustomImageListbox(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.Double5, line.Double6, line.Double7, line.parent, line.ParentID);
-                        registerControl(pg, line, "ImageListbox");
+                        registerControl(filters, line, "ImageListbox");
                         break;
                     case 6006:
                         drawControls.drawVideo2(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.parent, line.ParentID);
@@ -207,7 +207,7 @@ namespace Core
                         break;
                     case 9201:
                         drawControls.drawTimer2(line.CommandID, app, line.ProcedureID, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.String1, line.String2);
-                        registerControl(pg, line, "Timer");
+                        registerControl(filters, line, "Timer");
                         break;
                     case 9889:
                         drawControls.drawWebBrowser(line.CommandID, app, line.ProcedureID, line.ID, localConnection, line.objectNameResolved, line.Integer1, line.Integer2, line.Integer3, line.Integer4, line.Integer5, line.Integer6, line.Integer7, line.String1, line.String2, line.String4, line.Double1, line.Double2, line.Double3, line.Double4, line.parent, line.ParentID);
@@ -278,10 +278,10 @@ namespace Core
 
                     // Binds the app event coded in Integer1 to CalledProcedureID.
                     case 6041:
-                        bindAppEvent(pg, line, app);
+                        bindAppEvent(filters, line, app);
                         break;
 
-                    // Variables: assignment and joining (the handler whose filters are class ou),
+                    // Variables: assignment and joining (the handler whose filters are class VariableFilters),
                     // math and functions; the result goes to the variable objectNameResolved.
                     case CommandCodes.setVariable:
                         setVariable(line, app);
@@ -438,7 +438,7 @@ namespace Core
         /// </summary>
         private void setVariable(ProcedurelinesClass line, int app)
         {
-            var o = new ou { variableName = line.objectNameResolved, string3 = line.String3, integer5 = line.Integer5 };
+            var o = new VariableFilters { variableName = line.objectNameResolved, string3 = line.String3, integer5 = line.Integer5 };
             List<ProcedurelinesClass> lines = SharedDataStructures.ProcedurelinesDictionary[app];
             AppVariables target = SharedDataStructures.AppVariablesList.FirstOrDefault(o.MatchesNamedVariable2);
             object value = null;
@@ -481,7 +481,7 @@ namespace Core
         /// </summary>
         private void joinStrings(ProcedurelinesClass line, int app)
         {
-            var o = new ou { string1 = line.String1, string2 = line.String2, string3 = line.String3, string5 = line.String5 };
+            var o = new VariableFilters { string1 = line.String1, string2 = line.String2, string3 = line.String3, string5 = line.String5 };
             string joined = joinPart(o.string1, o.MatchesNamedVariable6, o.MatchesTypedVariable50, o.MatchesTypedVariable51)
                 + joinPart(o.string2, o.MatchesNamedVariable7, o.MatchesTypedVariable52, o.MatchesTypedVariable53)
                 + joinPart(o.string3, o.MatchesNamedVariable8, o.MatchesTypedVariable54, o.MatchesTypedVariable55)
@@ -518,10 +518,10 @@ namespace Core
         /// Adds the declared variable of this type to the published app unless one of that name
         /// and type is there.
         /// </summary>
-        private void declareVariable(pg pg, ProcedurelinesClass line, string variableType, int variableTypeNumber)
+        private void declareVariable(LineFilters filters, ProcedurelinesClass line, string variableType, int variableTypeNumber)
         {
-            pg.efx.variableTypeNumber = variableTypeNumber;
-            if (!SharedDataStructures.AppVariablesList.Any(pg.eqm))
+            filters.scope.variableTypeNumber = variableTypeNumber;
+            if (!SharedDataStructures.AppVariablesList.Any(filters.VariableOfTypeCodeScopeVariableTypeNumberNamedObjectNameResolved))
             {
                 addVariable(line, variableType, variableTypeNumber);
             }
@@ -550,9 +550,9 @@ namespace Core
         /// Registers a drawn control as a component of its type (the modify handlers keep its
         /// bounds, text and event procedures there), once per name.
         /// </summary>
-        private void registerControl(pg pg, ProcedurelinesClass line, string componentType)
+        private void registerControl(LineFilters filters, ProcedurelinesClass line, string componentType)
         {
-            if (!SharedDataStructures.AppComponentsList.Where(pg.eqn).Any(x => x.ComponentType == componentType))
+            if (!SharedDataStructures.AppComponentsList.Where(filters.ComponentNamedObjectNameResolved).Any(x => x.ComponentType == componentType))
             {
                 addComponent(line, componentType, line.objectNameResolved);
             }
@@ -564,19 +564,19 @@ namespace Core
         /// 0); the clock, coding, desktop and variable events go to the handlers that look up this
         /// line when they fire.
         /// </summary>
-        private void bindAppEvent(pg pg, ProcedurelinesClass line, int app)
+        private void bindAppEvent(LineFilters filters, ProcedurelinesClass line, int app)
         {
             List<ProcedurelinesClass> header = SharedDataStructures.ProcedurelinesDictionary[app].Where(x => x.ProcedureID == 0 && x.ProcedureLine == 0).ToList();
             switch (line.Integer1)
             {
-                case 523: header.ForEach(pg.epf); break;
-                case 502: header.ForEach(pg.epg); break;
-                case 528: header.ForEach(pg.epi); break;
-                case 524: header.ForEach(pg.epj); break;
-                case 511: header.ForEach(pg.epk); break;
-                case 512: header.ForEach(pg.epl); break;
-                case 542: header.ForEach(pg.epn); header.ForEach(pg.epo); break;
-                case 545: header.ForEach(pg.epp); break;
+                case 523: header.ForEach(filters.SetOnResizeToCalledProcedureID); break;
+                case 502: header.ForEach(filters.SetOnDoubleClickToCalledProcedureID); break;
+                case 528: header.ForEach(filters.SetOnActivateToCalledProcedureID); break;
+                case 524: header.ForEach(filters.SetOnLanguageChangeToCalledProcedureID); break;
+                case 511: header.ForEach(filters.SetOnEnterToCalledProcedureID); break;
+                case 512: header.ForEach(filters.SetOnLeaveToCalledProcedureID); break;
+                case 542: header.ForEach(filters.SetOnMtableUpdateToCalledProcedureID); header.ForEach(filters.SetOnMtableQueryIDToInteger2); break;
+                case 545: header.ForEach(filters.SetLanuchFileManagerToCalledProcedureID); break;
 
                 case 525:
                 case 526:
