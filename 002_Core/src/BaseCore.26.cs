@@ -39,10 +39,10 @@ namespace Core
                             var sqlCommand = "Select count(*) from " + tableName + " WHERE UserID = " + SharedDataStructures.user_id + " and Integer1 = " + currentAppID + ";";
                             using (var sqlCommandObj = new SQLiteCommand(sqlCommand, localConnection))
                             {
-                                var asd = Convert.ToInt32(sqlCommandObj.ExecuteScalar());
+                                var matchingRows = Convert.ToInt32(sqlCommandObj.ExecuteScalar());
                                 // Only an exact count of 1 counts as true. No match or duplicate
                                 // rows give false.
-                                returnValue = asd == 1;
+                                returnValue = matchingRows == 1;
                             }
                         }
                         else
@@ -389,11 +389,11 @@ namespace Core
                         // double2 is not positive, both leave the result false.
                         if (double2 > 0)
                         {
-                            var evenNumber = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == 7004 && x.ObjectID == double2).objectNameResolved;
-                            var aaa = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == evenNumber && x.AppID == SharedDataStructures.publishedApID && x.VariableTypeInteger == 1).IntegerValue;
+                            var numberName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == 7004 && x.ObjectID == double2).objectNameResolved;
+                            var number = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == numberName && x.AppID == SharedDataStructures.publishedApID && x.VariableTypeInteger == 1).IntegerValue;
                             // Convert.ToInt32 rounds a non-integer value before the parity test,
                             // so 2.5 becomes 2 and counts as even.
-                            if (Convert.ToInt32(aaa) % 2 == 0)
+                            if (Convert.ToInt32(number) % 2 == 0)
                             {
                                 returnValue = false;
 
@@ -407,9 +407,9 @@ namespace Core
                     case 32:
                         if (double2 > 0)
                         {
-                            var evenNumber = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == 7004 && x.ObjectID == double2).objectNameResolved;
-                            var aaa = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == evenNumber && x.AppID == SharedDataStructures.publishedApID && x.VariableTypeInteger == 1).IntegerValue;
-                            if (Convert.ToInt32(aaa) % 2 == 0)
+                            var numberName = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == 7004 && x.ObjectID == double2).objectNameResolved;
+                            var number = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == numberName && x.AppID == SharedDataStructures.publishedApID && x.VariableTypeInteger == 1).IntegerValue;
+                            if (Convert.ToInt32(number) % 2 == 0)
                             {
                                 returnValue = true;
                             }

@@ -235,20 +235,20 @@ namespace Core
                                     MySqlCommand cmd4 = new MySqlCommand(query, dbcon);
                                     cmd4.Parameters.AddWithValue("@MACAddress", Folio.SharedDataStructure.SharedDataStructures.macAddress);
                                     cmd4.ExecuteNonQuery();
-                                    string ufl = Convert.ToString(cmd4.ExecuteScalar());
-                                    if (string.IsNullOrEmpty(ufl))
+                                    string backgroundLocation = Convert.ToString(cmd4.ExecuteScalar());
+                                    if (string.IsNullOrEmpty(backgroundLocation))
                                     {
                                         query = "select BackgroundLocation from history.macaddressownershiphistory where Action = 3 and MACAddress=@MACAddress order by idMACAddressOwnershipHistory desc limit 1;";
                                         cmd4 = new MySqlCommand(query, dbcon);
                                         cmd4.Parameters.AddWithValue("@MACAddress", Folio.SharedDataStructure.SharedDataStructures.macAddress);
                                         cmd4.ExecuteNonQuery();
-                                        ufl = Convert.ToString(cmd4.ExecuteScalar());
-                                        ms = DownloadFromStreamDecryptedAsync("loginbackground", ufl, false);
+                                        backgroundLocation = Convert.ToString(cmd4.ExecuteScalar());
+                                        ms = DownloadFromStreamDecryptedAsync("loginbackground", backgroundLocation, false);
 
                                     }
                                     else
                                     {
-                                        ms = DownloadFromStreamDecryptedAsync(Folio.SharedDataStructure.SharedDataStructures.Azure_PersonalFileContainer, ufl, false);
+                                        ms = DownloadFromStreamDecryptedAsync(Folio.SharedDataStructure.SharedDataStructures.Azure_PersonalFileContainer, backgroundLocation, false);
 
                                     }
 
@@ -397,19 +397,19 @@ namespace Core
                                 MySqlCommand cmd4 = new MySqlCommand(query, dbcon);
                                 cmd4.Parameters.AddWithValue("@MACAddress", Folio.SharedDataStructure.SharedDataStructures.macAddress);
                                 cmd4.ExecuteNonQuery();
-                                string ufl = Convert.ToString(cmd4.ExecuteScalar());
-                                if (string.IsNullOrEmpty(ufl))
+                                string backgroundLocation = Convert.ToString(cmd4.ExecuteScalar());
+                                if (string.IsNullOrEmpty(backgroundLocation))
                                 {
                                     query = "select BackgroundLocation from history.macaddressownershiphistory where Action = 3 and MACAddress=@MACAddress order by idMACAddressOwnershipHistory desc limit 1;";
                                     cmd4 = new MySqlCommand(query, dbcon);
                                     cmd4.Parameters.AddWithValue("@MACAddress", Folio.SharedDataStructure.SharedDataStructures.macAddress);
                                     cmd4.ExecuteNonQuery();
-                                    ufl = Convert.ToString(cmd4.ExecuteScalar());
-                                    ms = DownloadFromStreamDecryptedAsync("loginbackground", ufl, false);
+                                    backgroundLocation = Convert.ToString(cmd4.ExecuteScalar());
+                                    ms = DownloadFromStreamDecryptedAsync("loginbackground", backgroundLocation, false);
                                 }
                                 else
                                 {
-                                    ms = DownloadFromStreamDecryptedAsync(Folio.SharedDataStructure.SharedDataStructures.Azure_PersonalFileContainer, ufl, false);
+                                    ms = DownloadFromStreamDecryptedAsync(Folio.SharedDataStructure.SharedDataStructures.Azure_PersonalFileContainer, backgroundLocation, false);
                                 }
                             }
                             using (var command = new System.Data.SQLite.SQLiteCommand(localConnection))
@@ -559,9 +559,9 @@ namespace Core
                         string query = "select BlobStorageRefKey from history.sharedfiles where idSharedFiles=@idSharedFiles  limit 1;";
                         MySqlCommand cmd4 = new MySqlCommand(query, dbcon);
                         cmd4.Parameters.AddWithValue("@idSharedFiles", string1);
-                        string ufl = Convert.ToString(cmd4.ExecuteScalar());
+                        string backgroundLocation = Convert.ToString(cmd4.ExecuteScalar());
                         MemoryStream ms = null;
-                        ms = DownloadFromStreamDecryptedAsync(Folio.SharedDataStructure.SharedDataStructures.Azure_PersonalFileContainer, ufl, false);
+                        ms = DownloadFromStreamDecryptedAsync(Folio.SharedDataStructure.SharedDataStructures.Azure_PersonalFileContainer, backgroundLocation, false);
 
                         bmp = new Bitmap(ms);
                         ms.Dispose();
