@@ -4,7 +4,7 @@
 
 CREATE DATABASE IF NOT EXISTS centraldbset;
 
--- The client releases: buildClientDatabase (BaseCore.8.cs) reads the row of its VersionName
+-- The client releases: buildClientDatabase (BaseCore.ClientDatabaseAndForm.cs) reads the row of its VersionName
 -- (BaseCore.VersionName); clientDB_VersionNumber is the schema version of the client's SQLite cache.
 CREATE TABLE IF NOT EXISTS centraldbset.versions (
   idversions INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
@@ -15,7 +15,7 @@ CREATE TABLE IF NOT EXISTS centraldbset.versions (
 );
 
 -- The published apps' procedure lines, one set per AppID and AppVersion; the row with
--- ProcedureID 0 and ProcedureLine 0 is the app's header (addToPublishAppFromProcedureLine2, BaseCore.10.cs).
+-- ProcedureID 0 and ProcedureLine 0 is the app's header (addToPublishAppFromProcedureLine2, BaseCore.EventsPublishingAndLogging.cs).
 CREATE TABLE IF NOT EXISTS centraldbset.publishedapps (
   idpublishedapps INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   UserID INT NOT NULL DEFAULT 0,
@@ -44,7 +44,7 @@ CREATE TABLE IF NOT EXISTS centraldbset.publishedapps (
   KEY AppVersion (AppID, AppVersion)
 );
 -- The line fields that ProcedurelinesClass and the client table PublishAppProcedures hold (the backend's
--- GetProceduresAsync serves them); the defaults keep the publish insert of BaseCore.10.cs working.
+-- GetProceduresAsync serves them); the defaults keep the publish insert of BaseCore.EventsPublishingAndLogging.cs working.
 ALTER TABLE centraldbset.publishedapps
   ADD COLUMN IF NOT EXISTS CalledProcedureID INT NOT NULL DEFAULT 0,
   ADD COLUMN IF NOT EXISTS ObjectID INT NOT NULL DEFAULT 0,
@@ -58,7 +58,7 @@ ALTER TABLE centraldbset.publishedapps
   ADD COLUMN IF NOT EXISTS String7 VARCHAR(500);
 
 -- The groups' chat messages: the backend's SearchMessages gives a group's messages sent after a time
--- (GetChatHistyMessageAsync, BaseCore.6.cs), in the fields of SearchMessageResponse.
+-- (GetChatHistyMessageAsync, BaseCore.ChatMessages.cs), in the fields of SearchMessageResponse.
 CREATE TABLE IF NOT EXISTS centraldbset.chatmessages (
   idchatmessages INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   groupGuid CHAR(36) NOT NULL,
@@ -74,7 +74,7 @@ CREATE TABLE IF NOT EXISTS centraldbset.chatmessages (
 );
 
 -- The newest published version of an app: the highest AppVersion of its active header rows,
--- 0 when it has none (LoadAppProceduresAndDataStructuresFromCloudNew, BaseCore.40.cs, ExecuteScalar).
+-- 0 when it has none (LoadAppProceduresAndDataStructuresFromCloudNew, BaseCore.LoadAppFromCloud.cs, ExecuteScalar).
 DROP PROCEDURE IF EXISTS centraldbset.clientBottomPublishedApps3;
 DELIMITER //
 CREATE PROCEDURE centraldbset.clientBottomPublishedApps3(IN AppIDIn INT)
@@ -131,7 +131,7 @@ BEGIN
 END //
 DELIMITER ;
 
--- The account name of a user (the chat's senders, BaseCore.6.cs, ExecuteScalar).
+-- The account name of a user (the chat's senders, BaseCore.ChatMessages.cs, ExecuteScalar).
 DROP PROCEDURE IF EXISTS history.AccountInfo;
 DELIMITER //
 CREATE PROCEDURE history.AccountInfo(IN UserIDIn INT)
@@ -152,7 +152,7 @@ CREATE TABLE IF NOT EXISTS history.appusers (
   UNIQUE KEY AppUser (AppID, UserID)
 );
 
--- The user's id in an app (functions_Integer 7, the launch of BaseCore.20.cs): the existing one, or a new one.
+-- The user's id in an app (functions_Integer 7, the launch of BaseCore.OpenSubapp3010.cs): the existing one, or a new one.
 DROP PROCEDURE IF EXISTS history.createAppUserID;
 DELIMITER //
 CREATE PROCEDURE history.createAppUserID(IN InputAppID INT, IN InputUserID INT, IN ClientTimeIN DATETIME, IN AppNameIn VARCHAR(255), OUT OutAppUserID INT)
@@ -230,7 +230,7 @@ DELIMITER ;
 -- group, Integer3 its position), files (Action 31: String1 the encrypted name, String2 the type,
 -- String3..5 video frames, Integer1 the size, Integer2 the folder, BlobStorageRefKey, FilesKey) and
 -- folders (Action 32: Integer1 the folder's id, Integer2 its parent). The history holds every change,
--- valuesdb.userdesktop what stands now (fillDesktopIcon, fillLocalFileSystemDataTable, BaseCore.17.cs).
+-- valuesdb.userdesktop what stands now (fillDesktopIcon, fillLocalFileSystemDataTable, BaseCore.DesktopIconsAndFolderView.cs).
 CREATE TABLE IF NOT EXISTS history.userdesktophistory (
   idUserDesktopHistory INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   UserID INT NOT NULL,
@@ -264,7 +264,7 @@ CREATE TABLE IF NOT EXISTS valuesdb.userdesktop (
   PRIMARY KEY (UserID, UserSpecificID)
 );
 
--- A user's file (insertUserFilesnew, BaseCore.7.cs): a desktop file row (Action 31) in the folder
+-- A user's file (insertUserFilesnew, BaseCore.BlobStorageFiles.cs): a desktop file row (Action 31) in the folder
 -- FileFolderIDIn, in the history and in what stands now.
 DROP PROCEDURE IF EXISTS history.new_PersonalFile;
 DELIMITER //
@@ -287,7 +287,7 @@ BEGIN
 END //
 DELIMITER ;
 
--- A user's folder (a dropped folder, BaseCore.31.cs): a desktop folder row (Action 32) in the folder
+-- A user's folder (a dropped folder, BaseCore.FileDragDrop.cs): a desktop folder row (Action 32) in the folder
 -- FolderParentIDIn; its id (Integer1) comes back in NewFolderIDOut.
 DROP PROCEDURE IF EXISTS history.new_FolderName;
 DELIMITER //
@@ -306,7 +306,7 @@ END //
 DELIMITER ;
 
 -- The files shared in a domain (history.new_sharedFiles); a bitmap or a modify line reads
--- BlobStorageRefKey by idSharedFiles (baseCore.21.cs, ModifyControls.4.cs).
+-- BlobStorageRefKey by idSharedFiles (BaseCore.DrawBitmap9113.cs, ModifyControls.ImageContainer.cs).
 CREATE TABLE IF NOT EXISTS history.sharedfiles (
   idSharedFiles INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   DomainID INT NOT NULL DEFAULT 0,
@@ -330,7 +330,7 @@ BEGIN
 END //
 DELIMITER ;
 
--- The files a user added (the background image of BaseCore.8.cs reads the row of its file name).
+-- The files a user added (the background image of BaseCore.ClientDatabaseAndForm.cs reads the row of its file name).
 CREATE TABLE IF NOT EXISTS centraldbset.filesystemhistory (
   idFileSystemHistory INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   UserID INT NOT NULL,
@@ -342,7 +342,7 @@ CREATE TABLE IF NOT EXISTS centraldbset.filesystemhistory (
   KEY FileName (UserID, FileName)
 );
 
--- A device's backgrounds (baseCore.21.cs): Action 1 a user's choice, 3 the device's own.
+-- A device's backgrounds (BaseCore.DrawBitmap9113.cs): Action 1 a user's choice, 3 the device's own.
 CREATE TABLE IF NOT EXISTS history.macaddressownershiphistory (
   idMACAddressOwnershipHistory INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   Action INT NOT NULL,
@@ -401,7 +401,7 @@ CREATE TABLE IF NOT EXISTS history.codinglineshistory (
   KEY UserApp (UserID, AppID)
 );
 
--- Every active line of the user's coding app (BaseCore.12.cs, BaseCore.3.cs).
+-- Every active line of the user's coding app (BaseCore.LoadCodingData.cs, BaseCore.ProcedureLineSync.cs).
 DROP PROCEDURE IF EXISTS centraldbset.addProcedureLineForAppCommandID1000;
 DELIMITER //
 CREATE PROCEDURE centraldbset.addProcedureLineForAppCommandID1000(IN UserIDIn INT, IN AppIDIn INT)
@@ -420,7 +420,7 @@ BEGIN
 END //
 DELIMITER ;
 
--- The newest change record of the app, in one column named max(AppSpecificID) (BaseCore.3.cs, BaseCore.5.cs).
+-- The newest change record of the app, in one column named max(AppSpecificID) (BaseCore.ProcedureLineSync.cs, BaseCore.ProcedureLineHistory.cs).
 DROP PROCEDURE IF EXISTS centraldbset.addProcedureLineForAppCommandID1000MaxAppSpecificID;
 DELIMITER //
 CREATE PROCEDURE centraldbset.addProcedureLineForAppCommandID1000MaxAppSpecificID(IN UserIDIn INT, IN AppIDIn INT)
@@ -439,7 +439,7 @@ BEGIN
 END //
 DELIMITER ;
 
--- The lines of a coding app as they are published (addToPublishAppFromProcedureLine2, BaseCore.10.cs,
+-- The lines of a coding app as they are published (addToPublishAppFromProcedureLine2, BaseCore.EventsPublishingAndLogging.cs,
 -- copies them into centraldbset.publishedapps).
 CREATE TABLE IF NOT EXISTS centraldbset.appprocedurelines (
   idappprocedurelines INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
@@ -486,7 +486,7 @@ CREATE TABLE IF NOT EXISTS centraldbset.domainleases (
 
 -- ---- Paired tables -------------------------------------------------------------------------
 
--- The tables of a domain (BaseCore.14.cs): name, text type and key of table DomainTableID.
+-- The tables of a domain (BaseCore.PairedTableSync.cs): name, text type and key of table DomainTableID.
 CREATE TABLE IF NOT EXISTS valuesdb.pairedtablenames (
   DomainResolved VARCHAR(255) NOT NULL,
   DomainTableID INT NOT NULL,
@@ -497,7 +497,7 @@ CREATE TABLE IF NOT EXISTS valuesdb.pairedtablenames (
 );
 
 -- The rows of those tables as they stand (valuesdb.paired) and every change (history.paired, with
--- ActionID), both ordered by TableSpecificID (FillMtable, BaseCore.15.cs).
+-- ActionID), both ordered by TableSpecificID (FillMtable, BaseCore.FillMtable.cs).
 CREATE TABLE IF NOT EXISTS valuesdb.paired (
   DomainResolved VARCHAR(255) NOT NULL, DomainTableID INT NOT NULL, TableSpecificID INT NOT NULL,
   AppUserID INT NOT NULL DEFAULT 0, EntryFromSubapp INT NOT NULL DEFAULT 0,
@@ -534,8 +534,8 @@ CREATE TABLE IF NOT EXISTS history.paired (
 
 -- ---- The apps' variables ---------------------------------------------------------------------
 
--- A user's variables of an app, read after UpdateID (updateVariableTable, BaseCore.4.cs), and their
--- history (InsertVariableData, BaseCore.30.cs: the value goes into the column its data type names).
+-- A user's variables of an app, read after UpdateID (updateVariableTable, BaseCore.IncomingUpdates.cs), and their
+-- history (InsertVariableData, BaseCore.ExecuteQueryProcedure.cs: the value goes into the column its data type names).
 CREATE TABLE IF NOT EXISTS valuesdb.appvariables (
   UpdateID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   UserID INT NOT NULL, AppID INT NOT NULL,
@@ -572,7 +572,7 @@ CREATE TABLE IF NOT EXISTS history.socialsearch (
   KEY EntityNameResolved (EntityNameResolved, PlatformID)
 );
 
--- The searches' history that the search panel and new searches read (BaseCore.13.cs,
+-- The searches' history that the search panel and new searches read (BaseCore.SearchTable.cs,
 -- BaseCtlr.SocialMedialSearch.cs): the steps written into history.socialsearch.
 CREATE OR REPLACE VIEW centraldbset.socialsearchhistory AS SELECT * FROM history.socialsearch;
 
@@ -633,7 +633,7 @@ CREATE TABLE IF NOT EXISTS history.errorreporting (
   ServerName VARCHAR(100) DEFAULT NULL,
   PRIMARY KEY (errorUID)
 );
--- The error log of the same failure, naming the app, procedure and line (BaseCore.ErrorLogging, BaseCore.10.cs).
+-- The error log of the same failure, naming the app, procedure and line (BaseCore.ErrorLogging, BaseCore.EventsPublishingAndLogging.cs).
 CREATE TABLE IF NOT EXISTS history.loggingtablehistory (
   idloggingtablehistory BIGINT NOT NULL AUTO_INCREMENT,
   UserID INT DEFAULT NULL,

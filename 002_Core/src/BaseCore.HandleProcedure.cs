@@ -49,7 +49,7 @@ namespace Core
                     newString4 = line.String4,
                     newCalledProcedureID = line.CalledProcedureID,
                 };
-                // The error log names the line that was running (BaseCore.10.cs).
+                // The error log names the line that was running (BaseCore.EventsPublishingAndLogging.cs).
                 SharedDataStructures.globalProcedureID = line.ProcedureID;
                 SharedDataStructures.globalProcedureLine = line.ProcedureLine;
 
@@ -91,7 +91,7 @@ namespace Core
                         }
                         break;
                     case 9050 when line.ProcedureID == -1:
-                        // Colour: Double2..Double5 are red, green, blue, alpha (BaseCore.22.cs
+                        // Colour: Double2..Double5 are red, green, blue, alpha (BaseCore.DrawBitmap9115.cs
                         // reads AppColor of the type 9 variable).
                         if (!SharedDataStructures.AppVariablesList.Any(x => filters.VariableNamedObjectNameResolvedCopy3(x) && x.VariableTypeInteger == 9))
                         {
@@ -134,7 +134,7 @@ namespace Core
                         break;
                     case 1117 when line.ProcedureID == -1:
                         // A named query: the reader "<name>Command" whose String1 is the SQL; its
-                        // row pointer starts at the first row (rows count from 1, BaseCore.4.cs).
+                        // row pointer starts at the first row (rows count from 1, BaseCore.IncomingUpdates.cs).
                         if (!SharedDataStructures.AppComponentsList.Any(x => x.ComponentType == "Reader" && x.ComponentName == line.objectNameResolved + "Command" && x.AppID == app))
                         {
                             addComponent(line, "Reader", line.objectNameResolved + "Command").rowsNumber = 1;

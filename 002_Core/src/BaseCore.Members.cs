@@ -17,7 +17,7 @@ namespace Core
     /// </summary>
     public partial class BaseCore : BaseCoreCtlr
     {
-        #region Events the handlers of BaseCore.8/9/10 listen to (subscribed in the constructor)
+        #region Events the handlers of BaseCore.ClientDatabaseAndForm.cs, BaseCore.EventHandlers.cs and BaseCore.EventsPublishingAndLogging.cs listen to (subscribed in the constructor)
         private readonly DesktopEvents DesktopEvent = new DesktopEvents();
         private readonly CodinglinesEvents CodinglinesEvent = new CodinglinesEvents();
         private readonly VariablesEvents VariablesEvent = new VariablesEvents();
@@ -42,7 +42,7 @@ namespace Core
         private static int activeSignInApp;
         #endregion
 
-        #region Capture and animation state (BaseCore.cs, BaseCore.2.cs)
+        #region Capture and animation state (BaseCore.cs, BaseCore.AppPanelsAndLoaders.cs)
         private Rectangle resolution;
         private Bitmap appCapture;
         private Bitmap extractedBitmap;

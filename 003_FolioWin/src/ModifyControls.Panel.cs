@@ -7,7 +7,7 @@ using QRCoder;
 namespace Folio.Win
 {
     /// <summary>
-    /// The event handlers that the panel modify lines (ModifyControls.13) attach to a drawn panel.
+    /// The event handlers that the panel modify lines (ModifyControls.PanelProperties.cs) attach to a drawn panel.
     /// A panel is a PictureBox whose Tag holds its component name and whose AccessibleName holds
     /// the running app id; each handler queues the procedure the component stores for its event.
     /// </summary>

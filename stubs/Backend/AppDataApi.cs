@@ -23,8 +23,8 @@ static class AppDataApi
         });
 
         // The highest AppSpecificID of a user's coding lines of an app, as text
-        // (GetProcedureLineForAppCommandID1000MaxAppSpecificIdAsyncWebApi, BaseCore.12.cs): the stored procedure that the
-        // program's own database path calls for the same number (BaseCore.3.cs).
+        // (GetProcedureLineForAppCommandID1000MaxAppSpecificIdAsyncWebApi, BaseCore.LoadCodingData.cs): the stored procedure that the
+        // program's own database path calls for the same number (BaseCore.ProcedureLineSync.cs).
         app.MapGet("/api/AppData/GetProcedureLineForAppCommandID1000MaxAppSpecificIdAsync/{userID:int}/{appID:int}", async (int userID, int appID) =>
         {
             using var connection = await Db.OpenAsync();

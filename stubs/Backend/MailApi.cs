@@ -1,4 +1,4 @@
-// Stand-in for SendGrid's mail-send call (POST /v3/mail/send, SendGrid:Host; the senders of BaseCore.18.cs and BaseCore.19.cs).
+// Stand-in for SendGrid's mail-send call (POST /v3/mail/send, SendGrid:Host; the senders of BaseCore.AppBackgrounds.cs and BaseCore.EmailsAndVariableHelper.cs).
 // It checks the key (Authorization: Bearer SendGrid:ApiKey) and the fields SendGrid requires, and writes each message as an
 // .eml file to Mail:Folder (empty: folio-mail in the user's temp folder) instead of sending it.
 using System.Text;

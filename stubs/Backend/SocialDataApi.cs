@@ -9,7 +9,7 @@ static class SocialDataApi
 
     public static void MapSocialData(this IEndpointRouteBuilder app)
     {
-        // A group's messages sent after the time (GetChatHistyMessageAsync, BaseCore.6.cs), as SearchMessageResponse.
+        // A group's messages sent after the time (GetChatHistyMessageAsync, BaseCore.ChatMessages.cs), as SearchMessageResponse.
         app.MapPost("/api/SocialData/SearchMessages/", async (SearchMessagesRequest request) =>
         {
             using var connection = await Db.OpenAsync();

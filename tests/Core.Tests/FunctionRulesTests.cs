@@ -8,7 +8,7 @@ using Xunit;
 namespace Core.Tests
 {
     /// <summary>
-    /// The functions, math, logic and dictionary rules of BaseCore (BaseCore.18 to .34) on the
+    /// The functions, math, logic and dictionary rules of BaseCore (BaseCore.StringFunctions.cs to BaseCore.MathOperations.cs) on the
     /// variables, declarations and components of one published app.
     /// </summary>
     [Collection("Shared state")]

@@ -98,7 +98,7 @@ namespace Core.Tests
             // The sign-out of reloadWholeApp (3013) records the open session.
             var start = DateTime.UtcNow.AddHours(-2);
             SharedDataStructures.UserLoginSessions.Add(new UserLoginSession { UserID = User, LoginTimeUTC = start, LoginTimeClient = start.ToLocalTime() });
-            DrawControls.LoginPanel ??= new System.Windows.Forms.Panel(); // made at the start (BaseCore.8.cs)
+            DrawControls.LoginPanel ??= new System.Windows.Forms.Panel(); // made at the start (BaseCore.ClientDatabaseAndForm.cs)
             core.queueProcedureLines2(5);
             Assert.DoesNotContain(SharedDataStructures.UserLoginSessions, s => s.UserID == User);
             Assert.Equal("02:00", Sql("select left(UTCSessionDuration, 5) from history.usersessions where UserID = @v", User));

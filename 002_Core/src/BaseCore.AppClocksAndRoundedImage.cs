@@ -4,7 +4,7 @@ using Folio.SharedDataStructure;
 namespace Core
 {
     /// <summary>
-    /// Members of BaseCore that the files of its running apps (BaseCore.33 to 41) use and no file
+    /// Members of BaseCore that the files of its running apps (BaseCore.RunAppAndQueueLines.cs to BaseCore.KeyboardShortcuts.cs) use and no file
     /// declared, written from their callers.
     /// </summary>
     public partial class BaseCore : BaseCoreCtlr

@@ -384,7 +384,7 @@ namespace Core
             catch (Exception ex)
             {
                 // A line that fails is logged with the procedure line it ran (ErrorLogging,
-                // BaseCore.10.cs) and reported to the server (ReportError).
+                // BaseCore.EventsPublishingAndLogging.cs) and reported to the server (ReportError).
                 ErrorLogging(ex);
                 ReportError.reportError(ex);
             }

@@ -6,7 +6,7 @@ using Folio.SharedDataStructure;
 namespace Core
 {
     /// <summary>
-    /// Members of BaseCore that queueProcedureLines2 and runClick2Method (BaseCore.33) use and no
+    /// Members of BaseCore that queueProcedureLines2 and runClick2Method (BaseCore.RunAppAndQueueLines.cs) use and no
     /// file declared, written from their callers.
     /// </summary>
     public partial class BaseCore : BaseCoreCtlr

@@ -1,6 +1,0 @@
-namespace Folio.Win
-{
-    public partial class ModifyControls
-    {
-    }
-}
