@@ -1,4 +1,4 @@
-// Stand-in for the backend's AppData web API (the AppData calls of 002_Core/src/WebApis.cs): answers from MariaDB.
+// Stand-in for the backend's AppData web API (the AppData calls of Core/src/WebApis.cs): answers from MariaDB.
 using System.Data;
 using MySqlConnector;
 

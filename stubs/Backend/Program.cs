@@ -1,5 +1,5 @@
 // Stand-in for the program's backend web API (WebApis.cs, Backend:BaseUrl) and outside services (README): not the real servers. It listens on
-// Backend:BaseUrl and answers from MariaDB through ConnectionStrings:MySql, both read from 002_Core/appsettings.json.
+// Backend:BaseUrl and answers from MariaDB through ConnectionStrings:MySql, both read from Core/appsettings.json.
 using MySqlConnector;
 
 var builder = WebApplication.CreateBuilder(args);

@@ -1,4 +1,4 @@
-// Stand-in for the backend's SocialData web API (SearchMessages of 002_Core/src/WebApis.cs): answers from MariaDB.
+// Stand-in for the backend's SocialData web API (SearchMessages of Core/src/WebApis.cs): answers from MariaDB.
 using MySqlConnector;
 
 /// <summary>The SocialData endpoints that the program's jobs call.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the backend's UserData web API (the sign-in calls of 002_Core/src/WebApis.cs): answers from MariaDB.
+// Stand-in for the backend's UserData web API (the sign-in calls of Core/src/WebApis.cs): answers from MariaDB.
 using MySqlConnector;
 
 /// <summary>The UserData endpoints of the sign-in and the password line (functions_Integer 13 and 14).</summary>

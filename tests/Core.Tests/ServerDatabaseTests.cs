@@ -17,7 +17,7 @@ using Xunit;
 namespace Core.Tests
 {
     /// <summary>
-    /// The jobs that reach the server database (002_Core/Database/schema.sql) on the MariaDB of .ci/run,
+    /// The jobs that reach the server database (Core/Database/schema.sql) on the MariaDB of .ci/run,
     /// as user 912012 (rows of that user and of names holding "sample" are removed afterwards).
     /// </summary>
     [Collection("Program")]

@@ -11,7 +11,7 @@ using Xunit;
 namespace Core.Tests
 {
     /// <summary>
-    /// The start's database steps against the MariaDB that .ci/run starts (002_Core/Database/schema.sql, the
+    /// The start's database steps against the MariaDB that .ci/run starts (Core/Database/schema.sql, the
     /// connection of appsettings.json): the client database of buildClientDatabase and the sign-in app's fetch.
     /// </summary>
     [Collection("Program")]

@@ -1,6 +1,6 @@
 -- The MySQL side of the program's start (MariaDB 10.11): what buildClientDatabase and the
 -- sign-in app's version check (LoadAppProceduresAndDataStructuresFromCloudNew) read.
--- Load with: mysql < 002_Core/Database/schema.sql   (safe to load again)
+-- Load with: mysql < Core/Database/schema.sql   (safe to load again)
 
 CREATE DATABASE IF NOT EXISTS centraldbset;
 
