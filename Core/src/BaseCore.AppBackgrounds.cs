@@ -478,8 +478,8 @@ namespace Core
 		}
 
 		/// <summary>
-		/// The method is async void, so the caller cannot await the send; exceptions from SendGrid are
-		/// caught and dropped here, and the response status is never checked.
+		/// The method is async void, so the caller cannot await the send; sendEmailDroppingFailures
+		/// drops an exception from SendGrid, and the response status is never checked.
 		/// </summary>
 		private async void sendTempPasswordEmail(string receiverEmail, string accountName, string tempPass, string storageSize)
 		{
@@ -492,13 +492,7 @@ namespace Core
 				HtmlContent = "For your " + storageSize + "GB account, sign in using:<br> <br>Name:  <strong>" + accountName + "</strong><br>Password:  <strong>" + tempPass + "</strong><br><br>This password is temporary, and will expire. You will be prompted to create a personal password."
 			};
 			msg.AddTo(new EmailAddress(receiverEmail, null));
-			try
-			{
-				var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
-			}
-			catch (Exception)
-			{
-			}
+			await sendEmailDroppingFailures(client, msg).ConfigureAwait(false);
 		}
 
 		private async void sendResetTempPasswordEmail(string receiverEmail, string tempPass)
@@ -512,13 +506,7 @@ namespace Core
 				HtmlContent = "Password:  <strong>" + tempPass + "</strong><br><br>This password is temporary, and will expire. You will be prompted to create a personal password."
 			};
 			msg.AddTo(new EmailAddress(receiverEmail, null));
-			try
-			{
-				var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
-			}
-			catch (Exception)
-			{
-			}
+			await sendEmailDroppingFailures(client, msg).ConfigureAwait(false);
 		}
 
 		private async void sendNewDomainRequestEmail(string receiverEmail, string newDomainName)
@@ -545,13 +533,7 @@ namespace Core
 				HtmlContent = " <strong> New Domain Request: " + newDomainName + "  IP: " + ipAddress + "</strong><br><br>"
 			};
 			msg.AddTo(new EmailAddress(receiverEmail, null));
-			try
-			{
-				var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
-			}
-			catch (Exception)
-			{
-			}
+			await sendEmailDroppingFailures(client, msg).ConfigureAwait(false);
 		}
 	}
 }

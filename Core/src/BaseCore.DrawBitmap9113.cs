@@ -702,7 +702,7 @@ namespace Core
                         {
                             System.Threading.Thread SubApp = new System.Threading.Thread(() =>
                             {
-                                cacheSubappsTolocal(appNameResolved, 0);
+                                cacheSubappsTolocalOnItsThread(appNameResolved, 0);
                             });
                             SubApp.Start();
                         }

@@ -15,7 +15,7 @@ public partial class BaseCore : BaseCoreCtlr
     string sendGridHost = string.IsNullOrEmpty(Program.AppSettings["SendGrid:Host"]) ? null : Program.AppSettings["SendGrid:Host"];
 
     /// <summary>
-    /// async void means callers cannot await the send; send failures are caught and dropped here.
+    /// async void means callers cannot await the send; sendEmailDroppingFailures drops a failed send.
     /// </summary>
     async void sendNewfeedBackEmail(string receiverEmail, string userName)
     {
@@ -46,9 +46,18 @@ public partial class BaseCore : BaseCoreCtlr
 
         // ConfigureAwait(false) lets the rest run off the UI thread; the response is not
         // inspected, so rejected sends go unnoticed.
+        await sendEmailDroppingFailures(client, msg).ConfigureAwait(false);
+    }
+
+    /// <summary>
+    /// Sends msg. The senders are async void, so no caller could catch a failed send (the network
+    /// down, say); it is dropped here instead of ending the process.
+    /// </summary>
+    static async System.Threading.Tasks.Task sendEmailDroppingFailures(SendGrid.SendGridClient client, SendGrid.Helpers.Mail.SendGridMessage msg)
+    {
         try
         {
-            var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
+            await client.SendEmailAsync(msg).ConfigureAwait(false);
         }
         catch (Exception)
         {
@@ -80,13 +89,7 @@ public partial class BaseCore : BaseCoreCtlr
 
         msg.AddTo(new SendGrid.Helpers.Mail.EmailAddress(receiverEmail));
 
-        try
-        {
-            var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
-        }
-        catch (Exception)
-        {
-        }
+        await sendEmailDroppingFailures(client, msg).ConfigureAwait(false);
     }
 
     async void sendDeviceVerifyCodeEmail(string receiverEmail, string verificationCode)
@@ -103,13 +106,7 @@ public partial class BaseCore : BaseCoreCtlr
 
         msg.AddTo(new SendGrid.Helpers.Mail.EmailAddress(receiverEmail));
 
-        try
-        {
-            var response = await client.SendEmailAsync(msg).ConfigureAwait(false);
-        }
-        catch (Exception)
-        {
-        }
+        await sendEmailDroppingFailures(client, msg).ConfigureAwait(false);
     }
 
     /// <summary>

@@ -299,14 +299,7 @@ namespace Core
                                     {
                                         Thread thread = new Thread(() =>
                                         {
-                                            try
-                                            {
-                                                cacheSubappsTolocal(searchNameResolved, incomingAppID);
-                                            }
-                                            catch (Exception e)
-                                            {
-                                                Debug.WriteLine(e.Message);
-                                            }
+                                            cacheSubappsTolocalOnItsThread(searchNameResolved, incomingAppID);
                                         }
                                        );
 
@@ -454,14 +447,7 @@ namespace Core
                                         {
                                             Thread thread = new Thread(() =>
                                             {
-                                                try
-                                                {
-                                                    cacheSubappsTolocal(searchURLResolved,incomingAppID);
-                                                }
-                                                catch (Exception e)
-                                                {
-                                                    Debug.WriteLine(e.Message);
-                                                }
+                                                cacheSubappsTolocalOnItsThread(searchURLResolved,incomingAppID);
                                             }
                                             );
 
@@ -658,14 +644,7 @@ namespace Core
                     Thread thread = new Thread(() =>
                     {
                         // This uses searchName as given, not the resolved form.
-                        try
-                        {
-                            cacheSubappsTolocal(searchName, incomingAppID);
-                        }
-                        catch (Exception e)
-                        {
-                            Debug.WriteLine(e.Message);
-                        }
+                        cacheSubappsTolocalOnItsThread(searchName, incomingAppID);
                     }
                     );
 

@@ -7,6 +7,22 @@ namespace Core
 	public partial class BaseCore : Folio.SharedDataStructure.BaseCoreCtlr
     {
         /// <summary>
+        /// cacheSubappsTolocal for the threads that its callers start: a failure is logged, where
+        /// it would otherwise end the whole process.
+        /// </summary>
+        private void cacheSubappsTolocalOnItsThread(string searchPhase, int incomingAppID)
+        {
+            try
+            {
+                cacheSubappsTolocal(searchPhase, incomingAppID);
+            }
+            catch (Exception e)
+            {
+                System.Diagnostics.Debug.WriteLine(e.Message);
+            }
+        }
+
+        /// <summary>
         /// Pulls rows newer than the highest UpdateID already cached for searchPhase from the
         /// central socialsearchhistory table into this app's local Search table, then fires the
         /// search panel event when incomingAppID is above zero. Only the newest central row per
