@@ -72,9 +72,9 @@ namespace Core
                     coreShared.cmd.CommandType = System.Data.CommandType.StoredProcedure;
                     coreShared.cmd.Parameters.Add(new MySqlParameter("UserIDIn", SharedDataStructures.user_id));
                     coreShared.cmd.Parameters.Add(new MySqlParameter("AmountIn", amount));
-                    coreShared.cmd.Parameters.Add(new MySqlParameter("CardNumberIn", cardNumber));
+                    coreShared.cmd.Parameters.Add(new MySqlParameter("CardNumberIn", cardNumber.Substring(cardNumber.Length - 4)));
                     coreShared.cmd.Parameters.Add(new MySqlParameter("ExpirationDateIn", expirationDate));
-                    coreShared.cmd.Parameters.Add(new MySqlParameter("CVVIn", cardCode));
+                    coreShared.cmd.Parameters.Add(new MySqlParameter("CVVIn", null));
                     coreShared.cmd.Parameters.Add(new MySqlParameter("ClientTimeIN", SharedLogics.GetNistTime1()));
                     coreShared.cmd.Parameters.Add(new MySqlParameter("ConfirmationIN", response.transactionResponse.transId));
 
