@@ -12,9 +12,9 @@ namespace Core
         public void Desktop_UserBalance(object sender, DesktopEventsArgs e)
         {
             // The first procedure line with CommandID 6041 and Integer1 707 decides which
-            // procedure runs. A CalledProcedureID of 0 means nothing is queued.
+            // procedure runs. No such line, or a CalledProcedureID of 0, means nothing is queued.
             int CalledProcedureID = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-               .FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 707).CalledProcedureID;
+               .FirstOrDefault(x => x.CommandID == 6041 && x.Integer1 == 707)?.CalledProcedureID ?? 0;
 
             if (CalledProcedureID > 0)
             {
@@ -79,7 +79,7 @@ namespace Core
             // Lines whose Integer2 is 19 are skipped here, so only other 6041/704 lines can start
             // the search panel procedure.
             int CalledProcedureID = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-               .FirstOrDefault(x => (x.CommandID == 6041 && x.Integer2 != 19) && x.Integer1 == 704).CalledProcedureID;
+               .FirstOrDefault(x => (x.CommandID == 6041 && x.Integer2 != 19) && x.Integer1 == 704)?.CalledProcedureID ?? 0;
 
             if (CalledProcedureID > 0)
             {
@@ -336,7 +336,7 @@ namespace Core
                 }
 
                 performOnDrag = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == image.Tag.ToString()
-                                                                                       && x.AppID == SharedDataStructures.publishedApID).OnDrag;
+                                                                                       && x.AppID == SharedDataStructures.publishedApID)?.OnDrag ?? false;
                 // Both the parent's cursor change and the label's OnDrag must be set. Then the
                 // label image, resized to the parent's cursor width and height, becomes the
                 // parent's cursor.

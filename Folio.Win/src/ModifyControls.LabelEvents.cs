@@ -81,9 +81,7 @@ namespace Folio.Win
             if (LabelDoubleClickActionCode != 0)
             {
                 SharedDataStructures.publishedApID = SharedDataStructures.AppID;
-                // Queues SharedDataStructures.clickEvent, not the OnRightDoubleClick code; that
-                // code only decides whether anything is queued.
-                BaseCoreCtlr.CoreCtrl.queueProcedureLines2(SharedDataStructures.clickEvent);
+                BaseCoreCtlr.CoreCtrl.queueProcedureLines2(LabelDoubleClickActionCode);
             }
         }
         public void LabelMouseEnter(object sender, EventArgs e)

@@ -139,6 +139,28 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ADoubleClickBoundToTheLabelRunsItsProcedure()
+        {
+            // Procedure 7 binds the label's Double Click (502) to procedure 5.
+            SharedDataStructures.ProcedurelinesDictionary[App].Add(new ProcedurelinesClass { ProcedureID = 7, ProcedureLine = 1, CalledProcedureID = 5, CommandID = 6012, ObjectID = 11, Integer1 = 502 });
+            core.queueProcedureLines2(7);
+            var label = DrawControls.DrawLabelAppProcedureListBox.Single();
+
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(label, new object[] { EventArgs.Empty });
+            Assert.Equal("changed", label.Text);
+        }
+
+        [Fact]
+        public void TheBalanceAndSearchPanelEventsPassWhenNoLineBindsThem()
+        {
+            // The desktop binds neither the balance (707) nor the search panel (704) event to a procedure.
+            object events = typeof(BaseCore).GetField("DesktopEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(core);
+            foreach (string fire in new[] { "UserBalanceChangeFire", "SearchPanelChangeFire" })
+                events.GetType().GetMethod(fire).Invoke(events, null);
+            Assert.Equal("hello", DrawControls.DrawLabelAppProcedureListBox.Single().Text);
+        }
+
+        [Fact]
         public void TheBoundMinuteEventRunsItsProcedure()
         {
             Assert.NotEqual(IntPtr.Zero, form.Handle);
