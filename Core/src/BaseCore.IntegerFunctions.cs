@@ -211,7 +211,7 @@ namespace Core
 
 
                     case 10:
-                        string VariableNameFrom661 = null;
+                        string VariableNameFrom661 = string1;
                         if (double2 == 661)
                         {
 
@@ -531,17 +531,17 @@ namespace Core
 
                         if (double1 == 621)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Day;
@@ -549,17 +549,17 @@ namespace Core
                     case 402:
                         if (double1 == 621)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Month;
@@ -568,17 +568,17 @@ namespace Core
                     case 403:
                         if (double1 == 621)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Year;
@@ -590,17 +590,17 @@ namespace Core
                     case 404:
                         if (double1 == 621)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToInt32((int)Convert.ToDateTime(string1).DayOfWeek);
@@ -611,17 +611,17 @@ namespace Core
                     case 405:
                         if (double1 == 621)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
 
@@ -637,17 +637,17 @@ namespace Core
 
                         if (double1 == 621)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671) //sqlite type format
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Hour;
@@ -657,17 +657,17 @@ namespace Core
 
                         if (double1 == 621)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671) //sqlite type format
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Minute;
@@ -677,17 +677,17 @@ namespace Core
 
                         if (double1 == 621)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671) //sqlite type format
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Second;
@@ -697,17 +697,17 @@ namespace Core
 
                         if (double1 == 621)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 631)
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         else if (double1 == 671) //sqlite type format
                         {
-                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string VariableName_7001 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7001).StringValue;
                         }
                         result = Convert.ToDateTime(string1).Millisecond;
@@ -716,15 +716,13 @@ namespace Core
                     case 421: //420 for linux devTools
 
 
+                        // 661: the string variable named by the line that double2 gives; 662: string1
+                        // already holds the variable's value (resolved above).
                         if (double1 == 661)
                         {
-                            string temp661 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double1).objectNameResolved;
+                            string temp661 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == double2).objectNameResolved;
 
                             string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == temp661).StringValue;
-                        }
-                        else if (double1 == 662)
-                        {
-                            string1 = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string1).StringValue;
                         }
                         result = string1.IndexOf(string2);
                         break;

@@ -162,12 +162,12 @@ namespace Core
                             break;
                         }
                     case 24:
-                        // 661 reads a string variable by procedure-line id and 662 reads it by the
-                        // name in string3. Otherwise string2 is taken as the literal hex text.
+                        // 661 reads a string variable by the procedure-line id in double3 and 662 reads
+                        // it by the name in string3. Otherwise string2 is taken as the literal hex text.
                         if (double2 == 661)
                         {
 
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double3).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                         }
                         else if (double2 == 662)
@@ -436,7 +436,7 @@ namespace Core
                         // path.
                         if (double2 == 661)
                         {
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double3).objectNameResolved;
                             string3 = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                         }
                         functReturn = string3.Trim();
@@ -446,7 +446,7 @@ namespace Core
                         {
                             if (double2 == 661)
                             {
-                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
+                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double3).objectNameResolved;
                                 functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             }
                             else if (double2 == 662)
@@ -463,7 +463,7 @@ namespace Core
                         {
                             if (double2 == 661)
                             {
-                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
+                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double3).objectNameResolved;
                                 functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             }
                             else if (double2 == 662)
@@ -478,7 +478,7 @@ namespace Core
                         {
                             if (double2 == 661)
                             {
-                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
+                                string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double3).objectNameResolved;
                                 functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                             }
                             else if (double2 == 662)

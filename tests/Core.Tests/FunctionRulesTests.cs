@@ -76,6 +76,25 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void AVariableSelectorReadsTheVariableOfTheLineThatTheNextFieldGives()
+        {
+            Var("due", "string", "2024-03-05");
+            Var("word", "string", "hello");
+            Var("hex", "string", "41");
+            // Integer functions find the line by its ProcedureID in Double2 (selector 621 or 661 in Double1), string functions
+            // by its ObjectID in Double3 (selector 661 in Double2); 662 names the variable in String1.
+            SharedDataStructures.ProcedurelinesDictionary[App].Add(new ProcedurelinesClass { ProcedureID = 31, objectNameResolved = "due" });
+            SharedDataStructures.ProcedurelinesDictionary[App].Add(new ProcedurelinesClass { ProcedureID = 32, objectNameResolved = "word" });
+            Declare(7005, 33, "hex");
+
+            Assert.Equal(5, core.functions_Integer(401, double1: 621, double2: 31));
+            Assert.Equal(2, core.functions_Integer(421, double1: 661, double2: 32, string2: "l"));
+            Assert.Equal(2, core.functions_Integer(421, double1: 662, string1: "word", string2: "l"));
+            Assert.Equal("A", core.functions_String(24, double2: 661, double3: 33));
+            Assert.Equal("41", core.functions_String(471, double2: 661, double3: 33));
+        }
+
+        [Fact]
         public void DoubleFunctionsGiveTheWindowSizeAndTellLocalFromGlobalVariables()
         {
             form.ClientSize = new Size(640, 480);

@@ -77,11 +77,15 @@ namespace Core.Tests
         [Fact]
         public void ASignUpGivesANewAccountOnceAndTheSignOutRecordsTheSessionAndTheLogouts()
         {
-            // Procedure 661: its first line sets the account name; functions_Integer 10 (Double2 661) signs it up.
+            // Procedure 661: its first line sets the account name; functions_Integer 10 (Double2 661) signs it up. Procedure 662
+            // signs up the name in the string variable that String1 names (Double1 662).
             var lines = new[]
             {
                 new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 1, CommandID = 7005, ObjectID = 1, objectNameResolved = "account" },
                 new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 2, CommandID = 7004, ObjectID = 2, objectNameResolved = "newUser" },
+                new ProcedurelinesClass { ProcedureID = -1, ProcedureLine = 3, CommandID = 7005, ObjectID = 3, objectNameResolved = "second" },
+                new ProcedurelinesClass { ProcedureID = 662, ProcedureLine = 1, CommandID = 7008, objectNameResolved = "second", Integer2 = 51, String3 = "Sample Second" },
+                new ProcedurelinesClass { ProcedureID = 662, ProcedureLine = 2, CommandID = 7031, objectNameResolved = "newUser", Integer1 = 10, Double1 = 662, String1 = "second" },
                 new ProcedurelinesClass { ProcedureID = 661, ProcedureLine = 1, CommandID = 7008, objectNameResolved = "account", Integer2 = 51, String3 = "Sample User" },
                 new ProcedurelinesClass { ProcedureID = 661, ProcedureLine = 2, CommandID = 7031, objectNameResolved = "newUser", Integer1 = 10, Double2 = 661 },
                 new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 3013 },
@@ -94,6 +98,8 @@ namespace Core.Tests
             Assert.Equal("sampleuser", Sql("call history.AccountInfo(@v)", id));
             core.queueProcedureLines2(661);
             Assert.Equal(0, NewUser());
+            core.queueProcedureLines2(662);
+            Assert.Equal("samplesecond", Sql("call history.AccountInfo(@v)", NewUser()));
 
             // The sign-out of reloadWholeApp (3013) records the open session.
             var start = DateTime.UtcNow.AddHours(-2);
