@@ -270,12 +270,11 @@ namespace Core
 
 				foreach (var panel in DrawControls.NewPanel.Controls.OfType<Panel>())
 				{
-					if (panel.AccessibleDescription == "App Apps")
+					if (panel.AccessibleDescription == "App Apps" && resized != null)
 					{
 						panel.BackgroundImageLayout = ImageLayout.Zoom;
 						// resized and cropRect are only set when a panel in NewPanel2 matches
-						// backgroundPanelID. If none matches, resized is null here and the call
-						// throws.
+						// backgroundPanelID; without one the panel keeps its background.
 						var zoomed = resized.Clone(cropRect, resized.PixelFormat);
 						panel.BackgroundImage = zoomed;
 						panel.BackColor = System.Drawing.Color.Transparent;

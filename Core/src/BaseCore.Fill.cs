@@ -155,12 +155,10 @@ namespace Core
 
             iReader = iCmd.ExecuteReader();
             int pos = 0;
-            // The dictionary is cleared only when the query returns rows. An empty result leaves
-            // the previous contents untouched.
+            //need to clear existing dictionary 
+            SharedDataStructures.dictionaryList[codeDictionary].Clear();
             if (iReader.HasRows)
             {
-                //need to clear existing dictionary 
-                SharedDataStructures.dictionaryList[codeDictionary].Clear();
                 while (iReader.Read())
                 {
                     try

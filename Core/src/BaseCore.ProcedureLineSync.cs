@@ -159,11 +159,11 @@ namespace Core
                     }
                     MySqlreader2.Close();
 
-                    // The local maximum counts only Type 1 rows, matching the Type written by
-                    // every insert in this method.
+                    // The local maximum counts only Type 1 rows of ownerUserID, matching the Type
+                    // and UserID written by every insert in this method.
                     string amma = "select max(AppSpecificID) from " + ProceduresTableName + " where UserID =@UserID and AppID= @AppID and Type =1;";
                     SQLiteCommand localMaxAppSpecificIDCommand = new SQLiteCommand(amma, localConnection);
-                    localMaxAppSpecificIDCommand.Parameters.AddWithValue("@UserID", SharedDataStructures.user_id);
+                    localMaxAppSpecificIDCommand.Parameters.AddWithValue("@UserID", ownerUserID);
                     localMaxAppSpecificIDCommand.Parameters.AddWithValue("@AppID", AppID);
                     // ExecuteScalar returns DBNull when the table has no matching rows, because
                     // max() over an empty set yields NULL. The local maximum then stays 0, which

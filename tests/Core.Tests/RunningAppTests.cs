@@ -155,6 +155,31 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ACodingAppsBackgroundReachesTheWindowWhenNoAppPanelIsOpen()
+        {
+            int coding = SharedDataStructures.ifCoding;
+            Panel window = DrawControls.NewPanel;
+            var apps = new Panel { AccessibleDescription = "App Apps" };
+            DrawControls.NewPanel = new Panel { Width = 600, Height = 400 };
+            DrawControls.NewPanel.Controls.Add(apps);
+            DrawControls.NewPanel2.Clear();
+            SharedDataStructures.ifCoding = 1;
+            try
+            {
+                Runtime<BaseCore>().AppBackgroundImage(0, App, new System.Drawing.Bitmap(600, 400), "sample");
+                Assert.Equal("sample", DrawControls.NewPanel.AccessibleDefaultActionDescription);
+                Assert.NotNull(DrawControls.NewPanel.BackgroundImage);
+                Assert.Null(apps.BackgroundImage);
+            }
+            finally
+            {
+                DrawControls.NewPanel.Dispose();
+                DrawControls.NewPanel = window;
+                SharedDataStructures.ifCoding = coding;
+            }
+        }
+
+        [Fact]
         public void RestartingAnAppDropsItsStateAndRegistersItAnew()
         {
             string server = SharedDataStructures.connectionString;
