@@ -38,15 +38,14 @@ namespace Folio.Win
             set
             {
                 this.m_password = value;
-                // ES_PASSWORD is read only when the window handle is created, so this repaint
-                // alone does not switch masking on an existing handle.
-                base.Invalidate();
+                // ES_PASSWORD is read only when the window handle is created, so an existing
+                // handle is made again to switch masking.
+                base.RecreateHandle();
             }
         }
 
         /// <summary>
-        /// Window styles are fixed at handle creation; Password must be set before the handle
-        /// exists for the mask to apply.
+        /// Window styles are fixed at handle creation; setting Password makes the handle again.
         /// </summary>
         protected override CreateParams CreateParams
         {

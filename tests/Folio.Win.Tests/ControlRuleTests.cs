@@ -75,6 +75,23 @@ namespace Folio.Win.Tests
         }
 
         [Fact]
+        public void ARefreshedDropDownListIsAtMostFifteenRowsHighAndShowsItsFirstRows()
+        {
+            using (var list = new CustomBitmapComboboxItemList())
+            {
+                for (int i = 0; i < 15; i++)
+                    list.ItemList.Add("item" + i);
+                list.RefreshList(20);
+                Assert.Equal(300, list.Height);
+
+                for (int i = 15; i < 20; i++)
+                    list.ItemList.Add("item" + i);
+                list.RefreshList(20);
+                Assert.Equal((300, 0, 15), (list.Height, list.BottomVisibleItem, list.TopVisibleItem));
+            }
+        }
+
+        [Fact]
         public void ATimerNamedByItsObjectIdTakesTheNewInterval()
         {
             const int App = 4242;
@@ -129,8 +146,11 @@ namespace Folio.Win.Tests
             using (var box = new PasswordBox())
             {
                 Assert.Equal(0, box.Style & ES_PASSWORD);
+                IntPtr window = box.Handle;
                 box.Password = true;
                 Assert.Equal(ES_PASSWORD, box.Style & ES_PASSWORD);
+                // The style counts only when a window is made, so a box that has one gets a new one.
+                Assert.NotEqual(window, box.Handle);
             }
         }
 

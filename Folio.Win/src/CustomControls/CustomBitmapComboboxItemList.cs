@@ -226,14 +226,15 @@ namespace Folio.Win.CustomControls
         }
 
         /// <summary>
-        /// Above 15 items the height is capped at 15 rows; below that MaxVisibleItemNumber follows
-        /// the count, so the first branch always runs when the row height is positive.
+        /// Above 15 items the height is capped at 15 rows and the first 15 are shown; up to 15,
+        /// MaxVisibleItemNumber follows the count and the list is sized to it when the row height
+        /// is positive.
         /// </summary>
         public void RefreshList(int dropDownListItemHeight = 1)
         {
             ItemToal = ItemList.Count();
 
-            if (ItemToal >= MaxVisibleItemNumberFixed)
+            if (ItemToal > MaxVisibleItemNumberFixed)
             {
                 MaxVisibleItemNumber = MaxVisibleItemNumberFixed;
 
@@ -258,9 +259,10 @@ namespace Folio.Win.CustomControls
                 PaintBackground(Width, dropDownListItemHeight);
                 paint(-1, TopVisibleItem);
             }
-            else if (ItemToal <= MaxVisibleItemNumber)
+            else
             {
-                TopVisibleItem = ItemToal;
+                BottomVisibleItem = 0;
+                TopVisibleItem = MaxVisibleItemNumber;
                 VisibleItemNumber = MaxVisibleItemNumber;
                 PaintBackground(Width, Height);
                 paint(-1);
