@@ -106,13 +106,14 @@ public partial class DrawControls
 
                 string? Ctype = "";
                 var ControlY = 0;
-                parent = value;
+                parent = value ?? "";
 
                 // A positive parentId overrides value: the parent name then comes from the
-                // procedure line with that object id. If no line matches, parent becomes null.
+                // procedure line with that object id. A missing line or value counts as no parent
+                // (""), which puts the control back on the top-level surface.
                 if (parentId > 0)
                     parent = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID]
-                        .FirstOrDefault(x => x.ObjectID == parentId)?.objectNameResolved;
+                        .FirstOrDefault(x => x.ObjectID == parentId)?.objectNameResolved ?? "";
 
                 if (!parent.Equals("Main Form") && !parent.Equals(""))
                 {
@@ -204,8 +205,8 @@ public partial class DrawControls
                 }
 
                 // Only the text "false", in any letter case, hides the control. Every other text
-                // shows it, for example "0" or "no".
-                if (visibility.ToLower().Equals("false"))
+                // shows it, for example "0" or "no", and so does a missing variable or value.
+                if (visibility?.ToLower().Equals("false") == true)
                 {
                     RealForm.Visible = false;
                 }
@@ -667,20 +668,7 @@ public partial class DrawControls
                     // webAPPID is set before the first await, so it already holds the current
                     // published app when the awaited steps resume.
                     webAPPID = SharedDataStructures.publishedApID;
-                    // The environment is created before the browser and passed to
-                    // EnsureCoreWebView2Async. After that call finishes, setting Source navigates
-                    // at once instead of starting a default initialization.
                     var webView = new WebView2();
-                    try
-                    {
-                        var environment =
-                            await CoreWebView2Environment.CreateAsync(userDataFolder: cacheFolderPath);
-                        await webView.EnsureCoreWebView2Async(environment);
-                    }
-                    // Without WebView2's engine (its WebView2Loader.dll; none under Mono) the browser keeps its
-                    // address and its tab and shows nothing: hidden, it is never painted.
-                    catch (DllNotFoundException) { webView.Visible = false; }
-
                     NewTab.Controls.Add(webView);
                     webView.Dock = DockStyle.Fill;
                     // The AccessibleName tags the browser with the published app id. The pop-up
@@ -688,10 +676,8 @@ public partial class DrawControls
                     webView.AccessibleName = SharedDataStructures.publishedApID.ToString();
 
 
-                    // The new-window handler is attached inside InitializationCompleted.
-                    // EnsureCoreWebView2Async has already been awaited above, so this handler only
-                    // runs if CoreWebView2 is initialized again later. Until then, pop-ups from
-                    // this tab get no custom handling.
+                    // The new-window handler is attached inside InitializationCompleted, which
+                    // EnsureCoreWebView2Async below raises.
                     webView.CoreWebView2InitializationCompleted += (sender2, e2) =>
                     {
                         if (webView.CoreWebView2 != null)
@@ -738,6 +724,19 @@ public partial class DrawControls
                                 RealForm.SelectedTab = newTab;
                             };
                     };
+
+                    // The environment is created before the browser and passed to
+                    // EnsureCoreWebView2Async. After that call finishes, setting Source navigates
+                    // at once instead of starting a default initialization.
+                    try
+                    {
+                        var environment =
+                            await CoreWebView2Environment.CreateAsync(userDataFolder: cacheFolderPath);
+                        await webView.EnsureCoreWebView2Async(environment);
+                    }
+                    // Without WebView2's engine (its WebView2Loader.dll; none under Mono) the browser keeps its
+                    // address and its tab and shows nothing: hidden, it is never painted.
+                    catch (DllNotFoundException) { webView.Visible = false; }
 
                     webView.NavigationCompleted += WebView21_NavigationCompleted;
 

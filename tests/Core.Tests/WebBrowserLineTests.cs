@@ -32,6 +32,9 @@ namespace Core.Tests
                 new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 1, CommandID = 9899, objectNameResolved = "2", String1 = "Create New Web Tab" },
                 // Integer2 51: the value String3 is a literal.
                 new ProcedurelinesClass { ProcedureID = 5, ProcedureLine = 2, CommandID = 9899, objectNameResolved = "2", String1 = "Browser Go To URL", Integer2 = 51, String3 = "example.org/page" },
+                // Procedure 6 hides the browser; procedure 7 shows it by a boolean variable (612) that does not exist.
+                new ProcedurelinesClass { ProcedureID = 6, ProcedureLine = 1, CommandID = 9899, objectNameResolved = "2", String1 = "Visibility", String3 = "false" },
+                new ProcedurelinesClass { ProcedureID = 7, ProcedureLine = 1, CommandID = 9899, objectNameResolved = "2", String1 = "Visibility", Integer2 = 612, String3 = "missing" },
             };
             try
             {
@@ -46,6 +49,11 @@ namespace Core.Tests
                     var browser = tabs.TabPages.Cast<TabPage>().Single().Controls.OfType<WebView2>().Single();
                     Assert.Equal("http://example.org/page", browser.Source.ToString());
                     Assert.False(browser.Visible);
+
+                    core.queueProcedureLines2(6);
+                    Assert.False(tabs.Visible);
+                    core.queueProcedureLines2(7);
+                    Assert.True(tabs.Visible);
                 }
             }
             finally
