@@ -50,7 +50,6 @@ namespace Folio.Win
         private static readonly HttpClient client = new HttpClient();
 
 
-        static int flag = 0;
 
 
         public void drawVideo2(int CommandID, int ApplicationID, int ProcedureID, int Id, SQLiteConnection localConnection, string objectName, int integer1, int integer2, int integer3, int integer4, int integer5, int integer7, string string1, string string2, string string4, double double1, double double2, double double3, double double4, String? parent, int ParentID)
@@ -90,8 +89,8 @@ namespace Folio.Win
             // builds exactly one player.
             while (isIdExist > 0)
             {
-                // The static videoPlayer field is reassigned on every call, so keyboard play and
-                // pause always act on the most recently drawn player, whichever one has focus.
+                // The static videoPlayer field is reassigned on every call, so it holds the most
+                // recently drawn player.
                 videoPlayer = new AxWindowsMediaPlayer();
                 videoPlayer.CreateControl();
                 videoPlayer.Size = new Size((int)width, (int)height);
@@ -120,11 +119,11 @@ namespace Folio.Win
                 Console.WriteLine("true");
             }
 
-                // Parent is chosen by where the object lives. Top-level objects, or existID 2, go
+                // Parent is chosen by where the object lives. Top-level objects (no parent name), or existID 2, go
                 // on the coding panel, the login panel, or the published panel tagged with the
                 // current app ID. existID 0 looks up a named panel. existID 1 looks up a named
                 // image container. If nothing matches, the player is left without a parent.
-                if (drawVideoParent == "Main Form" || drawVideoParent.Equals("") || existID == 2)
+                if (drawVideoParent == "Main Form" || string.IsNullOrEmpty(drawVideoParent) || existID == 2)
                 {
                     if (SharedDataStructures.ifCoding == 1)
                     {
@@ -178,10 +177,9 @@ namespace Folio.Win
                 isIdExist--;
                 videoPlayer.Visible = true;
                 // uiMode hides the built-in transport controls. It is set while the player is
-                // visible and then hidden again; per-object visibility worked out above is
-                // overwritten here, so every player ends up hidden after creation.
+                // visible, and then the visibility worked out above is put back.
                 videoPlayer.uiMode = "none";
-                videoPlayer.Visible = false;
+                videoPlayer.Visible = !SharedDataStructures.drawimageVisibility.ToLower().Equals("false");
 
 
                 DrawVideoAppProcedureListBox.Add(videoPlayer);
@@ -214,27 +212,23 @@ namespace Folio.Win
         }
 
         /// <summary>
-        /// flag is shared by all players: 0 means the next Space pauses, 1 means the next Space
-        /// plays. It starts at 0, so the first Space press pauses. Keys other than Space are
-        /// ignored.
+        /// Space pauses the player that has the key while it plays, and plays it otherwise. Keys
+        /// other than Space are ignored.
         /// </summary>
         private static void startAndPause(object sender, PreviewKeyDownEventArgs e)
         {
+            var player = (AxWindowsMediaPlayer)sender;
             if (e.KeyCode == Keys.Space)
             {
-                if (flag == 1)
+                if (player.playState != WMPLib.WMPPlayState.wmppsPlaying)
                 {
-                    videoPlayer.Ctlcontrols.play();
-
-                    flag = 0;
+                    player.Ctlcontrols.play();
 
 
                 }
                 else
                 {
-                    videoPlayer.Ctlcontrols.pause();
-
-                    flag = 1;
+                    player.Ctlcontrols.pause();
 
                 }
 

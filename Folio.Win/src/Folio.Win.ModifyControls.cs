@@ -57,12 +57,11 @@ namespace Folio.Win
             var videoItem = DrawControls.DrawVideoAppProcedureListBox.FirstOrDefault(player => player.Tag.ToString() == videoContainerName);
             if (videoItem != null)
             {
-                // Every matched command first makes the player visible and docked to fill its
-                // parent. Any later Location or Size change therefore only takes effect once Dock
-                // is cleared elsewhere.
+                // Every matched command first makes the player visible. Only a Video command docks
+                // it to fill its parent, so Location and Size commands take effect until then.
                 videoItem.Visible = true;
 
-                videoItem.Dock = System.Windows.Forms.DockStyle.Fill;
+                if (property == "Video") videoItem.Dock = System.Windows.Forms.DockStyle.Fill;
 
                 if (property == "Left")
                 {
@@ -111,18 +110,16 @@ namespace Folio.Win
                             propertyValue = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
                         }
                     }
-                    // Left is stored in Double2 of every "Parent" component with this name,
+                    // Left is stored in Double1 (X) of every "Parent" component with this name,
                     // whatever its AppID.
                     SharedDataStructures.AppComponentsList.Where(component => component.ComponentType == "Parent" && component.ComponentName == videoContainerName).ToList().ForEach(component =>
                     {
-                        component.Double2 = propertyValue;
+                        component.Double1 = propertyValue;
                     });
                     int valueToUse = 0;
 
-                    // This reads back Double2 from the published app's Parent component and uses
-                    // it as the Y coordinate. Because the line above just wrote propertyValue
-                    // there, Location ends up as (propertyValue, propertyValue) whenever that
-                    // component exists, for example Left 40 gives (40, 40).
+                    // This reads back Double2 (Y) from the published app's Parent component, so
+                    // the player keeps its top.
                     valueToUse = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(component => component.ComponentName == videoContainerName && component.AppID == SharedDataStructures.publishedApID && component.ComponentType == "Parent")?.Double2);
                     if (videoItem.Tag.ToString() == videoContainerName)
                     {
@@ -170,14 +167,12 @@ namespace Folio.Win
                     }
                     int wdthToUse = 0;
 
-                    // Top is stored in Double1 of every matching Parent component.
+                    // Top is stored in Double2 (Y) of every matching Parent component.
                     SharedDataStructures.AppComponentsList.Where(component => component.ComponentType == "Parent" && component.ComponentName == videoContainerName).ToList().ForEach(component =>
                     {
-                        component.Double1 = propertyValue;
+                        component.Double2 = propertyValue;
                     });
-                    // This reads Double1 back and uses it as X. Since propertyValue was just
-                    // written there, Location becomes (propertyValue, propertyValue) again, for
-                    // example Top 25 gives (25, 25).
+                    // This reads Double1 (X) back, so the player keeps its left.
                     wdthToUse = Convert.ToInt32(SharedDataStructures.AppComponentsList.FirstOrDefault(component => component.ComponentName == videoContainerName && component.AppID == SharedDataStructures.publishedApID && component.ComponentType == "Parent")?.Double1);
                     if (videoItem.Tag.ToString() == videoContainerName)
                     {
