@@ -109,7 +109,8 @@ namespace Folio.Win
                     SharedDataStructures.drawimageVisibility = "true";
                 }
 
-                if (SharedDataStructures.drawimageVisibility.ToLower().Equals("false"))
+                bool hidden = SharedDataStructures.drawimageVisibility.ToLower().Equals("false");
+                if (hidden)
                 { videoPlayer.Visible = false;
                 Console.WriteLine("false");
             }
@@ -179,7 +180,7 @@ namespace Folio.Win
                 // uiMode hides the built-in transport controls. It is set while the player is
                 // visible, and then the visibility worked out above is put back.
                 videoPlayer.uiMode = "none";
-                videoPlayer.Visible = !SharedDataStructures.drawimageVisibility.ToLower().Equals("false");
+                videoPlayer.Visible = !hidden;
 
 
                 DrawVideoAppProcedureListBox.Add(videoPlayer);
