@@ -325,6 +325,13 @@ public partial class BaseCore : BaseCoreCtlr
             }
         }
 
+        // With no other app panel visible the loop queues nothing, so the header's procedure is
+        // queued here.
+        int ownProcedureID = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == 0 && x.ProcedureLine == 0).onDoubleClick;
+        if (ownProcedureID != 0)
+        {
+            queueProcedureLines2(ownProcedureID, 0, 0);
+        }
     }
 
     public Bitmap roundedPanel()

@@ -114,7 +114,7 @@ namespace Core
 
         /// <summary>
         /// The caller's query runs as one MySQL transaction. Any exception rolls it back and is
-        /// swallowed, so the caller cannot tell whether the query applied.
+        /// passed on to the caller.
         /// </summary>
         protected void publishAppQuery(string query)
         {
@@ -132,9 +132,12 @@ namespace Core
             catch
             {
                 transaction.Rollback();
-
+                throw;
             }
-            con.Close();
+            finally
+            {
+                con.Close();
+            }
 
         }
 
@@ -549,7 +552,7 @@ namespace Core
         /// With no stream, the file is uploaded from destinationFile. With a stream, only the
         /// foliomedia container receives it.
         /// </summary>
-        public override async void insertUserFilesnew(string givenOriginalFileName, string givenFilename, string givenFileType, int givenFolderID, int givenFileSize, string destinationFile, bool videoOrNot,Stream fs = null)
+        public override async void insertUserFilesnew(string givenOriginalFileName, string givenFilename, string givenFileType, int givenFolderID, long givenFileSize, string destinationFile, bool videoOrNot,Stream fs = null)
         {
             Console.WriteLine(givenFilename);
 

@@ -83,7 +83,7 @@ namespace Core
                             insertSQL.Parameters.AddWithValue("@FileName", updatedFileName);
                             insertSQL.Parameters.AddWithValue("@FileType", Convert.ToString(row["String2"]));
                             insertSQL.Parameters.AddWithValue("@FileID", Convert.ToInt32(row["FilesKey"]));
-                            insertSQL.Parameters.AddWithValue("@FileSize", Convert.ToInt32(row["Integer1"]));
+                            insertSQL.Parameters.AddWithValue("@FileSize", Convert.ToInt64(row["Integer1"]));
                             insertSQL.Parameters.AddWithValue("@ParentID", Convert.ToInt32(row["Integer2"]));
                             insertSQL.Parameters.AddWithValue("@UserID", Convert.ToInt32(row["UserID"]));
                             insertSQL.Parameters.AddWithValue("@FileLocation", Convert.ToString(row["BlobStorageRefKey"]));
@@ -217,15 +217,15 @@ namespace Core
             }
 
             System.Data.SQLite.SQLiteCommand insertSQL = new System.Data.SQLite.SQLiteCommand("INSERT INTO " + tableName + " (PreferenceID,Preference,BLOB1, Boolean1, DateTime1,Float1,Integer1,String1, UserID) VALUES (@PreferenceID,@Preference,@BLOB1, @Boolean1, @DateTime1,@Float1,@Integer1,@String1, @UserID)", localConnection);
-            // Convert.ToString(null) gives an empty string, and Convert.ToInt32(null) gives 0.
+            // Convert.ToString(null) gives an empty string, and Convert.ToInt32(null) and
+            // Convert.ToDouble(null) give 0.
             // Omitted optional arguments are therefore stored as "" or 0, not as NULL.
             insertSQL.Parameters.AddWithValue("@PreferenceID", Convert.ToInt32(PreferenceID));
             insertSQL.Parameters.AddWithValue("@Preference", Convert.ToString(Preference));
             insertSQL.Parameters.AddWithValue("@Boolean1", Convert.ToString(Boolean1));
             insertSQL.Parameters.AddWithValue("@DateTime1", Convert.ToString(DateTime1));
-            // Float1 goes through Convert.ToInt32, which rounds to the nearest integer. For
-            // example, 2.5 becomes 2 and 3.5 becomes 4.
-            insertSQL.Parameters.AddWithValue("@Float1", Convert.ToInt32(Float1));
+            // Float1 goes through Convert.ToDouble, so its fractional part is kept.
+            insertSQL.Parameters.AddWithValue("@Float1", Convert.ToDouble(Float1));
             insertSQL.Parameters.AddWithValue("@Integer1", Convert.ToInt32(Integer1));
             insertSQL.Parameters.AddWithValue("@String1", Convert.ToString(String1));
             // The blob parameter is typed as Binary explicitly, so a byte array is stored as a
@@ -311,6 +311,8 @@ namespace Core
                                         {
                                             if (NewPanel2[i].Tag.ToString() == Folio.SharedDataStructure.SharedDataStructures.AppRegistryList.Where(x => x.AppID == desktopAppID).FirstOrDefault().RunningID.ToString())
                                             {
+                                                // The image above read the stream to its end.
+                                                stream.Position = 0;
                                                 NewPanel2[i].BackgroundImage = Image.FromStream(stream);
                                                 break;
                                             }

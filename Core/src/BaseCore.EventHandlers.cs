@@ -457,8 +457,7 @@ public partial class BaseCore : BaseCoreCtlr
 
                 if (tempcount == 0)
                 {
-                    // A new variable is given e.ProcedureID, while an existing one is updated with
-                    // e.FolderID.
+                    // A new variable is given e.ProcedureID, and an existing one is updated with it.
                     FolioSql.AddToAppVariables<int>(SharedDataStructures.publishedApID, SharedDataStructures.appType,
                         SharedDataStructures.appVersion,
                         targetLine.String2, "Integer", e.ProcedureID,
@@ -466,7 +465,7 @@ public partial class BaseCore : BaseCoreCtlr
                 }
                 else
                 {
-                    var response2 = FolioSql.UpdateToAppVariable<int>(targetLine.String2, e.FolderID, SharedDataStructures.publishedApID);
+                    var response2 = FolioSql.UpdateToAppVariable<int>(targetLine.String2, e.ProcedureID, SharedDataStructures.publishedApID);
                 }
             }
 

@@ -256,11 +256,9 @@ namespace Core
             string[] mediaFiles = { "WAV", "MID", "MIDI", "WMA", "MP3", "OGG", "RMA", "AVI", "MP4", "DIVX", "WMV" };
             bool isMedia = mediaFiles.Contains(myExt.ToUpper());
 
-            // Convert.ToInt32 throws for files of 2 GB or more, since the length does not fit in
-            // an int.
             insertUserFilesnew(myFileName_x, mygFileName, myExt, 
                 parentFolderID,
-                Convert.ToInt32(Length), 
+                Length, 
                 destinationFile, isMedia, null);
         }
         #endregion

@@ -98,7 +98,7 @@ public partial class BaseCore : BaseCoreCtlr
                             insertSQL.Parameters.AddWithValue("@FileName", description);
                             insertSQL.Parameters.AddWithValue("@FileType", Convert.ToString(reader["String2"]));  //2
                             insertSQL.Parameters.AddWithValue("@FileID", Convert.ToInt32(reader["FilesKey"]));  //1
-                            insertSQL.Parameters.AddWithValue("@FileSize", Convert.ToInt32(reader["Integer1"])); //3  
+                            insertSQL.Parameters.AddWithValue("@FileSize", Convert.ToInt64(reader["Integer1"])); //3  
                             insertSQL.Parameters.AddWithValue("@ParentID", Convert.ToInt32(reader["Integer2"]));  //4 
                             insertSQL.Parameters.AddWithValue("@UserID", Convert.ToInt32(reader["UserID"]));
                             insertSQL.Parameters.AddWithValue("@FileLocation", Convert.ToString(reader["BlobStorageRefKey"]));

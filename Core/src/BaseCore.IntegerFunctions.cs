@@ -755,8 +755,10 @@ namespace Core
                             {
                                 l = VariableTypeHelper(string1, null, Convert.ToInt32(double1), Convert.ToInt32(double2), null);
                             }
-                            string[] words = l.Split('.');
-                            result = Convert.ToDouble(words[1]);
+                            // The digits after the point, as a fraction: 2.05 gives 0.05; a whole
+                            // number, or no value, gives 0.
+                            string[] words = (l ?? "").Split('.');
+                            result = words.Length > 1 ? Convert.ToDouble("0." + words[1], System.Globalization.CultureInfo.InvariantCulture) : 0;
                             break;
                         }
                     case 449:

@@ -311,11 +311,12 @@ namespace Core
                         break;
 
                     case 43:
-                        // 661 reads the cipher text by procedure-line id and 662 reads it by the
-                        // name in string3. Any other value leaves it null before decryption.
+                        // 661 reads the cipher text by procedure-line id double4 (double3 names the
+                        // key) and 662 reads it by the name in string3. Any other value leaves it
+                        // null before decryption.
                         if (double2 == 661) //string variable
                         {
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double4).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                         }
                         else if (double2 == 662) //direct string variable
@@ -339,7 +340,7 @@ namespace Core
                     case 44:
                         if (double2 == 661) //string variable
                         {
-                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double2).objectNameResolved;
+                            string VariableName_7005 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == double4).objectNameResolved;
                             functReturn = (SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == VariableName_7005).StringValue);
                         }
                         else if (double2 == 662) //direct string variable

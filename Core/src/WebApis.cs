@@ -87,12 +87,12 @@ namespace Core
         }
 
 
-        public static Task<List<ProcedurelinesClass>> GetProcedureLinesForCommandId1000AsyncWebApi(int UserID, int AppID)
+        public static async Task<List<ProcedurelinesClass>> GetProcedureLinesForCommandId1000AsyncWebApi(int UserID, int AppID)
         {
             var endPointAddress = $"{_baseUrl}/api/AppData/GetProcedureLinesForCommandId1000Async/" + UserID + "/" + AppID;
             try
             {
-                var result = endPointAddress
+                var result = await endPointAddress
                .WithHeader(AuthorizationName, bearerPassword)
                 .GetJsonAsync<List<ProcedurelinesClass>>();
                 return result;
@@ -218,13 +218,13 @@ namespace Core
                     clientUTCTime = Folio.Win.DrawControls.NTPconnection.GetUtc(), //Client UTC time for message queeing, multicasting
                     timeZone = TimeZoneInfo.Local.ToString()
                 })
-            .ConfigureAwait(false);
+            .ConfigureAwait(false).GetAwaiter().GetResult();
 
 
             return guidString;
         }
 
-        public static async void MulticastMessageAsync(string groupUUID,
+        public static async Task MulticastMessageAsync(string groupUUID,
             int senderUserId, string senderName, string message, string deviceType)
         {
             var messageguid = new Guid(groupUUID); //parse

@@ -80,7 +80,7 @@ namespace Folio.SharedDataStructure
         public abstract void UploadNetCore5(string filePath, string containerName, string blobName, bool videoOrNot, Stream fileStream = null);
 
         /// <summary>Uploads a user's file and records it among the user's personal files.</summary>
-        public abstract void insertUserFilesnew(string givenOriginalFileName, string givenFilename, string givenFileType, int givenFolderID, int givenFileSize, string destinationFile, bool videoOrNot, Stream fs = null);
+        public abstract void insertUserFilesnew(string givenOriginalFileName, string givenFilename, string givenFileType, int givenFolderID, long givenFileSize, string destinationFile, bool videoOrNot, Stream fs = null);
 
         public abstract void AppLogOut();
 

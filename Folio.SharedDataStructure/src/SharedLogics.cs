@@ -1145,11 +1145,11 @@ namespace Folio.SharedDataStructure
             string tableName = null;
             bool videoOrNot = @Array.Exists(new[] { "WAV", "MID", "MIDI", "WMA", "MP3", "OGG", "RMA", "AVI", "MP4", "DIVX", "WMV" }, element => element == extension.ToUpper());
 
-            insertUserFilesnew(orignalFileName, newFileName, extension, parentFolderID, Convert.ToInt32(actualFileSize), destinationFile, tableName, CalledProcedureID, videoOrNot);
+            insertUserFilesnew(orignalFileName, newFileName, extension, parentFolderID, actualFileSize, destinationFile, tableName, CalledProcedureID, videoOrNot);
 
         }//end of Upload_PersonalFiles
 
-        private void insertUserFilesnew(string givenOriginalFileName, string givenFilename, string givenFileType, int givenFolderID, int givenFileSize, string destinationFile, string tableName, int calledProcedureID, bool videoOrNot)
+        private void insertUserFilesnew(string givenOriginalFileName, string givenFilename, string givenFileType, int givenFolderID, long givenFileSize, string destinationFile, string tableName, int calledProcedureID, bool videoOrNot)
         {
             Console.WriteLine(givenFilename);
             int insertOrNot = 0;

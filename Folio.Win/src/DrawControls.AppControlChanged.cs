@@ -224,19 +224,19 @@ public partial class DrawControls
             else if (property == "Enable")
             {
                 // Enable uses the same 611/612 sources as Visibility. Otherwise, only integer3 of
-                // 21 enables the control. A null variable value also counts as disabled.
+                // 21 enables the control. A missing variable or a null value counts as disabled.
                 bool? isVisible = false;
                 if (integer2 == 612)
                 {
                     isVisible = SharedDataStructures.AppVariablesList
                         .FirstOrDefault(x => x.VariableName == value && x.VariableTypeInteger == 5 && x.AppID == SharedDataStructures.publishedApID)
-                        .BooleanValue;
+                        ?.BooleanValue;
                 }
                 else if (integer2 == 611)
                 {
                     var variableName7006 = SharedDataStructures.ProcedurelinesDictionary[SharedDataStructures.publishedApID].FirstOrDefault(x => x.ObjectID == integer1).objectNameResolved;
                     isVisible = SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == variableName7006 && x.VariableTypeInteger == 5 && x.AppID == SharedDataStructures.publishedApID)
-                        .BooleanValue;
+                        ?.BooleanValue;
                 }
                 else if (integer3 == 21) //Checks if value is true
                 {
@@ -270,9 +270,10 @@ public partial class DrawControls
                 }
                 else if (DataTypeString == "Variable Value")
                 {
+                    // A missing variable gives 0, as for "Integer Variable Value".
                     propertyValue = Convert.ToInt32(SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
                             x.AppID == SharedDataStructures.publishedApID & x.VariableName == value)
-                        .IntegerValue);
+                        ?.IntegerValue);
                 }
                 else if (DataTypeString == "Integer Variable Value")
                 {
@@ -604,8 +605,8 @@ public partial class DrawControls
 
             else if (property == "Browser Go To URL")
             {
-                // If the data type is none of the three listed, BrowserURL stays null and nothing
-                // is loaded.
+                // If the data type is none of the three listed, or the variable is missing,
+                // BrowserURL stays null and nothing is loaded.
                 string? BrowserURL = null;
 
                 if (DataTypeString == "String Variable Value")
@@ -621,7 +622,7 @@ public partial class DrawControls
                     BrowserURL = SharedDataStructures.AppVariablesList.FirstOrDefault(x =>
                             x.VariableName == variableValue &&
                             x.AppID == SharedDataStructures.publishedApID)
-                        .StringValue;
+                        ?.StringValue;
                 }
                 else if (DataTypeString == "Literal Value")
                 {

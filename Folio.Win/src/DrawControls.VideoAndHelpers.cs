@@ -337,8 +337,10 @@ namespace Folio.Win
                 {
                     bitmap.Save(ms2, System.Drawing.Imaging.ImageFormat.Png);
                     // GDI+ requires the stream behind an image to stay open for the image's
-                    // lifetime, and ms2 is disposed before the image is returned.
-                    myImage = Image.FromStream(ms2);
+                    // lifetime, and ms2 is disposed before the image is returned, so the image
+                    // returned is a copy that holds its own pixels.
+                    using (Image png = Image.FromStream(ms2))
+                        myImage = new Bitmap(png);
                 }
             }
 

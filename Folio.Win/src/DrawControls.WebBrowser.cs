@@ -492,7 +492,7 @@ namespace Folio.Win
 
                     var input = new MemoryStream(responseBytes);
 
-                    BaseCoreCtlr.CoreCtrl.insertUserFilesnew(fileName, uID.ToString(), tempFileTypeFromWebView, 0, Convert.ToInt32(length), tempFileURLFromWebView, isAudioVideoFile, input);
+                    BaseCoreCtlr.CoreCtrl.insertUserFilesnew(fileName, uID.ToString(), tempFileTypeFromWebView, 0, length, tempFileURLFromWebView, isAudioVideoFile, input);
 
                     return;
 

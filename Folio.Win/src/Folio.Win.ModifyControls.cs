@@ -853,11 +853,10 @@ namespace Folio.Win
                                 // change runs all of them.
                                 videoItem.PlayStateChange += ((s, e) =>
                                 {
-                                    // The handler sets "System Video Paused" to "No" when the
-                                    // player is paused and to "Yes" in every other state, which is
-                                    // the reverse of what the name says. Both the system and
-                                    // string variable tables are updated before procedures are
-                                    // re-evaluated.
+                                    // The handler sets "System Video Paused" to "Yes" when the
+                                    // player is paused and to "No" in every other state. Both the
+                                    // system and string variable tables are updated before
+                                    // procedures are re-evaluated.
                                     if (videoItem.playState == WMPLib.WMPPlayState.wmppsPaused)
                                     {
 
@@ -869,14 +868,14 @@ namespace Folio.Win
                                         if (type == "Literal Value")
                                         {
                                             systemVariableName = "System Video Paused";
-                                            sharedLogics.updateSystemVariablesTable(systemVariableName, "No", 0, 0);
+                                            sharedLogics.updateSystemVariablesTable(systemVariableName, "Yes", 0, 0);
                                         }
                                         else
                                         {
                                             systemVariableName = "System Video Paused";
-                                            sharedLogics.updateSystemVariablesTable(systemVariableName, "No", 0, 0);
+                                            sharedLogics.updateSystemVariablesTable(systemVariableName, "Yes", 0, 0);
                                         }
-                                        sharedLogics.updateStringVariablesTable(systemVariableName, "No", 0, SharedDataStructures.user_id);
+                                        sharedLogics.updateStringVariablesTable(systemVariableName, "Yes", 0, SharedDataStructures.user_id);
                                         sharedLogics.interpretProcedureComponentsNoExecution();
 
                                         // The string "false" is not one of the player's named
@@ -891,15 +890,15 @@ namespace Folio.Win
                                         if (type == "Literal Value")
                                         {
                                             systemVariableName = "System Video Paused";
-                                            sharedLogics.updateSystemVariablesTable(systemVariableName, "Yes", 0, 0);
+                                            sharedLogics.updateSystemVariablesTable(systemVariableName, "No", 0, 0);
                                         }
                                         else
                                         {
                                             systemVariableName = "System Video Paused";
-                                            sharedLogics.updateSystemVariablesTable(systemVariableName, "Yes", 0, 0);
+                                            sharedLogics.updateSystemVariablesTable(systemVariableName, "No", 0, 0);
                                         }
 
-                                        sharedLogics.updateStringVariablesTable(systemVariableName, "Yes", 0, SharedDataStructures.user_id);
+                                        sharedLogics.updateStringVariablesTable(systemVariableName, "No", 0, SharedDataStructures.user_id);
                                         sharedLogics.interpretProcedureComponentsNoExecution();
                                         videoItem.uiMode = "false";
 

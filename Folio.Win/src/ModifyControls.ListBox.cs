@@ -464,10 +464,9 @@ namespace Folio.Win
                     var dcPro = "";
                     var querfrom = value + "Reader";
                     int fromType = 0;
-                    // The reader component is the first "Reader" in appDomainID, not one chosen by
-                    // name, so querfrom is not used for the lookup. With none found, query stays
-                    // "" and fromType 0 runs an empty SQLite command.
-                    AppComponents readerSql = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentType == "Reader" && x.AppID == SharedDataStructures.appDomainID);
+                    // The reader component is the "Reader" in appDomainID named querfrom. With none
+                    // found, query stays "" and fromType 0 runs an empty SQLite command.
+                    AppComponents readerSql = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentType == "Reader" && x.ComponentName == querfrom && x.AppID == SharedDataStructures.appDomainID);
 
                     if (readerSql != null)
                     {
@@ -589,7 +588,7 @@ namespace Folio.Win
                 var dcPro = "";
                 var querfrom = value + "Reader";
                 int fromType = 0;
-                AppComponents readerSql = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentType == "Reader" && x.AppID == SharedDataStructures.appDomainID);
+                AppComponents readerSql = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentType == "Reader" && x.ComponentName == querfrom && x.AppID == SharedDataStructures.appDomainID);
 
                 if (readerSql != null)
                 {

@@ -175,8 +175,8 @@ namespace Folio.Win{
                             tempV = value;
                         }
                         // Only "false" in any letter case hides the control. Any other text, such
-                        // as "0" or "no", shows it.
-                        if (tempV.ToLower().Equals("false"))
+                        // as "0" or "no", shows it, and so does a missing variable or value.
+                        if (tempV?.ToLower().Equals("false") == true)
                             {
                             GControl.Visible = false;
                             }
@@ -197,12 +197,12 @@ namespace Folio.Win{
                     bool? tempBool = false;
                     if (integer2 == 612)
                     {
-                        tempBool = Folio.SharedDataStructure.SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == Type && x.VariableTypeInteger == 5 && x.AppID == Folio.SharedDataStructure.SharedDataStructures.publishedApID).BooleanValue;
+                        tempBool = Folio.SharedDataStructure.SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == Type && x.VariableTypeInteger == 5 && x.AppID == Folio.SharedDataStructure.SharedDataStructures.publishedApID)?.BooleanValue;
                     }
                     else if (integer2 == 611)
                     {
                         string tempString = Folio.SharedDataStructure.SharedDataStructures.ProcedurelinesDictionary[SharedDataStructure.SharedDataStructures.publishedApID].FirstOrDefault(x => x.ProcedureID == -1 && x.CommandID == 7006 && x.ObjectID == integer5).objectNameResolved;
-                        tempBool = Folio.SharedDataStructure.SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == tempString && x.VariableTypeInteger == 5 && x.AppID == Folio.SharedDataStructure.SharedDataStructures.publishedApID).BooleanValue;
+                        tempBool = Folio.SharedDataStructure.SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == tempString && x.VariableTypeInteger == 5 && x.AppID == Folio.SharedDataStructure.SharedDataStructures.publishedApID)?.BooleanValue;
                     }
                     else if (integer3 == 21)
                     {

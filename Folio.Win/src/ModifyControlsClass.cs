@@ -279,7 +279,7 @@ namespace Folio.Win
 			#region Font integers
 
 			string newFontName = "";
-			float newFontSize = 0;
+			float newFontSize = globalPDF_BaseFontSize;
 			string newFontStyle = "";
 			int newR = 0;
 			int newG = 0;
@@ -287,7 +287,7 @@ namespace Folio.Win
 			string newAlignment = null;
 
             // If fontID is not positive, the name stays null and no component matches. Size then
-            // remains 0 and the name an empty string.
+            // keeps the current PDF font size and the name an empty string (the default family).
             var retrieveParam = SharedDataStructures.AppComponentsList.FirstOrDefault(x => x.ComponentName == drawPDFFontStyle && x.AppID == ApplicationID && x.ComponentType== "Font");
 
             if (retrieveParam != null)

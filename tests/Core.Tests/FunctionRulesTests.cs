@@ -68,6 +68,10 @@ namespace Core.Tests
             Var("price", "double", 12.75);
             Assert.Equal(12, core.functions_Integer(447, double1: 642, string1: "price"));
             Assert.Equal(75, core.functions_Integer(449, double1: 642, double3: 2, string1: "price"));
+            // 448: the digits after the point as a fraction; a whole number has none.
+            Var("cents", "double", 2.05);
+            Var("whole", "double", 7.0);
+            Assert.Equal(new double?[] { 0.05, 0 }, new[] { "cents", "whole" }.Select(name => core.functions_Integer(448, double1: 642, string1: name)));
 
             Var("screen", "Integer", 21);
             Assert.Equal(0, core.functions_Integer(33, double1: 652, string1: "screen"));
@@ -92,6 +96,10 @@ namespace Core.Tests
             Assert.Equal(2, core.functions_Integer(421, double1: 662, string1: "word", string2: "l"));
             Assert.Equal("A", core.functions_String(24, double2: 661, double3: 33));
             Assert.Equal("41", core.functions_String(471, double2: 661, double3: 33));
+            // 44 encrypts and 43 decrypts the string variable whose line Double4 gives (Double3 names a key).
+            Declare(7005, 34, "word");
+            FolioSql.UpdateToAppVariable("word", core.functions_String(44, double2: 661, double4: 34), App);
+            Assert.Equal("hello", core.functions_String(43, double2: 661, double4: 34));
         }
 
         [Fact]

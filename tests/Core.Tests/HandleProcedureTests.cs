@@ -151,6 +151,17 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ADoubleClickOnTheOnlyAppPanelRunsTheAppsDoubleClickProcedure()
+        {
+            // The header line (procedure 0, line 0) binds the app's double-click to procedure 5.
+            SharedDataStructures.ProcedurelinesDictionary[App][0].onDoubleClick = 5;
+            var panel = DrawControls.NewPanel2.Single(x => x != null && x.Tag.ToString() == App.ToString());
+
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { EventArgs.Empty });
+            Assert.Equal("changed", DrawControls.DrawLabelAppProcedureListBox.Single().Text);
+        }
+
+        [Fact]
         public void TheBalanceAndSearchPanelEventsPassWhenNoLineBindsThem()
         {
             // The desktop binds neither the balance (707) nor the search panel (704) event to a procedure.

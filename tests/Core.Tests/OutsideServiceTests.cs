@@ -75,6 +75,15 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void AFailedServerCallReachesItsCaller()
+        {
+            // The backend serves neither the lines of command 1000 nor the group creation: both answer 404.
+            Assert.Null(WebApis.GetProcedureLinesForCommandId1000AsyncWebApi(1, 1).Result);
+            Assert.Throws<Flurl.Http.FlurlHttpException>(() => WebApis.CreateGroupUUID("1,2", "sample group"));
+            Assert.IsType<FormatException>(WebApis.MulticastMessageAsync("not a group", 15, "Ann", "Hello", "desktop").Exception.InnerException);
+        }
+
+        [Fact]
         public void ATemporaryPasswordEmailIsWrittenWithItsRecipientAndText()
         {
             string folder = Program.AppSettings["Mail:Folder"] is string f && f.Length > 0 ? f : Path.Combine(Path.GetTempPath(), "folio-mail");

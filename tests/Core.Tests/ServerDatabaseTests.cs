@@ -52,7 +52,8 @@ namespace Core.Tests
                 "delete from valuesdb.codinglines where UserID = @v; delete from centraldbset.appprocedurelines where UserID = @v;" +
                 "delete from centraldbset.publishedapps where UserID = @v; delete from centraldbset.appaliases where aliasnameresolved = 'sampleapp';" +
                 "delete from centraldbset.domainleases where DomainNameResolved = 'sampleapp'; delete from payments.cardpayments where UserID = @v;" +
-                "delete from history.socialsearch where EntityNameResolved = 'samplesearch';", User);
+                "delete from history.socialsearch where EntityNameResolved = 'samplesearch';" +
+                "delete from history.loggingtablehistory where UserID = @v; delete from history.errorreporting where UserID = @v;", User);
             SharedDataStructures.user_id = oldUser;
             SharedDataStructures.ProcedurelinesDictionary.Remove(App);
             SharedDataStructures.AppRegistryList.RemoveAll(x => x.RunningID == App);
@@ -282,15 +283,31 @@ namespace Core.Tests
             Sql("insert into valuesdb.codinglines(UserID, AppID, String1) values (@v, 912, 'coded')", User);
             Sql("insert into centraldbset.appprocedurelines(UserID, AppID, ProcedureID, ProcedureLine, CommandID, String1, OnResize) values " +
                 "(@v, 912, 0, 0, 0, 'coded', 4), (@v, 912, 3, 1, 6002, 'label text', 0)", User);
+            Sql("update centraldbset.appprocedurelines set Double1 = 1.5 where UserID = @v and CommandID = 6002", User);
 
-            Run(4, new ProcedurelinesClass { ProcedureID = 4, ProcedureLine = 1, CommandID = 3014, String1 = "coded", String2 = "Sample App" });
-            core.queueProcedureLines2(4);
+            // Under a locale whose decimal mark is a comma.
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Run(4, new ProcedurelinesClass { ProcedureID = 4, ProcedureLine = 1, CommandID = 3014, String1 = "coded", String2 = "Sample App" });
+                core.queueProcedureLines2(4);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal("1.5,1.5", Sql("select group_concat(Double1) from centraldbset.publishedapps where UserID = @v and CommandID = 6002", User));
 
             Assert.Equal("1:0:0:Sample App:4,1:3:1:label text:0,2:0:0:Sample App:4,2:3:1:label text:0", Sql(
                 "select group_concat(concat_ws(':', AppVersion, ProcedureID, ProcedureLine, String1, OnResize) order by AppVersion, ProcedureID)" +
                 " from centraldbset.publishedapps where UserID = @v and AppID = " + domain, User));
             Assert.Equal(2, Convert.ToInt32(Sql("call centraldbset.clientBottomPublishedApps3(@v)", domain)));
             Assert.Equal("1,2", Sql("select group_concat(currentversion order by currentversion) from centraldbset.appaliases where appnumber = @v", domain));
+
+            // An alias longer than its column fails the publish, which is logged as a failing line.
+            Run(4, new ProcedurelinesClass { ProcedureID = 4, ProcedureLine = 1, CommandID = 3014, String1 = "coded", String2 = new string('s', 300) });
+            Assert.StartsWith("Data too long", Convert.ToString(Sql("select message from history.loggingtablehistory where UserID = @v", User)));
         }
 
         [Fact]

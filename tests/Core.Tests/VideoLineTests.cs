@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -12,7 +13,8 @@ using Xunit;
 namespace Core.Tests
 {
     /// <summary>
-    /// Two video players drawn by their 6006 lines on the desktop's panel, moved by 6014 lines and played or paused with Space.
+    /// Two video players drawn by their 6006 lines on the desktop's panel, moved by 6014 lines, played or paused with Space and
+    /// played from the client cache.
     /// </summary>
     [Collection("Program")]
     public class VideoLineTests
@@ -43,6 +45,7 @@ namespace Core.Tests
                 Move(1, "Left", "40"),
                 Move(2, "Top", "25"),
             };
+            string oldNames = SharedDataStructures.SQLiteConnectionString, cacheNames = System.IO.Path.GetTempFileName();
             try
             {
                 using (var form = new CoreForm())
@@ -61,11 +64,24 @@ namespace Core.Tests
                     players[1].URL = "second.mp4";
                     typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(players[0], new object[] { new PreviewKeyDownEventArgs(Keys.Space) });
                     Assert.Equal((WMPLib.WMPPlayState.wmppsPaused, WMPLib.WMPPlayState.wmppsPlaying), (players[0].playState, players[1].playState));
+
+                    // Procedure 6 plays video2 from the client cache (table 7, as FileCache names it); pausing it then
+                    // sets "System Video Paused".
+                    SharedDataStructures.SQLiteConnectionString = "Data Source=" + cacheNames;
+                    using (var names = new SQLiteConnection(SharedDataStructures.SQLiteConnectionString).OpenAndReturn())
+                        new SQLiteCommand("create table FileCache(AppID int, FileName text, FileType text, Integer1 int); insert into FileCache values (1001, 'Cache', 'table', 7)", names).ExecuteNonQuery();
+                    new SQLiteCommand("create table table7(FileStorageKey text, File blob, UserID int); insert into table7 values ('clip', x'00', " + SharedDataStructures.user_id + ")", BaseCoreCtlr.localConnection).ExecuteNonQuery();
+                    SharedDataStructures.ProcedurelinesDictionary[App].Add(new ProcedurelinesClass { ProcedureID = 6, ProcedureLine = 1, CommandID = 6014, objectNameResolved = "video2", String1 = "Video", String2 = "cacheLocalVideo", String3 = "clip", Integer3 = 51 });
+                    core.queueProcedureLines2(6);
+                    players[1].Ctlcontrols.pause();
+                    Assert.Equal("Yes", SharedDataStructures.AppVariablesList.Last(x => x.VariableName == "System Video Paused").StringValue);
                 }
             }
             finally
             {
                 DrawControls.DrawVideoAppProcedureListBox.RemoveAll(x => x.AccessibleName == App.ToString());
+                SharedDataStructures.SQLiteConnectionString = oldNames;
+                System.IO.File.Delete(cacheNames);
                 AppRun.Reset(App);
             }
         }

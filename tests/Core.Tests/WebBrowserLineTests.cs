@@ -35,6 +35,9 @@ namespace Core.Tests
                 // Procedure 6 hides the browser; procedure 7 shows it by a boolean variable (612) that does not exist.
                 new ProcedurelinesClass { ProcedureID = 6, ProcedureLine = 1, CommandID = 9899, objectNameResolved = "2", String1 = "Visibility", String3 = "false" },
                 new ProcedurelinesClass { ProcedureID = 7, ProcedureLine = 1, CommandID = 9899, objectNameResolved = "2", String1 = "Visibility", Integer2 = 612, String3 = "missing" },
+                // Procedure 8 names variables that do not exist: Enable (612) disables the browser and Left (61) is 0.
+                new ProcedurelinesClass { ProcedureID = 8, ProcedureLine = 1, CommandID = 9899, objectNameResolved = "2", String1 = "Enable", Integer2 = 612, String3 = "missing" },
+                new ProcedurelinesClass { ProcedureID = 8, ProcedureLine = 2, CommandID = 9899, objectNameResolved = "2", String1 = "Left", Integer2 = 61, String3 = "missing" },
             };
             try
             {
@@ -54,6 +57,10 @@ namespace Core.Tests
                     Assert.False(tabs.Visible);
                     core.queueProcedureLines2(7);
                     Assert.True(tabs.Visible);
+
+                    tabs.Left = 40;
+                    core.queueProcedureLines2(8);
+                    Assert.Equal((false, 0), (tabs.Enabled, tabs.Left));
                 }
             }
             finally

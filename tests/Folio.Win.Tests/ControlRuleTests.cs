@@ -155,6 +155,53 @@ namespace Folio.Win.Tests
         }
 
         [Fact]
+        public void AMapWhoseBooleanVariableIsMissingIsShownAndDisabled()
+        {
+            var map = new GMap.NET.WindowsForms.GMapControl { Tag = "map1", AccessibleName = "8", Visible = false };
+            DrawControls.DrawMapAppProcedureListBox.Add(map);
+            try
+            {
+                // Data type 612: the boolean variable named "missing", which the app does not hold.
+                _ = ModifyControls.property(6018, 0, "map1", 8, null, "Visibility", 0, 612, 0, 0, null, 0, 0, 0, 0, 0, "missing");
+                _ = ModifyControls.property(6018, 0, "map1", 8, null, "Enable", 0, 612, 0, 0, null, 0, 0, 0, 0, 0, "missing");
+                Assert.Equal((true, false), (map.Visible, map.Enabled));
+            }
+            finally
+            {
+                DrawControls.DrawMapAppProcedureListBox.Remove(map);
+            }
+        }
+
+        [Fact]
+        public void AListIsFilledFromTheReaderThatItsValueNames()
+        {
+            int domain = SharedDataStructures.appDomainID;
+            SharedDataStructures.appDomainID = 9;
+            var list = new CustomBitmapListbox { Tag = "list1", AccessibleName = "9" };
+            DrawControls.DrawListboxAppProcedureListBox.Add(list);
+            // Two readers of the local database (Integer1 0): "name" names the column and the reader "nameReader".
+            SharedDataStructures.AppComponentsList.Add(new AppComponents { AppID = 9, ComponentType = "Reader", ComponentName = "cityReader", String2 = "select city from people" });
+            SharedDataStructures.AppComponentsList.Add(new AppComponents { AppID = 9, ComponentType = "Reader", ComponentName = "nameReader", String2 = "select name from people" });
+            try
+            {
+                using (var database = new System.Data.SQLite.SQLiteConnection("Data Source=:memory:"))
+                {
+                    database.Open();
+                    new System.Data.SQLite.SQLiteCommand("create table people(city text, name text); insert into people values ('Oslo', 'Ann')", database).ExecuteNonQuery();
+                    // Data type 99: a reader.
+                    new ModifyControls().drawModifyCustomListbox(0, 9, 0, 0, database, null, "list1", "Fill Listbox", null, "name", 0, 99, 0, 0, 0, null, 0, 0, 0, 0, 0, 0);
+                }
+                Assert.Equal(new[] { "Ann" }, list.ItemList);
+            }
+            finally
+            {
+                SharedDataStructures.appDomainID = domain;
+                SharedDataStructures.AppComponentsList.RemoveAll(x => x.AppID == 9);
+                DrawControls.DrawListboxAppProcedureListBox.Remove(list);
+            }
+        }
+
+        [Fact]
         public void FullScreenTogglesToBorderlessAndBack()
         {
             using (var form = new Form { FormBorderStyle = FormBorderStyle.Sizable, Bounds = new Rectangle(10, 20, 300, 200) })

@@ -61,6 +61,10 @@ namespace Folio.Win.Tests
             }
 
             byte[] stamped = new ModifyControls().pdfFromStreamToByteArray(pdf, png, 10, 20, 30, 40);
+            // No font line (id 0): the text keeps its size, in the default family (with no font files here, none).
+            var texts = new ModifyControls();
+            texts.modifyPDFTextFont(0, 1);
+            Assert.Equal(10f, texts.globalPDF_BaseFontSize);
 
             using (var reader = new iTextSharp.text.pdf.PdfReader(stamped))
             {
