@@ -226,7 +226,7 @@ namespace Core
                         {
                             // Sign-in: the name String1 (Double1 662: the string variable of that name, above), kept as the
                             // sign-up keeps it, and the password String2 (Double2 662: the string variable of that name).
-                            // An unknown name (404), a wrong password or an empty field throws: result 0, the exception procedure.
+                            // An unknown name (404: no account), a wrong password or an empty field throws: result 0, the exception procedure.
                             string signInName = string1.Replace(" ", "").ToLower();
                             string signInPassword = double2 == 662 ? SharedDataStructures.AppVariablesList.FirstOrDefault(x => x.VariableName == string2).StringValue : string2;
                             UserInfo account = System.Threading.Tasks.Task.Run(() => WebApis.GetSystemLoginAsyncWebApi(signInName)).Result;

@@ -23,7 +23,7 @@ namespace Core
             try
             {
 
-                var result = await $"{_baseUrl}/api/AppData/GetServerMaxVersionAsync"
+                var result = await $"{_baseUrl}/api/AppData/GetAppNameAsync"
                    .AppendPathSegment($"{AppID}")
                    .WithHeader(AuthorizationName, bearerPassword)
                    .GetStringAsync();
@@ -104,13 +104,13 @@ namespace Core
             }
         }
 
-        public static Task<UserInfo> GetSystemLoginAsyncWebApi(string tempUseranme)
+        public static async Task<UserInfo> GetSystemLoginAsyncWebApi(string tempUseranme)
         {
 
             var endPointAddress = $"{_baseUrl}/api/UserData/GetSystemLoginAsync/" + tempUseranme;
             try
             {
-                var result = endPointAddress
+                var result = await endPointAddress
                .WithHeader(AuthorizationName, bearerPassword)
                .GetJsonAsync<UserInfo>();
                 return result;

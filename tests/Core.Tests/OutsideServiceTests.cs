@@ -77,8 +77,9 @@ namespace Core.Tests
         [Fact]
         public void AFailedServerCallReachesItsCaller()
         {
-            // The backend serves neither the lines of command 1000 nor the group creation: both answer 404.
+            // The backend serves neither the lines of command 1000 nor the group creation: both answer 404, as an unknown name's account does.
             Assert.Null(WebApis.GetProcedureLinesForCommandId1000AsyncWebApi(1, 1).Result);
+            Assert.Null(WebApis.GetSystemLoginAsyncWebApi("no such name").Result);
             Assert.Throws<Flurl.Http.FlurlHttpException>(() => WebApis.CreateGroupUUID("1,2", "sample group"));
             Assert.IsType<FormatException>(WebApis.MulticastMessageAsync("not a group", 15, "Ann", "Hello", "desktop").Exception.InnerException);
         }
